@@ -1,0 +1,17 @@
+using UnityEngine;
+using BehaviorDesigner.Runtime.Tasks;
+using BehaviorDesigner.Runtime;
+
+namespace BehaviorDesigner.Runtime.Tasks
+{
+    /// <summary>
+    /// Empty subclass; all behaviour comes from BehaviorReference.
+    /// </summary>
+    [TaskDescription("Behavior Tree Reference allows you to run another behavior tree within the current behavior tree.")]
+    [TaskIcon("BehaviorTreeReferenceIcon.png")]
+    [HelpURL("http://www.opsive.com/assets/BehaviorDesigner/documentation.php?id=53")]
+    public class BehaviorTreeReference : BehaviorReference
+    {
+
+    }
+}

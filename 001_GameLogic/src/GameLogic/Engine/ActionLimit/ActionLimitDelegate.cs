@@ -1,0 +1,7 @@
+namespace GameLogic.Engine.ActionLimit
+{
+    /// <summary>
+    /// Callback with no arguments and no result.
+    /// </summary>
+    delegate void ActionLimitDelegate();
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using GameLogic.Fight.Skill;
+using GameLogic.Fight.Attacker;
+using GameLogic.GameEngine.Config;
+
+namespace GameLogic.Entity
+{
+    /// <summary>
+    /// Minimal shape every entity exposes: a position and a radius around it.
+    /// </summary>
+    interface IBaseEntity
+    {
+        Vector3 f_position { get; }
+        float f_fRadius { get; }
+    }
+}

@@ -1,0 +1,166 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+using GameLogic.InitData;
+using GameLogic.Config;
+using GameLogic.Framework;
+using GameLogic.CommandActionHandle;
+
+namespace GameLogic.Scene.selectLevelScene.card
+{
+    public class CSCardMgr 
+    {
+        static CSCardMgr ms_instance;
+        public static CSCardMgr f_instance
+        {
+            get
+            {
+                if (ms_instance == null)
+                {
+                    ms_instance = new CSCardMgr();
+                }
+                return ms_instance;
+            }
+        }
+        /// <summary>
+        /// Returns a random entry from the A, B or C project list; returns 0 for an empty list or
+        /// an unknown type.
+        /// </summary>
+        public  static int GetProjectByType(string sType)
+        {
+            int projectIndex = 0;
+            int num = 0;
+            int sum = 0;
+            int proNum = 0;
+            int acount = CSDrawCardMoveCfg.f_listProjectA.Count;
+            int bcount = CSDrawCardMoveCfg.f_listProjectB.Count;
+            int ccount = CSDrawCardMoveCfg.f_listProjectC.Count;
+            switch (sType)
+            {
+                case "A":
+                    {
+                        sum = acount;
+                        if (sum > 0)
+                        {
+                            proNum = UnityEngine.Random.Range(num, sum);
+                            projectIndex = CSDrawCardMoveCfg.f_listProjectA[proNum];
+                        }
+                    }
+                    break;
+                case "B":
+                    {
+                        sum = bcount;
+                        if (sum > 0)
+                        {
+                            proNum = UnityEngine.Random.Range(num, sum);
+                            projectIndex = CSDrawCardMoveCfg.f_listProjectB[proNum];
+                        }
+                    }
+                    break;
+                case "C":
+                    {
+                        sum = ccount;
+                        if (sum > 0)
+                        {
+                            proNum = UnityEngine.Random.Range(num, sum);
+                            projectIndex = CSDrawCardMoveCfg.f_listProjectC[proNum];
+                        }
+                    }
+                    break;
+            }
+            return projectIndex;
+
+        }
+        /// <summary>
+        /// 通过胜利动画的时间来随机获取一个方案
+        /// </summary>
+        public static int GetProjectByTime(int uWinnerStage, int uWinnerPoject)
+        {
+            float needTime = 0;
+            switch (uWinnerStage)
+            {
+                case 7:
+                    needTime = CSDrawCardMoveCfg.f_dictSeven[uWinnerPoject];
+                    break;
+                case 8:
+                    needTime = CSDrawCardMoveCfg.f_dictEight[uWinnerPoject];
+                    break;
+                case 9:
+                    needTime = CSDrawCardMoveCfg.f_dictNine[uWinnerPoject];
+                    break;
+            }
+            int num = 0;
+            int progNum = 0;
+            List<int> aList = new List<int>();
+            // Assumes the stage-7 keys run from 1 to Count with no gaps; a missing key throws.
+            for (int i = 1; i <= CSDrawCardMoveCfg.f_dictSeven.Count; ++i)
+            {
+                if (CSDrawCardMoveCfg.f_dictSeven[i] > needTime)
+                { 
+                    aList.Add(i);
+                }
+            }
+            // If no project is longer, aList is empty and reading aList[0] throws.
+            progNum = UnityEngine.Random.Range(0, aList.Count);
+            num = aList[progNum];
+            return num;
+        }
+        /// <summary>
+        /// 通过项目ID返回胜负动画需要的时间
+        /// </summary>
+        public static float GetWinnerNeedTime(int uWinnerStage, int uWinnerPoject)
+        {
+            float needTime = 0;
+            switch (uWinnerStage)
+            {
+                case 7:
+                    needTime = CSDrawCardMoveCfg.f_dictSeven[uWinnerPoject];
+                    break;
+                case 8:
+                    needTime = CSDrawCardMoveCfg.f_dictEight[uWinnerPoject];
+                    break;
+                case 9:
+                    needTime = CSDrawCardMoveCfg.f_dictNine[uWinnerPoject];
+                    break;
+            }
+            return needTime;
+        }
+        public static float GetStageSpeed(int uProjectIndex, int uStage)
+        {
+            return CSDrawCardMoveCfg.GetStageSpeed(uProjectIndex, uStage);
+        }
+        /// <summary>
+        /// 装载随机到的物品信息
+        /// </summary>
+        public static void SetRandomCard(string sNeedLoadItem, int uCount, int uGive)
+        {
+            CSDll2Unity.SetRandomCard(sNeedLoadItem, uCount, uGive);
+        }
+        /// <summary>
+        /// 设置抉择到的赢家
+        /// </summary>
+        public static void SetWinner(int uWinnerIndex, bool bIsHeroStone)
+        {
+            CSDll2Unity.SetWinner(uWinnerIndex, bIsHeroStone);
+        }
+        /// <summary>
+        /// 返回赠送物品信息
+        /// </summary>
+        public static void ReturnGiveInfo(bool bIsSuccess, bool bIsHeroStone, string sHeroName, int uLevelStar)
+        {
+            SCR_Cage.f_instance.ShowGiveCard(bIsSuccess, bIsHeroStone, sHeroName, uLevelStar);
+        }
+        /// <summary>
+        /// 没有足够的券
+        /// </summary>
+        public static void NotHaveEnoughTicket()
+        {
+            if (SCR_CardWndMgr.f_instance != null)
+            {
+                SCR_CardWndMgr.f_instance.NotHaveEnoughTicket();
+            }
+        }
+
+
+    }
+}

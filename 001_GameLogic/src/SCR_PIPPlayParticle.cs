@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty component.
+/// </summary>
+public class SCR_PIPPlayParticle : MonoBehaviour {
+}
