@@ -1,0 +1,2 @@
+// Stand-ins for the Unity assets (placeholder).
+namespace Plugins { }
