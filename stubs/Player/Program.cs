@@ -1,2 +1,23 @@
-// Stand-in for the Unity player (placeholder until the Player is written).
-public static class Program { public static int Main(string[] args) { return 0; } }
+// Stand-in for the Unity player: `dotnet run --project stubs/Player [script]` opens the boot scene, runs frames
+// and takes the commands of PlayerHost (one a line) from the script file or standard input.
+using System;
+using System.IO;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        PlayerHost.Boot(Environment.GetEnvironmentVariable("PLAYER_DATA"));
+        TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+        string line;
+        while (!PlayerHost.Quit && (line = input.ReadLine()) != null)
+        {
+            if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+            Console.WriteLine("> " + line.Trim());
+            string output = PlayerHost.Execute(line);
+            if (output.Length > 0) Console.Write(output);
+            Console.Out.Flush();
+        }
+        return 0;
+    }
+}

@@ -1,0 +1,127 @@
+// Stand-in for the Unity player's part: opens the boot scene `mainScene` (one GameObject "InitGame" carrying
+// the game's SCR_InitGame), runs frames at a fixed step, and carries out the Player commands:
+// wait <seconds>, click <path>, type <path> <text>, gui <caption>, key <name>, show, quit.
+// NGUI is reached by name (UICamera.Click, UIInput.value, UILabel.text, UISprite.spriteName).
+using System;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class PlayerHost
+{
+    public const float FrameStep = 1f / 30f;
+    public static bool Quit { get { return Runtime.QuitRequested; } }
+
+    /// <summary>Fresh runtime, persistentDataPath = dataDir (default &lt;root&gt;/.player-data), boot scene opened.</summary>
+    public static void Boot(string dataDir)
+    {
+        Runtime.Reset();
+        Runtime.FrameStep = FrameStep;
+        Application.SetPersistentDataPath(dataDir ?? System.IO.Path.Combine(Application.RootPath, ".player-data"));
+        Runtime.RegisterScene("mainScene", BuildMainScene);
+        Runtime.LoadLevelNow("mainScene");
+    }
+
+    static void BuildMainScene()
+    {
+        GameObject go = new GameObject("InitGame");
+        Type init = Views.FindType("SCR_InitGame");
+        if (init == null) Console.Error.WriteLine("SCR_InitGame is missing from the game assembly (not compiled yet): the boot scene is empty");
+        else go.AddComponent(init);
+    }
+
+    /// <summary>Carries out one command; returns what it prints.</summary>
+    public static string Execute(string line)
+    {
+        line = line.Trim();
+        int sp = line.IndexOf(' ');
+        string cmd = sp < 0 ? line : line.Substring(0, sp);
+        string arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+        switch (cmd)
+        {
+            case "wait":
+                Runtime.RunFor(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture), true);
+                return "";
+            case "click":
+                {
+                    GameObject go = GameObject.Find(Unquote(arg));
+                    if (go == null) return "no active object " + arg + "\n";
+                    MethodInfo click = TypeMethod("UICamera", "Click");
+                    if (click != null) click.Invoke(null, new object[] { go });
+                    else go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+                    return "";
+                }
+            case "type":
+                {
+                    string path = arg, text = "";
+                    if (arg.StartsWith("\""))
+                    {
+                        int end = arg.IndexOf('"', 1);
+                        path = arg.Substring(1, end - 1);
+                        text = arg.Substring(end + 1).Trim();
+                    }
+                    else if (arg.IndexOf(' ') > 0)
+                    {
+                        path = arg.Substring(0, arg.IndexOf(' '));
+                        text = arg.Substring(arg.IndexOf(' ') + 1);
+                    }
+                    GameObject go = GameObject.Find(path);
+                    Component input = go != null ? go.GetComponent("UIInput") : null;
+                    if (input == null) return "no active UIInput " + path + "\n";
+                    input.GetType().GetProperty("value").SetValue(input, text, null);
+                    return "";
+                }
+            case "gui":
+                GUI.Press(arg);
+                return "";
+            case "key":
+                Input.PressKey(arg);
+                return "";
+            case "show":
+                return Show();
+            case "quit":
+                Runtime.QuitRequested = true;
+                return "";
+            default:
+                return "unknown command: " + line + "\n";
+        }
+    }
+
+    static string Unquote(string s) { return s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"' ? s.Substring(1, s.Length - 2) : s; }
+
+    static MethodInfo TypeMethod(string typeName, string method)
+    {
+        Type t = Views.FindType(typeName);
+        return t == null ? null : t.GetMethod(method, BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(GameObject) }, null);
+    }
+
+    /// <summary>The screen as text: active GameObjects as an indented tree with UILabel text ("..."), UIInput
+    /// value ([...]) and UISprite spriteName (&lt;...&gt;), then the IMGUI controls of the last frame.</summary>
+    public static string Show()
+    {
+        StringBuilder sb = new StringBuilder();
+        foreach (GameObject root in Runtime.Roots) ShowTree(root.transform, 0, sb);
+        foreach (string c in GUI.LastFrame) sb.Append("gui ").Append(c).Append('\n');
+        return sb.ToString();
+    }
+
+    static void ShowTree(Transform t, int depth, StringBuilder sb)
+    {
+        if (!t.gameObject.activeSelf) return;
+        sb.Append(' ', depth * 2).Append(t.name);
+        Append(sb, t.gameObject, "UILabel", "text", " \"", "\"");
+        Append(sb, t.gameObject, "UIInput", "value", " [", "]");
+        Append(sb, t.gameObject, "UISprite", "spriteName", " <", ">");
+        sb.Append('\n');
+        foreach (Transform ch in t) ShowTree(ch, depth + 1, sb);
+    }
+
+    static void Append(StringBuilder sb, GameObject go, string type, string prop, string open, string close)
+    {
+        Component c = go.GetComponent(type);
+        if (c == null) return;
+        PropertyInfo p = c.GetType().GetProperty(prop);
+        object v = p != null ? p.GetValue(c, null) : null;
+        sb.Append(open).Append(v == null ? "" : v.ToString().Replace("\n", "\\n")).Append(close);
+    }
+}
