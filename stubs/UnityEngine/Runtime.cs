@@ -205,7 +205,7 @@ namespace UnityEngine
                         if (e.cancelled || e.due > Time.s_time || mb.m_destroyed) continue;
                         if (e.repeat > 0) e.due += e.repeat;
                         else mb.m_invokes.Remove(e);
-                        Call(mb, e.method);
+                        if (!Call(mb, e.method)) Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + e.method + " couldn't be called.");
                     }
                 }
         }
@@ -391,12 +391,12 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- calling methods by name
 
-        static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         /// <summary>An instance method by name with argc parameters (0 or 1), any visibility, base classes included.</summary>
         internal static MethodInfo FindMethod(Type type, string name, int argc)
         {
-            string key = type.AssemblyQualifiedName + ":" + name + ":" + argc;
+            var key = (type, name, argc);
             MethodInfo found;
             if (s_methods.TryGetValue(key, out found)) return found;
             for (Type t = type; t != null && found == null; t = t.BaseType)
@@ -446,6 +446,7 @@ namespace UnityEngine
         /// components and their fields; references to objects inside the copied tree are remapped to the copies.</summary>
         internal static Object Instantiate(Object original)
         {
+            if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
             if (src == null) return Views.CloneAsset(original);
             GameObject copy = Views.CloneTree(src, false);
