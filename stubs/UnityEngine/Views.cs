@@ -22,7 +22,9 @@ namespace UnityEngine
             if (s_types.TryGetValue(name, out found) && found != null) return found;
             foreach (string asm in new[] { "GameEngine", "Plugins" })
                 try { AppDomain.CurrentDomain.Load(asm); } catch (Exception) { }
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            List<Assembly> asms = new List<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+            asms.Sort((x, y) => Rank(x).CompareTo(Rank(y)));
+            foreach (Assembly a in asms)
             {
                 Type[] types;
                 try { types = a.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types; }
@@ -36,6 +38,13 @@ namespace UnityEngine
             }
             s_types[name] = found;
             return found;
+        }
+
+        // the game's own types first, then the asset stand-ins, then the engine
+        static int Rank(Assembly a)
+        {
+            string n = a.GetName().Name;
+            return n == "GameEngine" ? 0 : n == "Plugins" ? 1 : n == "UnityEngine" ? 2 : 3;
         }
 
         class Line { public int depth; public GameObject go; public List<KeyValuePair<Component, List<KeyValuePair<string, string>>>> comps = new List<KeyValuePair<Component, List<KeyValuePair<string, string>>>>(); }
@@ -106,7 +115,8 @@ namespace UnityEngine
                 foreach (Line line in lines)
                     foreach (var kv in line.comps)
                         foreach (var f in kv.Value)
-                            SetMember(kv.Key, f.Key, f.Value, root, sourceName);
+                            try { SetMember(kv.Key, f.Key, f.Value, root, sourceName); }
+                            catch (Exception ex) { Debug.LogError(sourceName + ": " + kv.Key.GetType().Name + "." + f.Key + "=" + f.Value + ": " + ex.Message); }
                 return root;
             }
             finally { Runtime.s_buildingAsset = wasBuilding; }
