@@ -283,14 +283,27 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(Inst))
                 {
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-                    bool serialized = engineType || f.IsPublic || f.IsDefined(typeof(SerializeField), false) || src.ViewFields.Contains(f.Name)
-                        || (f.Name.StartsWith("<") && src.ViewFields.Contains(f.Name.Substring(1, f.Name.IndexOf('>') - 1)));
+                    bool serialized = engineType || src.ViewFields.Contains(f.Name)
+                        || (f.Name.StartsWith("<") && src.ViewFields.Contains(f.Name.Substring(1, f.Name.IndexOf('>') - 1)))
+                        || ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f.FieldType, 0));
                     if (serialized) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
                 }
                 foreach (PropertyInfo p in t.GetProperties(Inst))
                     if (src.ViewFields.Contains(p.Name) && p.CanRead && p.CanWrite && t.GetField(p.Name, Inst) == null)
                         p.SetValue(dst, CopyValue(p.GetValue(src, null), map, 0), null);
             }
+        }
+
+        /// <summary>Types Unity serializes (and so copies on Instantiate): primitives, enums, strings, the engine's
+        /// structs, object references, arrays and lists of those, and [Serializable] classes of the game.</summary>
+        static bool Serializable(Type t, int depth)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            if (t.IsValueType && t.Assembly == typeof(Object).Assembly) return true;
+            if (depth == 0 && t.IsArray && t.GetArrayRank() == 1) return Serializable(t.GetElementType(), 1);
+            if (depth == 0 && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0], 1);
+            return !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false)
+                && (t.Namespace == null || !t.Namespace.StartsWith("System"));
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
@@ -320,7 +333,7 @@ namespace UnityEngine
                 object r = Activator.CreateInstance(type);
                 for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(Inst))
-                        if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                        if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f.FieldType, 0))
                             f.SetValue(r, CopyValue(f.GetValue(v), map, depth + 1));
                 return r;
             }
