@@ -1,0 +1,995 @@
+// Stand-in for the game server: the replies. Each public static method is named after the Gac2Gas RPC
+// it answers and sends what the client's CSGas2GacShellDef handler for the reply reads, computed from
+// the request, the account's player state and the client's own config tables. Calls with no method
+// here get no reply. Plain rules only: no balancing beyond what a reply needs.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace GameServer
+{
+    public static class Handlers
+    {
+        const int Gold = 1, Diamond = 2, Stamina = 3;
+        static readonly Random ms_random = new Random();
+
+        public static void Dispatch(Session s, string name, object[] a)
+        {
+            MethodInfo m = typeof(Handlers).GetMethod(name, BindingFlags.Public | BindingFlags.Static);
+            if (m == null || name == "Dispatch")
+                return;
+            // Everything past login needs a logged-in account.
+            if (s.User == null && name != "LoginGame" && name != "SDKMILoginGame" && name != "ForceLogin")
+                return;
+            m.Invoke(null, new object[] { s, a });
+        }
+
+        // ---- login ----
+
+        public static void LoginGame(Session s, object[] a)
+        {
+            string user = (string)a[1];
+            string md5 = (string)a[2];
+            bool first = (bool)a[11];
+            Account acc;
+            if (Store.Accounts.TryGetValue(user, out acc))
+            {
+                if (acc.PasswordMD5 != md5)
+                {
+                    s.Send("AuthFailed", "密码错误");
+                    return;
+                }
+            }
+            else
+            {
+                Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = Store.Template.Copy() };
+                Store.Save();
+                s.Send("RegisterSuccess", "注册成功");
+            }
+            Session other = Session.FindLoggedIn(user);
+            if (other != null && other != s)
+            {
+                s.PendingUser = user;
+                s.PendingFirstLogin = first;
+                s.Send("IfNeedForceLogin", "该账号已在别处登录");
+                return;
+            }
+            Login(s, user, first);
+        }
+
+        /// <summary>The sign-in service's uid stands for the user name; its session token is not checked.</summary>
+        public static void SDKMILoginGame(Session s, object[] a)
+        {
+            string uid = (string)a[1];
+            if (uid == "")
+            {
+                s.Send("SDKLoginFailed", "SDK登录失败");
+                return;
+            }
+            Account acc;
+            if (!Store.Accounts.TryGetValue(uid, out acc))
+            {
+                Store.Accounts[uid] = new Account { PasswordMD5 = "", Player = Store.Template.Copy() };
+                Store.Save();
+                s.Send("RegisterSuccess", "注册成功");
+            }
+            Session other = Session.FindLoggedIn(uid);
+            if (other != null && other != s)
+            {
+                s.PendingUser = uid;
+                s.PendingFirstLogin = (bool)a[11];
+                s.Send("IfNeedForceLogin", "该账号已在别处登录");
+                return;
+            }
+            Login(s, uid, (bool)a[11]);
+        }
+
+        /// <summary>The client agreed to take over: the old connection is told to log out.</summary>
+        public static void ForceLogin(Session s, object[] a)
+        {
+            if (s.PendingUser == null)
+                return;
+            Session other = Session.FindLoggedIn(s.PendingUser);
+            if (other != null)
+            {
+                other.User = null;
+                other.Send("ForcedLogout", "账号在别处登录");
+            }
+            string user = s.PendingUser;
+            s.PendingUser = null;
+            Login(s, user, s.PendingFirstLogin);
+        }
+
+        static void Login(Session s, string user, bool first)
+        {
+            s.User = user;
+            s.Send("LoginSuccess", "登录成功");
+            if (!first)
+            {
+                // A reconnect: the client still holds its data.
+                s.Send("ResumeGame", "");
+                return;
+            }
+            PushPlayer(s, s.Player);
+            s.Send("EnterGame", "");
+        }
+
+        static void PushPlayer(Session s, Player p)
+        {
+            s.Send("RetPlayerLevel", p.Level, p.Exp);
+            s.Send("RetInitUserIntegral", p.Gold, p.Diamond, p.Stamina);
+            s.Send("RetHPReplyTime", (int)(Float(Tables.Find("user/UserValueCfg", "Name", "每次恢复体力时间"), "Value", 6) * 60));
+            s.Send("InitBuySkillPointMsg", p.BuySkillPointTimes);
+            foreach (Hero h in p.Heroes)
+                s.Send("InitHeroMsgBegin", h.Name, h.Stage, h.Level, h.Exp, h.Star, h.NewMark);
+            s.Send("InitHeroMsgEnd", "");
+            foreach (Hero h in p.Heroes)
+                foreach (KeyValuePair<int, string> e in h.Equips)
+                    s.Send("InitHeroEquipInlayMsgBegin", h.Name, e.Key, e.Value);
+            s.Send("InitHeroEquipInlayMsgEnd", "");
+            for (int i = 0; i < p.Bag.Count; i++)
+                if (p.Bag[i].Count > 0)
+                    s.Send("InitPlayerBagBegin", i, p.Bag[i].Type, p.Bag[i].Name, p.Bag[i].Count);
+            s.Send("InitPlayerBagEnd", "");
+            s.Send("SetAccountLevelStar", string.Concat(p.LevelStars.Select(kv => kv.Key + "," + kv.Value + "*")));
+            s.Send("InitAccountPower", p.Stars, "");
+            foreach (KeyValuePair<string, string> t in p.OwnedTech)
+                s.Send("InitUserOwnItem", t.Key, t.Value);
+            foreach (string f in p.FirstFinish)
+                s.Send("ReturnFirstFinish", f);
+            foreach (string ach in p.Achievements)
+                s.Send("RetFinishedAchievement", ach);
+            s.Send("RetFinishedAchievementEnd", "");
+            s.Send("RetCollectFinishInfo", true, "", string.Join(",", p.AddupLoginCollected));
+            s.Send("RetIsCollectToDay", p.LastCollectDate == Today() ? 1 : 0);
+        }
+
+        public static void GetFinishLevel(Session s, object[] a)
+        {
+            s.Send("ReturnFinishLevel", string.Join(",", s.Player.FinishedLevels), (string)a[0]);
+        }
+
+        public static void InitEquipMsgGuide(Session s, object[] a)
+        {
+            s.Send("InitEquipMsgGuideBegin", "");
+            s.Send("InitEquipMsgGuideEnd", "");
+        }
+
+        public static void InitRuneMsg(Session s, object[] a)
+        {
+            s.Send("InitRuneMsgGuideBegin", "");
+            s.Send("InitRuneMsgGuideEnd", "");
+        }
+
+        public static void SaveFirstFinish(Session s, object[] a)
+        {
+            if (!s.Player.FirstFinish.Contains((string)a[0]))
+                s.Player.FirstFinish.Add((string)a[0]);
+            Store.Save();
+        }
+
+        public static void ResetHeroNewMark(Session s, object[] a)
+        {
+            foreach (string name in ((string)a[0]).Split(','))
+            {
+                Hero h = s.Player.FindHero(name);
+                if (h != null)
+                    h.NewMark = 0;
+            }
+            Store.Save();
+        }
+
+        // ---- gold, stamina, skill points ----
+
+        public static void PrepareBuyGold(Session s, object[] a)
+        {
+            int times = s.Player.BuyGoldTimes + 1;
+            if (Tables.Find("user/UserBuyGoldCfg", "次数", times.ToString()) == null)
+                s.Send("RetPrepareBuyGold", false, 0, "今日购买次数已用完");
+            else
+                s.Send("RetPrepareBuyGold", true, times, "");
+        }
+
+        public static void BuyGold(Session s, object[] a)
+        {
+            Player p = s.Player;
+            Dictionary<string, string> row = Tables.Find("user/UserBuyGoldCfg", "次数", (p.BuyGoldTimes + 1).ToString());
+            if (row == null)
+            {
+                s.Send("RetBuyGold", false, "今日购买次数已用完");
+                return;
+            }
+            int cost = Tables.Int(row, "钻石", 0);
+            if (p.Diamond < cost)
+            {
+                s.Send("RetBuyGold", false, "钻石不足");
+                return;
+            }
+            p.BuyGoldTimes++;
+            p.Diamond -= cost;
+            p.Gold += Tables.Int(row, "金币", 0);
+            Store.Save();
+            s.Send("RetAddIntegral", Diamond, p.Diamond);
+            s.Send("RetAddIntegral", Gold, p.Gold);
+            s.Send("RetBuyGold", true, "购买成功");
+        }
+
+        public static void PrepareBuyPower(Session s, object[] a)
+        {
+            int times = s.Player.BuyPowerTimes + 1;
+            if (Tables.Find("user/UserBuyPowerCfg", "次数", times.ToString()) == null)
+                s.Send("RetPrepareBuyPower", false, 0, "今日购买次数已用完");
+            else
+                s.Send("RetPrepareBuyPower", true, times, "");
+        }
+
+        public static void BuyPower(Session s, object[] a)
+        {
+            Player p = s.Player;
+            Dictionary<string, string> row = Tables.Find("user/UserBuyPowerCfg", "次数", (p.BuyPowerTimes + 1).ToString());
+            if (row == null)
+            {
+                s.Send("RetBuyPower", false, "今日购买次数已用完");
+                return;
+            }
+            int cost = Tables.Int(row, "钻石", 0);
+            if (p.Diamond < cost)
+            {
+                s.Send("RetBuyPower", false, "钻石不足");
+                return;
+            }
+            p.BuyPowerTimes++;
+            p.Diamond -= cost;
+            p.Stamina += Tables.Int(row, "体力", 0);
+            Store.Save();
+            s.Send("RetAddIntegral", Diamond, p.Diamond);
+            s.Send("RetAddIntegral", Stamina, p.Stamina);
+            s.Send("RetBuyPower", true, "购买成功");
+        }
+
+        public static void RetSkillPointNum(Session s, object[] a)
+        {
+            s.Send("ReturnSkillPointNum", s.Player.SkillPoints, s.Player.BuySkillPointTimes);
+        }
+
+        public static void BuySkillPointNum(Session s, object[] a)
+        {
+            Player p = s.Player;
+            Dictionary<string, string> row = Tables.Find("user/UserBuySkillPointCfg", "次数", (p.BuySkillPointTimes + 1).ToString());
+            int cost = Tables.Int(row, "钻石", 0);
+            if (row == null || p.Diamond < cost)
+            {
+                s.Send("ReturnBuySkillPoint", false, row == null ? "今日购买次数已用完" : "钻石不足", p.SkillPoints, p.BuySkillPointTimes);
+                return;
+            }
+            p.BuySkillPointTimes++;
+            p.Diamond -= cost;
+            p.SkillPoints += Tables.Int(row, "技能点", 0);
+            Store.Save();
+            s.Send("RetAddIntegral", Diamond, p.Diamond);
+            s.Send("ReturnBuySkillPoint", true, "购买成功", p.SkillPoints, p.BuySkillPointTimes);
+        }
+
+        // ---- bag ----
+
+        public static void SellItem(Session s, object[] a)
+        {
+            Player p = s.Player;
+            string name = (string)a[0];
+            int count = (int)a[1];
+            if (count <= 0 || p.ItemCount(name) < count)
+                return;
+            p.Gold += Tables.Int(Tables.Find("Item/BaseItemCfg", "物品名", name), "出售价格", 0) * count;
+            ChangeItem(s, name, 0, -count);
+            Store.Save();
+            s.Send("RetAddIntegral", Gold, p.Gold);
+        }
+
+        public static void DelItem(Session s, object[] a)
+        {
+            string name = (string)a[0];
+            int count = (int)a[1];
+            if (count <= 0 || s.Player.ItemCount(name) < count)
+                return;
+            ChangeItem(s, name, 0, -count);
+            Store.Save();
+        }
+
+        public static void UsePhysicalItem(Session s, object[] a)
+        {
+            Player p = s.Player;
+            string name = (string)a[0];
+            if (p.ItemCount(name) < 1)
+                return;
+            p.Stamina += Tables.Int(Tables.Find("Item/ItemPropertyCfg", "物品名", name), "物品数据", 0);
+            ChangeItem(s, name, 0, -1);
+            Store.Save();
+            s.Send("RetAddIntegral", Stamina, p.Stamina);
+        }
+
+        public static void UseExpItem(Session s, object[] a)
+        {
+            Player p = s.Player;
+            string name = (string)a[0];
+            Hero h = p.FindHero((string)a[1]);
+            if (h == null || p.ItemCount(name) < 1)
+                return;
+            AddHeroExp(h, Tables.Int(Tables.Find("Item/ItemPropertyCfg", "物品名", name), "物品数据", 0));
+            ChangeItem(s, name, 0, -1);
+            Store.Save();
+            s.Send("UpDateHeroExp", h.Name, h.Exp, h.Level, h.Stage, h.Star, 0, h.Star, false);
+        }
+
+        public static void GM_AddItem(Session s, object[] a)
+        {
+            string name = (string)a[0];
+            int count = (int)a[1];
+            ChangeItem(s, name, ItemType(name), count);
+            Store.Save();
+            s.Send("RetGMMsg", "添加物品 " + name + " x" + count);
+        }
+
+        // ---- heroes ----
+
+        public static void SummonHero(Session s, object[] a)
+        {
+            Player p = s.Player;
+            string name = (string)a[0];
+            Dictionary<string, string> row = Tables.Rows("Hero/HeroSoulStoneCfg").FirstOrDefault(r => r["英雄名"] == name && r.ContainsKey("召唤灵魂石名"));
+            string stone = row == null ? null : row["召唤灵魂石名"];
+            int need = Tables.Int(row, "召唤灵魂石数量", 0);
+            if (row == null || p.FindHero(name) != null || p.ItemCount(stone) < need)
+            {
+                s.Send("ReturnSummonHero", name, false);
+                return;
+            }
+            ChangeItem(s, stone, 0, -need);
+            AddHero(s, name, Tables.Int(row, "英雄星级", 1));
+            Store.Save();
+            s.Send("ReturnSummonHero", name, true);
+        }
+
+        public static void AddNewHero(Session s, object[] a)
+        {
+            string name = (string)a[0];
+            bool added = s.Player.FindHero(name) == null;
+            if (added)
+            {
+                AddHero(s, name, 1);
+                Store.Save();
+            }
+            s.Send("AddNewHeroReturn", added);
+        }
+
+        /// <summary>An ActionEventCfg event whose type names a hero adds the hero in its parameter.</summary>
+        public static void ActionEvent(Session s, object[] a)
+        {
+            string name = (string)a[0];
+            Dictionary<string, string> row = Tables.Find("Guide/ActionEvent", "事件名称", name);
+            bool done = false;
+            if (row != null && row["事件类型"].Contains("英雄") && s.Player.FindHero(row["事件参数"]) == null)
+            {
+                AddHero(s, row["事件参数"], 1);
+                Store.Save();
+                done = true;
+            }
+            s.Send("RetActionEvent", done, name);
+        }
+
+        public static void HeroRisingStar(Session s, object[] a)
+        {
+            Player p = s.Player;
+            Hero h = p.FindHero((string)a[0]);
+            if (h == null)
+                return;
+            Dictionary<string, string> row = Tables.Rows("Hero/HeroSoulStoneCfg").FirstOrDefault(r => r["英雄名"] == h.Name && Tables.Int(r, "英雄星级", 0) == h.Star);
+            string stone = row == null ? null : row["转化灵魂石名"];
+            int need = Tables.Int(row, "升星灵魂石数量", 0);
+            if (row == null || p.ItemCount(stone) < need)
+            {
+                s.Send("ReturnHeroRisingStar", false, "灵魂石不足", h.Name, h.Star, h.Star);
+                return;
+            }
+            ChangeItem(s, stone, 0, -need);
+            h.Star++;
+            Store.Save();
+            s.Send("ReturnHeroRisingStar", true, "", h.Name, h.Star - 1, h.Star);
+        }
+
+        /// <summary>Inlays the HeroAdvanceCfg equipment for the hero's stage and that part, taken from the bag.</summary>
+        public static void HeroEquipInlay(Session s, object[] a)
+        {
+            Player p = s.Player;
+            Hero h = p.FindHero((string)a[0]);
+            int part = (int)a[1];
+            Dictionary<string, string> row = h == null ? null : Tables.Rows("Hero/HeroAdvanceCfg").FirstOrDefault(r => r["英雄名"] == h.Name && Tables.Int(r, "阶段", 0) == h.Stage);
+            string equip = row == null || !row.ContainsKey("所需物品" + part) ? null : row["所需物品" + part];
+            if (equip == null || h.Equips.ContainsKey(part) || p.ItemCount(equip) < 1)
+            {
+                s.Send("ReturnHeroEquipInlay", false, "没有可镶嵌的装备");
+                return;
+            }
+            ChangeItem(s, equip, 0, -1);
+            h.Equips[part] = equip;
+            Store.Save();
+            s.Send("InitHeroEquipInlayMsgBegin", h.Name, part, equip);
+            s.Send("ReturnHeroEquipInlay", true, "");
+        }
+
+        /// <summary>With all four parts inlaid the hero reaches the next stage and the equipment is used up.</summary>
+        public static void HeroAdvance(Session s, object[] a)
+        {
+            Hero h = s.Player.FindHero((string)a[0]);
+            if (h == null)
+                return;
+            if (h.Equips.Count < 4)
+            {
+                s.Send("ReturnHeroAdvance", false, h.Name, h.Stage);
+                return;
+            }
+            h.Equips.Clear();
+            h.Stage++;
+            Store.Save();
+            s.Send("ReturnHeroAdvance", true, h.Name, h.Stage);
+        }
+
+        public static void GM_AddHero(Session s, object[] a)
+        {
+            string str = (string)a[0];
+            IEnumerable<string> names = str == "all"
+                ? Tables.Rows("Hero/SoldierCfg").Where(r => Tables.Int(r, "IsPlayer", 0) == 1).Select(r => r["Name"])
+                : str.Split('@').Where(n => n != "" && n != "0");
+            List<string> added = new List<string>();
+            foreach (string name in names)
+            {
+                if (s.Player.FindHero(name) == null)
+                {
+                    AddHero(s, name, 1);
+                    added.Add(name);
+                }
+            }
+            Store.Save();
+            s.Send("RetGMMsg", "添加英雄 " + string.Join(",", added));
+        }
+
+        // ---- levels ----
+
+        public static void EnterLevelScene(Session s, object[] a)
+        {
+            string level = (string)a[0];
+            int need = Tables.Int(Tables.Find("Item/Integral/PlayerUseHP", "活动名称", level), "胜利消耗体力值", 0);
+            if (s.Player.Stamina < need)
+            {
+                s.Send("ReturnLevelSceneFailed", "体力不足");
+                return;
+            }
+            s.CurLevel = level;
+            s.CurHeroes = (string)a[1];
+            s.AwardRecordId++;
+            s.HeroExpGiven = false;
+            s.Send("ReturnEnterLevelScene", level, s.AwardRecordId);
+        }
+
+        public static void EnterPVPLevelScene(Session s, object[] a)
+        {
+            s.CurLevel = (string)a[0];
+            s.CurHeroes = (string)a[1];
+            s.Send("ReturnEnterPVPLevelScene", (string)a[0]);
+        }
+
+        /// <summary>
+        /// A won level: stamina is taken, the level is finished, the player gets the level's exp and
+        /// the level-money of UserLevelExpCfg, and the FbItemAwardCfg drops (each by its chance in percent).
+        /// Flag "扫荡" (sweep) is passed back so the client opens its sweep window.
+        /// </summary>
+        public static void FbWinAward(Session s, object[] a)
+        {
+            Player p = s.Player;
+            string level = (string)a[0];
+            string flag = (string)a[1];
+            Dictionary<string, string> field = Tables.Find("Scene/BattlefieldSceneCfg", "关卡ID", level);
+            p.Stamina = Math.Max(0, p.Stamina - Tables.Int(Tables.Find("Item/Integral/PlayerUseHP", "活动名称", level), "胜利消耗体力值", 0));
+            string storageId = field == null ? null : field["存储ID"];
+            if (storageId != null && !p.FinishedLevels.Contains(storageId))
+                p.FinishedLevels.Add(storageId);
+            p.Gold += Tables.Int(Tables.Find("user/UserLevelExpCfg", "等级", p.Level.ToString()), "奖励金钱", 0);
+            AddPlayerExp(p, Tables.Int(field, "本关奖励EXP", 0));
+            s.Send("ReturnFbAwardBegin", level);
+            foreach (Dictionary<string, string> drop in Tables.Rows("Scene/Award/FbItemAwardCfg").Where(r => r["关卡ID"] == level))
+            {
+                if (ms_random.Next(100) >= Tables.Int(drop, "掉落概率", 100))
+                    continue;
+                int type = Tables.Int(drop, "掉落类型", 0);
+                int count = Tables.Int(drop, "掉落数量", 1);
+                GiveItem(s, drop["掉落物品"], type, count);
+                s.Send("ReturnFbAward", type, drop["掉落物品"], count);
+            }
+            Store.Save();
+            s.Send("RetPlayerLevel", p.Level, p.Exp);
+            s.Send("RetAddIntegral", Gold, p.Gold);
+            s.Send("RetAddIntegral", Stamina, p.Stamina);
+            s.Send("ReturnFbAwardEnd", true, level, flag);
+        }
+
+        public static void FbGameOverFail(Session s, object[] a)
+        {
+            Player p = s.Player;
+            p.Stamina = Math.Max(0, p.Stamina - Tables.Int(Tables.Find("Item/Integral/PlayerUseHP", "活动名称", (string)a[0]), "失败消耗体力值", 0));
+            Store.Save();
+            s.Send("RetAddIntegral", Stamina, p.Stamina);
+            s.Send("ReturnFbFail");
+        }
+
+        public static void ChapterAward(Session s, object[] a)
+        {
+            string level = (string)a[0];
+            bool first = !s.Player.ChapterAwards.Contains(level);
+            s.Send("ReturnChapterAwardBegin", "");
+            if (first)
+            {
+                s.Player.ChapterAwards.Add(level);
+                foreach (Dictionary<string, string> r in Tables.Rows("Scene/Award/ChapterAwardCfg").Where(r => r["关卡ID"] == level))
+                {
+                    int type = Tables.Int(r, "掉落类型", 0);
+                    int count = Tables.Int(r, "掉落数量", 1);
+                    GiveItem(s, r["掉落物品"], type, count);
+                    s.Send("ReturnChapterAward", type, r["掉落物品"], count);
+                }
+                Store.Save();
+            }
+            s.Send("ReturnChapterAwardEnd", first);
+        }
+
+        public static void ThreeMinutesAward(Session s, object[] a)
+        {
+            s.Send("ReturnFbAwardEnd", true, (string)a[1], "");
+        }
+
+        public static void FightGoldHillAward(Session s, object[] a)
+        {
+            Player p = s.Player;
+            int gold = Math.Max(0, (int)a[1]);
+            p.Gold += gold;
+            Store.Save();
+            s.Send("RetAddIntegral", Gold, p.Gold);
+            s.Send("FightGoldHillAward", gold);
+        }
+
+        /// <summary>The heroes that fought the level just won get the 兵种经验 of UserLevelExpCfg, once per record.</summary>
+        public static void UpdateHeroLevelExp(Session s, object[] a)
+        {
+            if ((int)a[1] != s.AwardRecordId || s.HeroExpGiven)
+                return;
+            s.HeroExpGiven = true;
+            Player p = s.Player;
+            int add = Tables.Int(Tables.Find("user/UserLevelExpCfg", "等级", p.Level.ToString()), "兵种经验", 0);
+            s.Send("UpDateHeroMsgBegin");
+            foreach (string name in s.CurHeroes.Split(','))
+            {
+                Hero h = p.FindHero(name);
+                if (h == null)
+                    continue;
+                int preLevel = h.Level, preExp = h.Exp;
+                AddHeroExp(h, add);
+                s.Send("UpDateHeroMsg", h.Name, preLevel, preExp, h.Level, h.Exp, add);
+            }
+            Store.Save();
+            s.Send("UpDateHeroMsgEnd", "");
+        }
+
+        public static void SaveCurLevelStar(Session s, object[] a)
+        {
+            Player p = s.Player;
+            int stars = (int)a[0];
+            string level = (string)a[1];
+            Dictionary<string, string> field = Tables.Find("Scene/BattlefieldSceneCfg", "关卡ID", level);
+            if (field == null)
+                return;
+            int old;
+            p.LevelStars.TryGetValue(field["存储ID"], out old);
+            if (stars > old)
+            {
+                p.Stars += stars - old;
+                p.LevelStars[field["存储ID"]] = stars;
+                Store.Save();
+            }
+            s.Send("GetCurLevelStar", level, Math.Max(stars, old));
+            s.Send("InitAccountPower", p.Stars, "");
+        }
+
+        public static void ResetLevelClearStar(Session s, object[] a)
+        {
+            s.Player.LevelStars.Clear();
+            Store.Save();
+            s.Send("ResetLevelStar", "");
+        }
+
+        /// <summary>Finishes every BattlefieldSceneCfg level of the chapters up to uChapter.</summary>
+        public static void GM_SetChapter(Session s, object[] a)
+        {
+            Player p = s.Player;
+            int chapter = (int)a[0];
+            foreach (Dictionary<string, string> r in Tables.Rows("Scene/BattlefieldSceneCfg"))
+            {
+                int c = Tables.Int(r, "章节", -1);
+                if (c >= 1 && c <= chapter && r["存储ID"] != "" && !p.FinishedLevels.Contains(r["存储ID"]))
+                    p.FinishedLevels.Add(r["存储ID"]);
+            }
+            Store.Save();
+            s.Send("ReturnFinishLevel", string.Join(",", p.FinishedLevels), "Init");
+            s.Send("RetGMMsg", "章节已开启到 " + chapter);
+        }
+
+        // ---- star shop ----
+
+        public static void CheckBuyItem(Session s, object[] a)
+        {
+            s.Send("CheckFinishBuy", s.Player.OwnedTech.ContainsKey((string)a[0]));
+        }
+
+        public static void UpdateUserPower(Session s, object[] a)
+        {
+            Player p = s.Player;
+            int cost = (int)a[0];
+            string item = (string)a[2];
+            string type = (string)a[3];
+            if (cost > p.Stars || p.OwnedTech.ContainsKey(item))
+                return;
+            p.Stars -= cost;
+            p.OwnedTech[item] = type;
+            Store.Save();
+            s.Send("InitAccountPower", p.Stars, "update");
+            s.Send("InitUserOwnItem", item, type);
+        }
+
+        public static void GM_AddStarNum(Session s, object[] a)
+        {
+            s.Player.Stars += (int)a[0];
+            Store.Save();
+            s.Send("InitAccountPower", s.Player.Stars, "");
+            s.Send("RetGMMsg", "星星 " + s.Player.Stars);
+        }
+
+        public static void GM_BuyAllTech(Session s, object[] a)
+        {
+            foreach (Dictionary<string, string> r in Tables.Rows("Tech/TechnologyCfg"))
+            {
+                s.Player.OwnedTech[r["Index"]] = r["Type"];
+                s.Send("InitUserOwnItem", r["Index"], r["Type"]);
+            }
+            Store.Save();
+            s.Send("RetGMMsg", "已购买全部科技");
+        }
+
+        // ---- card draw (salvage) ----
+
+        /// <summary>Offers the DrawCardCfg cards of the player's level: names joined by ','.</summary>
+        public static void GetRandomCard(Session s, object[] a)
+        {
+            List<Dictionary<string, string>> cards = DrawCards(s.Player);
+            s.Send("SetRandomCard", string.Join(",", cards.Select(r => r["Name"])), cards.Count, 0);
+        }
+
+        /// <summary>Consume type 1 takes a salvage ticket, any other the 钻石抽消耗 diamonds; one offered card is won.</summary>
+        public static void SaveCardInfo(Session s, object[] a)
+        {
+            Player p = s.Player;
+            List<Dictionary<string, string>> cards = DrawCards(p);
+            int cost = (int)Float(Tables.Find("Scene/MainLineValueCfg", "Name", "钻石抽消耗"), "Value", 0);
+            bool ticket = (int)a[0] == 1;
+            if (cards.Count == 0 || (ticket ? p.ItemCount("打捞券") < 1 : p.Diamond < cost))
+            {
+                s.Send("NotHaveEnoughTicket", "");
+                return;
+            }
+            if (ticket)
+                ChangeItem(s, "打捞券", 0, -1);
+            else
+            {
+                p.Diamond -= cost;
+                s.Send("RetAddIntegral", Diamond, p.Diamond);
+            }
+            int index = ms_random.Next(cards.Count);
+            Dictionary<string, string> won = cards[index];
+            GiveItem(s, won["Name"], ItemType(won["Name"]), Tables.Int(won, "ItemCount", 1));
+            Store.Save();
+            s.Send("ReturnCardInfo", index, won["Type"] == "Hero");
+        }
+
+        static List<Dictionary<string, string>> DrawCards(Player p)
+        {
+            return Tables.Rows("Item/Card/DrawCardCfg").Where(r => Tables.Int(r, "NeedLevelFloor", 0) <= p.Level && p.Level <= Tables.Int(r, "NeedLevelUpper", int.MaxValue)).ToList();
+        }
+
+        // ---- daily tasks, achievements, add-up login, CD keys ----
+
+        /// <summary>Each DayTaskCfg task: progress, done (1/0), received (1/0); then the DayTaskBoxCfg chests.</summary>
+        public static void NeedGetTaskInfo(Session s, object[] a)
+        {
+            Player p = s.Player;
+            NewDay(p);
+            foreach (Dictionary<string, string> r in Tables.Rows("DayTask/DayTaskCfg"))
+            {
+                string name = r["任务名称"];
+                int progress;
+                p.TaskProgress.TryGetValue(name, out progress);
+                s.Send("RetDayTaskInfo", name, progress, progress >= Tables.Int(r, "次数", 1) ? 1 : 0, p.TasksReceived.Contains(name) ? 1 : 0);
+            }
+            List<Dictionary<string, string>> boxes = Tables.Rows("DayTask/DayTaskBoxCfg");
+            for (int i = 0; i < boxes.Count; i++)
+            {
+                int n = Tables.Int(boxes[i], "完成数量", 0);
+                s.Send("RetDayTaskAwardInfo", n, p.TaskAwardsReceived.Contains(n) ? 1 : 0, p.TasksReceived.Count >= n ? 1 : 0);
+            }
+            s.Send("RetCompleteTaskCount", p.TasksReceived.Count);
+            s.Send("RetDayTaskInfoEnd");
+            if ((bool)a[0])
+                s.Send("RetUpdateTaskInfo", true);
+        }
+
+        public static void DayTaskComplete(Session s, object[] a)
+        {
+            Player p = s.Player;
+            string name = (string)a[0];
+            Dictionary<string, string> row = Tables.Find("DayTask/DayTaskCfg", "任务名称", name);
+            if (row == null)
+                return;
+            NewDay(p);
+            int progress;
+            p.TaskProgress.TryGetValue(name, out progress);
+            p.TaskProgress[name] = progress + 1;
+            Store.Save();
+            s.Send("RetDayTaskComplete", progress + 1 >= Tables.Int(row, "次数", 1), name);
+        }
+
+        public static void DayTaskReceive(Session s, object[] a)
+        {
+            Player p = s.Player;
+            string name = (string)a[0];
+            Dictionary<string, string> row = Tables.Find("DayTask/DayTaskCfg", "任务名称", name);
+            int progress;
+            p.TaskProgress.TryGetValue(name, out progress);
+            if (row == null || p.TasksReceived.Contains(name) || progress < Tables.Int(row, "次数", 1))
+            {
+                s.Send("RetDayTaskReceive", false, name);
+                return;
+            }
+            p.TasksReceived.Add(name);
+            GiveAward(s, "DayTask/DayTaskAwardCfg", "奖励ID", row["奖励"], "物品名", "物品类型", "物品数量");
+            Store.Save();
+            s.Send("RetDayTaskReceive", true, name);
+            s.Send("RetCompleteTaskCount", p.TasksReceived.Count);
+        }
+
+        public static void DayTaskAwardReceive(Session s, object[] a)
+        {
+            Player p = s.Player;
+            int n = (int)a[0];
+            Dictionary<string, string> row = Tables.Find("DayTask/DayTaskBoxCfg", "完成数量", n.ToString());
+            if (row == null || p.TaskAwardsReceived.Contains(n) || p.TasksReceived.Count < n)
+            {
+                s.Send("RetTaskAwardReceive", false, n);
+                return;
+            }
+            p.TaskAwardsReceived.Add(n);
+            GiveAward(s, "DayTask/DayTaskAwardCfg", "奖励ID", row["奖励"], "物品名", "物品类型", "物品数量");
+            Store.Save();
+            s.Send("RetTaskAwardReceive", true, n);
+        }
+
+        public static void UpdateAchievement(Session s, object[] a)
+        {
+            string name = (string)a[0];
+            if (s.Player.Achievements.Contains(name))
+            {
+                s.Send("UpdateAchievement", false, name);
+                return;
+            }
+            s.Player.Achievements.Add(name);
+            GiveAward(s, "Achievement/AchievementRewardCfg", "成就名", name, "奖励物品名", "奖励物品类型", "奖励物品数量");
+            Store.Save();
+            s.Send("UpdateAchievement", true, name);
+        }
+
+        public static void AddupLoginCollect(Session s, object[] a)
+        {
+            Player p = s.Player;
+            string index = (string)a[0];
+            if (p.LastCollectDate == Today() || p.AddupLoginCollected.Contains(index))
+            {
+                s.Send("RetCollectFinishInfo", false, "今日已领取", string.Join(",", p.AddupLoginCollected));
+                return;
+            }
+            p.AddupLoginCollected.Add(index);
+            p.LastCollectDate = Today();
+            GiveAward(s, "AddupLogin/AddupLoginAwardCfg", "索引", index, "物品名", "物品类型", "物品数量");
+            Store.Save();
+            s.Send("RetCollectFinishInfo", true, "领取成功", string.Join(",", p.AddupLoginCollected));
+            s.Send("RetIsCollectToDay", 1);
+        }
+
+        /// <summary>A key listed in cdkeys.txt (key,kind) gives the CDKeyRewardCfg items of its kind, once per account.</summary>
+        public static void CDKeyCollect(Session s, object[] a)
+        {
+            string key = ((string)a[0]).Trim();
+            int kind;
+            if (!Store.CDKeys.TryGetValue(key, out kind))
+            {
+                s.Send("ShowCDKeyAward", false, "兑换码无效", 0, "");
+                return;
+            }
+            if (s.Player.UsedCDKeys.Contains(key))
+            {
+                s.Send("ShowCDKeyAward", false, "兑换码已使用", kind, "");
+                return;
+            }
+            s.Player.UsedCDKeys.Add(key);
+            string items = "";
+            foreach (Dictionary<string, string> r in Tables.Rows("CDKey/CDKeyRewardCfg").Where(r => Tables.Int(r, "CDKey大类", -1) == kind))
+            {
+                int count = Tables.Int(r, "奖励物品数量", 1);
+                GiveItem(s, r["奖励物品名"], Tables.Int(r, "奖励物品类型", 0), count);
+                items += r["奖励物品名"] + "," + count + "&";
+            }
+            Store.Save();
+            s.Send("ShowCDKeyAward", true, "兑换成功", kind, items);
+        }
+
+        // ---- activities ----
+
+        public static void SetShowActivityBtn(Session s, object[] a)
+        {
+            int level = Tables.Int(Tables.Find("Activities/ActivitiesInfoPanel", "模式名称", (string)a[0]), "等级", 0);
+            s.Send("RetShowActivityBtn", s.Player.Level >= level, level);
+        }
+
+        public static void GetActivityCount(Session s, object[] a)
+        {
+            string name = (string)a[0];
+            Dictionary<string, string> row = Tables.Find("Activities/ActivitiesInfoPanel", "玩法名称", name) ?? Tables.Find("Activities/ActivitiesInfoPanel", "模式名称", name);
+            s.Send("ReturnActivityCount", name, Tables.Int(row, "次数", 0));
+        }
+
+        // ---- GM ----
+
+        /// <summary>"type,amount": type 1 gold, 2 diamonds, 3 stamina.</summary>
+        public static void GM_AddIntegral(Session s, object[] a)
+        {
+            Player p = s.Player;
+            string[] parts = ((string)a[0]).Split(',');
+            int type, amount;
+            if (parts.Length != 2 || !int.TryParse(parts[0], out type) || !int.TryParse(parts[1], out amount) || type < 1 || type > 3)
+            {
+                s.Send("RetGMMsg", "格式: 类型(1金币 2钻石 3体力),数量");
+                return;
+            }
+            int total = type == Gold ? (p.Gold += amount) : type == Diamond ? (p.Diamond += amount) : (p.Stamina += amount);
+            Store.Save();
+            s.Send("RetAddIntegral", type, total);
+            s.Send("RetGMMsg", "当前 " + total);
+        }
+
+        public static void GM_AddPlayerExp(Session s, object[] a)
+        {
+            AddPlayerExp(s.Player, (int)a[0]);
+            Store.Save();
+            s.Send("RetPlayerLevel", s.Player.Level, s.Player.Exp);
+            s.Send("RetGMMsg", "等级 " + s.Player.Level);
+        }
+
+        public static void GM_AddSkillPointNum(Session s, object[] a)
+        {
+            s.Player.SkillPoints += (int)a[0];
+            Store.Save();
+            s.Send("ReturnSkillPointNum", s.Player.SkillPoints, s.Player.BuySkillPointTimes);
+            s.Send("RetGMMsg", "技能点 " + s.Player.SkillPoints);
+        }
+
+        // ---- rules shared by the replies ----
+
+        static void AddHero(Session s, string name, int star)
+        {
+            Hero h = new Hero { Name = name, Star = star, NewMark = 1 };
+            s.Player.Heroes.Add(h);
+            s.Send("InitHeroMsgBegin", h.Name, h.Stage, h.Level, h.Exp, h.Star, h.NewMark);
+            s.Send("InitHeroMsgEnd", "");
+        }
+
+        /// <summary>Player exp; levels follow UserLevelExpCfg (升级经验值 = exp to the next level), each level-up adds 升级增加体力 stamina.</summary>
+        static void AddPlayerExp(Player p, int exp)
+        {
+            p.Exp += exp;
+            while (true)
+            {
+                int need = Tables.Int(Tables.Find("user/UserLevelExpCfg", "等级", p.Level.ToString()), "升级经验值", 0);
+                if (need <= 0 || p.Exp < need || Tables.Find("user/UserLevelExpCfg", "等级", (p.Level + 1).ToString()) == null)
+                    return;
+                p.Exp -= need;
+                p.Level++;
+                p.Stamina += Tables.Int(Tables.Find("Item/Integral/PlayerLevelHPLimitCfg", "玩家等级", p.Level.ToString()), "升级增加体力", 0);
+            }
+        }
+
+        /// <summary>Hero exp; levels follow LevelParametersCfg, no higher than the player's level.</summary>
+        static void AddHeroExp(Hero h, int exp)
+        {
+            h.Exp += exp;
+            while (true)
+            {
+                int need = Tables.Int(Tables.Find("Hero/LevelParametersCfg", "等级", h.Level.ToString()), "升级经验值", 0);
+                if (need <= 0 || h.Exp < need || Tables.Find("Hero/LevelParametersCfg", "等级", (h.Level + 1).ToString()) == null)
+                    return;
+                h.Exp -= need;
+                h.Level++;
+            }
+        }
+
+        /// <summary>Gives the award rows whose key column equals the key.</summary>
+        static void GiveAward(Session s, string table, string keyColumn, string key, string nameColumn, string typeColumn, string countColumn)
+        {
+            foreach (Dictionary<string, string> r in Tables.Rows(table).Where(r => r.ContainsKey(keyColumn) && r[keyColumn] == key))
+                GiveItem(s, r[nameColumn], Tables.Int(r, typeColumn, 0), Tables.Int(r, countColumn, 1));
+        }
+
+        /// <summary>An award item: 金币/钻石/体力 go to the figures, a hero name adds the hero, anything else to the bag.</summary>
+        static void GiveItem(Session s, string name, int type, int count)
+        {
+            Player p = s.Player;
+            switch (name)
+            {
+                case "金币": p.Gold += count; s.Send("RetAddIntegral", Gold, p.Gold); return;
+                case "钻石": p.Diamond += count; s.Send("RetAddIntegral", Diamond, p.Diamond); return;
+                case "体力": p.Stamina += count; s.Send("RetAddIntegral", Stamina, p.Stamina); return;
+            }
+            if (Tables.Find("Hero/SoldierCfg", "Name", name) != null && Tables.Find("Item/BaseItemCfg", "物品名", name) == null)
+            {
+                if (p.FindHero(name) == null)
+                    AddHero(s, name, 1);
+                return;
+            }
+            ChangeItem(s, name, type == 0 ? ItemType(name) : type, count);
+        }
+
+        /// <summary>Changes a bag count and pushes the new total of that grid (0 removes it on the client).</summary>
+        static void ChangeItem(Session s, string name, int type, int delta)
+        {
+            Player p = s.Player;
+            int grid = p.Bag.FindIndex(b => b.Name == name);
+            if (grid < 0)
+                grid = p.Bag.Count;
+            BagItem it = p.AddItem(name, type == 0 ? ItemType(name) : type, delta);
+            s.Send("InitPlayerBagBegin", grid, it.Type, name, it.Count);
+        }
+
+        static int ItemType(string name)
+        {
+            return Tables.Int(Tables.Find("Item/BaseItemCfg", "物品名", name), "物品类型", 0);
+        }
+
+        static float Float(Dictionary<string, string> row, string column, float fallback)
+        {
+            string v;
+            float f;
+            if (row != null && row.TryGetValue(column, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f))
+                return f;
+            return fallback;
+        }
+
+        static string Today()
+        {
+            return DateTime.Now.ToString("yyyy-MM-dd");
+        }
+
+        /// <summary>Daily tasks start again each day.</summary>
+        static void NewDay(Player p)
+        {
+            if (p.TaskDate == Today())
+                return;
+            p.TaskDate = Today();
+            p.TaskProgress.Clear();
+            p.TasksReceived.Clear();
+            p.TaskAwardsReceived.Clear();
+        }
+    }
+}
