@@ -22,7 +22,17 @@ namespace GameServer
             // Everything past login needs a logged-in account.
             if (s.User == null && name != "LoginGame" && name != "SDKMILoginGame" && name != "ForceLogin")
                 return;
-            m.Invoke(null, new object[] { s, a });
+            try
+            {
+                if (s.User != null)
+                    RestoreStamina(s);
+                m.Invoke(null, new object[] { s, a });
+            }
+            catch (TargetInvocationException e)
+            {
+                // A request the state or tables cannot answer gets no reply; the server goes on.
+                Console.WriteLine(name + " failed: " + e.InnerException);
+            }
         }
 
         // ---- login ----
@@ -43,7 +53,7 @@ namespace GameServer
             }
             else
             {
-                Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = Store.Template.Copy() };
+                Store.Accounts[user] = NewAccount(md5);
                 Store.Save();
                 s.Send("RegisterSuccess", "注册成功");
             }
@@ -70,7 +80,7 @@ namespace GameServer
             Account acc;
             if (!Store.Accounts.TryGetValue(uid, out acc))
             {
-                Store.Accounts[uid] = new Account { PasswordMD5 = "", Player = Store.Template.Copy() };
+                Store.Accounts[uid] = NewAccount("");
                 Store.Save();
                 s.Send("RegisterSuccess", "注册成功");
             }
@@ -101,6 +111,13 @@ namespace GameServer
             Login(s, user, s.PendingFirstLogin);
         }
 
+        static Account NewAccount(string md5)
+        {
+            Account acc = new Account { PasswordMD5 = md5, Player = Store.Template.Copy() };
+            acc.Player.StaminaTime = Now();
+            return acc;
+        }
+
         static void Login(Session s, string user, bool first)
         {
             s.User = user;
@@ -119,7 +136,8 @@ namespace GameServer
         {
             s.Send("RetPlayerLevel", p.Level, p.Exp);
             s.Send("RetInitUserIntegral", p.Gold, p.Diamond, p.Stamina);
-            s.Send("RetHPReplyTime", (int)(Float(Tables.Find("user/UserValueCfg", "Name", "每次恢复体力时间"), "Value", 6) * 60));
+            RestoreStamina(s);
+            s.Send("RetHPReplyTime", StaminaInterval() - (int)(Now() - p.StaminaTime));
             s.Send("InitBuySkillPointMsg", p.BuySkillPointTimes);
             foreach (Hero h in p.Heroes)
                 s.Send("InitHeroMsgBegin", h.Name, h.Stage, h.Level, h.Exp, h.Star, h.NewMark);
@@ -128,6 +146,11 @@ namespace GameServer
                 foreach (KeyValuePair<int, string> e in h.Equips)
                     s.Send("InitHeroEquipInlayMsgBegin", h.Name, e.Key, e.Value);
             s.Send("InitHeroEquipInlayMsgEnd", "");
+            foreach (KeyValuePair<string, int> sk in p.SkillLevels)
+                s.Send("InitHeroSkillMsgBegin", sk.Key, sk.Value);
+            s.Send("InitHeroSkillMsgEnd", "");
+            foreach (KeyValuePair<string, int> c in p.Counsellors)
+                s.Send("InitCounsellorBegin", c.Key, c.Value);
             for (int i = 0; i < p.Bag.Count; i++)
                 if (p.Bag[i].Count > 0)
                     s.Send("InitPlayerBagBegin", i, p.Bag[i].Type, p.Bag[i].Name, p.Bag[i].Count);
@@ -143,6 +166,7 @@ namespace GameServer
             s.Send("RetFinishedAchievementEnd", "");
             s.Send("RetCollectFinishInfo", true, "", string.Join(",", p.AddupLoginCollected));
             s.Send("RetIsCollectToDay", p.LastCollectDate == Today() ? 1 : 0);
+            SendDayTasks(s);
         }
 
         public static void GetFinishLevel(Session s, object[] a)
@@ -434,6 +458,48 @@ namespace GameServer
             s.Send("ReturnHeroAdvance", true, h.Name, h.Stage);
         }
 
+        /// <summary>Costs a skill point and the UpgradeHeroSkillMoneyCfg gold of the skill's level; uType is the 1-based skill slot.</summary>
+        public static void UpgradeHeroSkillLevel(Session s, object[] a)
+        {
+            Player p = s.Player;
+            string skill = (string)a[1];
+            int slot = (int)a[2] - 1;
+            int level;
+            if (!p.SkillLevels.TryGetValue(skill, out level))
+                level = 1;
+            int cost = Tables.Int(Tables.Find("Fight/Skill/UpgradeHeroSkillMoneyCfg", "技能等级", level.ToString()), "需要金币", 0);
+            if (p.FindHero((string)a[0]) == null || p.SkillPoints < 1 || p.Gold < cost)
+            {
+                s.Send("RetSkillUpgradeMsg", false, slot);
+                return;
+            }
+            p.SkillPoints--;
+            p.Gold -= cost;
+            p.SkillLevels[skill] = level + 1;
+            Store.Save();
+            s.Send("RetAddIntegral", Gold, p.Gold);
+            s.Send("InitHeroSkillMsgBegin", skill, level + 1);
+            s.Send("RetSkillUpgradeMsg", true, slot);
+        }
+
+        /// <summary>Makes the equipment from its EquipComplex materials.</summary>
+        public static void EquipComplex(Session s, object[] a)
+        {
+            Player p = s.Player;
+            string equip = (string)a[0];
+            List<Dictionary<string, string>> parts = Tables.Rows("Item/Equip/EquipComplex").Where(r => r["合成装备名称"] == equip).ToList();
+            if (parts.Count == 0 || parts.Any(r => p.ItemCount(r["材料物品名称"]) < Tables.Int(r, "材料数量", 1)))
+            {
+                s.Send("ReturnEquipComplex", false, "材料不足");
+                return;
+            }
+            foreach (Dictionary<string, string> r in parts)
+                ChangeItem(s, r["材料物品名称"], 0, -Tables.Int(r, "材料数量", 1));
+            ChangeItem(s, equip, 0, 1);
+            Store.Save();
+            s.Send("ReturnEquipComplex", true, equip);
+        }
+
         public static void GM_AddHero(Session s, object[] a)
         {
             string str = (string)a[0];
@@ -578,6 +644,27 @@ namespace GameServer
             s.Send("UpDateHeroMsgEnd", "");
         }
 
+        /// <summary>After a reconnect in battle the client repeats the heroes of the level.</summary>
+        public static void ResetLevelSelectHeros(Session s, object[] a)
+        {
+            s.CurLevel = (string)a[0];
+            s.CurHeroes = (string)a[1];
+        }
+
+        /// <summary>The battle skill items used: comma lists of names and counts, taken from the bag.</summary>
+        public static void UseSkillFort(Session s, object[] a)
+        {
+            string[] items = ((string)a[0]).Split(',');
+            string[] counts = ((string)a[1]).Split(',');
+            for (int i = 0; i < items.Length && i < counts.Length; i++)
+            {
+                int n;
+                if (items[i] != "" && int.TryParse(counts[i], out n) && n > 0)
+                    ChangeItem(s, items[i], 0, -Math.Min(n, s.Player.ItemCount(items[i])));
+            }
+            Store.Save();
+        }
+
         public static void SaveCurLevelStar(Session s, object[] a)
         {
             Player p = s.Player;
@@ -707,6 +794,13 @@ namespace GameServer
         /// <summary>Each DayTaskCfg task: progress, done (1/0), received (1/0); then the DayTaskBoxCfg chests.</summary>
         public static void NeedGetTaskInfo(Session s, object[] a)
         {
+            SendDayTasks(s);
+            if ((bool)a[0])
+                s.Send("RetUpdateTaskInfo", true);
+        }
+
+        static void SendDayTasks(Session s)
+        {
             Player p = s.Player;
             NewDay(p);
             foreach (Dictionary<string, string> r in Tables.Rows("DayTask/DayTaskCfg"))
@@ -724,8 +818,6 @@ namespace GameServer
             }
             s.Send("RetCompleteTaskCount", p.TasksReceived.Count);
             s.Send("RetDayTaskInfoEnd");
-            if ((bool)a[0])
-                s.Send("RetUpdateTaskInfo", true);
         }
 
         public static void DayTaskComplete(Session s, object[] a)
@@ -851,6 +943,11 @@ namespace GameServer
             s.Send("ReturnActivityCount", name, Tables.Int(row, "次数", 0));
         }
 
+        public static void GetCounsellorFightTimes(Session s, object[] a)
+        {
+            s.Send("GetCounsellorFightTimes", s.Player.CounsellorFightTimes);
+        }
+
         // ---- GM ----
 
         /// <summary>"type,amount": type 1 gold, 2 diamonds, 3 stamina.</summary>
@@ -974,6 +1071,39 @@ namespace GameServer
             if (row != null && row.TryGetValue(column, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f))
                 return f;
             return fallback;
+        }
+
+        static long Now()
+        {
+            return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
+        static int StaminaInterval()
+        {
+            return Math.Max(1, (int)(Float(Tables.Find("user/UserValueCfg", "Name", "每次恢复体力时间"), "Value", 6) * 60));
+        }
+
+        /// <summary>
+        /// Stamina comes back by 每次恢复体力数值 every 每次恢复体力时间 minutes (UserValueCfg) up to the
+        /// level's 体力上限 (PlayerLevelHPLimitCfg); above the limit it does not grow.
+        /// </summary>
+        static void RestoreStamina(Session s)
+        {
+            Player p = s.Player;
+            int limit = Tables.Int(Tables.Find("Item/Integral/PlayerLevelHPLimitCfg", "玩家等级", p.Level.ToString()), "体力上限", 0);
+            long ticks = (Now() - p.StaminaTime) / StaminaInterval();
+            if (p.Stamina >= limit)
+            {
+                p.StaminaTime = Now();
+                return;
+            }
+            if (ticks <= 0)
+                return;
+            int add = (int)Float(Tables.Find("user/UserValueCfg", "Name", "每次恢复体力数值"), "Value", 1);
+            p.Stamina = (int)Math.Min(limit, p.Stamina + ticks * add);
+            p.StaminaTime += ticks * StaminaInterval();
+            Store.Save();
+            s.Send("RetAddIntegral", Stamina, p.Stamina);
         }
 
         static string Today()

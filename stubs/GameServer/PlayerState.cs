@@ -39,6 +39,13 @@ namespace GameServer
         public int BuyGoldTimes;
         public int BuyPowerTimes;
         public int BuySkillPointTimes;
+        /// <summary>Unix time (s) the stamina was last restored up to.</summary>
+        public long StaminaTime;
+        public int CounsellorFightTimes;
+        /// <summary>Hero skill levels by skill name (a skill not listed is level 1).</summary>
+        public Dictionary<string, int> SkillLevels = new Dictionary<string, int>();
+        /// <summary>Owned counsellors: id -> level.</summary>
+        public Dictionary<string, int> Counsellors = new Dictionary<string, int>();
         /// <summary>Stars to spend in the star shop (earned as level stars rise).</summary>
         public int Stars;
         public List<Hero> Heroes = new List<Hero>();
