@@ -386,19 +386,22 @@ namespace GameServer
             s.Send("AddNewHeroReturn", added);
         }
 
-        /// <summary>An ActionEventCfg event whose type names a hero adds the hero in its parameter.</summary>
+        /// <summary>A Guide/ActionEvent event adds the heroes named in its 事件参数 (comma list), once per account.</summary>
         public static void ActionEvent(Session s, object[] a)
         {
             string name = (string)a[0];
             Dictionary<string, string> row = Tables.Find("Guide/ActionEvent", "事件名称", name);
-            bool done = false;
-            if (row != null && row["事件类型"].Contains("英雄") && s.Player.FindHero(row["事件参数"]) == null)
+            if (row == null || s.Player.ActionEvents.Contains(name))
             {
-                AddHero(s, row["事件参数"], 1);
-                Store.Save();
-                done = true;
+                s.Send("RetActionEvent", false, name);
+                return;
             }
-            s.Send("RetActionEvent", done, name);
+            s.Player.ActionEvents.Add(name);
+            foreach (string hero in row["事件参数"].Split(','))
+                if (hero != "" && s.Player.FindHero(hero) == null)
+                    AddHero(s, hero, 1);
+            Store.Save();
+            s.Send("RetActionEvent", true, name);
         }
 
         public static void HeroRisingStar(Session s, object[] a)
@@ -751,11 +754,11 @@ namespace GameServer
 
         // ---- card draw (salvage) ----
 
-        /// <summary>Offers the DrawCardCfg cards of the player's level: names joined by ','.</summary>
+        /// <summary>Offers the DrawCardCfg cards of the player's level (names joined by ','), with the draws so far and whether this ten's gift was given.</summary>
         public static void GetRandomCard(Session s, object[] a)
         {
             List<Dictionary<string, string>> cards = DrawCards(s.Player);
-            s.Send("SetRandomCard", string.Join(",", cards.Select(r => r["Name"])), cards.Count, 0);
+            s.Send("SetRandomCard", string.Join(",", cards.Select(r => r["Name"])), s.Player.DrawCount, s.Player.DrawGiftGiven ? 1 : 0);
         }
 
         /// <summary>Consume type 1 takes a salvage ticket, any other the 钻石抽消耗 diamonds; one offered card is won.</summary>
@@ -778,10 +781,37 @@ namespace GameServer
                 s.Send("RetAddIntegral", Diamond, p.Diamond);
             }
             int index = ms_random.Next(cards.Count);
-            Dictionary<string, string> won = cards[index];
-            GiveItem(s, won["Name"], ItemType(won["Name"]), Tables.Int(won, "ItemCount", 1));
+            string won = cards[index]["Name"];
+            GiveItem(s, won, ItemType(won), Tables.Int(cards[index], "ItemCount", 1));
+            if (++p.DrawCount % 10 == 0)
+                p.DrawGiftGiven = false;
             Store.Save();
-            s.Send("ReturnCardInfo", index, won["Type"] == "Hero");
+            s.Send("ReturnCardInfo", index, Tables.Rows("Hero/HeroSoulStoneCfg").Any(r => r["转化灵魂石名"] == won || r["召唤灵魂石名"] == won));
+        }
+
+        /// <summary>Every ten draws a hero of the card list is given once; a hero already owned comes as its 转化灵魂石.</summary>
+        public static void SaveGiveHero(Session s, object[] a)
+        {
+            Player p = s.Player;
+            List<string> heroes = DrawCards(p).Select(r => r["Name"]).Where(n => Tables.Find("Hero/SoldierCfg", "Name", n) != null).ToList();
+            if (p.DrawCount == 0 || p.DrawCount % 10 != 0 || p.DrawGiftGiven || heroes.Count == 0)
+            {
+                s.Send("ReturnGiveInfo", false, false, "", 0);
+                return;
+            }
+            p.DrawGiftGiven = true;
+            string name = heroes[ms_random.Next(heroes.Count)];
+            Hero owned = p.FindHero(name);
+            if (owned == null)
+                AddHero(s, name, 1);
+            else
+            {
+                Dictionary<string, string> row = Tables.Rows("Hero/HeroSoulStoneCfg").FirstOrDefault(r => r["英雄名"] == name && Tables.Int(r, "英雄星级", 0) == owned.Star);
+                if (row != null)
+                    ChangeItem(s, row["转化灵魂石名"], 0, Tables.Int(row, "转化灵魂石数量", 1));
+            }
+            Store.Save();
+            s.Send("ReturnGiveInfo", true, owned != null, name, owned == null ? 1 : owned.Star);
         }
 
         static List<Dictionary<string, string>> DrawCards(Player p)

@@ -42,6 +42,9 @@ namespace GameServer
         /// <summary>Unix time (s) the stamina was last restored up to.</summary>
         public long StaminaTime;
         public int CounsellorFightTimes;
+        /// <summary>Salvage draws so far, and whether the gift of the current ten was given.</summary>
+        public int DrawCount;
+        public bool DrawGiftGiven;
         /// <summary>Hero skill levels by skill name (a skill not listed is level 1).</summary>
         public Dictionary<string, int> SkillLevels = new Dictionary<string, int>();
         /// <summary>Owned counsellors: id -> level.</summary>
@@ -59,6 +62,7 @@ namespace GameServer
         public List<string> AddupLoginCollected = new List<string>();
         public List<string> UsedCDKeys = new List<string>();
         public List<string> ChapterAwards = new List<string>();
+        public List<string> ActionEvents = new List<string>();
         public string LastCollectDate = "";
         /// <summary>Star-shop items bought: TechnologyCfg Index -> Type.</summary>
         public Dictionary<string, string> OwnedTech = new Dictionary<string, string>();
