@@ -25,7 +25,9 @@ namespace GameServer
             try
             {
                 if (s.User != null)
-                    RestoreStamina(s);
+                    NewDay(s.Player);
+                if (s.User != null && RestoreStamina(s.Player))
+                    s.Send("RetAddIntegral", Stamina, s.Player.Stamina);
                 m.Invoke(null, new object[] { s, a });
             }
             catch (TargetInvocationException e)
@@ -39,9 +41,21 @@ namespace GameServer
 
         public static void LoginGame(Session s, object[] a)
         {
-            string user = (string)a[1];
-            string md5 = (string)a[2];
-            bool first = (bool)a[11];
+            Authenticate(s, (string)a[1], (string)a[2], (bool)a[11]);
+        }
+
+        /// <summary>The sign-in service's uid stands for the user name; its session token is not checked.</summary>
+        public static void SDKMILoginGame(Session s, object[] a)
+        {
+            if ((string)a[1] == "")
+                s.Send("SDKLoginFailed", "SDK登录失败");
+            else
+                Authenticate(s, (string)a[1], "", (bool)a[11]);
+        }
+
+        /// <summary>A new user name is registered; a known one needs its password MD5; a user connected elsewhere is asked first.</summary>
+        static void Authenticate(Session s, string user, string md5, bool first)
+        {
             Account acc;
             if (Store.Accounts.TryGetValue(user, out acc))
             {
@@ -66,33 +80,6 @@ namespace GameServer
                 return;
             }
             Login(s, user, first);
-        }
-
-        /// <summary>The sign-in service's uid stands for the user name; its session token is not checked.</summary>
-        public static void SDKMILoginGame(Session s, object[] a)
-        {
-            string uid = (string)a[1];
-            if (uid == "")
-            {
-                s.Send("SDKLoginFailed", "SDK登录失败");
-                return;
-            }
-            Account acc;
-            if (!Store.Accounts.TryGetValue(uid, out acc))
-            {
-                Store.Accounts[uid] = NewAccount("");
-                Store.Save();
-                s.Send("RegisterSuccess", "注册成功");
-            }
-            Session other = Session.FindLoggedIn(uid);
-            if (other != null && other != s)
-            {
-                s.PendingUser = uid;
-                s.PendingFirstLogin = (bool)a[11];
-                s.Send("IfNeedForceLogin", "该账号已在别处登录");
-                return;
-            }
-            Login(s, uid, (bool)a[11]);
         }
 
         /// <summary>The client agreed to take over: the old connection is told to log out.</summary>
@@ -128,15 +115,16 @@ namespace GameServer
                 s.Send("ResumeGame", "");
                 return;
             }
+            NewDay(s.Player);
             PushPlayer(s, s.Player);
             s.Send("EnterGame", "");
         }
 
         static void PushPlayer(Session s, Player p)
         {
+            RestoreStamina(p);
             s.Send("RetPlayerLevel", p.Level, p.Exp);
             s.Send("RetInitUserIntegral", p.Gold, p.Diamond, p.Stamina);
-            RestoreStamina(s);
             s.Send("RetHPReplyTime", StaminaInterval() - (int)(Now() - p.StaminaTime));
             s.Send("InitBuySkillPointMsg", p.BuySkillPointTimes);
             foreach (Hero h in p.Heroes)
@@ -339,10 +327,12 @@ namespace GameServer
             Hero h = p.FindHero((string)a[1]);
             if (h == null || p.ItemCount(name) < 1)
                 return;
-            AddHeroExp(h, Tables.Int(Tables.Find("Item/ItemPropertyCfg", "物品名", name), "物品数据", 0));
+            int preLevel = h.Level, preExp = h.Exp;
+            int add = Tables.Int(Tables.Find("Item/ItemPropertyCfg", "物品名", name), "物品数据", 0);
+            AddHeroExp(p, h, add);
             ChangeItem(s, name, 0, -1);
             Store.Save();
-            s.Send("UpDateHeroExp", h.Name, h.Exp, h.Level, h.Stage, h.Star, 0, h.Star, false);
+            s.Send("UpDateHeroExp", h.Name, preLevel, preExp, h.Level, h.Exp, add, HeroLevelExp(h.Level), true);
         }
 
         public static void GM_AddItem(Session s, object[] a)
@@ -533,17 +523,14 @@ namespace GameServer
                 s.Send("ReturnLevelSceneFailed", "体力不足");
                 return;
             }
-            s.CurLevel = level;
-            s.CurHeroes = (string)a[1];
-            s.AwardRecordId++;
-            s.HeroExpGiven = false;
-            s.Send("ReturnEnterLevelScene", level, s.AwardRecordId);
+            s.Player.CurHeroes = (string)a[1];
+            s.Player.AwardRecordId++;
+            s.Send("ReturnEnterLevelScene", level, s.Player.AwardRecordId);
         }
 
         public static void EnterPVPLevelScene(Session s, object[] a)
         {
-            s.CurLevel = (string)a[0];
-            s.CurHeroes = (string)a[1];
+            s.Player.CurHeroes = (string)a[1];
             s.Send("ReturnEnterPVPLevelScene", (string)a[0]);
         }
 
@@ -625,22 +612,25 @@ namespace GameServer
             s.Send("FightGoldHillAward", gold);
         }
 
-        /// <summary>The heroes that fought the level just won get the 兵种经验 of UserLevelExpCfg, once per record.</summary>
+        /// <summary>
+        /// The heroes that fought the level (sent again as sHeroInfo after a reconnect) get the 兵种经验
+        /// of UserLevelExpCfg, once for the award record of the last level entered.
+        /// </summary>
         public static void UpdateHeroLevelExp(Session s, object[] a)
         {
-            if ((int)a[1] != s.AwardRecordId || s.HeroExpGiven)
-                return;
-            s.HeroExpGiven = true;
             Player p = s.Player;
+            if ((int)a[1] != p.AwardRecordId || p.HeroExpRecord == p.AwardRecordId)
+                return;
+            p.HeroExpRecord = p.AwardRecordId;
             int add = Tables.Int(Tables.Find("user/UserLevelExpCfg", "等级", p.Level.ToString()), "兵种经验", 0);
             s.Send("UpDateHeroMsgBegin");
-            foreach (string name in s.CurHeroes.Split(','))
+            foreach (string name in ((string)a[2] != "" ? (string)a[2] : p.CurHeroes).Split(','))
             {
                 Hero h = p.FindHero(name);
                 if (h == null)
                     continue;
                 int preLevel = h.Level, preExp = h.Exp;
-                AddHeroExp(h, add);
+                AddHeroExp(p, h, add);
                 s.Send("UpDateHeroMsg", h.Name, preLevel, preExp, h.Level, h.Exp, add);
             }
             Store.Save();
@@ -650,8 +640,7 @@ namespace GameServer
         /// <summary>After a reconnect in battle the client repeats the heroes of the level.</summary>
         public static void ResetLevelSelectHeros(Session s, object[] a)
         {
-            s.CurLevel = (string)a[0];
-            s.CurHeroes = (string)a[1];
+            s.Player.CurHeroes = (string)a[1];
         }
 
         /// <summary>The battle skill items used: comma lists of names and counts, taken from the bag.</summary>
@@ -821,7 +810,6 @@ namespace GameServer
 
         // ---- daily tasks, achievements, add-up login, CD keys ----
 
-        /// <summary>Each DayTaskCfg task: progress, done (1/0), received (1/0); then the DayTaskBoxCfg chests.</summary>
         public static void NeedGetTaskInfo(Session s, object[] a)
         {
             SendDayTasks(s);
@@ -829,10 +817,10 @@ namespace GameServer
                 s.Send("RetUpdateTaskInfo", true);
         }
 
+        /// <summary>Each DayTaskCfg task: progress, done (1/0), received (1/0); each DayTaskBoxCfg chest by its task count: reached (1/0), received (1/0).</summary>
         static void SendDayTasks(Session s)
         {
             Player p = s.Player;
-            NewDay(p);
             foreach (Dictionary<string, string> r in Tables.Rows("DayTask/DayTaskCfg"))
             {
                 string name = r["任务名称"];
@@ -844,7 +832,7 @@ namespace GameServer
             for (int i = 0; i < boxes.Count; i++)
             {
                 int n = Tables.Int(boxes[i], "完成数量", 0);
-                s.Send("RetDayTaskAwardInfo", n, p.TaskAwardsReceived.Contains(n) ? 1 : 0, p.TasksReceived.Count >= n ? 1 : 0);
+                s.Send("RetDayTaskAwardInfo", n, p.TasksReceived.Count >= n ? 1 : 0, p.TaskAwardsReceived.Contains(n) ? 1 : 0);
             }
             s.Send("RetCompleteTaskCount", p.TasksReceived.Count);
             s.Send("RetDayTaskInfoEnd");
@@ -857,7 +845,6 @@ namespace GameServer
             Dictionary<string, string> row = Tables.Find("DayTask/DayTaskCfg", "任务名称", name);
             if (row == null)
                 return;
-            NewDay(p);
             int progress;
             p.TaskProgress.TryGetValue(name, out progress);
             p.TaskProgress[name] = progress + 1;
@@ -881,7 +868,7 @@ namespace GameServer
             GiveAward(s, "DayTask/DayTaskAwardCfg", "奖励ID", row["奖励"], "物品名", "物品类型", "物品数量");
             Store.Save();
             s.Send("RetDayTaskReceive", true, name);
-            s.Send("RetCompleteTaskCount", p.TasksReceived.Count);
+            SendDayTasks(s);
         }
 
         public static void DayTaskAwardReceive(Session s, object[] a)
@@ -1038,16 +1025,24 @@ namespace GameServer
             }
         }
 
-        /// <summary>Hero exp; levels follow LevelParametersCfg, no higher than the player's level.</summary>
-        static void AddHeroExp(Hero h, int exp)
+        static int HeroLevelExp(int level)
         {
+            return Tables.Int(Tables.Find("Hero/LevelParametersCfg", "等级", level.ToString()), "升级经验值", 0);
+        }
+
+        /// <summary>Hero exp; levels follow LevelParametersCfg up to the lower of the hero's MaxLevel and the player's level, where exp stops one short of full.</summary>
+        static void AddHeroExp(Player p, Hero h, int exp)
+        {
+            int cap = Math.Min(p.Level, Tables.Int(Tables.Find("Hero/SoldierCfg", "Name", h.Name), "MaxLevel", p.Level));
             h.Exp += exp;
-            while (true)
+            while (HeroLevelExp(h.Level) > 0 && h.Exp >= HeroLevelExp(h.Level))
             {
-                int need = Tables.Int(Tables.Find("Hero/LevelParametersCfg", "等级", h.Level.ToString()), "升级经验值", 0);
-                if (need <= 0 || h.Exp < need || Tables.Find("Hero/LevelParametersCfg", "等级", (h.Level + 1).ToString()) == null)
+                if (h.Level >= cap)
+                {
+                    h.Exp = HeroLevelExp(h.Level) - 1;
                     return;
-                h.Exp -= need;
+                }
+                h.Exp -= HeroLevelExp(h.Level);
                 h.Level++;
             }
         }
@@ -1117,23 +1112,22 @@ namespace GameServer
         /// Stamina comes back by 每次恢复体力数值 every 每次恢复体力时间 minutes (UserValueCfg) up to the
         /// level's 体力上限 (PlayerLevelHPLimitCfg); above the limit it does not grow.
         /// </summary>
-        static void RestoreStamina(Session s)
+        static bool RestoreStamina(Player p)
         {
-            Player p = s.Player;
             int limit = Tables.Int(Tables.Find("Item/Integral/PlayerLevelHPLimitCfg", "玩家等级", p.Level.ToString()), "体力上限", 0);
             long ticks = (Now() - p.StaminaTime) / StaminaInterval();
             if (p.Stamina >= limit)
             {
                 p.StaminaTime = Now();
-                return;
+                return false;
             }
             if (ticks <= 0)
-                return;
+                return false;
             int add = (int)Float(Tables.Find("user/UserValueCfg", "Name", "每次恢复体力数值"), "Value", 1);
             p.Stamina = (int)Math.Min(limit, p.Stamina + ticks * add);
             p.StaminaTime += ticks * StaminaInterval();
             Store.Save();
-            s.Send("RetAddIntegral", Stamina, p.Stamina);
+            return true;
         }
 
         static string Today()
@@ -1141,12 +1135,15 @@ namespace GameServer
             return DateTime.Now.ToString("yyyy-MM-dd");
         }
 
-        /// <summary>Daily tasks start again each day.</summary>
+        /// <summary>Daily tasks and the buy counts start again each day.</summary>
         static void NewDay(Player p)
         {
-            if (p.TaskDate == Today())
+            if (p.Day == Today())
                 return;
-            p.TaskDate = Today();
+            p.Day = Today();
+            p.BuyGoldTimes = 0;
+            p.BuyPowerTimes = 0;
+            p.BuySkillPointTimes = 0;
             p.TaskProgress.Clear();
             p.TasksReceived.Clear();
             p.TaskAwardsReceived.Clear();

@@ -42,6 +42,10 @@ namespace GameServer
         /// <summary>Unix time (s) the stamina was last restored up to.</summary>
         public long StaminaTime;
         public int CounsellorFightTimes;
+        /// <summary>The award record id of the last level entered, the last record whose hero exp was given, and the heroes sent.</summary>
+        public int AwardRecordId;
+        public int HeroExpRecord;
+        public string CurHeroes = "";
         /// <summary>Salvage draws so far, and whether the gift of the current ten was given.</summary>
         public int DrawCount;
         public bool DrawGiftGiven;
@@ -66,7 +70,8 @@ namespace GameServer
         public string LastCollectDate = "";
         /// <summary>Star-shop items bought: TechnologyCfg Index -> Type.</summary>
         public Dictionary<string, string> OwnedTech = new Dictionary<string, string>();
-        public string TaskDate = "";
+        /// <summary>The day (yyyy-MM-dd) the daily counts below belong to.</summary>
+        public string Day = "";
         public Dictionary<string, int> TaskProgress = new Dictionary<string, int>();
         public List<string> TasksReceived = new List<string>();
         public List<int> TaskAwardsReceived = new List<int>();

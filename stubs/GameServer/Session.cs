@@ -24,12 +24,6 @@ namespace GameServer
         /// <summary>A login waiting for ForceLogin because the account is connected elsewhere.</summary>
         public string PendingUser;
         public bool PendingFirstLogin;
-        /// <summary>Award record id handed out by the last ReturnEnterLevelScene.</summary>
-        public int AwardRecordId;
-        public string CurLevel = "";
-        /// <summary>Heroes sent with the last EnterLevelScene, and whether their exp was given.</summary>
-        public string CurHeroes = "";
-        public bool HeroExpGiven;
 
         public Session(TcpClient client)
         {
