@@ -1,0 +1,10 @@
+#!/usr/bin/env bash
+# Starts the game server stand-in in the background, then the Player (the game) in the foreground.
+# Usage: ./start.sh [script]   (commands from the script file, else from standard input)
+cd "$(dirname "$0")"
+dotnet build Game.sln -nologo -v q >/dev/null || exit 1
+dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll &
+server=$!
+trap 'kill $server 2>/dev/null' EXIT
+sleep 1
+dotnet stubs/Player/bin/Debug/net10.0/Player.dll "$@"

@@ -1,2 +1,0 @@
-using Xunit;
-public class Placeholder { [Fact] public void Builds() { Assert.True(true); } }
