@@ -989,6 +989,7 @@ namespace GameServer
             AddPlayerExp(s.Player, (int)a[0]);
             Store.Save();
             s.Send("RetPlayerLevel", s.Player.Level, s.Player.Exp);
+            s.Send("RetAddIntegral", Stamina, s.Player.Stamina);
             s.Send("RetGMMsg", "等级 " + s.Player.Level);
         }
 
