@@ -3,7 +3,7 @@
 # Usage: ./start.sh [script]   (commands from the script file, else from standard input)
 cd "$(dirname "$0")"
 dotnet build Game.sln -nologo -v q >/dev/null || exit 1
-dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll &
+dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll 61000 "${PLAYER_DATA:-.player-data}/server" > server.log 2>&1 &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
 sleep 1
