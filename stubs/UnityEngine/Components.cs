@@ -153,7 +153,7 @@ namespace UnityEngine
         {
             get
             {
-                if (m_states == null)
+                if (m_states == null || (m_states.Count == 0 && clips.Count > 0))
                 {
                     m_states = new List<AnimationState>();
                     foreach (AnimationClip c in clips) if (c != null) AddClip(c, c.name);
