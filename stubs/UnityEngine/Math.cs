@@ -265,12 +265,22 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask m) { return m.value; }
         public static implicit operator LayerMask(int i) { LayerMask m; m.value = i; return m; }
-        static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        // Unity's built-in layers; the project's own layer names (its TagManager is not here) take the user
+        // layers 8..31 in the order they are first asked for, so a name keeps its layer for the whole run.
+        static readonly System.Collections.Generic.List<string> s_names = new System.Collections.Generic.List<string>
+            { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
         public static int NameToLayer(string name)
         {
-            int i = Array.IndexOf(s_names, name);
-            return i;
+            lock (s_names)
+            {
+                int i = s_names.IndexOf(name);
+                if (i >= 0 || string.IsNullOrEmpty(name)) return string.IsNullOrEmpty(name) ? -1 : i;
+                if (s_names.Count >= 32) return -1;
+                s_names.Add(name);
+                return s_names.Count - 1;
+            }
         }
+        public static string LayerToName(int layer) { lock (s_names) return layer >= 0 && layer < s_names.Count ? s_names[layer] : ""; }
     }
 
     public static class Random
