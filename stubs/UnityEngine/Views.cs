@@ -176,7 +176,7 @@ namespace UnityEngine
         {
             CultureInfo ci = CultureInfo.InvariantCulture;
             if (type == typeof(string))
-                return value.Length >= 2 && value[0] == '"' && value[value.Length - 1] == '"' ? value.Substring(1, value.Length - 2) : value;
+                return (value.Length >= 2 && value[0] == '"' && value[value.Length - 1] == '"' ? value.Substring(1, value.Length - 2) : value).Replace("\\n", "\n");
             if (value == "null") return null;
             if (type.IsEnum) return Enum.Parse(type, value, true);
             if (type == typeof(bool)) return bool.Parse(value);
