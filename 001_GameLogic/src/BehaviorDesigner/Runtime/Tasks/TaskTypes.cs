@@ -7,19 +7,8 @@ namespace BehaviorDesigner.Runtime.Tasks
 	/// </summary>
 	public enum TaskSelect
 	{
-		围墙被攻打 = 0,
+		城墙被攻打 = 0,
 		基地被攻打 = 1,
-	}
-
-	/// <summary>
-	/// Inactive is the 0 default for an unset status.
-	/// </summary>
-	public enum TaskStatus
-	{
-		Inactive = 0,
-		Failure = 1,
-		Success = 2,
-		Running = 3,
 	}
 }
 
