@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -36,6 +37,23 @@ namespace UnityEngine
             }
             s_types[name] = found;
             return found;
+        }
+
+        static readonly ConditionalWeakTable<GameObject, List<string>> s_entries = new ConditionalWeakTable<GameObject, List<string>>();
+
+        /// <summary>The entries of a view line that name a class that is not a Component (e.g. a Behavior Designer
+        /// task, which its runtime builds from them), as written: "Type(field=value, ...)". Copies keep them.</summary>
+        public static List<string> Entries(GameObject go) { return s_entries.GetOrCreateValue(go); }
+
+        static bool FindClass(string name)
+        {
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try { types = a.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types; }
+                foreach (Type t in types) if (t != null && t.Name == name && t.IsClass) return true;
+            }
+            return false;
         }
 
         class Line { public int depth; public GameObject go; public List<KeyValuePair<Component, List<KeyValuePair<string, string>>>> comps = new List<KeyValuePair<Component, List<KeyValuePair<string, string>>>>(); }
@@ -88,6 +106,7 @@ namespace UnityEngine
                         int p = c.IndexOf('(');
                         string typeName = p < 0 ? c : c.Substring(0, p);
                         Type type = FindType(typeName);
+                        if (type == null && FindClass(typeName)) { Entries(go).Add(c); continue; }
                         if (type == null) { Debug.LogError(sourceName + ": no component type " + typeName); continue; }
                         Component comp = type == typeof(Transform) ? go.transform : go.GetComponent(type);
                         if (comp == null || comp.GetType() != type) comp = AddAssetComponent(go, type);
@@ -121,7 +140,7 @@ namespace UnityEngine
         }
 
         /// <summary>Splits at sep outside (), [] and quotes.</summary>
-        static List<string> SplitTop(string s, char sep)
+        public static List<string> SplitTop(string s, char sep)
         {
             List<string> res = new List<string>();
             int depth = 0, start = 0;
@@ -248,6 +267,8 @@ namespace UnityEngine
             go.layer = src.layer;
             map[src] = go;
             map[src.transform] = go.transform;
+            List<string> entries;
+            if (s_entries.TryGetValue(src, out entries)) Entries(go).AddRange(entries);
             if (parent != null) go.transform.SetParent(parent, false);
             go.transform.localPosition = src.transform.localPosition;
             go.transform.localRotation = src.transform.localRotation;
