@@ -261,8 +261,6 @@ namespace BehaviorDesigner.Runtime
                 return null;
             }
             task.Owner = behavior;
-            task.gameObject = behavior.gameObject;
-            task.transform = behavior.transform;
             tasks.Add(task);
             if (parent != null)
             {

@@ -1,8 +1,6 @@
 // Stand-in for Behavior Designer's runtime Task: the base of every task in a tree. The runtime
 // (BehaviorManager) calls its virtuals: OnAwake once when the tree loads, OnStart when the task
 // begins, OnUpdate every tick while it runs, OnEnd when it finishes, OnPause when its tree pauses.
-using UnityEngine;
-
 namespace BehaviorDesigner.Runtime.Tasks
 {
     public abstract class Task
@@ -11,9 +9,6 @@ namespace BehaviorDesigner.Runtime.Tasks
         // its soldier slot (1-based). Composites pass them on to children as they are added.
         public bool PlayerTask;
         public int LocalID;
-
-        public GameObject gameObject;
-        public Transform transform;
 
         // Whether the task has started and not yet ended; kept by the runtime.
         internal bool m_bRunning;

@@ -7,7 +7,6 @@ using UnityEngine;
 public class Gesture
 {
     public Vector2 position;
-    public Vector2 deltaPosition;
     public int touchCount;
 }
 
@@ -57,7 +56,7 @@ public class EasyTouch : MonoBehaviour
         Gesture gesture = new Gesture { position = from, touchCount = 1 };
         if (On_TouchStart != null) On_TouchStart(gesture);
         if (On_TouchDown != null) On_TouchDown(gesture);
-        gesture = new Gesture { position = to, deltaPosition = to - from, touchCount = 1 };
+        gesture = new Gesture { position = to, touchCount = 1 };
         if (On_Drag != null) On_Drag(gesture);
         if (On_DragEnd != null) On_DragEnd(gesture);
         if (On_TouchUp != null) On_TouchUp(gesture);
