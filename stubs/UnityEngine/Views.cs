@@ -39,23 +39,6 @@ namespace UnityEngine
             return found;
         }
 
-        static readonly ConditionalWeakTable<GameObject, List<string>> s_entries = new ConditionalWeakTable<GameObject, List<string>>();
-
-        /// <summary>The entries of a view line that name a class that is not a Component (e.g. a Behavior Designer
-        /// task, which its runtime builds from them), as written: "Type(field=value, ...)". Copies keep them.</summary>
-        public static List<string> Entries(GameObject go) { return s_entries.GetOrCreateValue(go); }
-
-        static bool FindClass(string name)
-        {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type[] types;
-                try { types = a.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types; }
-                foreach (Type t in types) if (t != null && t.Name == name && t.IsClass) return true;
-            }
-            return false;
-        }
-
         class Line { public int depth; public GameObject go; public List<KeyValuePair<Component, List<KeyValuePair<string, string>>>> comps = new List<KeyValuePair<Component, List<KeyValuePair<string, string>>>>(); }
 
         /// <summary>Reads a view into an asset GameObject tree (returns its root), binding fields after the whole tree exists.</summary>
@@ -234,6 +217,23 @@ namespace UnityEngine
             }
             Debug.LogError(source + ": can't read a " + type.Name + " from " + value);
             return null;
+        }
+
+        static readonly ConditionalWeakTable<GameObject, List<string>> s_entries = new ConditionalWeakTable<GameObject, List<string>>();
+
+        /// <summary>The entries of a view line that name a class that is not a Component (e.g. a Behavior Designer
+        /// task, which its runtime builds from them), as written: "Type(field=value, ...)". Copies keep them.</summary>
+        public static List<string> Entries(GameObject go) { return s_entries.GetOrCreateValue(go); }
+
+        static bool FindClass(string name)
+        {
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try { types = a.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types; }
+                foreach (Type t in types) if (t != null && t.Name == name && t.IsClass) return true;
+            }
+            return false;
         }
 
         // ---------------------------------------------------------------- copying (Instantiate)
