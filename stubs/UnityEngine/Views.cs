@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -97,6 +98,7 @@ namespace UnityEngine
                         int p = c.IndexOf('(');
                         string typeName = p < 0 ? c : c.Substring(0, p);
                         Type type = FindType(typeName);
+                        if (type == null && FindClass(typeName)) { Entries(go).Add(c); continue; }
                         if (type == null) { Debug.LogError(sourceName + ": no component type " + typeName); continue; }
                         Component comp = type == typeof(Transform) ? go.transform : go.GetComponent(type);
                         if (comp == null || comp.GetType() != type) comp = AddAssetComponent(go, type);
@@ -131,7 +133,7 @@ namespace UnityEngine
         }
 
         /// <summary>Splits at sep outside (), [] and quotes.</summary>
-        static List<string> SplitTop(string s, char sep)
+        public static List<string> SplitTop(string s, char sep)
         {
             List<string> res = new List<string>();
             int depth = 0, start = 0;
@@ -227,6 +229,23 @@ namespace UnityEngine
             return null;
         }
 
+        static readonly ConditionalWeakTable<GameObject, List<string>> s_entries = new ConditionalWeakTable<GameObject, List<string>>();
+
+        /// <summary>The entries of a view line that name a class that is not a Component (e.g. a Behavior Designer
+        /// task, which its runtime builds from them), as written: "Type(field=value, ...)". Copies keep them.</summary>
+        public static List<string> Entries(GameObject go) { return s_entries.GetOrCreateValue(go); }
+
+        static bool FindClass(string name)
+        {
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try { types = a.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types; }
+                foreach (Type t in types) if (t != null && t.Name == name && t.IsClass) return true;
+            }
+            return false;
+        }
+
         // ---------------------------------------------------------------- copying (Instantiate)
 
         /// <summary>Copies a GameObject tree. Components are new instances (their initialisers run, as in Unity)
@@ -258,6 +277,8 @@ namespace UnityEngine
             go.layer = src.layer;
             map[src] = go;
             map[src.transform] = go.transform;
+            List<string> entries;
+            if (s_entries.TryGetValue(src, out entries)) Entries(go).AddRange(entries);
             if (parent != null) go.transform.SetParent(parent, false);
             go.transform.localPosition = src.transform.localPosition;
             go.transform.localRotation = src.transform.localRotation;
