@@ -1,0 +1,31 @@
+// Stand-in for NGUI's TweenAlpha: tweens the alpha of the widget or panel on the object (or the first one below it).
+using UnityEngine;
+
+public class TweenAlpha : UITweener
+{
+    public float from = 1f;
+    public float to = 1f;
+
+    UIRect mRect;
+
+    UIRect rect
+    {
+        get
+        {
+            if (mRect == null)
+            {
+                mRect = GetComponent<UIRect>();
+                if (mRect == null) mRect = GetComponentInChildren<UIRect>();
+            }
+            return mRect;
+        }
+    }
+
+    public float value
+    {
+        get { return rect != null ? rect.alpha : 1f; }
+        set { if (rect != null) rect.alpha = value; }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished) { value = NGUIMath.Lerp(from, to, factor); }
+}

@@ -1,0 +1,62 @@
+// Stand-in for NGUI's UIInput: a text field. It keeps its value and shows it in its label
+// (the label's first text is the hint shown while the value is empty); a new value runs onChange.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIInput : MonoBehaviour
+{
+    static public UIInput current;
+
+    public UILabel label;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    [SerializeField] string mValue = "";
+    string mDefaultText = "";
+    bool mDoInit = true;
+
+    protected void Start() { Init(); }
+
+    void Init()
+    {
+        if (mDoInit && label != null)
+        {
+            mDoInit = false;
+            mDefaultText = label.text;
+        }
+    }
+
+    public string defaultText { get { return mDefaultText; } }
+
+    public string value
+    {
+        get
+        {
+            if (mDoInit) Init();
+            return mValue;
+        }
+        set
+        {
+            if (mDoInit) Init();
+            if (value == null) value = "";
+            if (mValue != value)
+            {
+                mValue = value;
+                UpdateLabel();
+                current = this;
+                EventDelegate.Execute(onChange);
+                current = null;
+            }
+        }
+    }
+
+    public string text
+    {
+        get { return value; }
+        set { this.value = value; }
+    }
+
+    public void UpdateLabel()
+    {
+        if (label != null) label.text = string.IsNullOrEmpty(mValue) ? mDefaultText : mValue;
+    }
+}
