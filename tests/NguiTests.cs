@@ -13,6 +13,21 @@ public class NguiTests
     }
 
     [Fact]
+    public void LoginMessageBox_OkClickedAsThePlayerDoes_ClearsTheMessageAndClosesTheWindows()
+    {
+        Show("Login\n" +
+            "  ServerListWnd\n" +
+            "  MessageBox\n" +
+            "    Label : UILabel(text=未能在本地找到对应的账号记录)\n" +
+            "    OkBtn : SCR_MBOkBtn(_serverListWnd=ServerListWnd, _parent=MessageBox)\n");
+        UILabel message = GameObject.Find("/Login(Clone)/MessageBox/Label").GetComponent<UILabel>();
+        TestHost.Run("click /Login(Clone)/MessageBox/OkBtn");
+        Assert.Equal("", message.text);
+        Assert.DoesNotContain("MessageBox", TestHost.Show());
+        Assert.DoesNotContain("ServerListWnd", TestHost.Show());
+    }
+
+    [Fact]
     public void GridPlacesChildrenByCellSizeWhenRepositionNowIsSet()
     {
         GameObject grid = Show(
