@@ -1,13 +1,16 @@
 // Stand-in for NGUI's UIInput: a text field. It keeps its value and shows it in its label
-// (the label's first text is the hint shown while the value is empty); a new value runs onChange.
+// (the label's first text is the hint shown while the value is empty; a password shows as stars); a new value runs onChange.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
+    public enum InputType { Standard, AutoCorrect, Password }
+
     static public UIInput current;
 
     public UILabel label;
+    public InputType inputType = InputType.Standard;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField] string mValue = "";
@@ -57,6 +60,8 @@ public class UIInput : MonoBehaviour
 
     public void UpdateLabel()
     {
-        if (label != null) label.text = string.IsNullOrEmpty(mValue) ? mDefaultText : mValue;
+        if (label == null) return;
+        if (string.IsNullOrEmpty(mValue)) label.text = mDefaultText;
+        else label.text = inputType == InputType.Password ? new string('*', mValue.Length) : mValue;
     }
 }
