@@ -34,6 +34,12 @@ public class UICamera : MonoBehaviour
 
     protected void OnDisable() { list.Remove(this); }
 
+    // As NGUI's mouse processing: the first UICamera looks each frame at what is under the pointer.
+    protected void Update()
+    {
+        if (list.Count > 0 && list[0] == this && !Raycast(Input.mousePosition, out lastHit)) hoveredObject = null;
+    }
+
     // What a tap at screen point inPos lands on: the nearest enabled collider that a UICamera's ray meets,
     // else the object last tapped at that point while it is still there; the hit is returned in hit.
     static public bool Raycast(Vector3 inPos, out RaycastHit hit)
