@@ -93,6 +93,15 @@ namespace GameEngine.List
             m_nextNode = m_list.First;
         }
 
+        public void Remove(T item)
+        {
+            // Steps past the node that is about to be removed, so the walk goes on from its successor.
+            if (m_nextNode != null && EqualityComparer<T>.Default.Equals(m_nextNode.Value, item))
+            {
+                m_nextNode = m_nextNode.Next;
+            }
+        }
+
         public object Current
         {
             get

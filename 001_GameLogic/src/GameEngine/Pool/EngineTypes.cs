@@ -26,8 +26,3 @@ namespace GameEngine.Threading
 		EThreadType f_ThreadType { get; }
 	}
 }
-
-namespace GameEngine.Tick
-{
-	public delegate void TickDelegate();
-}

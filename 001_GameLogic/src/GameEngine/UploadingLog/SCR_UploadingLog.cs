@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.IO;
 using System.Text;
-using GameEngine.Network;
 using GameLogic;
 using GameEngine;
 using System.Collections.Generic;

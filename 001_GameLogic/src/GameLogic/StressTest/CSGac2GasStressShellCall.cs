@@ -1,4 +1,3 @@
-using GameEngine.NetWork.NPSelf;
 using GameEngine.NetWork.TCP;
 using System;
 using UnityEngine;

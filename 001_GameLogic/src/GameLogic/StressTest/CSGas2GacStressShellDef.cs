@@ -1,5 +1,4 @@
 using System;
-using GameEngine.NetWork.NPSelf;
 using GameEngine.NetWork.TCP;
 
 namespace GameLogic.StressTest

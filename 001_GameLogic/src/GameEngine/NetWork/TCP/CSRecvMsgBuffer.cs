@@ -50,8 +50,9 @@ namespace GameEngine.NetWork.TCP
             if (m_stPool.Count > 0)
             {
                 CSRecvMsgBuffer buffer = m_stPool.Pop();
-                // Reset only rewinds the stream. Bytes left over from a previous owner stay in
-                // memory, but the next Import overwrites from position 0.
+                // Reset rewinds the stream and clears the flag an Import that threw left set.
+                // Bytes left over from a previous owner stay in memory, but the next Import
+                // overwrites from position 0.
                 buffer.Reset();
                 return buffer;
             }
@@ -165,6 +166,7 @@ namespace GameEngine.NetWork.TCP
         public void Reset()
         {
             m_stream.Seek(0, SeekOrigin.Begin);
+            m_bProcessing = false;
         }
 
         public void Close()

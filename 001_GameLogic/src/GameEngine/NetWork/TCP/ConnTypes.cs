@@ -7,6 +7,8 @@ namespace GameEngine.NetWork.TCP
 	{
 		eCC_Main = 0,
 		eCC_Fighter = 1,
+		eCC_Battle = eCC_Fighter,	//战斗服
+		eCC_LS = eCC_Main,			//登录连接
 	}
 
 	public enum EConnState
