@@ -1,5 +1,6 @@
 using GameEngine.NetWork.TCP;
 using GameLogic.Common;
+using GameLogic.Config;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
