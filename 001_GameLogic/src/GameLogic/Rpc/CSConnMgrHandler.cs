@@ -11,7 +11,6 @@ using GameLogic.Scene;
 using GameLogic.Scene.BattleScene;
 using GameLogic.Scene.LoginScene;
 using GameLogic.StressTest;
-using GameLogic.UI.MsgBox;
 using UnityEngine;
 
 namespace GameLogic.Rpc

@@ -12,14 +12,12 @@ using GameLogic.Scene.selectLevelScene.card;
 using GameLogic.Scene.selectLevelScene;
 using GameLogic.Fb;
 using GameLogic.DayTask;
-using GameLogic.Recharge;
 using GameLogic.Item;
 using GameLogic.InitData;
 using GameLogic.Framework;
 using GameLogic.Item.Equip;
 using GameLogic.Item.Hero;
 using GameLogic.Scene.BattleScene.PVP;
-using GameLogic.Counsellor;
 using GameLogic.UI.Activities;
 using GameLogic.Item.UseItem;
 using GameLogic.Scene.BattleScene.Activities;
@@ -30,7 +28,6 @@ using GameLogic.Map;
 using GameLogic.Scene.MainlineScene.AddupLogin;
 using GameLogic.Common;
 using GameLogic.Achievement;
-using GameLogic.CSNetWork.Scripts;
 
 
 namespace GameLogic.Rpc
