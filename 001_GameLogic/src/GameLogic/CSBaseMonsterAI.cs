@@ -1,21 +1,12 @@
-using GameLogic.Skill;
 using GameLogic.ConcretEntity.Monster;
-using GameLogic.Fight.FightStandard;
 using GameLogic.Config;
 using GameLogic.ConcretEntity.Character;
 using UnityEngine;
-using GameLogic.Config.Skill;
 using GameLogic.Scene.BattleScene;
 using GameLogic.Scene;
-using GameLogic.GameLogicUtility;
 using GameLogic.ConcretEntity.Building.Fort;
 using GameEngine.TimeMgr;
-using GameLogic.ExternalParam;
-using GameLogic.Physics;
-using GameLogic.Scene.NavMeshScene;
 using DG.Tweening;
-using GameLogic.Render;
-using GameEngine.Coroutine;
 using GameEngine.Tick;
 using GameLogic.Common;
 

@@ -146,7 +146,7 @@ namespace GameLogic
             /// 创建英雄头上血条
             /// </summary>
             public static void CreateHpBar(int uEntityId, Vector3 titlePos, bool bIsPlayerFort
-                , bool bIsBerserkBuff, string sHeroName, bool bIsPlayer = false
+                , bool bIsBerserkBuff = false, string sHeroName = "", bool bIsPlayer = false
                 , bool bIsSoldier = false, string sType = "", float fSpriteWide = 1f)
             {
                 // All nine arguments are passed on in the declared order. Several are bools or

@@ -14,7 +14,6 @@ using GameLogic.Map;
 using GameLogic.Performance;
 using GameLogic.Scene.BattleScene;
 using GameLogic.Scene.BattleScene.RefreshSoldiers;
-using GameLogic.Skill.SkillBase;
 using GameLogic.SuperMan;
 using UnityEngine;
 using GameLogic;
@@ -30,6 +29,9 @@ namespace GameLogic.AI
         public CSTimeCheckPoint m_timeCheckPoint;    //用来计算每次update的间隔，对此进行某些处理
         protected bool m_bReadyAttack = true;               //是否可以直接攻击
         protected CSCharacter m_ownCharacter;             //英雄模型
+        protected CSCharacter bc { get { return m_ownCharacter; } set { m_ownCharacter = value; } }
+        protected bool bd { get { return m_bReadyAttack; } set { m_bReadyAttack = value; } }
+        protected float be { get { return m_fCheckTargetTime; } set { m_fCheckTargetTime = value; } }
         protected bool m_bCanMove = true;       //给子类使用的可否移动标志
         
         protected bool m_bTransAttack;          //是否有动画变换方式，传送门用
@@ -528,7 +530,7 @@ namespace GameLogic.AI
                 CSSuperMan.ms_Instance.f_bIsDebuff = false;
                 if (CSSuperMan.ms_Instance.f_bIsAuto == false)
                 {
-                    CSSuperMan.ms_Instance.ChangeSuperState(false);
+                    CSSuperMan.ms_Instance.ChangeSuperState(false, false);
                 }
             }
         }

@@ -9,7 +9,6 @@ using GameLogic.Fight.Sufferer;
 using GameLogic.Framework;
 using GameLogic.InitData;
 using GameLogic.Scene.BattleScene;
-using GameLogic.Sound;
 using System.Collections.Generic;
 using UnityEngine;
 

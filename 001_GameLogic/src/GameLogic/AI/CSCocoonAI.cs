@@ -7,7 +7,6 @@ using GameLogic.InitData;
 using GameEngine.Tick;
 using GameLogic.Movement;
 using GameLogic.Common;
-using GameLogic.Scene.BattleScene.EventAction;
 using GameLogic.Config;
 
 namespace GameLogic.AI

@@ -5,7 +5,6 @@ using GameLogic.ConcretEntity.Character;
 using GameLogic.Fight.Attacker;
 using GameLogic.Fight.MagicEffect;
 using GameLogic.Fight.Sufferer;
-using GameLogic.Motion.Physical;
 using GameLogic.Scene.BattleScene;
 using UnityEngine;
 

@@ -7,9 +7,7 @@ using GameLogic.InitData;
 using GameEngine.Tick;
 using GameLogic.Movement;
 using GameLogic.Common;
-using GameLogic.Scene.BattleScene.EventAction;
 using GameLogic.Config;
-using GameLogic.Scene.BattleScene.Event;
 
 namespace GameLogic.AI
 {

@@ -5,8 +5,6 @@ using GameLogic.Config;
 using UnityEngine;
 using GameLogic.InitData;
 using GameEngine.TimeMgr;
-using GameLogic.AI.AttackTarget;
-using GameLogic.AI.AttackPos;
 
 namespace GameLogic.AI
 {

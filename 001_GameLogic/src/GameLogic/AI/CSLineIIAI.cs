@@ -1,6 +1,4 @@
 using GameEngine.Pool;
-using GameEngine.Scene;
-using GameEngine.Source.Common;
 using GameEngine.Tick;
 using GameLogic.Common;
 using GameLogic.Config;
@@ -11,8 +9,6 @@ using GameLogic.Fight.Sufferer;
 using UnityEngine;
 using GameLogic.Framework;
 using GameLogic.Scene.BattleScene;
-using GameLogic.ConcretEntity.Spawner;
-using GameEngine.Other;
 using GameLogic.InitData;
 
 namespace GameLogic.AI

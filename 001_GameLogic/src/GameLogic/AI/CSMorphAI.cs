@@ -1,4 +1,3 @@
-using GameEngine.Scene;
 using GameLogic.Common;
 using GameLogic.ConcretEntity.Character;
 using GameLogic.Fight.Attacker;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using GameLogic.Fight.MagicEffect;
 using GameLogic.Scene.BattleScene;
 using GameLogic.Scene.BattleScene.RefreshSoldiers;
-using GameEngine.Scene;
 using GameLogic.Scene;
 using GameLogic.Framework;
 

@@ -6,7 +6,6 @@ using GameLogic.InitData;
 using GameEngine.Tick;
 using GameLogic.Scene.BattleScene;
 using GameLogic.Scene.BattleScene.Update;
-using GameLogic.Scene.BattleScene.EventAction;
 using GameEngine.TimeMgr;
 
 namespace GameLogic.AI

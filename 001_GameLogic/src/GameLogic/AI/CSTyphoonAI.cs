@@ -1,7 +1,6 @@
 using UnityEngine;
 using GameEngine.Tick;
 using GameLogic.AI.CheckTarget;
-using GameLogic.Fight.FightStandard;
 using GameLogic.Fight.Attacker;
 using GameLogic.Scene.BattleScene;
 

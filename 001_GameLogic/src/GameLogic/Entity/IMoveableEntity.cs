@@ -1,7 +1,5 @@
 using UnityEngine;
-using GameLogic.Fight.Skill;
 using GameLogic.Fight.Attacker;
-using GameLogic.GameEngine.Config;
 
 namespace GameLogic.Entity
 {

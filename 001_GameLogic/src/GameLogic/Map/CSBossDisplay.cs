@@ -1,14 +1,11 @@
 using System;
 
-using GameEngine.NetEngine;
 using GameLogic.Rpc;
 using GameLogic.Config;
 using GameLogic.Common;
-using GameLogic.Gac2Gas;
 using GameLogic.Scene;
 
 using Object = UnityEngine.Object;
-using GameLogic.Equipment;
 
 namespace GameLogic.Map
 {

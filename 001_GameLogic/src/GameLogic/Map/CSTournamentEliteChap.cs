@@ -7,8 +7,6 @@ using GameLogic.Rpc;
 
 using Object = UnityEngine.Object;
 using GameLogic.Scene;
-using GameLogic.Natural;
-using GameLogic.NPC;
 
 namespace GameLogic.Map
 {

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using GameLogic.ConcretEntity.Building.Wall;
 using GameLogic.ConcretEntity.Building.Fort;
 using GameLogic.Guide;
+using GameLogic.UI.Demo2Scene.Guide;
 using GameEngine.Tick;
 using GameLogic.UI;
 using GameLogic.UI.RoadSignAndMiniMap;

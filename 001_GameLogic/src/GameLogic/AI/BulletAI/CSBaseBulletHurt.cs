@@ -488,6 +488,18 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
 
         protected CSBaseAttacker m_attacker;
 
+        protected CSBaseAttacker bh { get { return m_attacker; } }
+
+        protected CSBaseAttacker m_CSAttacker { get { return m_attacker; } }
+
+        protected CSBaseAttacker m_actor { get { return m_attacker; } }
+
+        protected CSCharacter bi { get { return m_character; } }
+
+        protected CSCharacter m_AIContor { get { return m_character; } }
+
+        protected string bj { get { return m_sSkillName; } }
+
         protected CSCharacter m_character;
 
         protected string m_sSkillName;

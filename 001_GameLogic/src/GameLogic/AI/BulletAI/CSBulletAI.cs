@@ -2,7 +2,6 @@ using GameLogic.Scene.BattleScene;
 using GameEngine.Tick;
 using GameLogic.Fight.MagicEffect;
 using GameLogic.ConcretEntity.Character;
-using GameLogic.ConcretEntity.Building.Tower;
 using GameLogic.Config;
 using GameLogic.Scene;
 using GameLogic.ConcretEntity.Bullet;

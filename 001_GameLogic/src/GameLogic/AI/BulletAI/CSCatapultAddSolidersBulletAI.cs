@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using GameLogic.ConcretEntity.Bullet;
 using GameLogic.ConcretEntity.Character;
-using GameLogic.Common.WwiseAudio;
 using GameLogic.Common.Audio;
 using GameLogic.Fight.MagicEffect;
 using GameLogic.Scene.BattleScene;
-using GameLogic.Config.Random;
 using GameLogic.Config;
 using GameLogic.Scene;
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using GameLogic.ConcretEntity.Bullet;
 using GameLogic.Scene.BattleScene;
 using GameLogic.Config;
-using GameEngine.Algorithm;
-using GameLogic.Common.WwiseAudio;
 using GameLogic.Common.Audio;
 using GameLogic.Fight.MagicEffect;
 

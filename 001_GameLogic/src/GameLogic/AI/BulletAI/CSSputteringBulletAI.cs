@@ -1,7 +1,6 @@
 using UnityEngine;
 using GameEngine.TimeMgr;
 using GameLogic.ConcretEntity.Bullet;
-using GameLogic.Common.WwiseAudio;
 using GameLogic.Common.Audio;
 using GameLogic.Fight.MagicEffect;
 using GameLogic.Config;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameLogic.ConcretEntity.Bullet;
-using GameLogic.Common.WwiseAudio;
 using GameLogic.Common.Audio;
 using GameLogic.Fight.MagicEffect;
 using GameLogic.Scene.BattleScene;

@@ -3,16 +3,13 @@ using System.Collections.Generic;
 using GameLogic.Config;
 using GameLogic.Scene.BattleScene;
 using GameLogic.ConcretEntity.Character;
-using GameLogic.Fight.FightStandard;
 using GameLogic.Scene;
 using GameEngine.TimeMgr;
 using GameLogic.Common;
-using GameLogic.GameLogicUtility;
 using GameLogic.Fight.Attacker;
 using GameLogic.ConcretEntity.Building.Mine;
 using GameLogic.Framework;
 using GameLogic.Guide;
-using GameLogic.ExternalParam;
 using GameEngine.Tick;
 
 namespace GameLogic.AI.GatherAI

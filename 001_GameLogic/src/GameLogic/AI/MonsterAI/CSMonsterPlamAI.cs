@@ -4,7 +4,6 @@ using UnityEngine;
 using GameLogic.Common;
 using GameEngine.Pool;
 using GameEngine.Tick;
-using GameLogic.Scene.FightScene;
 using GameLogic.Config;
 
 namespace GameLogic.AI.MonsterAI

@@ -5,7 +5,6 @@ using GameLogic.Config;
 using GameLogic.Entity;
 using GameLogic.Fight.Attacker;
 using GameLogic.Fight.Sufferer;
-using GameLogic.Scene.BattleScene.EventAction;
 using GameLogic.Scene.BattleScene.Update;
 using GameLogic.AI.BulletAI;
 using GameLogic.AI;

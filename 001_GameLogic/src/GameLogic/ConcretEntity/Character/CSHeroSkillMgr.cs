@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using GameLogic.Config;
 using GameLogic.InitData;
 using GameLogic.Fight.Sufferer;
-using GameLogic.Effect;
 using GameLogic.Scene;
 using GameLogic.SuperMan;
 

@@ -44,6 +44,9 @@ namespace GameLogic.ConcretEntity.Character
 		eAS_Back = 33,
 		eAS_Over = 34,
 		eAS_Start = 35,
+		eAS_RunToStand = 36,
+		// Moving is the run action.
+		eAS_Move = eAS_Run01,
 	}
 
 	/// <summary>
@@ -156,5 +159,16 @@ namespace GameLogic.ConcretEntity.Character.Property
 		eP_HurtRange = 7,
 		eP_HurtAngle = 8,
 		eP_HurtCount = 9,
+		// Names the property tables load under; each is the same key as the eP_ value it fills.
+		CritRate = eP_PhyCrit,
+		AttackTimeInterval = eP_AttackSpeed,
+		MoveSpeed = eP_MoveSpeed,
+		RangeMax = eP_AttackRange,
+		TriggerRange = eP_HurtRange,
+		TriggerAngle = eP_HurtAngle,
+		TriggerNum = eP_HurtCount,
+		HpMax_Fix = eP_MaxHp,
+		Attack_Physic_Fix = eP_ATK,
+		Defence_Physic_Fix = eP_Avoid,
 	}
 }

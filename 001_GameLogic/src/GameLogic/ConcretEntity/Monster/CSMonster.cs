@@ -1,15 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameLogic.ConcretEntity.Buffs;
 using GameLogic.Scene.BattleScene;
 using GameLogic.ConcretEntity.Character;
 using GameLogic.Fight.Attacker;
 using GameLogic.ConcretEntity.Monster.AttackRule;
 using GameLogic.Config;
-using GameLogic.Animations;
-using GameLogic.Scene.BattleScene.Soliders.SoliderAI;
-using GameLogic.Fight.Damage;
-using Assets.Scripts.Framework;
 using GameLogic.Framework;
 using GameEngine;
 namespace GameLogic.ConcretEntity.Monster

@@ -10,7 +10,6 @@ using GameLogic.Common;
 using GameLogic.AI;
 using GameLogic.Fight.MagicEffect;
 using GameLogic.Fight.Sufferer;
-using GameLogic.ConcretEntity.Item;
 using GameLogic.ConcretEntity.Character;
 
 namespace GameLogic.Fight.Attacker

@@ -1,7 +1,5 @@
 using UnityEngine;
-using GameEngine.Utility;
 using GameEngine.Tick;
-using GameLogic.Fight.Buff;
 using GameLogic.Fight.Sufferer;
 using GameLogic.ConcretEntity.Character;
 using GameLogic.Config;

@@ -1,8 +1,5 @@
-using GameLogic.GameEngine.Config;
 using GameLogic.Entity;
-using GameLogic.Fight.Skill;
 using GameLogic.Fight.Sufferer;
-using GameLogic.Fight.SkillInstance;
 using UnityEngine;
 
 namespace GameLogic.Fight.Attacker

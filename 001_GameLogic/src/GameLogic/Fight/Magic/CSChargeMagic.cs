@@ -1,10 +1,8 @@
-using ConcretEntity;
 using GameEngine.TimeMgr;
 using GameLogic.Fight.Sufferer;
 using GameLogic.Scene.BattleScene.Update;
 using UnityEngine;
 using GameLogic.ConcretEntity.Character;
-using ConcretEntity.Sufferer;
 
 namespace GameLogic.Fight.Magic
 {

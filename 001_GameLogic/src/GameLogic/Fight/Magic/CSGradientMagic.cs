@@ -1,4 +1,3 @@
-using ConcretEntity;
 using GameLogic.Fight.MagicOp.MOP;
 using GameEngine.Pool;
 using GameLogic.Config;

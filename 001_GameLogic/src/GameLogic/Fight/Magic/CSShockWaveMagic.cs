@@ -1,5 +1,3 @@
-using ConcretEntity;
-using Framework;
 using GameEngine.Polygon;
 using GameEngine.TimeMgr;
 using GameEngine.Tick;
@@ -13,7 +11,6 @@ using GameLogic.Scene.BattleScene;
 using GameLogic.Scene.BattleScene.Update;
 using UnityEngine;
 using System.Collections.Generic;
-using ConcretEntity.Sufferer;
 
 namespace GameLogic.Fight.Magic
 {
@@ -114,13 +111,12 @@ namespace GameLogic.Fight.Magic
         {
             Vector3 vDir = new Vector3(dir.z, dir.y, -dir.x);
             Vector3[] pos = new Vector3[4];
-            // The corners run 0, 1, 2, 3, which is not in order around the rectangle, so the
-            // polygon test receives them in that order.
+            // The corners run 0, 1, 2, 3 in order around the rectangle, as the polygon test needs.
             pos[0] = startPos + vDir.normalized * cfg.scope / 2;
             pos[1] = startPos - vDir.normalized * cfg.scope / 2;
 
-            pos[2] = pos[0] + dir.normalized * cfg.range;
-            pos[3] = pos[1] + dir.normalized * cfg.range;
+            pos[3] = pos[0] + dir.normalized * cfg.range;
+            pos[2] = pos[1] + dir.normalized * cfg.range;
 
             for(int i = 0; i < m_targetTeam.f_lstFloorMembers.Count; i++)
             {

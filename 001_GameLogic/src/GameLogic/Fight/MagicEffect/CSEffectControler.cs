@@ -75,7 +75,7 @@ namespace GameLogic.Fight.MagicEffect
         /// Spawns a pooled effect and then enforces both caps. Returns null for Base effects in pvp
         /// fields, or when the prefab can't be created.
         /// </summary>
-        public static GameObject CreateParticleEffect(string sMainName, Vector3 pos, float fDestoryTime = 1f, float fScale = 1f, bool bIsBind = false, GameObject goBone = null, Quaternion rotation = new Quaternion(), bool bIsLoop = false, bool bIsFollow = false, bool bFromCfg = true, bool bAutoDestroy = true)
+        public static GameObject CreateParticleEffect(string sMainName, Vector3 pos = new Vector3(), float fDestoryTime = 1f, float fScale = 1f, bool bIsBind = false, GameObject goBone = null, Quaternion rotation = new Quaternion(), bool bIsLoop = false, bool bIsFollow = false, bool bFromCfg = true, bool bAutoDestroy = true)
         {
             if (CSSceneMgr.f_sCurFieldId.Contains("pvp") && sMainName.Contains("Base"))
                 return (GameObject)null;

@@ -2,8 +2,6 @@ using UnityEngine;
 using GameLogic;
 using GameLogic.Fight.Attacker;
 using GameLogic.Fight.Sufferer;
-using GameLogic.Config.Bullet;
-using GameLogic.ConcretEntity.Bullet.CSBullet;
 using GameLogic.ConcretEntity.Character;
 namespace GameLogic.Fight.MagicOp
 {

@@ -2,12 +2,10 @@ using UnityEngine;
 using GameEngine.Pool;
 using GameLogic.Common;
 using GameLogic.Fight.MagicEffect;
-using GameLogic.Common.Resource;
 using GameLogic.ConcretEntity.Bullet;
 using GameLogic.Config;
 using GameLogic.InitData;
 using GameLogic.Scene.BattleScene;
-using GameLogic.Scene.BattleScene.Result;
 using GameLogic.Fight.Sufferer;
 using GameLogic.ConcretEntity.Character;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameLogic.Common.Resource;
 using GameLogic.ConcretEntity.Character;
 using GameLogic.Map;
 using GameLogic.Scene.BattleScene.Update;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameLogic.Common.Resource;
 using GameLogic.ConcretEntity.Character;
 using GameLogic.Map;
 using GameLogic.Scene.BattleScene.Update;
@@ -9,7 +8,6 @@ using GameLogic.Config;
 using GameLogic.Common;
 using GameLogic.InitData;
 using GameLogic.Scene.BattleScene;
-using GameLogic.ConcretEntity.Character.AI;
 
 namespace GameLogic.Fight.MagicOp
 {

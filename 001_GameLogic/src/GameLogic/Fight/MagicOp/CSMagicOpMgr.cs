@@ -1,9 +1,4 @@
 using GameLogic.Fight.MagicOp.MOP;
-using GameLogic.Fight.MagicOp.MOP.DelaySkillOper;
-using GameLogic.Fight.MagicOp.MOP.Dot;
-using GameLogic.Fight.MagicOp.MOP.MagicForPve;
-using GameLogic.Fight.MagicOp.MOP.RaiseSlug;
-using GameLogic.Fight.MagicOp.MOP.TackleMagic;
 using GameLogic.Fight.Sufferer;
 using System.Collections.Generic;
 using UnityEngine;

@@ -9,8 +9,6 @@ using GameLogic.Fight.Sufferer;
 using GameLogic.Fight.MagicEffect;
 using GameEngine.Pool;
 using GameLogic.ConcretEntity.Character;
-using GameLogic.ConcretEntity.CSEntity;
-using GameLogic.ConcretEntity.Gun;
 using GameLogic.ConcretEntity.Building.Fort;
 using GameLogic.Common.Audio;
 

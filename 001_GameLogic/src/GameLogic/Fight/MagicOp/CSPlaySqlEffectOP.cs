@@ -10,8 +10,6 @@ using GameLogic.Fight.Sufferer;
 using GameLogic.Fight.MagicEffect;
 using GameEngine.Pool;
 using GameLogic.ConcretEntity.Character;
-using GameLogic.ConcretEntity.Gun;
-using GameLogic.ConcretEntity.CSEntity;
 using GameLogic.ConcretEntity.Building.Fort;
 
 namespace GameLogic.Fight.MagicOp

@@ -1,19 +1,12 @@
 using GameLogic.Fight.Sufferer;
 using GameLogic.Entity;
-using GameLogic.Fight.Skill;
 using GameLogic.Fight.Attacker;
-using GameLogic.Fight.SkillInstance;
-using GameLogic.GameEngine.Config;
 using GameLogic.ConcretEntity;
 using GameLogic.ConcretEntity.Character;
 using GameLogic.ConcretEntity.Building;
 using GameLogic.ConcretEntity.Monster;
 using GameLogic.Scene.BattleScene;
-using GameLogic.GameEngine.Component.EntityManager;
-using GameLogic.Protocol;
 using UnityEngine;
-using GameEngine.DataStructure;
-using GameLogic.Config.Skill;
 
 namespace GameLogic.Fight.PassiveSkillOp
 {

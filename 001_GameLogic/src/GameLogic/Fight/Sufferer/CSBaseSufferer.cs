@@ -42,6 +42,9 @@ namespace GameLogic.Fight.Sufferer
         /// 阵营
         /// </summary>
         protected CSTeam bg;
+        protected CSTeam m_team { get { return bg; } set { bg = value; } }
+        protected CSTeam m_ownTeam { get { return bg; } set { bg = value; } }
+        protected bool m_bIsPlayer { get { return bf; } set { bf = value; } }
         /// <summary>
         /// 攻击目标阵营
         /// </summary>
@@ -396,8 +399,8 @@ namespace GameLogic.Fight.Sufferer
         /// while a knock-back is still running.
         /// </summary>
         public void Death(
-            Vector3 vecDir, 
-            Vector3 vecPos,
+            Vector3 vecDir = new Vector3(), 
+            Vector3 vecPos = new Vector3(),
             bool bPlayAction = true,
             bool bSetNeutrality = true,
             bool bBattleShow = false,

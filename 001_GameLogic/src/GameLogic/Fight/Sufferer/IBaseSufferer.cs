@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameLogic.GameEngine.Config;
 using GameLogic.Entity;
 using UnityEngine;
 

@@ -23,6 +23,9 @@ namespace GameLogic.Scene.BattleScene
         eCAS_UnLockCamp,//开营地
         eCAS_AttackHero,//锁定英雄石石
         eCAS_ViewAttackandDefenance,//查看攻防
+        eCAS_HorizontalShockWave,//横向冲击波
+        eCAS_Default,//冲击波结束
+        eCAS_Freeze,//定住
         eCAS_Max,
     }
 

@@ -14,6 +14,7 @@ using GameLogic.Scene.BattleScene.RefreshSoldiers.PlayerRefreshSoldiers;
 using GameLogic.ConcretEntity.Building.Wall;
 using GameLogic.ConcretEntity.Bullet;
 using GameLogic.Guide;
+using GameLogic.UI.Demo2Scene.Guide;
 using GameLogic.Buff;
 using GameLogic.Scene.BattleScene.TaskGoal;
 using GameLogic.UI.RoadSignAndMiniMap;

@@ -1,8 +1,4 @@
 using UnityEngine;
-using GameLogic.GameEngine.Config;
-using GameLogic.ConcretEntity.Camp;
-using GameEngine.Utility;
-using GameLogic.ConcretEntity.ObjectPools;
 
 namespace GameLogic.Scene.BattleScene
 {
@@ -17,5 +13,7 @@ namespace GameLogic.Scene.BattleScene
         ecs_CanUnLock,
         ecs_NeedLevel,
         ecs_NeedMp,
+        // The camp is open: the name the behaviour tree checks for an unlocked camp.
+        Lib_Open = ecs_UnLock,
     }
 }

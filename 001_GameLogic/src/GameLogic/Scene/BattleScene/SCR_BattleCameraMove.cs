@@ -1,16 +1,13 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using GameEngine.Utility;
 using GameEngine.TimeMgr;
 
 
 using GameLogic.Framework;
 using GameLogic.Config;
-using GameLogic.Fight.Damage;
 using GameLogic.Fight.Sufferer;
 using GameLogic.ConcretEntity.Character;
-using GameLogic.Fight.Attack;
 
 namespace GameLogic.Scene.BattleScene
 {

@@ -1,22 +1,18 @@
 using System;
 using System.Collections.Generic;
-using GameLogic.Address;
 using GameLogic.ConcretEntity.Character;
 using GameLogic.Config;
 using GameLogic.Scene.BattleScene;
 using GameLogic.Common;
 using GameLogic.Framework;
 using UnityEngine;
-using GameLogic.Fight.DebuffEffect;
 using GameLogic.ConcretEntity.Building.Wall;
 using Object = UnityEngine.Object;
 using GameLogic.Fight.Attacker;
 using GameLogic.Fight.MagicOp;
-using GameLogic.Fight.Magic.LaneChange;
 using GameLogic.Fight.MagicEffect;
-using GameLogic.Term;
-using GameLogic.Common.Statistic;
 using GameLogic.AI;
+using GameLogic.ConcretEntity.Character.AttackRule;
 
 namespace GameLogic.ConcretEntity.Building.Building
 {
@@ -85,7 +81,7 @@ namespace GameLogic.ConcretEntity.Building.Building
             {
                 m_ai.StopAI();
             }
-            m_building.DestroyBuilding();
+            m_building.DestroyBuilding(0.0f);
 
             DestroyHouseBtn();//销毁钻石加速按钮 恢复
 

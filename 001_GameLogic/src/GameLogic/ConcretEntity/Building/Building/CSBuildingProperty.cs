@@ -1,15 +1,12 @@
 using UnityEngine;
-using GameEngine.Utility;
 using GameEngine.Tick;
 using GameLogic.Config;
 using GameLogic.Common;
 using GameLogic.Entity;
-using GameLogic.AI.TargetStateMachine;
 using GameLogic.Fight.Attacker;
 using GameLogic.UI;
 using GameLogic.Fight.Sufferer;
 using Pathfinding;
-using GameLogic.UI.Hurt;
 using GameLogic.Scene.BattleScene;
 using GameLogic.ConcretEntity.Building.Wall;
 

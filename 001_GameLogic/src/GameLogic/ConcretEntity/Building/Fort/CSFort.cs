@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameEngine.Framework;
 using GameEngine.Tick;
 using UnityEngine;
 using GameEngine.TimeMgr;
@@ -8,11 +7,6 @@ using GameLogic.Framework;
 using GameLogic.Scene.BattleScene;
 using GameLogic.Scene.BattleScene.Update;
 using GameLogic.Scene;
-using GameLogic.ConcretEntity.MapEntity;
-using GameLogic.Scene.BattleScene.SceneBything;
-using GameLogic.Scene.BattleScene.SceneBything.AbsSceneThing;
-using GameLogic.Gameplay.Scenes.SceneBything;
-using GameLogic.Gameplay.UI;
 using GameLogic.ConcretEntity.Character;
 using GameLogic.Common;
 using GameLogic.Config;

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameEngine.Utility;
 using GameEngine.Tick;
 using GameLogic.Config;
 using GameLogic.Common;
 using GameLogic.Entity;
-using GameLogic.AI.TargetStateMachine;
 using GameLogic.Fight.Sufferer;
 using GameLogic.ConcretEntity.Character;
 using GameLogic.Scene.BattleScene;

@@ -5,8 +5,6 @@ using GameLogic.Fight.Sufferer;
 using GameLogic.Common;
 using GameLogic.Scene.BattleScene;
 using GameLogic.UI;
-using GameLogic.Scene.GameScene;
-using GameLogic.ConcretEntity.Character.CharacterStateMachine;
 
 namespace GameLogic.ConcretEntity.Character.AttackRule
 {
@@ -23,7 +21,7 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
         public CSAniAttackReplacementRule(CSBaseAttacker character)
             : base(character)
         {
-            m_sSkillName = m_attacker.f_sSkillName;
+            m_sSkillName = m_character.f_sSkillName;
         }
 
         protected override void Attack()
@@ -35,7 +33,7 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
             // Only non-hero enemy targets can trigger the replacement, and only when the skill
             // check passes; everything else uses the normal attack.
             if (m_attacker.f_target.f_suffererType == "敌人" && m_attacker.f_target.GetModelName() != "英雄" 
-                && CSHeroSkillMgr.CheckPlaySkill(m_sSkillName, m_attacker, m_attacker.f_target))
+                && CSHeroSkillMgr.CheckPlaySkill(m_sSkillName, m_character, m_attacker.f_target))
             // 替换冰欢攻击动作
             {
                 CSCharacter character = m_actor as CSCharacter;
@@ -45,7 +43,7 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
                 {
                     goRC = m_goReplacement.AddComponent<SCR_CharacterReplace>();
                 }
-                goRC.Init(character,"Hero13A");
+                goRC.Init(character,"Hero13A", 2);
                 // The wait length comes from the skill clip, not the attack clip, because the
                 // replacement plays the skill motion.
                 m_fAnilength = character.GetClipLength(EActionState.eAS_Skill01);

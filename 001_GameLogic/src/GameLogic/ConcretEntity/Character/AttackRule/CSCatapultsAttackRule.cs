@@ -1,6 +1,5 @@
 using GameEngine.Pool;
 using GameLogic.AI.CheckTarget;
-using GameLogic.ConcretEntity.Character.AI.StateControl.ActionAI;
 using GameLogic.ConcretEntity.Character.Property;
 using GameLogic.Fight.Attacker;
 using GameLogic.Fight.MagicEffect;

@@ -1,4 +1,3 @@
-using GameLogic.ConcretEntity.Character.AI.StateControl.ActionAI;
 using GameLogic.Fight.Attacker;
 using UnityEngine;
 

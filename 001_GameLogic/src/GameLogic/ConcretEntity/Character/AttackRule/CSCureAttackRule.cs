@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameEngine.Tick;
-using GameLogic.ConcretEntity.Character.CharacterStateMachine;
 using GameLogic.Scene.BattleScene;
 using GameLogic.Common;
 using GameLogic.UI;
-using GameLogic.Fight.Buff;
 using GameLogic.AI.CheckTarget;
 using GameLogic.Fight.MagicEffect;
 using GameLogic.Fight.Attacker;
@@ -19,6 +17,7 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
         CSCharacter m_character;                     //攻击者
         private CSTick m_tick;
         private CSTick m_tickSkill;
+        private float m_fCureCD;
         List<CSBaseSufferer> m_lstTarget = new List<CSBaseSufferer>();
 
         public CSCureAttackRule(CSBaseAttacker character)

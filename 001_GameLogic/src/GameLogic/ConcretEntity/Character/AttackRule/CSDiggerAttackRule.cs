@@ -8,7 +8,6 @@ using GameLogic.ConcretEntity.Character;
 using GameLogic.ConcretEntity.Monster;
 using GameLogic.Fight.Attacker;
 using GameLogic.Fight.MagicEffect;
-using GameLogic.ResourcesManager;
 using GameLogic.Scene;
 using GameLogic.Scene.BattleScene;
 using GameLogic.Scene.BattleScene.Update;

@@ -4,7 +4,6 @@ using GameLogic.ConcretEntity.Character;
 using GameLogic.Fight.Attacker;
 using GameLogic.Fight.MagicEffect;
 using GameLogic.Fight.Sufferer;
-using GameLogic.ResourcesManager;
 using UnityEngine;
 
 namespace GameLogic.ConcretEntity.Character.AttackRule

@@ -45,7 +45,7 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
 
         protected override void PlayAction()
         {
-            m_AIContor.PlayAni(ConcretEntity.Character.AI.StateControl.ActionAI.EActionState.eAS_Attack01, false);
+            m_AIContor.PlayAni(EActionState.eAS_Attack01, false);
         }
     }
 }

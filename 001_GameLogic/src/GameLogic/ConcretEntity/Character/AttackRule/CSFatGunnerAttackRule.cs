@@ -1,7 +1,6 @@
 using GameEngine.Pool;
 using GameEngine.Tick;
 using GameLogic.AI.CheckTarget;
-using GameLogic.ConcretEntity.Character.AI.StateControl.ActionAI;
 using GameLogic.ConcretEntity.Character.Property;
 using GameLogic.Fight.Attacker;
 using GameLogic.Fight.MagicEffect;

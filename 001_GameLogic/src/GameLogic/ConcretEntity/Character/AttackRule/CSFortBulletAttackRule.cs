@@ -6,7 +6,6 @@ using GameLogic.Fight.Sufferer;
 using GameLogic.AI.CheckTarget;
 using GameLogic.Common.Audio;
 using GameLogic.ConcretEntity.Building.Fort;
-using GameLogic.ConcretEntity.Character.AI.StateControl.ActionAI;
 using GameLogic.Scene;
 using GameLogic.Scene.BattleScene.Update;
 namespace GameLogic.ConcretEntity.Character.AttackRule

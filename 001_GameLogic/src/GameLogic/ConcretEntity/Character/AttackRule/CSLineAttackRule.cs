@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameLogic.AI.CheckTarget;
-using GameLogic.ConcretEntity.Character.AI.StateControl.ActionAI;
 using GameLogic.Config;
 using GameLogic.Fight.Attacker;
 using GameLogic.Fight.MagicEffect;

@@ -1,10 +1,7 @@
 using GameEngine.Pool;
 using GameEngine.Tick;
-using GameLogic.AI.AIConstructor;
 using GameLogic.AI.CheckTarget;
-using GameLogic.ConcretEntity.Character.AI.StateControl.ActionAI;
 using GameLogic.ConcretEntity.Character.Property;
-using GameLogic.ConcretEntity.Hero;
 using GameLogic.Config;
 using GameLogic.Fight.Attacker;
 using GameLogic.Fight.MagicEffect;
@@ -112,7 +109,7 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
                 CSBattleMgr.f_instance.UnRegisterTick(m_tickBullet);
                 m_tickBullet = null;
             }
-            m_tickBullet = CSBattleMgr.f_instance.RegisterTick(OnTick);
+            m_tickBullet = CSBattleMgr.f_instance.RegisterTick(OnTick, Mathf.RoundToInt(Time.fixedDeltaTime * 1000));
             
             // A trail effect that was deactivated by the pool still holds a reference here, so it
             // is released and a fresh one is created.

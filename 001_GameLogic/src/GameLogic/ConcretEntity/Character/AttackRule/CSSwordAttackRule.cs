@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using GameLogic.Fight.Attacker;
 using GameLogic.Fight.Sufferer;
-using GameLogic.Fight.Sufferer.State;
 using GameLogic.Fight.MagicEffect;
 using GameLogic.Config;
 using GameLogic.InitData;

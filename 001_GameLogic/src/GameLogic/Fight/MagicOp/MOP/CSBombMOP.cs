@@ -1,9 +1,6 @@
 using UnityEngine;
 using GameLogic.Scene.BattleScene;
-using GameLogic.Common.Resource;
-using GameLogic.ConcretEntity.Hero;
 using GameLogic.Config;
-using GameEngine.Event;
 using GameLogic.ConcretEntity.Bullet;
 using GameLogic.ConcretEntity.Building.Fort;
 using GameEngine.Tick;

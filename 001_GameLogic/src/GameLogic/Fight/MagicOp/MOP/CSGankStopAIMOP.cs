@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameLogic.Common.Resource;
 using GameLogic.ConcretEntity.Character;
 using GameLogic.Map;
 using GameLogic.Scene.BattleScene;
@@ -10,15 +9,10 @@ using GameLogic.Config;
 using GameLogic.Common;
 using GameLogic.InitData;
 using GameEngine.TimeMgr;
-using GameEngine.Event;
 using GameLogic.Config.MultiLevelMatEffect;
-using GameLogic.ConcretEntity.Bingying;
-using GameLogic.ConcretEntity.Character.AI;
-using GameLogic.Utility;
 using GameLogic.Fight.Sufferer;
 using GameLogic.Guide;
 using GameLogic.ConcretEntity.Building.Fort;
-using GameLogic.Player;
 
 namespace GameLogic.Fight.MagicOp.MOP
 {

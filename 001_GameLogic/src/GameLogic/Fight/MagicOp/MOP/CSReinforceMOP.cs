@@ -1,5 +1,3 @@
-using ConcretEntity;
-using Framework;
 using GameEngine.Tick;
 using GameLogic.Common;
 using GameLogic.Config;

@@ -2,7 +2,6 @@ using GameLogic.SuperMan;
 using GameLogic.Common;
 using GameLogic.Scene.BattleScene;
 using UnityEngine;
-using GameLogic.Fight.Bullet;
 using GameLogic.Fight.Sufferer;
 using GameLogic.ConcretEntity;
 using GameLogic.ConcretEntity.Character;

@@ -2,7 +2,6 @@ using GameLogic.SuperMan;
 using GameLogic.Scene.BattleScene;
 using GameLogic.Common;
 using UnityEngine;
-using GameLogic.Fight.Bullet;
 using GameLogic.Fight.Sufferer;
 using GameLogic.ConcretEntity;
 using GameLogic.ConcretEntity.Character;

@@ -3,7 +3,6 @@ using GameLogic.Common;
 using GameLogic.Scene.BattleScene;
 using GameLogic.Scene.BattleScene.Update;
 using GameLogic.Fight.Sufferer;
-using GameLogic.Fight.Sector;
 using GameLogic.ConcretEntity.Character;
 
 namespace GameLogic.Fight.PassiveSkillOp.PSOP

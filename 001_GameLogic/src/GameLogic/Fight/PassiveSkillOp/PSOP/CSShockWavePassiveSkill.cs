@@ -6,17 +6,13 @@ using GameLogic.SuperMan;
 using GameLogic.Scene.BattleScene;
 using GameLogic.Common;
 using GameLogic.Scene.BattleScene.Update;
-using GameLogic.Fight.Bullet;
 using GameEngine.TimeMgr;
 using GameLogic.Fight.Sufferer;
 using GameLogic.ConcretEntity.Bullet;
 using GameLogic.ConcretEntity.Character;
 using GameLogic.Config.PassiveSkill;
 using GameLogic.ConcretEntity;
-using GameLogic.Config.Race;
 using GameEngine.Tick;
-using GameLogic.Fight.TimeMgr;
-using GameLogic.Fight.HitsTarget;
 
 namespace GameLogic.Fight.PassiveSkillOp.PSOP
 {

@@ -1,7 +1,6 @@
 using System;
 using GameLogic.Config.PassiveSkill;
 using GameLogic.Fight.Sufferer;
-using GameLogic.Skill;
 using GameLogic.Scene.BattleScene.Update;
 using GameEngine.TimeMgr;
 using GameLogic.Common;

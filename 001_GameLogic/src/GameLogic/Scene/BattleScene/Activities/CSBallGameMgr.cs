@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GameLogic.FunctionalModule.SourceFile.Common;
 using UnityEngine;
-using DataCenter;
 
 using GameLogic.Config;
 

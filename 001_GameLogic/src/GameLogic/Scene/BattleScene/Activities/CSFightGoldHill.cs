@@ -1,6 +1,4 @@
-using GameLogic.FunctionalModule.SourceFile.Common;
 using UnityEngine;
-using DataCenter;
 
 using GameLogic.Config;
 

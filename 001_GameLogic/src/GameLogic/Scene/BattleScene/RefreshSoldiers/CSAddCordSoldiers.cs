@@ -1,11 +1,9 @@
-using ConcretEntity;
 using GameEngine.TimeMgr;
 using GameEngine.Tick;
 using GameLogic.CallSoldier;
 using GameLogic.Common;
 using GameLogic.Config;
 using GameLogic.Load;
-using GameLogic.Sound;
 using GameLogic.Scene.BattleScene.Update;
 using UnityEngine;
 using System.Collections.Generic;

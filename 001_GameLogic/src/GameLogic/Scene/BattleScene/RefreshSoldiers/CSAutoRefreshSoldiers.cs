@@ -7,7 +7,6 @@ using GameLogic.Framework;
 using GameLogic.Config;
 using GameLogic.Scene.BattleScene.RefreshSoldiers.PlayerRefreshSoldiers;
 using GameEngine.TimeMgr;
-using GameLogic.Scene.User;
 
 namespace GameLogic.Scene.BattleScene.RefreshSoldiers
 {

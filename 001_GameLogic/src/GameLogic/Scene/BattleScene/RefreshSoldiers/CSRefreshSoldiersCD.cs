@@ -1,9 +1,7 @@
-using ConcretEntity;
 using GameEngine.TimeMgr;
 using GameEngine.Tick;
 using GameLogic.CallSoldier;
 using GameLogic.Config;
-using GameLogic.Sound;
 using UnityEngine;
 
 namespace GameLogic.Scene.BattleScene.RefreshSoldiers

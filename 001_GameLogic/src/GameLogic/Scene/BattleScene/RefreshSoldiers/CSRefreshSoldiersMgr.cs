@@ -1,18 +1,13 @@
 using UnityEngine;
 using GameEngine.SaveData;
 using System;
-using GameLogic.SaveData;
 using System.Collections.Generic;
 using GameLogic.Common;
 using GameLogic.ConcretEntity.Character;
 using GameEngine.Pool;
 using GameLogic.Framework;
-using GameLogic.Scene.User;
 using GameLogic.Config;
 using GameLogic.Scene.BattleScene.PVP;
-using GameEngine.Variable.Source;
-using GameLogic.Role.FightPower;
-using GameEngine.Variable;
 using GameLogic.Scene.BattleScene.RefreshSoldiers.EnemyRefreshSoldiers;
 using GameLogic.Scene.BattleScene.RefreshSoldiers.PlayerRefreshSoldiers;
 

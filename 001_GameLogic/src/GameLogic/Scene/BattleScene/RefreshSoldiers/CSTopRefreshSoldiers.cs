@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameEngine.Singleton;
 using GameEngine.Pool;
 using UnityEngine;
 using GameLogic.Common;

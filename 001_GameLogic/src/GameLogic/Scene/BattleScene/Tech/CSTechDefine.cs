@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameEngine.Utility;
 
 namespace GameLogic.Scene.BattleScene.Tech
 {

@@ -1,5 +1,3 @@
-using GameEngine.Singleton;
-using GameEngine.Timer;
 using GameLogic;
 using GameLogic.Common;
 using GameLogic.Config;

@@ -3,15 +3,10 @@ using GameEngine.Tick;
 using GameLogic.Scene.BattleScene.RefreshSoldiers.PlayerRefreshSoldiers;
 using GameLogic.Scene.BattleScene.RefreshSoldiers.EnemyRefreshSoldiers;
 using UnityEngine;
-using GameLogic.Common.Attributes;
 using GameLogic.Config;
-using GameLogic.ConcretEntity.Soldier;
 using GameEngine.Pool;
 using GameLogic.ConcretEntity.Character;
-using GameLogic.Scene.BattleScene.Game_Defensive;
-using GameLogic.Config.Entity;
 using GameLogic.Common.Audio;
-using GameLogic.ConcretEntity.Aircraft;
 using GameLogic.Framework;
 
 namespace GameLogic.Scene.BattleScene.RefreshSoldiers.EnemyRefreshSoldiers

@@ -1,4 +1,3 @@
-using GameEngine.Singleton;
 using UnityEngine;
 using GameLogic.Common;
 using GameLogic.Config;

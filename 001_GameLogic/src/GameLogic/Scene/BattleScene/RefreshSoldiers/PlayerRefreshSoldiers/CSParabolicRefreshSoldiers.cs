@@ -588,7 +588,7 @@ namespace GameLogic.Scene.BattleScene.RefreshSoldiers.PlayerRefreshSoldiers
                     if (_soldier != null)
                     {
                         CSTeam team = m_bIsPlayer ? CSBattleMgr.f_instance.f_playerTeam : CSBattleMgr.f_instance.f_enemyTeam;
-                        team.GameOverStopAI(_soldier);
+                        team.GameOverStopAI(_soldier, false);
                         _soldier.f_RestMovePos = m_vecFinalPos;
                         _soldier.f_position = m_vecFinalPos;
                     }
