@@ -314,7 +314,7 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
                 if (this.m_tickFirstAttack == null)
                 {
                     int uniqueCallBackId = UnityEngine.Random.Range(10, 1000);
-                    CSBattleMgr.f_instance.RegisterTick(new TickDelegate(this.CanStartAttack), uniqueCallBackId);
+                    this.m_tickFirstAttack = CSBattleMgr.f_instance.RegisterTick(new TickDelegate(this.CanStartAttack), uniqueCallBackId);
                 }
                 return;
             }
