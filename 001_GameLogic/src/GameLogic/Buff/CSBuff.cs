@@ -1,23 +1,19 @@
 using System.Collections.Generic;
-using GameEngine.Tick;
 using GameLogic.Config;
-using GameLogic.Scene.BattleScene;
 
 namespace GameLogic.Buff
 {
     /// <summary>
-    /// A battle buff with its BuffCfg row. CSTeam.InitBuff creates the battle's buffs by name, and
-    /// they start later by name: the speed buffs from morale (SetSoldierSpeed), the berserk buff from
-    /// the player base's HP percentage (SetHpValue). DoBuff starts a buff; DoBuffEnd runs when its
-    /// configured time (seconds) is over, and a time of 0 never ends.
+    /// A battle buff. CSTeam.InitBuff creates the battle's buffs by name, and they start later by
+    /// name: the speed buffs from morale (SetSoldierSpeed), the berserk buff from the player base's
+    /// HP percentage (SetHpValue). DoBuff starts a buff and DoBuffEnd ends it.
     /// </summary>
     class CSBuff
     {
         private static Dictionary<string, CSBuff> ms_dictBuff = new Dictionary<string, CSBuff>();
 
-        protected CSBuffCfg m_buffCfg;
+        protected string m_sBuffName;
         protected bool m_bIsBuffed;
-        private CSTick m_tickBuffEnd;
 
         /// <summary>
         /// Both teams create the same names, so the buff created last is the one kept.
@@ -47,13 +43,13 @@ namespace GameLogic.Buff
         }
 
         /// <summary>
-        /// The berserk buff starts once, when the player base's HP percentage falls to the buff's
-        /// configured int value.
+        /// The berserk buff starts once, when the player base's HP percentage falls to the int value
+        /// of its BuffCfg row.
         /// </summary>
         public static void SetHpValue(int uCurPercentage)
         {
             CSBuff buff;
-            if (ms_dictBuff.TryGetValue("狂暴", out buff) && !buff.m_bIsBuffed && uCurPercentage <= buff.m_buffCfg.f_uBuffInt)
+            if (ms_dictBuff.TryGetValue("狂暴", out buff) && !buff.m_bIsBuffed && uCurPercentage <= CSBuffCfg.GetData("狂暴").f_uBuffInt)
             {
                 buff.DoBuff();
             }
@@ -61,28 +57,17 @@ namespace GameLogic.Buff
 
         protected virtual void SetBuffInfo(string sBuffName)
         {
-            m_buffCfg = CSBuffCfg.GetData(sBuffName);
+            m_sBuffName = sBuffName;
             m_bIsBuffed = false;
         }
 
         protected virtual void DoBuff()
         {
             m_bIsBuffed = true;
-            if (m_buffCfg.f_uBuffTime > 0)
-            {
-                m_tickBuffEnd = CSBattleMgr.f_instance.RegisterTick(OnTickBuffEnd, m_buffCfg.f_uBuffTime * 1000);
-            }
         }
 
         protected virtual void DoBuffEnd()
         {
-        }
-
-        private void OnTickBuffEnd()
-        {
-            CSBattleMgr.f_instance.UnRegisterTick(m_tickBuffEnd);
-            m_tickBuffEnd = null;
-            DoBuffEnd();
         }
     }
 }

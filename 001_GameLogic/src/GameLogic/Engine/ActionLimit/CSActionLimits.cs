@@ -1,3 +1,5 @@
+using GameLogic.Config;
+
 namespace GameLogic.Engine.ActionLimit
 {
     /// <summary>
@@ -19,12 +21,24 @@ namespace GameLogic.Engine.ActionLimit
         public CSActionLimits()
         {
             fs_ActionLimits = this;
-            m_CheckTargetLimit = CSActionLimitMgr.RegisterActionLimit("限制寻找目标");
-            m_CheckViewLimit = CSActionLimitMgr.RegisterActionLimit("限制视野检测");
-            m_CheckAttackEffectLimit = CSActionLimitMgr.RegisterActionLimit("限制攻击特效");
-            m_CheckSuffererEffectLimit = CSActionLimitMgr.RegisterActionLimit("限制受击特效");
-            m_CheckSkillEffectLimit = CSActionLimitMgr.RegisterActionLimit("限制技能特效");
-            m_CheckDieEffectLimit = CSActionLimitMgr.RegisterActionLimit("限制死亡特效");
+            m_CheckTargetLimit = Register("限制寻找目标");
+            m_CheckViewLimit = Register("限制视野检测");
+            m_CheckAttackEffectLimit = Register("限制攻击特效");
+            m_CheckSuffererEffectLimit = Register("限制受击特效");
+            m_CheckSkillEffectLimit = Register("限制技能特效");
+            m_CheckDieEffectLimit = Register("限制死亡特效");
+        }
+
+        /// <summary>
+        /// A limit with no ActionLimitCfg rows stays null, which the readers check for.
+        /// </summary>
+        private static CSActionLimit Register(string sLimitName)
+        {
+            if (CSActionLimitCfg.GetLstData(sLimitName) == null)
+            {
+                return null;
+            }
+            return CSActionLimitMgr.RegisterActionLimit(sLimitName);
         }
 
         /// <summary>
