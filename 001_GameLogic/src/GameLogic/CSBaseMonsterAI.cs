@@ -6,7 +6,6 @@ using GameLogic.Scene.BattleScene;
 using GameLogic.Scene;
 using GameLogic.ConcretEntity.Building.Fort;
 using GameEngine.TimeMgr;
-using DG.Tweening;
 using GameEngine.Tick;
 using GameLogic.Common;
 

@@ -13,7 +13,6 @@ using Pathfinding.Serialization;
 
 using GameLogic.Config;
 using GameLogic.ConcretEntity.Building;
-using Behave.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using GameLogic.Framework;
 using GameLogic.ConcretEntity.Character;
