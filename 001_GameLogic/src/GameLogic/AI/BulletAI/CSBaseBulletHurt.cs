@@ -314,7 +314,7 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
                 if (this.m_tickFirstAttack == null)
                 {
                     int uniqueCallBackId = UnityEngine.Random.Range(10, 1000);
-                    CSBattleMgr.f_instance.RegisterTick(new TickDelegate(this.CanStartAttack), uniqueCallBackId);
+                    this.m_tickFirstAttack = CSBattleMgr.f_instance.RegisterTick(new TickDelegate(this.CanStartAttack), uniqueCallBackId);
                 }
                 return;
             }
@@ -487,6 +487,18 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
         private static Dictionary<string, Dictionary<int, GameObject>> m_SufferHitEffectData = new Dictionary<string, Dictionary<int, GameObject>>();
 
         protected CSBaseAttacker m_attacker;
+
+        protected CSBaseAttacker bh { get { return m_attacker; } }
+
+        protected CSBaseAttacker m_CSAttacker { get { return m_attacker; } }
+
+        protected CSBaseAttacker m_actor { get { return m_attacker; } }
+
+        protected CSCharacter bi { get { return m_character; } }
+
+        protected CSCharacter m_AIContor { get { return m_character; } }
+
+        protected string bj { get { return m_sSkillName; } }
 
         protected CSCharacter m_character;
 
