@@ -5,6 +5,7 @@ using System.IO;
 
 using System.Xml;
 using UnityEngine;
+using GameEngine.Manager;
 
 
 public class SCR_InspectAniKeyXml : MonoBehaviour

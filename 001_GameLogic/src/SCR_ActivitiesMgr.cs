@@ -3,7 +3,6 @@ using GameLogic.Guide;
 using GameLogic.UI.Activies;
 using UnityEngine;
 using System.Collections.Generic;
-using GameLogic.FunctionalModule.SourceFile.Common;
 using GameLogic.Config;
 using GameLogic.Common;
 

@@ -3,7 +3,6 @@ using GameLogic.Framework;
 using UnityEngine;
 using GameLogic.Guide;
 using GameLogic.InitData;
-using GameLogic.UI.MainlineScene.BagScene;
 using GameLogic.Rpc;
 
 /// <summary>

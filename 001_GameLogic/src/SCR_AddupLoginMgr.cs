@@ -5,7 +5,6 @@ using UnityEngine;
 using GameLogic.Scene.MainlineScene.AddupLogin;
 using GameLogic.Config.AddupLogin;
 using GameLogic.InitData;
-using GameLogic.Getway;
 using GameLogic.Item.Hero;
 using GameLogic.Common;
 using GameLogic.Item;

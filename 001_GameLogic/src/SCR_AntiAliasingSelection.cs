@@ -1,7 +1,5 @@
 using UnityEngine;
 using GameLogic.Framework;
-using GameLogic.Config.CommonPrefs;
-using GameLogic.Config.Resolution;
 using GameLogic.Config.MultiLevelMatEffect;
 
 /// <summary>

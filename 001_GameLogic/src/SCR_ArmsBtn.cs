@@ -7,6 +7,7 @@ using GameLogic.Framework;
 using GameLogic.Scene;
 using GameLogic.SuperMan;
 using GameLogic.UI.Demo2Scene.Guide;
+using BattleScene = GameLogic.Scene.BattleScene;
 
 ///训练营入口按钮
 public class SCR_ArmsBtn : MonoBehaviour 

@@ -1,6 +1,5 @@
 using GameLogic;
 using GameLogic.Framework;
-using GameLogic.Framework.UnitySystem;
 using GameLogic.Scene;
 using UnityEngine;
 

@@ -1,9 +1,6 @@
-using GameEngine.Source.Utility;
 using GameLogic.Common;
 using GameLogic.Framework;
-using GameLogic.Framework.UnitySystem;
 using GameLogic.Scene;
-using GameLogic.Scene.AutoFightMgr;
 using UnityEngine;
 
 

@@ -1,4 +1,3 @@
-using GameEngine.Source.Utility;
 using GameLogic.Common;
 using GameLogic.Config;
 using GameLogic.Config.ExposeToUnity;

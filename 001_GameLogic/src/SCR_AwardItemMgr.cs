@@ -4,7 +4,6 @@ using GameLogic.Common.Icon;
 using GameLogic.Framework;
 using GameLogic.Config;
 using GameLogic.Scene;
-using GameLogic.Player.Character;
 using GameLogic.InitData;
 
 /// <summary>

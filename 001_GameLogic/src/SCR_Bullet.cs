@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GameLogic.Scene.BattleScene.EventAction;
 using GameLogic.AI.BulletAI;
 using GameEngine.Pool;
 using GameLogic.Common;

@@ -4,7 +4,6 @@ using UnityEngine;
 using GameLogic.Rpc;
 using GameLogic.Common;
 using GameLogic.InitData;
-using GameLogic.Getway;
 
 /// <summary>
 /// Gift-code redemption window. It sends the typed code to the server and shows the reply.

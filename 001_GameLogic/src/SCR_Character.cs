@@ -1,8 +1,8 @@
-using GameEngine.Algorithm;
 using GameEngine.Pool;
 using GameEngine.TimeMgr;
 
 using GameLogic.Common;
+using GameLogic.UI.Demo2Scene.Guide;
 
 using System;
 using System.Collections;

@@ -3,7 +3,6 @@ using GameLogic.AI.CheckTarget;
 using GameLogic.Config;
 using GameLogic.ConcretEntity.Character;
 using GameLogic.Fight.Sufferer;
-using GameLogic.Framework.Cfg.VO;
 using GameLogic.Scene.BattleScene;
 using GameEngine.Tick;
 using UnityEngine;

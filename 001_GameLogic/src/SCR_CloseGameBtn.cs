@@ -1,22 +1,15 @@
 using UnityEngine;
 using GameLogic.Common;
-using GameLogic.Common.Field;
 using GameLogic.Config;
 using GameLogic.ConcretEntity;
-using GameLogic.ConcretEntity.Arms;
-using GameLogic.Designer;
-using GameLogic.Effect;
 using GameLogic.Framework;
 using GameLogic.Guide;
-using GameLogic.Item.Skill;
 using GameLogic.Item.Counsellor;
 using GameLogic.Scene;
 using GameLogic.Scene.BattleScene;
-using GameLogic.Scene.BattleScene.BattleTip;
 using GameLogic.Scene.BattleScene.TaskGoal;
 using GameLogic.SDK;
 using GameLogic.UI.MainlineScene.PVP;
-using GameLogic.UI.tMessageBox;
 using GameLogic.Rpc; 
 
 public class SCR_CloseGameBtn : MonoBehaviour

@@ -1,6 +1,5 @@
 using GameLogic.Config;
 using GameLogic.Engine;
-using GameLogic.Scene.Character;
 using UnityEngine;
 
 public class SCR_CommonBaseHero : MonoBehaviour {

@@ -2,7 +2,6 @@ using UnityEngine;
 using GameLogic;
 using GameLogic.Config;
 using GameLogic.InitData;
-using GameLogic.Common.Item;
 using GameLogic.Common.Icon;
 
 
@@ -95,7 +94,7 @@ public class SCR_ComplexItem : MonoBehaviour
     void CreateCommonBaseItem()
     {
         //预设大小
-        CSBaseScaleValueCfgInfo scaleValData = CSBaseScaleValueCfg.GetData("装备物品查看途径上");
+        CSBaseScaleValueCfg scaleValData = CSBaseScaleValueCfg.GetData("装备物品查看途径上");
         float shellScaleVal = scaleValData.f_fItemScale;
 
         //添加控件

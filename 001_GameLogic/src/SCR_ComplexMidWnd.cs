@@ -74,7 +74,7 @@ public class SCR_ComplexMidWnd : MonoBehaviour
         GameLogic.Framework.I_Unity2Dll.RetComplexChipInfo(sItemName);
 
         //预设大小
-        CSBaseScaleValueCfgInfo scaleValData = CSBaseScaleValueCfg.GetData("装备合成物品");
+        CSBaseScaleValueCfg scaleValData = CSBaseScaleValueCfg.GetData("装备合成物品");
         float shellScaleVal = scaleValData.f_fItemScale;
 
         //添加控件

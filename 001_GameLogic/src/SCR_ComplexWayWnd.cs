@@ -36,7 +36,7 @@ public class SCR_ComplexWayWnd : MonoBehaviour
         _labelName.text = sItemName;
 
         //预设大小
-        CSBaseScaleValueCfgInfo scaleValData = CSBaseScaleValueCfg.GetData("装备物品查看途径下");
+        CSBaseScaleValueCfg scaleValData = CSBaseScaleValueCfg.GetData("装备物品查看途径下");
         float shellScaleVal = scaleValData.f_fItemScale;
 
         //添加控件

@@ -5,7 +5,6 @@ using UnityEngine;
 using GameLogic.Common.Audio;
 using GameLogic.Common;
 using GameLogic.Common.Icon;
-using GameLogic.Config.FrameWork;
 using GameLogic.Config;
 using GameLogic.Framework;
 using GameLogic.DayTask;

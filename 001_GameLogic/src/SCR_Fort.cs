@@ -10,13 +10,11 @@ using GameLogic.Common.Audio;
 using GameLogic.Fight.Sufferer;
 using GameLogic.Entity;
 using GameLogic.Movement;
-using GameLogic.Meta;
 using GameEngine.TimeMgr;
 using GameLogic.ConcretEntity.Building.Wall;
 using GameLogic.Scene;
 using GameLogic.Scene.BattleScene.Activities;
 using GameLogic.Config;
-using GameLogic.Page;
 using GameLogic.Fb;
 /// <summary>
 /// Unity component for a base (fort) in battle. It owns the CSFort logic object, the base's wall

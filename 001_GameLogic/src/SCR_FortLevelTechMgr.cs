@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using GameLogic.Common;
 using GameLogic.Guide;
 using GameLogic.Scene.BattleScene;
-using GameLogic.Data;
 using GameLogic.Config;
 using GameLogic.Scene;
 using GameLogic.Framework;
-using GameLogic.CSV;
-using GameLogic.GameEffect;
-using GameLogic.Data.frameWork;
 
 /// <summary>
 /// Owns the base-upgrade button, level markers, cooldown fill, tips and progress-bar grid. Other

@@ -1,7 +1,5 @@
 using UnityEngine;
-using GameLogic.Common.Property;
 using GameLogic.Framework;
-using GameLogic.Common.Result;
 using GameLogic.ConcretEntity.Building.Fort;
 using GameLogic.Scene;
 using GameLogic.Scene.BattleScene;

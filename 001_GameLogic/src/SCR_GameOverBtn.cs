@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameLogic.Scene;
-using GameLogic.Player.Character;
 using GameLogic.Framework;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
 using GameEngine.SaveData;
-using GameLogic.Config.CommonPrefs;
-using GameLogic.Config.Resolution;
 using GameLogic.Framework;
 using GameLogic.Settings;
 

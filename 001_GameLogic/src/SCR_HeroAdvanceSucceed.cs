@@ -511,7 +511,7 @@ public class SCR_HeroAdvanceSucceed : MonoBehaviour {
         }
 
         gameObject.SetActive(false);
-        CSHeroMain heroMain = CSHeroMain.GetHeroMainData(m_sHeroName);
+        CSHeroMain.GetHeroMainData(m_sHeroName);
         SCR_HeroMainMgr.f_instance.ShowOrHideModel(!bIsRuneScenes);
     }
 

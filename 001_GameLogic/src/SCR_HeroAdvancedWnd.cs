@@ -2,12 +2,10 @@ using UnityEngine;
 using GameLogic.Item.Equip;
 using GameLogic.Config;
 using GameLogic.InitData;
-using GameLogic.Item.User;
 using System.Collections.Generic;
 using GameLogic.Common;
 using GameLogic.Common.Audio;
 using GameLogic.Common.Icon;
-using GameLogic.Item.Guide;
 
 /// <summary>
 /// Rank-up panel: shows the hero at its current and next stage, the four gear slots the next rank

@@ -1,7 +1,6 @@
 using UnityEngine;
 using GameLogic.Scene;
 using GameLogic.Item;
-using GameLogic.Item.User;
 using GameLogic.Framework;
 using GameLogic.Config;
 public class SCR_HeroBtn : MonoBehaviour

@@ -2,9 +2,7 @@ using UnityEngine;
 using GameLogic.Common;
 using GameLogic.Config;
 using GameLogic.Item.Equip;
-using GameLogic.Item.User;
 using GameLogic.InitData;
-using GameLogic.Item.Skill;
 using GameLogic.Framework;
 using System.Collections.Generic;
 

@@ -6,17 +6,9 @@ using GameLogic.Common.Icon;
 using GameLogic.Framework;
 using GameLogic.Item;
 using GameLogic.Item.Hero;
-using GameLogic.Item.System;
-using GameLogic.InitData.BagData;
-using GameLogic.Item.Icon;
 using GameLogic.InitData;
-using GameLogic.Deduction;
-using GameLogic.InitData.Equip;
 using GameLogic.Item.Equip;
 using GameLogic.Common.Audio;
-using GameLogic.InitData.Hero;
-using GameLogic.Task.Summon;
-using GameLogic.Task.Getway;
 
 /// <summary>
 /// Hero list entry showing four equipment slots, a portrait and an upgrade hint. Clicking it opens

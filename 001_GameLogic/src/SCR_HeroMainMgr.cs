@@ -8,7 +8,6 @@ using GameLogic.Load;
 using GameLogic.Common;
 using GameLogic.Framework;
 using GameLogic.Common.Audio;
-using GameLogic.Common.TableData;
 
 
 public class SCR_HeroMainMgr : MonoBehaviour
@@ -490,7 +489,7 @@ public class SCR_HeroMainMgr : MonoBehaviour
     {       
         ShowOrHideModel(false);
         CSAudioMgr.PlaySound("点击界面正确响应");
-        SCR_ConfirmWnd.CreateConfirmWnd(ExposeToUnity.I_StaticTextCfg.GetStaticText(10013), DoOK, DoExit, false);
+        SCR_ConfirmWnd.CreateConfirmWnd(GameLogic.Config.ExposeToUnity.I_StaticTextCfg.GetStaticText(10013), DoOK, DoExit, false);
 
     }
     void DoOK()

@@ -532,7 +532,7 @@ public class SCR_HeroMainSkill : MonoBehaviour
             CSShowWaveLabel.ShowWaveLabel(str, new Vector3(477, 100, 0), bSuc, 1f, true);
         }
 
-        CSHeroMain HeroMain = CSHeroMain.GetHeroMainData(m_sShowHeroName);
+        CSHeroMain.GetHeroMainData(m_sShowHeroName);
         Transform tempTran = _arrSkillLevel[uIndex].transform.FindChild("LevelLabel");
 
 

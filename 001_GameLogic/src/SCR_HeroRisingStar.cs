@@ -67,7 +67,7 @@ public class SCR_HeroRisingStar : MonoBehaviour
             I_Unity2Dll.PlaySound("返回关闭按钮");
             Destroy(this.gameObject);
 
-            CSHeroMain HeroMain = CSHeroMain.GetHeroMainData(m_sHeroName);
+            CSHeroMain.GetHeroMainData(m_sHeroName);
             SCR_HeroMainMgr.f_instance.ShowOrHideModel(true);
             switch (SCR_GuideMgr.m_sCurGuide)
             {

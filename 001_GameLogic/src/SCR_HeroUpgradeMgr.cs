@@ -1,11 +1,7 @@
 using UnityEngine;
-using GameLogic.Deduction;
-using GameLogic.InitData.Hero;
-using GameLogic.Deduction.VipShop;
 using GameLogic.Config;
 using GameLogic.Common;
 using GameLogic.InitData;
-using GameLogic.Getway;
 using GameLogic.Framework;
 
 public class SCR_HeroUpgradeMgr : MonoBehaviour

@@ -40,7 +40,7 @@ public class SCR_MainlineBtn : MonoBehaviour
         stoneGuideObject = CSMainLineStrValueCfg.GetData("灵魂石解锁指引").SContent;
         // The config lookups run for every button type, so the stone entries must exist even on
         // non-mainline buttons.
-        heroSoulStone = CSHeroSoulStoneCfg.GetData(stoneGuideObject, (uint)1);
+        heroSoulStone = CSHeroSoulStoneCfg.GetData(stoneGuideObject, 1);
         // Only the mainline button registers guides; _sFbType must be set in the inspector before
         // Awake runs.
         switch(_sFbType)

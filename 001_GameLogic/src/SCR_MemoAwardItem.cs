@@ -1,7 +1,6 @@
 using GameLogic.Common.Icon;
 using GameLogic.Config;
 using GameLogic.Engine;
-using GameLogic.GameMessage.Memo;
 using UnityEngine;
 
 public class SCR_MemoAwardItem : MonoBehaviour {

@@ -4,7 +4,6 @@ using GameLogic.Config;
 using GameLogic.Framework;
 using GameLogic.InitData;
 using GameLogic.UI.Common;
-using GameLogic.UI.MainlineScene.BagScene;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

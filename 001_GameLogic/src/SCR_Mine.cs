@@ -1,16 +1,11 @@
 using UnityEngine;
-using GameEngine.Utility;
 using GameEngine.Pool;
 using GameEngine.Tick;
-using GameLogic.AI.AttackerStateMachine;
-using GameLogic.AI.TargetStateMachine;
 using GameLogic.Common;
-using GameLogic.GameScene;
 using GameLogic.UI;
 using GameLogic.Config;
 using GameLogic.Entity;
 using GameLogic.Fight.Sufferer;
-using GameLogic.Scene.GameScene;
 using GameLogic.ConcretEntity.Building.Mine;
 using Pathfinding;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameLogic.Getway;
 using GameLogic.Common;
 
 /// <summary>

@@ -195,7 +195,7 @@ public class SCR_PVPBtn : MonoBehaviour {
             {
                 if (t.name == "content")
                 {
-                    t.GetComponent<UILabel>().text = ExposeToUnity.I_StaticTextCfg.GetStaticText(10009);
+                    t.GetComponent<UILabel>().text = GameLogic.Config.ExposeToUnity.I_StaticTextCfg.GetStaticText(10009);
                 }
             }
         }

@@ -1,12 +1,10 @@
 using GameLogic.Config;
 using GameLogic.Framework;
 using GameLogic.InitData;
-using GameLogic.UI.MainlineScene.BagScene;
 using System.Collections.Generic;
 using UnityEngine;
 using GameLogic.UI.MainlineScene;
 using System;
-using GameLogic.DelayAction;
 using GameLogic.UI.Common;
 using GameLogic.Common.Audio;
 using GameLogic.Scene.BattleScene.PVP;

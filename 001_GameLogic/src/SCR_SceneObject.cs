@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameLogic.InitData;
-using GameLogic.Data.UGUI;
 
 /// <summary>
 /// Holds references to the description window and its money and experience labels for the scene to

@@ -1,6 +1,7 @@
 using UnityEngine;
 using GameLogic.Framework;
 using GameLogic.Scene;
+using GameLogic.Config;
 using System.Collections.Generic;
 
 

@@ -1,16 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GameLogic.Layout;
 using GameLogic.InitData;
 using GameLogic.Framework;
-using GameLogic.SkillEffect;
-using GameLogic.GameEx;
 using GameLogic.Item.Hero;
-using GameLogic.Item.HeroEffect;
 using GameLogic.Config;
 using GameLogic.Scene;
-using GameLogic.DressEquip;
 
 public class SCR_SelectHeroMgr : MonoBehaviour 
 {

@@ -5,7 +5,6 @@ using GameLogic.Config;
 using GameLogic.InitData;
 using GameLogic.Framework;
 using GameLogic.Scene.BattleScene;
-using GameLogic.Data.UGUI;
 
 /// <summary>
 /// Builds all unlocked chapters and their level buttons each time the finished-level list arrives,

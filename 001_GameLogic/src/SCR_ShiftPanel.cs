@@ -1,13 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameLogic.Item.Skill;
 using GameLogic.Config;
 using GameLogic.Scene.BattleScene;
 using GameLogic.Framework;
 using CSTalbe = GameLogic.DataTable.CSTable;
-using GameLogic.UI.tMessageBox;
-using GameLogic.ResManage;
-using GameLogic.Loader;
 using GameLogic.Scene;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using GameLogic.Framework;
 using GameLogic.Config;
-using GameLogic.Hero;
-using GameLogic.Config.FrameWork;
 using GameLogic.Common;
 using GameLogic.Common.Icon;
 using GameLogic.Common.Audio;

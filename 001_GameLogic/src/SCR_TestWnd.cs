@@ -1,7 +1,6 @@
 using UnityEngine;
 using GameLogic.Framework;
 using GameLogic.InitData;
-using GameLogic.SaveLoad;
 using GameLogic.Config;
 
 public class SCR_TestWnd : MonoBehaviour 

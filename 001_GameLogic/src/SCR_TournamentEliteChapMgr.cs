@@ -522,7 +522,7 @@ public class SCR_TournamentEliteChapMgr : MonoBehaviour
                 selectPanel.name = (i + 1).ToString();
 
                 SCR_SelectChapterBtn scrSelectBtn = selectPanel.GetComponent<SCR_SelectChapterBtn>();
-                scrSelectBtn.InitChapBtnInfo(i + 1, m_uCurChapter);
+                scrSelectBtn.InitChapBtnInfo(i + 1, m_uCurChapter, true);
                 m_lstSelectChapBtn.Add(scrSelectBtn);
                 // Asks the grid to lay out again on its next update after each new child.
                 m_gridSelectChap.repositionNow = true;
@@ -532,7 +532,7 @@ public class SCR_TournamentEliteChapMgr : MonoBehaviour
         {
             for (int i = 0; i < m_lstSelectChapBtn.Count; i++)
             {
-                m_lstSelectChapBtn[i].InitChapBtnInfo(i + 1, m_uCurChapter);
+                m_lstSelectChapBtn[i].InitChapBtnInfo(i + 1, m_uCurChapter, true);
             }
         }
     }

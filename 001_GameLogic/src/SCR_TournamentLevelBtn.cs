@@ -4,7 +4,6 @@ using GameLogic.Framework;
 using GameLogic.Map;
 using GameLogic.Common.Audio;
 using GameLogic.InitData;
-using GameLogic.StaticData;
 using GameLogic.Scene;
 
 /// <summary>

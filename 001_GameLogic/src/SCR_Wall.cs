@@ -2,22 +2,16 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameEngine.Utility;
 using GameEngine.Pool;
 using GameEngine.Tick;
-using GameLogic.AI.AttackerStateMachine;
 using GameLogic.ConcretEntity.Character;
 using GameLogic.Common;
-using GameLogic.Effect;
-using GameLogic.GameScene;
 using GameLogic.Scene.BattleScene;
 using GameLogic.UI;
 using GameLogic.Config;
 using GameLogic.Entity;
-using GameLogic.Scene.GameScene;
 using GameLogic.Fight.Sufferer;
 using GameLogic.ConcretEntity.Building.Wall;
-using GameLogic.ConcretEntity.Character.CharacterStateMachine;
 
 class SCR_Wall : MonoBehaviour, IWall
 {

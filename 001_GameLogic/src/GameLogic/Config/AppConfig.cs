@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameEngine.Utility;
-using GameEngine.Serialize;
 using GameLogic.Config.MultiLevelMatEffect;
 
 namespace GameLogic.Config

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GameLogic.Framework;
-using GameEngine.Object;
 
 namespace GameLogic.Config
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using GameLogic.Framework;
 using UnityEngine;
-using GameLogic.Item.DProp;
-using GameLogic.Item.DTempl;
 using GameLogic.InitData;
 using GameEngine.Loader;
 

@@ -1,11 +1,7 @@
 using GameEngine.Loader;
 using GameLogic.Load;
-using GameLogic.Protocol;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using GameEngine.SDK;
-using GameEngine.Cmd;
 
 namespace GameLogic.Config
 {

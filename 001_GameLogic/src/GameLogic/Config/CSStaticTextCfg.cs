@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GameEngine.Loader;
-using GameEngine.Interface;
 
 namespace GameLogic.Config
 {

@@ -1,13 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using GameLogic.Config;
-using GameLogic.GameEngine.Config;
-using GameLogic.DataConfig;
 using GameLogic.Fight.Sufferer;
-using GameLogic.Fight.SkillInstance;
-using GameLogic.ConcretEntity.ObjectPools;
-using GameLogic.GameEngine.Component.EntityManager;
-using GameEngine.DataStructure;
 using GameLogic.Entity;
 using GameLogic.Fight.Attacker;
 using GameLogic.ConcretEntity;

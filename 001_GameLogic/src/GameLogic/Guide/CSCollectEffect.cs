@@ -4,7 +4,6 @@ using UnityEngine;
 using GameLogic.Map;
 using GameLogic.Scene.MainlineScene.MainCity;
 using ProtoBuf;
-using GameLogic.Scene.BattleScene.Obstcale;
 using GameLogic.Config;
 using GameLogic.Scene;
 using GameLogic.ConcretEntity.Building.Building;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameLogic.Address;
 using GameLogic.Common;
 using GameLogic.Framework;
 using GameLogic.Scene;
@@ -11,16 +10,11 @@ using GameLogic.Config;
 using UnityEngine;
 using GameLogic.SuperMan;
 using Object = UnityEngine.Object;
-using GameLogic.Common.Statistic;
 using GameLogic.Item.Hero;
+using GameLogic.UI.Demo2Scene.Guide;
 using ProtoBuf;
-using GameLogic.Scene.MainlineScene.MainCity.UI.Achievement;
 using GameLogic.Scene.MainlineScene.MainCity;
 using GameLogic.ConcretEntity.Character;
-using GameLogic.Scene.BattleScene.LostTech;
-using GameLogic.Scene.MainlineScene.MainCity.UI.Mail;
-using GameLogic.Scene.MainlineScene.MainCity.UI.Shop;
-using GameLogic.Scene.BattleScene.FortLevelTech;
 using GameEngine.SaveData;
 using GameLogic.Scene.BattleScene.Update;
 

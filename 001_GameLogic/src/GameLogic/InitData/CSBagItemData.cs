@@ -6,8 +6,6 @@ using GameLogic.Config;
 using GameLogic.Rpc;
 using GameLogic.Common;
 using GameLogic.Scene.BattleScene;
-using GameLogic.Actor.Soldier;
-using GameLogic.Actor.Soldier.Arms;
 
 namespace GameLogic.InitData
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using GameLogic.Framework;
 using GameLogic.Achievement;
 using GameLogic.Config;
-using GameLogic.CommonData;
 using GameLogic;
 using GameLogic.Rpc;
 

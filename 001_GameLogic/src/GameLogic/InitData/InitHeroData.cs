@@ -3,7 +3,6 @@ using GameLogic.Framework;
 using GameLogic.Achievement;
 using GameLogic.Config;
 using GameLogic.Config.Achievement;
-using GameLogic.CommonData;
 using GameLogic;
 using GameLogic.Rpc;
 using GameLogic.Item.Hero;

@@ -1,4 +1,3 @@
-using GameEngine.Core;
 using GameLogic.Common;
 using GameLogic.Config;
 using GameLogic.Framework;

@@ -1,4 +1,3 @@
-using GameEngine.Base;
 using System.IO;
 using System;
 using System.Collections.Generic;

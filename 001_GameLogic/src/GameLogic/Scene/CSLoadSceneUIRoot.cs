@@ -4,9 +4,7 @@ using GameLogic.Common;
 using GameLogic.DayTask;
 using GameLogic.Item.Hero;
 using GameLogic.Guide;
-using GameLogic.Task;
 using GameLogic.UI.Activies;
-using GameLogic.DailyActivity;
 
 
 namespace GameLogic.Scene

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameLogic.Config;
-using GameLogic.Config.EffectHelper;
 
 namespace GameLogic.Scene
 {

@@ -1,8 +1,5 @@
 using UnityEngine;
-using GameEngine.Setting;
 using GameEngine.IO;
-using GameEngine.Audio;
-using GameLogic.TBC;
 
 namespace GameLogic.Settings
 {

@@ -1,6 +1,4 @@
-using GameData;
 using UnityEngine;
-using GameLogic.Common.FileFormat;
 using GameLogic.Common;
 
 namespace GameLogic.Config.ExposeToUnity

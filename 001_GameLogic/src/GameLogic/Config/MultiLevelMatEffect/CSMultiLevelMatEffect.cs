@@ -6,8 +6,6 @@ using System.Linq;
 using UnityEngine;
 using GameEngine;
 using GameEngine.Loader;
-using GameEngine.Tool.Time;
-using GameLogic.Output;
 using GameLogic.InitData;
 
 namespace GameLogic.Config.MultiLevelMatEffect

@@ -29,7 +29,7 @@ namespace GameLogic.Item.Hero
             // in this method.
             Config.CSSoldierCfg soldierCfg = Config.CSSoldierCfg.GetData(heroName);
             Config.CSCardSpriteCfg spriteCfg = Config.CSCardSpriteCfg.GetData(heroName);
-            InitData.CSEquipMsg equipMsg = InitData.CSInitHeroData.GetHeroEquipInlayMsg(heroName);
+            Dictionary<int, string> equipMsg = InitData.CSInitHeroData.GetHeroEquipInlayMsg(heroName);
             // A hero with no saved data is treated as star level 1 and stage 1, so the soul-stone
             // and advance config lookups still get a usable key.
             int starLevel = cs != null ? cs.f_uStarLevel : 1;
@@ -84,7 +84,7 @@ namespace GameLogic.Item.Hero
 
             //召唤数据
             //召唤雇佣兵路径
-            List<string> summonHeroList = Item.Hero.CSHeroList.f_instance.f_lstsunmmonHeroList;
+            List<string> summonHeroList = Item.CSHeroList.f_instance.f_lstsunmmonHeroList;
             // Equipment data is sent before rune data and skill data, in that order.
             CSDll2Unity.SetHeroMainData(heroName, icons, labels,quality, haveStone, needStone,  summonHeroList);
 

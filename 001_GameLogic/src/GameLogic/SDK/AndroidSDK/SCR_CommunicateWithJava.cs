@@ -1,10 +1,8 @@
 using UnityEngine;
 using GameLogic.Config;
 using System;
-using DG.Tweening;
 using GameLogic.Common;
 using GameLogic.Framework;
-using GameEngine.Common;
 
 namespace GameLogic.SDK.AndroidSDK
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameLogic.Scene;
-using GameLogic.GameEngine.Config;
 using GameLogic.Config;
 
 namespace GameLogic.Scene.LoginScene

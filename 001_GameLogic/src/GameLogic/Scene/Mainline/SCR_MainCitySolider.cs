@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using GameEngine;
 using GameEngine.Pool;
 using GameLogic.Config;
+using GameLogic.Common;
 using GameLogic.InitData;
 using GameLogic.ConcretEntity.Character;
 

@@ -2,7 +2,6 @@ using System;
 using GameLogic.Config;
 using GameLogic.InitData;
 using GameLogic.Item.Counsellor;
-using GameLogic.CommandHandle;
 using GameLogic.Framework;
 
 namespace GameLogic.Scene.selectLevelScene

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameEngine.Core;
 using UnityEngine;
 using GameLogic.Config;
 using GameLogic.InitData;

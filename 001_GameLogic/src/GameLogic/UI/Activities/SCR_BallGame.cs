@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using GameLogic.Common;
 using GameLogic.Config;
 using GameLogic.Framework;
-using GameLogic.GameMessage;
 using GameLogic.Scene;
 using UnityEngine;
 

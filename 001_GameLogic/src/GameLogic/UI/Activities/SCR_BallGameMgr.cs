@@ -3,7 +3,6 @@ using GameLogic.Common;
 using GameLogic.Engine.DateTimes;
 using GameLogic.Scene.BattleScene.Activities;
 using GameLogic.Config;
-using GameLogic.GameMessage.Activities;
 using GameLogic.Rpc;
 using GameLogic.Scene;
 using UnityEngine;

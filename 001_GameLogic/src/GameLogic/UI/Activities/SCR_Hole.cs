@@ -1,6 +1,5 @@
 using GameLogic.Common;
 using GameLogic.Config;
-using GameLogic.GameMessage;
 using GameLogic.Scene.BattleScene.Activities;
 using UnityEngine;
 

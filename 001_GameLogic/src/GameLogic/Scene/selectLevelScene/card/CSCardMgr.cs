@@ -4,7 +4,6 @@ using System;
 using GameLogic.InitData;
 using GameLogic.Config;
 using GameLogic.Framework;
-using GameLogic.CommandActionHandle;
 
 namespace GameLogic.Scene.selectLevelScene.card
 {

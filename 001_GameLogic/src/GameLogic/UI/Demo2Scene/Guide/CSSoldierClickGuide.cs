@@ -4,7 +4,6 @@ using GameEngine.Tick;
 using GameLogic.Rpc;
 using GameLogic.Scene.BattleScene;
 using GameLogic.InitData;
-using GameLogic.NetWork;
 using GameLogic.Config;
 
 namespace GameLogic.UI.Demo2Scene.Guide

@@ -165,7 +165,7 @@ namespace GameLogic.UI.MainlineScene.PVP
                 }
 
                 //副官等级
-                int Level = CSCounsellor.OwneredCounsellorList[CounsellorData[CounsellorNum[i]]];
+                int Level = CSCounsellor.OwneredCounsellorList[CounsellorData[CounsellorNum[i]]].UFriendlyIndex;
 
                 CSCounsellor._RandomCounsellorNames = CSCounsellor._RandomCounsellorNames + CounsellorData[CounsellorNum[i]] + "/";
 

@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using UnityEngine;
+using GameLogic.Config;
+
+namespace GameLogic.Fb
+{
+    /// <summary>
+    /// Server reply to ChapterAward, sent by CSFbItemAward.FbWinAward when the last field of a
+    /// normal chapter is won: the granted items arrive one per message between Begin and End (the
+    /// bag itself is updated by the server's bag messages). A granted award flags the chapter
+    /// award panel, which SCR_TournamentChapMgr shows on the way back to the map, so the return
+    /// does not start the map guide over it.
+    /// </summary>
+    public class CSChapterAward
+    {
+        private static Dictionary<string, int> ms_dictChapterAward = new Dictionary<string, int>();
+
+        /// <summary>
+        /// Opens a new award list, so items of an earlier chapter don't mix in.
+        /// </summary>
+        public static void ReturnChapterAwardBegin()
+        {
+            ms_dictChapterAward.Clear();
+        }
+
+        /// <summary>
+        /// Stores one granted item; a repeated item overwrites the earlier count.
+        /// </summary>
+        public static void ReturnChapterAward(int uItemType, string sItemId, int uItemValue)
+        {
+            ms_dictChapterAward[sItemId] = uItemValue;
+        }
+
+        public static void ReturnChapterAwardEnd(bool bIsSucceed)
+        {
+            CSGuideCfg._bIsShowChapterAwardPanel = bIsSucceed;
+            if (!bIsSucceed)
+            {
+                Debug.LogError("章节奖励领取失败");
+                ms_dictChapterAward.Clear();
+            }
+        }
+
+        /// <summary>
+        /// Items of the last granted chapter award.
+        /// </summary>
+        public static Dictionary<string, int> f_dictChapterAward
+        {
+            get { return ms_dictChapterAward; }
+        }
+    }
+}
