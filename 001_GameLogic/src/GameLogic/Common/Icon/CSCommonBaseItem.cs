@@ -9,6 +9,16 @@ namespace GameLogic.Common.Icon
     {
         private static CSCommonBaseItem ms_instance;
 
+        /// <summary>
+        /// Depth gears (BaseItemDepthCfg 档位) of the windows an icon sits in: 1 for bag-level
+        /// windows, 2 for function windows drawn above them.
+        /// </summary>
+        public enum Types
+        {
+            Bag = 1,
+            Func = 2,
+        }
+
         public GameObject CreateCommonBaseItem(Transform parent, float fScale)
         {
             // The icon is attached to the parent at its local origin and scaled uniformly by
