@@ -5,7 +5,6 @@ using GameLogic.Framework;
 using GameLogic.Common;
 using GameLogic.Config;
 using GameLogic.InitData;
-using proto.q2game;
 using GameLogic.Item;
 
 /// <summary>

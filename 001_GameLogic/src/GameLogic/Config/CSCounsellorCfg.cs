@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Protocol;
 using GameEngine.Loader;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Protocol;
 using GameEngine.Loader;
 
 namespace GameLogic.Config
