@@ -33,8 +33,8 @@ public class SCR_3DChange : MonoBehaviour
     public void Init(Vector2 vecClipOffset, bool bIsEnterAnimation, float fEnterOffset)
     {
         // NGUI moves the panel opposite to its clip offset, so the two change together.
-        Vector2 vecDelta = _UIPanel.clipOffset - vecClipOffset;
-        _UIPanel.transform.localPosition += new Vector3(vecDelta.x, vecDelta.y, 0f);
+        Vector2 vecOldOffset = _UIPanel.clipOffset;
+        _UIPanel.transform.localPosition += new Vector3(vecOldOffset.x - vecClipOffset.x, vecOldOffset.y - vecClipOffset.y, 0f);
         _UIPanel.clipOffset = vecClipOffset;
 
         m_fEnterOffset = bIsEnterAnimation ? fEnterOffset : 0f;
@@ -46,7 +46,7 @@ public class SCR_3DChange : MonoBehaviour
     {
         if (m_fEnterOffset != 0f)
         {
-            m_fEnterOffset = Mathf.Lerp(m_fEnterOffset, 0f, Mathf.Min(1f, _fEnterSpeed * Time.deltaTime));
+            m_fEnterOffset -= m_fEnterOffset * Mathf.Min(1f, _fEnterSpeed * Time.deltaTime);
             if (Mathf.Abs(m_fEnterOffset) < 1f)
             {
                 m_fEnterOffset = 0f;
@@ -59,12 +59,13 @@ public class SCR_3DChange : MonoBehaviour
     private void UpdateItems()
     {
         float fMinDistance = float.MaxValue;
+        Vector2 vecCenter = _UIPanel.clipOffset;
         for (int i = 0; i < _lstObj.Count; i++)
         {
             // Item position in the panel's space, against the centre of the clip area.
             Vector3 vecPos = _UIPanel.transform.InverseTransformPoint(_lstObj[i].transform.position);
-            float fDistance = Vector2.Distance(new Vector2(vecPos.x, vecPos.y), _UIPanel.clipOffset);
-            float fScale = Mathf.Lerp(1f, _fMinScale, fDistance / _fScaleDistance);
+            float fDistance = Vector2.Distance(new Vector2(vecPos.x, vecPos.y), vecCenter);
+            float fScale = 1f - (1f - _fMinScale) * Mathf.Min(1f, fDistance / _fScaleDistance);
             _lstObj[i].transform.localScale = Vector3.one * fScale;
             if (fDistance < fMinDistance)
             {
@@ -107,9 +108,9 @@ public class SCR_3DChange : MonoBehaviour
             if (_lstObj[i].name == sCenterName)
             {
                 Vector3 vecPos = _UIPanel.transform.InverseTransformPoint(_lstObj[i].transform.position);
-                Vector2 vecDelta = new Vector2(vecPos.x, vecPos.y) - _UIPanel.clipOffset;
-                _UIPanel.transform.localPosition -= new Vector3(vecDelta.x, vecDelta.y, 0f);
-                _UIPanel.clipOffset += vecDelta;
+                Vector2 vecOldOffset = _UIPanel.clipOffset;
+                _UIPanel.transform.localPosition += new Vector3(vecOldOffset.x - vecPos.x, vecOldOffset.y - vecPos.y, 0f);
+                _UIPanel.clipOffset = new Vector2(vecPos.x, vecPos.y);
                 UpdateItems();
                 return;
             }
