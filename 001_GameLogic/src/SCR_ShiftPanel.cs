@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using GameLogic.Config;
 using GameLogic.Scene.BattleScene;
 using GameLogic.Framework;
-using CSTalbe = GameLogic.DataTable.CSTable;
 using GameLogic.Scene;
 
 /// <summary>

@@ -156,7 +156,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         {
             // Spawns 5 units ahead of the camera on x, at fixed y and z.
             UnityEngine.Vector3 soliderPos = new UnityEngine.Vector3(SCR_BattleCameraMove.f_instance.f_CameraPosition.x + 5f, 3, 9f);
-            bool bOk=PlayerRefreshSoldiers.CSParabolicRefreshSoldiers.RecruitSoldiersAndUseMP(sName, soliderPos, this.PlayerTask, false);
+            bool bOk=GameLogic.Scene.BattleScene.RefreshSoldiers.PlayerRefreshSoldiers.CSParabolicRefreshSoldiers.RecruitSoldiersAndUseMP(sName, soliderPos, this.PlayerTask, false);
             if (bOk)
             {
                 if (PlayerTask)
