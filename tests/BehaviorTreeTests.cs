@@ -20,7 +20,7 @@ public class BehaviorTreeTests
 
     static List<string> RunTree(out BehaviorTree tree)
     {
-        TestHost.Boot();
+        Runtime.Reset();
         List<string> logs = new List<string>();
         Application.RegisterLogCallback((text, stack, type) => logs.Add(text));
         tree = ((GameObject)Object.Instantiate(Views.Parse(Tree, "test tree"))).GetComponent<BehaviorTree>();
