@@ -16,9 +16,11 @@ public static class JobHost
         lock (s_lock)
         {
             if (s_serving) return;
-            var listener = GameServer.Program.Start(61000, null);
-            new Thread(() => GameServer.Program.Serve(listener)) { IsBackground = true }.Start();
             s_serving = true;
+            System.Net.Sockets.TcpListener listener;
+            try { listener = GameServer.Program.Start(61000, null); }
+            catch (System.Net.Sockets.SocketException) { return; } // one is serving already (./start.sh): use it
+            new Thread(() => GameServer.Program.Serve(listener)) { IsBackground = true }.Start();
         }
     }
 
