@@ -41,7 +41,7 @@ public class UIGrid : MonoBehaviour
         for (int i = 0; i < myTrans.childCount; ++i)
         {
             Transform t = myTrans.GetChild(i);
-            if (!hideInactive || (t != null && t.gameObject.activeSelf)) list.Add(t);
+            if (!hideInactive || NGUITools.GetActive(t.gameObject)) list.Add(t);
         }
         if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
         else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
