@@ -59,7 +59,8 @@ public class SCR_3DChange : MonoBehaviour
     private void UpdateItems()
     {
         float fMinDistance = float.MaxValue;
-        Vector2 vecCenter = _UIPanel.clipOffset;
+        Vector4 vecClip = _UIPanel.finalClipRegion;
+        Vector2 vecCenter = new Vector2(vecClip.x, vecClip.y);
         for (int i = 0; i < _lstObj.Count; i++)
         {
             // Item position in the panel's space, against the centre of the clip area.
@@ -108,9 +109,11 @@ public class SCR_3DChange : MonoBehaviour
             if (_lstObj[i].name == sCenterName)
             {
                 Vector3 vecPos = _UIPanel.transform.InverseTransformPoint(_lstObj[i].transform.position);
-                Vector2 vecOldOffset = _UIPanel.clipOffset;
-                _UIPanel.transform.localPosition += new Vector3(vecOldOffset.x - vecPos.x, vecOldOffset.y - vecPos.y, 0f);
-                _UIPanel.clipOffset = new Vector2(vecPos.x, vecPos.y);
+                Vector4 vecClip = _UIPanel.finalClipRegion;
+                float fDeltaX = vecPos.x - vecClip.x;
+                float fDeltaY = vecPos.y - vecClip.y;
+                _UIPanel.transform.localPosition -= new Vector3(fDeltaX, fDeltaY, 0f);
+                _UIPanel.clipOffset = new Vector2(_UIPanel.clipOffset.x + fDeltaX, _UIPanel.clipOffset.y + fDeltaY);
                 UpdateItems();
                 return;
             }

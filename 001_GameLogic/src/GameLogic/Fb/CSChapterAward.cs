@@ -36,7 +36,7 @@ namespace GameLogic.Fb
             CSGuideCfg._bIsShowChapterAwardPanel = bIsSucceed;
             if (!bIsSucceed)
             {
-                Debug.LogError("章节奖励领取失败");
+                Debug.Log("章节奖励领取失败");
                 ms_dictChapterAward.Clear();
             }
         }
