@@ -114,10 +114,19 @@ public class SCR_CardWndMgr : MonoBehaviour
     /// <summary>
     /// Random point with x in [uLeft, uRight) and y in [uBottom, uTop). Up to uTryTimes draws look
     /// for a point ITEM_MIN_DISTANCE away from the items already laid out (the winner left out);
-    /// bIsWinnerPos puts the winner on the point, so the lifebuoy lands on it.
+    /// bIsWinnerPos puts the winner (the item SCR_HelpBtn flagged) on the point, so the lifebuoy
+    /// lands on it.
     /// </summary>
     public Vector3 RandomPos(int uLeft, int uRight, int uTop, int uBottom, int uTryTimes, bool bIsWinnerPos)
     {
+        GameObject goWinner = null;
+        for (int i = 0; i < m_cardObj.Count; i++)
+        {
+            if (m_cardObj[i].GetComponent<SCR_CardItem>().f_bIsWinner)
+            {
+                goWinner = m_cardObj[i];
+            }
+        }
         Vector3 vecPos = Vector3.zero;
         for (int uTry = 0; uTry < uTryTimes; uTry++)
         {
@@ -125,7 +134,7 @@ public class SCR_CardWndMgr : MonoBehaviour
             bool bIsFree = true;
             for (int i = 0; i < m_cardObj.Count; i++)
             {
-                if (m_cardObj[i] != m_winnerObj && Vector3.Distance(m_cardObj[i].transform.localPosition, vecPos) < ITEM_MIN_DISTANCE)
+                if (m_cardObj[i] != goWinner && Vector3.Distance(m_cardObj[i].transform.localPosition, vecPos) < ITEM_MIN_DISTANCE)
                 {
                     bIsFree = false;
                     break;
@@ -136,9 +145,9 @@ public class SCR_CardWndMgr : MonoBehaviour
                 break;
             }
         }
-        if (bIsWinnerPos && m_winnerObj != null)
+        if (bIsWinnerPos && goWinner != null)
         {
-            m_winnerObj.transform.localPosition = vecPos;
+            goWinner.transform.localPosition = vecPos;
         }
         return vecPos;
     }
