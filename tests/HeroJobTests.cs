@@ -1,0 +1,57 @@
+// The hero jobs (jobs.md J13..J21) from the program's start: log in, open the hero list from the main city's
+// hero button, do the job, and check the screen the Player prints and the server stand-in's state.
+using System;
+using System.Linq;
+using GameServer;
+using Xunit;
+
+public class HeroJobTests
+{
+    const string HeroBtn = "click /UIRoot/mainline/mainlineScene/Menu/HeroBtn";
+    const string ListItem = "/UIRoot/HeroListWnd(Clone)/ScrollView/Grid/Content/HeroListItem(Clone)";
+
+    /// <summary>A new account (password "secret") holding these bag items; returns its user name.</summary>
+    static string Seed(string prefix, params (string name, int type, int count)[] items)
+    {
+        JobHost.StartServer();
+        string user = prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
+        lock (Store.Lock)
+        {
+            Player p = Store.Template.Copy();
+            foreach (var it in items)
+                p.AddItem(it.name, it.type, it.count);
+            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
+            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
+        }
+        return user;
+    }
+
+    static Player State(string user)
+    {
+        lock (Store.Lock) return Store.Accounts[user].Player;
+    }
+
+    /// <summary>The screens the Player printed, one per show.</summary>
+    static string[] Play(string user, params string[] commands)
+    {
+        string output = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(commands).ToArray());
+        return output.Split("> show").Skip(1).ToArray();
+    }
+
+    // J13: the hero list offers the hero whose soul stones suffice; a tap summons it, the new hero is shown
+    // and the list then has it among the summoned heroes.
+    [Fact]
+    public void J13_HeroList_SummonHeroFromSoulStones()
+    {
+        string user = Seed("summon", ("弓箭手灵魂石", 3, 12));
+        string[] screens = Play(user, HeroBtn, "wait 2", "show",
+            "click \"" + ListItem + "/UnSummon\"", "wait 2", "show");
+
+        Assert.Contains("Name \"弓箭手\"", screens[0]);
+        Assert.Contains("Label \"12/10\"", screens[0]);
+        Assert.Contains("HeroShow(Clone)", screens[1]);
+        Assert.DoesNotContain("UnSummon", screens[1]);
+        Assert.NotNull(State(user).FindHero("弓箭手"));
+        Assert.Equal(2, State(user).ItemCount("弓箭手灵魂石"));
+    }
+}
