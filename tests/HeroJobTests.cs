@@ -54,4 +54,37 @@ public class HeroJobTests
         Assert.NotNull(State(user).FindHero("弓箭手"));
         Assert.Equal(2, State(user).ItemCount("弓箭手灵魂石"));
     }
+
+    // J14: a summoned hero's entry opens the hero window: name, stage and quality, fighting power, stars and
+    // the 3-D model on the show spot.
+    [Fact]
+    public void J14_HeroDetail_ShowsPropertiesAndModel()
+    {
+        string user = Seed("detail");
+        string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2", "show");
+
+        string wnd = screens[0].Substring(screens[0].IndexOf("HeroMainWnd(Clone)"));
+        Assert.Contains("Name \"剑士\"", wnd);
+        Assert.Contains("StageDesc \"1阶白色品质+0\"", wnd);
+        Assert.Contains("Power \"2300\"", wnd);
+        Assert.Contains("SwordsmanShow(Clone)", wnd);
+    }
+
+    // J15: with the soul stones for the next star the rising-star button raises the hero a star; the result
+    // window shows the properties before and after, and the hero window then shows two stars.
+    [Fact]
+    public void J15_RisingStar_SpendsSoulStonesForTheNextStar()
+    {
+        string user = Seed("star", ("剑士灵魂石", 3, 25));
+        string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
+            "click \"/UIRoot/HeroMainWnd(Clone)/RisingStarBtn\"", "wait 4", "show",
+            "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "wait 1", "show");
+
+        Assert.Contains("Pre \"200.0\"", screens[0]);
+        Assert.Contains("End \"220.0\"", screens[0]);
+        Assert.DoesNotContain("UpgradeWnd", screens[1]);
+        Assert.Contains("Gold2 <", screens[1]);
+        Assert.Equal(2, State(user).FindHero("剑士").Star);
+        Assert.Equal(5, State(user).ItemCount("剑士灵魂石"));
+    }
 }
