@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -22,7 +23,9 @@ namespace UnityEngine
             if (s_types.TryGetValue(name, out found) && found != null) return found;
             foreach (string asm in new[] { "GameEngine", "Plugins" })
                 try { AppDomain.CurrentDomain.Load(asm); } catch (Exception) { }
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            List<Assembly> asms = new List<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+            asms.Sort((x, y) => Rank(x).CompareTo(Rank(y)));
+            foreach (Assembly a in asms)
             {
                 Type[] types;
                 try { types = a.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types; }
@@ -36,6 +39,13 @@ namespace UnityEngine
             }
             s_types[name] = found;
             return found;
+        }
+
+        // the game's own types first, then the asset stand-ins, then the engine
+        static int Rank(Assembly a)
+        {
+            string n = a.GetName().Name;
+            return n == "GameEngine" ? 0 : n == "Plugins" ? 1 : n == "UnityEngine" ? 2 : 3;
         }
 
         class Line { public int depth; public GameObject go; public List<KeyValuePair<Component, List<KeyValuePair<string, string>>>> comps = new List<KeyValuePair<Component, List<KeyValuePair<string, string>>>>(); }
@@ -88,6 +98,7 @@ namespace UnityEngine
                         int p = c.IndexOf('(');
                         string typeName = p < 0 ? c : c.Substring(0, p);
                         Type type = FindType(typeName);
+                        if (type == null && FindClass(typeName)) { Entries(go).Add(c); continue; }
                         if (type == null) { Debug.LogError(sourceName + ": no component type " + typeName); continue; }
                         Component comp = type == typeof(Transform) ? go.transform : go.GetComponent(type);
                         if (comp == null || comp.GetType() != type) comp = AddAssetComponent(go, type);
@@ -106,7 +117,8 @@ namespace UnityEngine
                 foreach (Line line in lines)
                     foreach (var kv in line.comps)
                         foreach (var f in kv.Value)
-                            SetMember(kv.Key, f.Key, f.Value, root, sourceName);
+                            try { SetMember(kv.Key, f.Key, f.Value, root, sourceName); }
+                            catch (Exception ex) { Debug.LogError(sourceName + ": " + kv.Key.GetType().Name + "." + f.Key + "=" + f.Value + ": " + ex.Message); }
                 return root;
             }
             finally { Runtime.s_buildingAsset = wasBuilding; }
@@ -121,7 +133,7 @@ namespace UnityEngine
         }
 
         /// <summary>Splits at sep outside (), [] and quotes.</summary>
-        static List<string> SplitTop(string s, char sep)
+        public static List<string> SplitTop(string s, char sep)
         {
             List<string> res = new List<string>();
             int depth = 0, start = 0;
@@ -166,7 +178,7 @@ namespace UnityEngine
         {
             CultureInfo ci = CultureInfo.InvariantCulture;
             if (type == typeof(string))
-                return value.Length >= 2 && value[0] == '"' && value[value.Length - 1] == '"' ? value.Substring(1, value.Length - 2) : value;
+                return (value.Length >= 2 && value[0] == '"' && value[value.Length - 1] == '"' ? value.Substring(1, value.Length - 2) : value).Replace("\\n", "\n");
             if (value == "null") return null;
             if (type.IsEnum) return Enum.Parse(type, value, true);
             if (type == typeof(bool)) return bool.Parse(value);
@@ -217,6 +229,23 @@ namespace UnityEngine
             return null;
         }
 
+        static readonly ConditionalWeakTable<GameObject, List<string>> s_entries = new ConditionalWeakTable<GameObject, List<string>>();
+
+        /// <summary>The entries of a view line that name a class that is not a Component (e.g. a Behavior Designer
+        /// task, which its runtime builds from them), as written: "Type(field=value, ...)". Copies keep them.</summary>
+        public static List<string> Entries(GameObject go) { return s_entries.GetOrCreateValue(go); }
+
+        static bool FindClass(string name)
+        {
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try { types = a.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types; }
+                foreach (Type t in types) if (t != null && t.Name == name && t.IsClass) return true;
+            }
+            return false;
+        }
+
         // ---------------------------------------------------------------- copying (Instantiate)
 
         /// <summary>Copies a GameObject tree. Components are new instances (their initialisers run, as in Unity)
@@ -248,6 +277,8 @@ namespace UnityEngine
             go.layer = src.layer;
             map[src] = go;
             map[src.transform] = go.transform;
+            List<string> entries;
+            if (s_entries.TryGetValue(src, out entries)) Entries(go).AddRange(entries);
             if (parent != null) go.transform.SetParent(parent, false);
             go.transform.localPosition = src.transform.localPosition;
             go.transform.localRotation = src.transform.localRotation;
@@ -273,14 +304,27 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(Inst))
                 {
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-                    bool serialized = engineType || f.IsPublic || f.IsDefined(typeof(SerializeField), false) || src.ViewFields.Contains(f.Name)
-                        || (f.Name.StartsWith("<") && src.ViewFields.Contains(f.Name.Substring(1, f.Name.IndexOf('>') - 1)));
+                    bool serialized = engineType || src.ViewFields.Contains(f.Name)
+                        || (f.Name.StartsWith("<") && src.ViewFields.Contains(f.Name.Substring(1, f.Name.IndexOf('>') - 1)))
+                        || ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f.FieldType, 0));
                     if (serialized) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
                 }
                 foreach (PropertyInfo p in t.GetProperties(Inst))
                     if (src.ViewFields.Contains(p.Name) && p.CanRead && p.CanWrite && t.GetField(p.Name, Inst) == null)
                         p.SetValue(dst, CopyValue(p.GetValue(src, null), map, 0), null);
             }
+        }
+
+        /// <summary>Types Unity serializes (and so copies on Instantiate): primitives, enums, strings, the engine's
+        /// structs, object references, arrays and lists of those, and [Serializable] classes of the game.</summary>
+        static bool Serializable(Type t, int depth)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            if (t.IsValueType && t.Assembly == typeof(Object).Assembly) return true;
+            if (depth == 0 && t.IsArray && t.GetArrayRank() == 1) return Serializable(t.GetElementType(), 1);
+            if (depth == 0 && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0], 1);
+            return !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false)
+                && (t.Namespace == null || !t.Namespace.StartsWith("System"));
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
@@ -310,7 +354,7 @@ namespace UnityEngine
                 object r = Activator.CreateInstance(type);
                 for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(Inst))
-                        if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                        if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f.FieldType, 0))
                             f.SetValue(r, CopyValue(f.GetValue(v), map, depth + 1));
                 return r;
             }

@@ -5,15 +5,12 @@ using Pathfinding.RVO;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Pathfinding.TileHandlerHelper;
-using Pathfinding.Util;
 using Pathfinding.Serialization;
 
 #endregion
 
 using GameLogic.Config;
 using GameLogic.ConcretEntity.Building;
-using Behave.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using GameLogic.Framework;
 using GameLogic.ConcretEntity.Character;
@@ -22,16 +19,12 @@ using GameLogic.Scene.BattleScene;
 using GameLogic.Scene.BattleScene.Team;
 using GameLogic.UI.Demo2Scene;
 using GameLogic.UI.Demo2Scene.Guide;
-using GameLogic.Fight.Core;
 using GameEngine.Tick;
 using GameLogic.Common;
 using GameLogic.SuperMan;
-using GameMessage.Client;
-using GameLogic.UI.Demo1Scene;
 using GameEngine.Pool;
 using GameLogic.Gm;
 using GameLogic.Fb;
-using Engine.Collection;
 using GameLogic.Scene.BattleScene.Tech;
 using GameLogic.ConcretEntity.Bullet;
 using GameLogic.Fight.Sufferer;
@@ -40,22 +33,9 @@ using GameLogic.Fight.MagicOp.MOP;
 using GameLogic.ConcretEntity.Building.Wall;
 using GameLogic.ConcretEntity.Effect;
 using GameLogic.Scene.BattleScene.RefreshSoldiers;
-using GameLogic.Scene.BattleScene.Move;
-using GameLogic.Fight.MagicSkill;
-using GameLogic.Mornal.Plot;
 using GameLogic.Scene;
-using GameLogic.SuperMan.HeroUit.Hero1;
-using GameLogic.Scene.Shares.CommonUI.RoleHead;
 using GameLogic.Guide;
-using GameLogic.Fight.MagicOp.MR;
-using GameLogic.Defence;
-using Loader;
-using GameLogic.SuperMan.MasterSoliders;
 using GameLogic.Config.MultiLevelMatEffect;
-using GameLogic.HoldCrystal;
-using GameLogic.HoldCrystal.Series;
-using GameLogic.Mornal.ArmsMuseum;
-using GameLogic.SuperMan.HeroUit.HeroSkill;
 
 namespace GameLogic.Scene.BattleScene
 {
