@@ -43,7 +43,8 @@ namespace UnityEngine
 
     public static class LightmapSettings
     {
-        public static LightmapData[] lightmaps = new LightmapData[0];
+        // The game's scenes were baked with lightmaps; the game swaps their far maps (Textures/LightmapFar) into these.
+        public static LightmapData[] lightmaps = { new LightmapData(), new LightmapData(), new LightmapData(), new LightmapData() };
         public static LightProbes lightProbes { get; set; }
     }
 
