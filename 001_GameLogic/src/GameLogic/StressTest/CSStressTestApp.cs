@@ -11,7 +11,7 @@ namespace GameLogic.StressTest
     {
         #region 测试IP地址，端口和发包间隔，需要客户自己修改
 
-        string ip = "10.10.43.33";
+        string ip = "127.0.0.1";
         /// <summary>
         /// 测试IP地址, 可以换成外网
         /// </summary>
