@@ -22,15 +22,22 @@ namespace UnityEngine
         public float depth;
 
         /// <summary>The first enabled camera tagged MainCamera in the scene.</summary>
+        static Camera s_main;
+        static int s_mainFrame = -1;
         public static Camera main
         {
             get
             {
+                // looked up once a frame while it stays valid
+                if (s_mainFrame == Runtime.s_frame && s_main && s_main.enabled && s_main.gameObject.activeInHierarchy && s_main.CompareTag("MainCamera"))
+                    return s_main;
+                s_main = null;
+                s_mainFrame = Runtime.s_frame;
                 foreach (GameObject go in Runtime.AllSceneObjects(false))
                     if (go.CompareTag("MainCamera"))
                     {
                         Camera c = go.GetComponent<Camera>();
-                        if (c != null && c.enabled) return c;
+                        if (c != null && c.enabled) return s_main = c;
                     }
                 return null;
             }

@@ -47,7 +47,7 @@ namespace UnityEngine
         {
             if (t.m_destroyed || (!includeInactive && !t.m_gameObject.m_activeSelf)) return;
             res.Add(t.m_gameObject);
-            foreach (Transform ch in t.m_children.ToArray()) Walk(ch, includeInactive, res);
+            for (int i = 0; i < t.m_children.Count; i++) Walk(t.m_children[i], includeInactive, res);
         }
 
         /// <summary>GameObject.Find: a name, or a path "a/b" ("/a/b" starts at a root); active objects only.</summary>
@@ -130,8 +130,8 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines();
             foreach (GameObject go in AllSceneObjects(false))
-                foreach (Component c in go.m_components.ToArray())
-                    if (!c.m_destroyed) c.Tick(Time.s_deltaTime);
+                for (int i = 0; i < go.m_components.Count; i++)
+                    if (!go.m_components[i].m_destroyed) go.m_components[i].Tick(Time.s_deltaTime);
             ForEachBehaviour(true, "LateUpdate");
             GUI.s_frameDone = false;
             ForEachBehaviour(true, "OnGUI");
