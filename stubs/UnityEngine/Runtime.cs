@@ -77,8 +77,9 @@ namespace UnityEngine
             if (!s_levels.Contains(name)) s_levels.Add(name);
         }
 
-        /// <summary>Opens a scene now: everything not kept with DontDestroyOnLoad goes, the scene is built,
-        /// then OnLevelWasLoaded(level) is sent.</summary>
+        /// <summary>Opens a scene now: everything not kept with DontDestroyOnLoad goes, the scene is built (its
+        /// registered builder, then the view Resources/Scenes/&lt;name&gt;.prefab if there is one), then
+        /// OnLevelWasLoaded(level) is sent.</summary>
         public static void LoadLevelNow(string name)
         {
             s_pendingLevel = null;
@@ -89,6 +90,9 @@ namespace UnityEngine
             Application.s_loadedLevel = s_levels.IndexOf(name);
             Action build;
             if (s_scenes.TryGetValue(name, out build)) build();
+            // what a scene itself held, where the code finds it by name or tag: the view Resources/Scenes/<name>
+            GameObject content = Resources.Load("Scenes/" + name, typeof(GameObject)) as GameObject;
+            if (content != null) Instantiate(content).name = content.name;
             foreach (GameObject go in AllSceneObjects(false))
                 foreach (Component c in go.m_components.ToArray())
                     if (c is MonoBehaviour && !c.m_destroyed) CallMessage(c, "OnLevelWasLoaded", Application.s_loadedLevel);
