@@ -323,7 +323,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material sharedMaterial;
-        Material m_instance;
+        [NonSerialized] Material m_instance;
         /// <summary>As in Unity: the first read makes this renderer's own copy of the shared material.</summary>
         public Material material
         {
