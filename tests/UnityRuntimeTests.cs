@@ -66,7 +66,7 @@ public class UnityRuntimeTests
         Assert.True(gone == null);
         Assert.True(kept != null);
         Assert.Equal(Application.loadedLevel, probe.loadedLevel);
-        Assert.DoesNotContain("InitGame", TestHost.Show());
+        Assert.DoesNotContain("Gone", TestHost.Show());
     }
 
     class Waiter : MonoBehaviour
