@@ -71,7 +71,8 @@ namespace UnityEngine
         internal readonly List<Component> m_components = new List<Component>();
         internal bool m_activeSelf = true;
         internal bool m_dontDestroyOnLoad;
-        internal bool m_isAsset;            // a view loaded by Resources.Load: not in the scene, runs nothing
+        internal bool m_isAsset;
+        internal int m_sceneLightmaps;      // a scene view's root: light maps baked with the scene            // a view loaded by Resources.Load: not in the scene, runs nothing
         internal Transform m_transform;
         string m_tag = "Untagged";
 

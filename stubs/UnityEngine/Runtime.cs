@@ -93,6 +93,8 @@ namespace UnityEngine
             // what a scene itself held, where the code finds it by name or tag: the view Resources/Scenes/<name>
             GameObject content = Resources.Load("Scenes/" + name, typeof(GameObject)) as GameObject;
             if (content != null) Instantiate(content).name = content.name;
+            LightmapSettings.lightmaps = new LightmapData[content != null ? content.m_sceneLightmaps : 0];
+            for (int i = 0; i < LightmapSettings.lightmaps.Length; i++) LightmapSettings.lightmaps[i] = new LightmapData();
             foreach (GameObject go in AllSceneObjects(false))
                 foreach (Component c in go.m_components.ToArray())
                     if (c is MonoBehaviour && !c.m_destroyed) CallMessage(c, "OnLevelWasLoaded", Application.s_loadedLevel);

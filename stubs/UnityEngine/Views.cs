@@ -1,7 +1,9 @@
 // Not a Unity type: the one reader of views (the text form of prefabs, Resources/<path>.prefab, format in
 // DESIGN.md "Views") and the copier behind Object.Instantiate. A view line is
 //   Name [inactive, tag=T, layer=N] : Comp1(field=value, field2=Child/Path) Comp2
-// indented two spaces per level. Views build "asset" GameObjects: not in the scene, no lifecycle, until copied.
+// indented two spaces per level. A scene's view (Resources/Scenes/<name>) may give its root `lightmaps=N`:
+// the number of light maps baked with that scene (LightmapSettings.lightmaps while it is loaded).
+// Views build "asset" GameObjects: not in the scene, no lifecycle, until copied.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -85,6 +87,7 @@ namespace UnityEngine
                             if (at == "inactive") go.m_activeSelf = false;
                             else if (at.StartsWith("tag=")) go.tag = at.Substring(4).Trim();
                             else if (at.StartsWith("layer=")) go.layer = int.Parse(at.Substring(6).Trim(), CultureInfo.InvariantCulture);
+                            else if (at.StartsWith("lightmaps=")) go.m_sceneLightmaps = int.Parse(at.Substring(10).Trim(), CultureInfo.InvariantCulture);
                         }
                     while (stack.Count > line.depth) stack.RemoveAt(stack.Count - 1);
                     if (stack.Count > 0) go.transform.SetParent(stack[stack.Count - 1].go.transform, false);
