@@ -5,8 +5,6 @@ using Pathfinding.RVO;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Pathfinding.TileHandlerHelper;
-using Pathfinding.Util;
 using Pathfinding.Serialization;
 
 #endregion
