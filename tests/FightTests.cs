@@ -1,0 +1,92 @@
+// The battle logic written for the project's missing classes and members, run through the first
+// commit's code that calls it, in the login-screen demo battle (field battleShow).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class FightTests
+{
+    const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
+
+    // A property or field of an object (or of a type, when static), looked up through its base types.
+    static object Get(object o, string name)
+    {
+        object target = o is Type ? null : o;
+        for (Type t = o as Type ?? o.GetType(); t != null; t = t.BaseType)
+        {
+            PropertyInfo p = t.GetProperty(name, All);
+            if (p != null) return p.GetValue(target);
+            FieldInfo f = t.GetField(name, All);
+            if (f != null) return f.GetValue(target);
+        }
+        throw new MissingMemberException(name);
+    }
+
+    static object Call(object o, string name, params object[] args)
+    {
+        for (Type t = o.GetType(); t != null; t = t.BaseType)
+        {
+            MethodInfo m = t.GetMethods(All).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
+            if (m != null) return m.Invoke(o, args);
+        }
+        throw new MissingMethodException(name);
+    }
+
+    static object Team(bool bPlayer)
+    {
+        Type mgr = typeof(SCR_Dll2Unity).Assembly.GetType("GameLogic.Scene.BattleScene.CSBattleMgr");
+        return Get(Get(mgr, "f_instance"), bPlayer ? "f_playerTeam" : "f_enemyTeam");
+    }
+
+    static List<object> FloorMembers()
+    {
+        return ((IList)Get(Team(true), "f_lstFloorMembers")).Cast<object>()
+            .Concat(((IList)Get(Team(false), "f_lstFloorMembers")).Cast<object>()).ToList();
+    }
+
+    // The demo soldiers pick targets through their AI (target hold time from CSActionLimits) and
+    // hit them through their attack rule, whose base fields the rules read under their own names.
+    [Fact]
+    public void DemoBattle_SoldiersTargetAndHurtEachOther()
+    {
+        TestHost.Boot();
+        TestHost.Frames(30 * 15);
+
+        List<object> members = FloorMembers();
+        Assert.True(members.Count >= 2);
+        Assert.Contains(members, m => Get(m, "f_target") != null);
+        Assert.Contains(members, m => (float)Get(Get(m, "f_Property"), "m_fCurHP") < (float)Get(Get(m, "f_Property"), "m_fMaxHP"));
+    }
+
+    // Berserk: CSTeam.InitBuff creates it for an account that owns it; the player base's HP
+    // percentage (CSFort.OnPercentageUpdate) starts it once at the BuffCfg threshold, and it ends
+    // after the BuffCfg time, both told to the UI bridge.
+    [Fact]
+    public void Berserk_StartsOnceAtBaseHpThreshold_AndEndsAfterItsTime()
+    {
+        TestHost.Boot();
+        TestHost.Frames(30 * 8);
+        new GameObject("Dll2Unity").AddComponent<SCR_Dll2Unity>();
+        int uBegin = 0, uEnd = 0;
+        SCR_Dll2Unity.BerserkBuffBeginEvent += () => uBegin++;
+        SCR_Dll2Unity.BerserkBuffEndEvent += () => uEnd++;
+        GameLogic.Scene.SCR_AccountDataMgr.f_dicUserFinalOwn["狂暴"] = "1";
+        object team = Team(true);
+        object fort = Get(team, "f_fort");
+        Call(team, "InitBuff");
+
+        Call(fort, "OnPercentageUpdate", 90);
+        Assert.Equal(0, uBegin);
+        Call(fort, "OnPercentageUpdate", 30);
+        Call(fort, "OnPercentageUpdate", 20);
+        Assert.Equal(1, uBegin);
+        Assert.Equal(0, uEnd);
+        TestHost.Frames(30 * 11);
+        Assert.Equal(1, uEnd);
+        GameLogic.Scene.SCR_AccountDataMgr.f_dicUserFinalOwn.Remove("狂暴");
+    }
+}
