@@ -53,7 +53,7 @@ namespace UnityEngine
         }
 
         public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
         public static SystemLanguage systemLanguage
         {
             get
