@@ -134,8 +134,8 @@ namespace GameServer
                 foreach (KeyValuePair<int, string> e in h.Equips)
                     s.Send("InitHeroEquipInlayMsgBegin", h.Name, e.Key, e.Value);
             s.Send("InitHeroEquipInlayMsgEnd", "");
-            foreach (KeyValuePair<string, int> sk in p.SkillLevels)
-                s.Send("InitHeroSkillMsgBegin", sk.Key, sk.Value);
+            foreach (Hero h in p.Heroes)
+                SendHeroSkills(s, h);
             s.Send("InitHeroSkillMsgEnd", "");
             foreach (KeyValuePair<string, int> c in p.Counsellors)
                 s.Send("InitCounsellorBegin", c.Key, c.Value);
@@ -448,6 +448,7 @@ namespace GameServer
             h.Equips.Clear();
             h.Stage++;
             Store.Save();
+            SendHeroSkills(s, h);
             s.Send("ReturnHeroAdvance", true, h.Name, h.Stage);
         }
 
@@ -460,7 +461,9 @@ namespace GameServer
             int level;
             if (!p.SkillLevels.TryGetValue(skill, out level))
                 level = 1;
-            int cost = Tables.Int(Tables.Find("Fight/Skill/UpgradeHeroSkillMoneyCfg", "技能等级", level.ToString()), "需要金币", 0);
+            // The client's CSUpgradeHeroSkillMoneyCfg.GetMoney: slots 3 and 4 read the rows 20 and 40 levels on.
+            int row = level + (slot == 2 ? 20 : slot == 3 ? 40 : 0);
+            int cost = Tables.Int(Tables.Find("Fight/Skill/UpgradeHeroSkillMoneyCfg", "技能等级", row.ToString()), "需要金币", 0);
             if (p.FindHero((string)a[0]) == null || p.SkillPoints < 1 || p.Gold < cost)
             {
                 s.Send("RetSkillUpgradeMsg", false, slot);
@@ -1009,6 +1012,24 @@ namespace GameServer
             s.Player.Heroes.Add(h);
             s.Send("InitHeroMsgBegin", h.Name, h.Stage, h.Level, h.Exp, h.Star, h.NewMark);
             s.Send("InitHeroMsgEnd", "");
+            SendHeroSkills(s, h);
+        }
+
+        /// <summary>The hero's skills (HeroFightSkillCfg 英雄名 = hero name + 1..4) that its stage has opened, at their
+        /// levels: skill n opens at stage 1, 2, 4, 7 (CSHeroMain's ms_arrSkillNeedStage); the client owns only what is sent.</summary>
+        static void SendHeroSkills(Session s, Hero h)
+        {
+            int[] needStage = { 1, 2, 4, 7 };
+            for (int i = 0; i < needStage.Length; i++)
+            {
+                string skill = h.Name + (i + 1);
+                int level;
+                if (h.Stage < needStage[i] || Tables.Find("Fight/Skill/HeroFightSkillCfg", "英雄名", skill) == null)
+                    continue;
+                if (!s.Player.SkillLevels.TryGetValue(skill, out level))
+                    level = 1;
+                s.Send("InitHeroSkillMsgBegin", skill, level);
+            }
         }
 
         /// <summary>Player exp; levels follow UserLevelExpCfg (升级经验值 = exp to the next level), each level-up adds 升级增加体力 stamina.</summary>
