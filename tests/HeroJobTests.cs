@@ -13,6 +13,11 @@ public class HeroJobTests
     /// <summary>A new account (password "secret") holding these bag items; returns its user name.</summary>
     static string Seed(string prefix, params (string name, int type, int count)[] items)
     {
+        return Seed(prefix, p => { }, items);
+    }
+
+    static string Seed(string prefix, Action<Player> change, params (string name, int type, int count)[] items)
+    {
         JobHost.StartServer();
         string user = prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
         lock (Store.Lock)
@@ -20,6 +25,7 @@ public class HeroJobTests
             Player p = Store.Template.Copy();
             foreach (var it in items)
                 p.AddItem(it.name, it.type, it.count);
+            change(p);
             string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
             Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
         }
@@ -86,5 +92,23 @@ public class HeroJobTests
         Assert.Contains("Gold2 <", screens[1]);
         Assert.Equal(2, State(user).FindHero("剑士").Star);
         Assert.Equal(5, State(user).ItemCount("剑士灵魂石"));
+    }
+
+    // J20: without skill points the upgrade tap offers points for diamonds; bought, a tap raises the hero's first
+    // skill a level for its gold.
+    [Fact]
+    public void J20_SkillUpgrade_AfterBuyingSkillPoints()
+    {
+        string user = Seed("skill", p => { p.SkillPoints = 0; p.Heroes[0].Level = 3; });
+        const string Upgrade = "click \"/UIRoot/HeroMainWnd(Clone)/Skill/Skill1/Upgrade\"";
+        string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2", Upgrade, "wait 1", "show",
+            "click \"/UIRoot/HeroMainWnd(Clone)/BuySkillPointWnd(Clone)/OKBtn\"", "wait 1", Upgrade, "wait 1", "show");
+
+        Assert.Contains("Des \"确定使用20钻石兑换10技能点\"", screens[0]);
+        Assert.Contains("Name \"剑士技能1 LV 2\"", screens[1]);
+        Assert.Contains("Con \"剩余技能点:9", screens[1]);
+        Assert.Equal(2, State(user).SkillLevels["剑士1"]);
+        Assert.Equal(80, State(user).Diamond);
+        Assert.Equal(990, State(user).Gold);
     }
 }
