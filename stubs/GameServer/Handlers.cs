@@ -164,7 +164,28 @@ namespace GameServer
 
         public static void InitEquipMsgGuide(Session s, object[] a)
         {
+            SendEquipGuide(s);
+        }
+
+        /// <summary>For each hero part not inlaid, the HeroAdvanceCfg equipment of its stage: in the bag (true: it can be
+        /// inlaid), or made by EquipComplex (false); the client keeps inlays waiting until the End.</summary>
+        static void SendEquipGuide(Session s)
+        {
             s.Send("InitEquipMsgGuideBegin", "");
+            foreach (Hero h in s.Player.Heroes)
+            {
+                Dictionary<string, string> row = Tables.Rows("Hero/HeroAdvanceCfg").FirstOrDefault(r => r["英雄名"] == h.Name && Tables.Int(r, "阶段", 0) == h.Stage);
+                for (int part = 1; row != null && part <= 4; part++)
+                {
+                    string equip = row["所需物品" + part];
+                    if (h.Equips.ContainsKey(part) || equip == "")
+                        continue;
+                    if (s.Player.ItemCount(equip) > 0)
+                        s.Send("InitEquipMsgGuide", h.Name, part, true);
+                    else if (Tables.Find("Item/Equip/EquipComplex", "合成装备名称", equip) != null)
+                        s.Send("InitEquipMsgGuide", h.Name, part, false);
+                }
+            }
             s.Send("InitEquipMsgGuideEnd", "");
         }
 
@@ -422,16 +443,18 @@ namespace GameServer
             int part = (int)a[1];
             Dictionary<string, string> row = h == null ? null : Tables.Rows("Hero/HeroAdvanceCfg").FirstOrDefault(r => r["英雄名"] == h.Name && Tables.Int(r, "阶段", 0) == h.Stage);
             string equip = row == null || !row.ContainsKey("所需物品" + part) ? null : row["所需物品" + part];
+            // The client's CSEquipInlay.ReturnHeroEquipInlay reads the string as the hero's name.
             if (equip == null || h.Equips.ContainsKey(part) || p.ItemCount(equip) < 1)
             {
-                s.Send("ReturnHeroEquipInlay", false, "没有可镶嵌的装备");
+                s.Send("ReturnHeroEquipInlay", false, (string)a[0]);
                 return;
             }
             ChangeItem(s, equip, 0, -1);
             h.Equips[part] = equip;
             Store.Save();
             s.Send("InitHeroEquipInlayMsgBegin", h.Name, part, equip);
-            s.Send("ReturnHeroEquipInlay", true, "");
+            s.Send("ReturnHeroEquipInlay", true, h.Name);
+            SendEquipGuide(s);
         }
 
         /// <summary>With all four parts inlaid the hero reaches the next stage and the equipment is used up.</summary>
@@ -450,6 +473,7 @@ namespace GameServer
             Store.Save();
             SendHeroSkills(s, h);
             s.Send("ReturnHeroAdvance", true, h.Name, h.Stage);
+            SendEquipGuide(s);
         }
 
         /// <summary>Costs a skill point and the UpgradeHeroSkillMoneyCfg gold of the skill's level; uType is the 1-based skill slot.</summary>
@@ -494,6 +518,7 @@ namespace GameServer
             ChangeItem(s, equip, 0, 1);
             Store.Save();
             s.Send("ReturnEquipComplex", true, equip);
+            SendEquipGuide(s);
         }
 
         public static void GM_AddHero(Session s, object[] a)
