@@ -129,4 +129,25 @@ public class HeroJobTests
         Assert.Equal(2, State(user).FindHero("剑士").Level);
         Assert.Equal(4, State(user).ItemCount("经验药水"));
     }
+
+    // J16: the four equipment of the hero's stage, taken from the bag by the equip-all button, fill its slots; the
+    // advance window then raises the hero to stage 2 (green), with its second skill, and uses the equipment up.
+    [Fact]
+    public void J16_EquipInlayAndAdvance()
+    {
+        string user = Seed("advance", ("铁剑", 2, 1), ("皮甲", 2, 1), ("皮靴", 2, 1), ("护符", 2, 1));
+        const string Wnd = "/UIRoot/HeroMainWnd(Clone)";
+        string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
+            "click \"" + Wnd + "/EquipAllBtn\"", "wait 2", "show",
+            "click \"" + Wnd + "/AdvanceBtn\"", "wait 1", "click \"" + Wnd + "/AdvancedWnd/AdvanceBtn\"", "wait 3",
+            "click \"" + Wnd + "/AdvanceSucceed/Bg\"", "wait 1", "click \"" + Wnd + "/AdvanceSucceed/Bg\"", "wait 2", "show");
+
+        Assert.Contains("Icon <铁剑>", screens[0]);
+        Assert.DoesNotContain("<铁剑_灰>", screens[0]);
+        Assert.Contains("StageDesc \"2阶绿色品质+1\"", screens[1]);
+        Assert.Contains("Name \"剑士技能2 LV 1\"", screens[1]);
+        Assert.Equal(2, State(user).FindHero("剑士").Stage);
+        Assert.Empty(State(user).FindHero("剑士").Equips);
+        Assert.Equal(0, State(user).ItemCount("护符"));
+    }
 }
