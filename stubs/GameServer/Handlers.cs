@@ -167,8 +167,8 @@ namespace GameServer
             SendEquipGuide(s);
         }
 
-        /// <summary>For each hero part not inlaid, the HeroAdvanceCfg equipment of its stage: in the bag (true: it can be
-        /// inlaid), or made by EquipComplex (false); the client keeps inlays waiting until the End.</summary>
+        /// <summary>For each hero part not inlaid, the HeroAdvanceCfg equipment of its stage: in the bag (bIsComplex false:
+        /// 可装备), or else made by EquipComplex (true: 可合成, CSHeroMain.GetEquipLabel); the client keeps inlays waiting until the End.</summary>
         static void SendEquipGuide(Session s)
         {
             s.Send("InitEquipMsgGuideBegin", "");
@@ -181,9 +181,9 @@ namespace GameServer
                     if (h.Equips.ContainsKey(part) || equip == "")
                         continue;
                     if (s.Player.ItemCount(equip) > 0)
-                        s.Send("InitEquipMsgGuide", h.Name, part, true);
-                    else if (Tables.Find("Item/Equip/EquipComplex", "合成装备名称", equip) != null)
                         s.Send("InitEquipMsgGuide", h.Name, part, false);
+                    else if (Tables.Find("Item/Equip/EquipComplex", "合成装备名称", equip) != null)
+                        s.Send("InitEquipMsgGuide", h.Name, part, true);
                 }
             }
             s.Send("InitEquipMsgGuideEnd", "");
