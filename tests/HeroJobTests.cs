@@ -150,4 +150,24 @@ public class HeroJobTests
         Assert.Empty(State(user).FindHero("剑士").Equips);
         Assert.Equal(0, State(user).ItemCount("护符"));
     }
+
+    // J18: a slot whose equipment is not in the bag but can be made opens the equipment window with "obtain"; the
+    // craft window lists the materials, crafting uses them up and offers "equip", which inlays the new equipment.
+    [Fact]
+    public void J18_EquipmentCrafting()
+    {
+        string user = Seed("craft", ("铁块", 6, 3), ("木柄", 6, 1));
+        const string Wnd = "/UIRoot/EquipWnd(Clone)";
+        string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
+            "click \"/UIRoot/HeroMainWnd(Clone)/Equips/Equip1\"", "wait 1", "click \"" + Wnd + "/Chip/ObtainBtn\"", "wait 1", "show",
+            "click \"" + Wnd + "/ComplexWnd(Clone)/ComplexMidWnd(Clone)/ComplexBtn\"", "wait 1", "show",
+            "click \"" + Wnd + "/Chip/EquipBtn\"", "wait 2");
+
+        Assert.Contains("Label \"3/3\"", screens[0]);
+        Assert.Contains("Label \"0/3\"", screens[1]);
+        Assert.Contains("Num \"拥有 [00ffff]1[-] 件\"", screens[1]);
+        Assert.Contains("EquipBtn <", screens[1]);
+        Assert.Equal(0, State(user).ItemCount("铁块"));
+        Assert.Equal("铁剑", State(user).FindHero("剑士").Equips[1]);
+    }
 }
