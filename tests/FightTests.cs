@@ -19,7 +19,7 @@ public class FightTests
         for (Type t = o as Type ?? o.GetType(); t != null; t = t.BaseType)
         {
             PropertyInfo p = t.GetProperty(name, All);
-            if (p != null) return p.GetValue(target);
+            if (p != null && p.GetMethod != null) return p.GetValue(target);
             FieldInfo f = t.GetField(name, All);
             if (f != null) return f.GetValue(target);
         }
