@@ -1,0 +1,38 @@
+// Jobs of the player's figures, bag, shop, cards, tasks, achievements, login rewards, CD key, settings
+// and audio: each run from the program's start (the Player in a child process) against the server
+// stand-in, from the main city, as a user would.
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+public class MetaJobTests
+{
+    const string City = "/UIRoot/mainline/mainlineScene";
+
+    static string User(string job)
+    {
+        return job + Guid.NewGuid().ToString("N").Substring(0, 10);
+    }
+
+    static string Play(string job, params string[] commands)
+    {
+        List<string> all = new List<string>(JobHost.Login(User(job)));
+        all.AddRange(commands);
+        return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
+    }
+
+    // J6: buy gold and stamina with diamonds (UserBuyGoldCfg / UserBuyPowerCfg row 1); recharge shows its toast.
+    [Fact]
+    public void BuyGoldAndStaminaAndRechargeToast()
+    {
+        string p = City + "/PlayerInfo";
+        string screen = Play("gold",
+            "click " + p + "/Gold/BuyBtn", "wait 1", "click /UIRoot/BuyTokenWnd(Clone)/OKBtn", "wait 1",
+            "click " + p + "/Power/BuyBtn", "wait 1", "click /UIRoot/BuyTokenWnd(Clone)/OKBtn", "wait 1",
+            "click " + p + "/Diamond/BuyBtn", "wait 1", "click /UIRoot/ConfirmWnd(Clone)/NormalOK", "wait 0.5", "show");
+        Assert.Contains("Value \"2,000\"", screen);     // 1000 + 1000 gold
+        Assert.Contains("Value \"40\"", screen);        // 100 - 10 - 50 diamonds
+        Assert.Contains("Value \"180/62\"", screen);    // 60 + 120 stamina
+        Assert.Contains("现为内测阶段暂不提供充值功能", screen);
+    }
+}
