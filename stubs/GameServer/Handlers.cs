@@ -1055,13 +1055,13 @@ namespace GameServer
                 GiveItem(s, r[nameColumn], Tables.Int(r, typeColumn, 0), Tables.Int(r, countColumn, 1));
         }
 
-        /// <summary>An award item: 金币/钻石/体力 go to the figures, a hero name adds the hero, anything else to the bag.</summary>
+        /// <summary>An award item: 金币 (金钱 in the item tables)/钻石/体力 go to the figures, a hero name adds the hero, anything else to the bag.</summary>
         static void GiveItem(Session s, string name, int type, int count)
         {
             Player p = s.Player;
             switch (name)
             {
-                case "金币": p.Gold += count; s.Send("RetAddIntegral", Gold, p.Gold); return;
+                case "金币": case "金钱": p.Gold += count; s.Send("RetAddIntegral", Gold, p.Gold); return;
                 case "钻石": p.Diamond += count; s.Send("RetAddIntegral", Diamond, p.Diamond); return;
                 case "体力": p.Stamina += count; s.Send("RetAddIntegral", Stamina, p.Stamina); return;
             }

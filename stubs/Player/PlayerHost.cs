@@ -19,6 +19,7 @@ public static class PlayerHost
         Runtime.FrameStep = FrameStep;
         Application.SetPersistentDataPath(dataDir ?? System.IO.Path.Combine(Application.RootPath, ".player-data"));
         Runtime.RegisterScene("mainScene", BuildMainScene);
+        Runtime.RegisterScene("mainlineScene", () => { GameObject g = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Scenes/mainlineScene")); g.name = "UIRoot"; }); // TEMP meta
         Runtime.LoadLevelNow("mainScene");
     }
 
