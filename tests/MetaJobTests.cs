@@ -35,4 +35,16 @@ public class MetaJobTests
         Assert.Contains("Value \"180/62\"", screen);    // 60 + 120 stamina
         Assert.Contains("现为内测阶段暂不提供充值功能", screen);
     }
+
+    // J32: a CD key from stubs/GameServer/cdkeys.txt (kind 1) gives its CDKeyRewardCfg items, shown in the reward window.
+    [Fact]
+    public void CDKeyGivesItsAward()
+    {
+        string w = City + "/CDKeyWnd(Clone)";
+        string screen = Play("cdkey", "click " + City + "/Menu/CDKeyBtn", "wait 0.5", "type " + w + "/Input WELCOME2026",
+            "click " + w + "/OKBtn", "wait 1.5", "show");
+        Assert.Contains("Icon <钻石>", screen);
+        Assert.Contains("Value \"6,000\"", screen);   // 1000 + 5000 gold
+        Assert.Contains("Value \"200\"", screen);     // 100 + 100 diamonds
+    }
 }
