@@ -47,4 +47,18 @@ public class MetaJobTests
         Assert.Contains("Value \"6,000\"", screen);   // 1000 + 5000 gold
         Assert.Contains("Value \"200\"", screen);     // 100 + 100 diamonds
     }
+
+    // J30: level 1 meets 初出茅庐 (主角等级 [1]); claiming it gives 20 diamonds and the next of its kind takes its place.
+    [Fact]
+    public void ClaimAchievement()
+    {
+        string w = City + "/AchievementWnd(Clone)/ItemPanel/Grid";
+        string screen = Play("ach", "click " + City + "/Menu/AchievementBtn", "wait 1", "show",
+            "click " + w + "/Guide_AchieveItem0/Guide_AchieveItemGetBtn0", "wait 1.5", "show");
+        int claim = screen.LastIndexOf("> show");
+        Assert.Contains("Name \"初出茅庐\"", screen.Substring(0, claim));
+        Assert.Contains("Name \"小有名气\"", screen.Substring(claim));
+        Assert.Contains("Value \"120\"", screen.Substring(claim));
+        Assert.Contains("RewardWnd(Clone)", screen.Substring(claim));
+    }
 }

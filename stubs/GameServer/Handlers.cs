@@ -898,6 +898,7 @@ namespace GameServer
             s.Player.Achievements.Add(name);
             GiveAward(s, "Achievement/AchievementRewardCfg", "成就名", name, "奖励物品名", "奖励物品类型", "奖励物品数量");
             Store.Save();
+            s.Send("RetFinishedAchievement", name);
             s.Send("UpdateAchievement", true, name);
         }
 
