@@ -61,4 +61,15 @@ public class MetaJobTests
         Assert.Contains("Value \"120\"", screen.Substring(claim));
         Assert.Contains("RewardWnd(Clone)", screen.Substring(claim));
     }
+
+    // J33: the settings window opens from the menu with its selections (read from the local saves) and closes.
+    [Fact]
+    public void SettingsWindowOpensAndCloses()
+    {
+        string screen = Play("set", "click " + City + "/Menu/SetBtn", "wait 0.5", "show", "click /UIRoot/SetWnd(Clone)/CloseBtn", "wait 0.5", "show");
+        int close = screen.LastIndexOf("> show");
+        Assert.Contains("SetWnd(Clone)", screen.Substring(0, close));
+        Assert.DoesNotContain("Exception", screen.Substring(screen.IndexOf("SetBtn")));
+        Assert.DoesNotContain("SetWnd(Clone)", screen.Substring(close));
+    }
 }
