@@ -72,4 +72,20 @@ public class MetaJobTests
         Assert.DoesNotContain("Exception", screen.Substring(screen.IndexOf("SetBtn")));
         Assert.DoesNotContain("SetWnd(Clone)", screen.Substring(close));
     }
+
+    // J22: the bag lists the starting items (stubs/GameServer/player.json); a stamina potion is used, the ore sold.
+    [Fact]
+    public void BagUseAndSell()
+    {
+        string b = City + "/BagWnd(Clone)", item = b + "/Content/Panel/Grid/BagItem(Clone)";
+        string screen = Play("bag", "click " + City + "/Menu/BagBtn", "wait 0.5", "click " + item, "wait 0.3",
+            "click " + b + "/ItemShow/UseBtn", "wait 0.5",
+            "click " + b + "/Menu/Rune", "wait 0.3", "click " + item, "wait 0.3", "click " + b + "/ItemShow/SellBtn", "wait 0.3",
+            "click " + b + "/Sell/SellBtn", "wait 0.5", "click " + b + "/Menu/All", "wait 0.3", "show");
+        Assert.Contains("Label \"体力+30\"", screen);
+        Assert.Contains("Value \"90/62\"", screen);    // 60 + 30 stamina
+        Assert.Contains("Value \"1,050\"", screen);    // 5 ore sold at 10
+        Assert.Contains("Count \"2\"", screen);        // 3 potions, 1 used
+        Assert.DoesNotContain("Icon <item_iron>", screen);
+    }
 }
