@@ -88,4 +88,16 @@ public class MetaJobTests
         Assert.Contains("Count \"2\"", screen);        // 3 potions, 1 used
         Assert.DoesNotContain("Icon <item_iron>", screen);
     }
+
+    // J31: a new account collects the first day's login reward (AddupLoginAwardCfg index 1) and the day turns grey.
+    [Fact]
+    public void CollectAddupLoginReward()
+    {
+        string w = City + "/AddupLoginWnd(Clone)";
+        string screen = Play("addup", "click " + City + "/Menu/AddupLoginBtn", "wait 0.5", "click " + w + "/CollectBtn", "wait 1.5", "show");
+        Assert.Contains("Icon <day1_gray>", screen);
+        Assert.Contains("Value \"2,000\"", screen);   // 1000 + 1000 gold
+        Assert.Contains("Value \"150\"", screen);     // 100 + 50 diamonds
+        Assert.Contains("RewardWnd(Clone)", screen);
+    }
 }
