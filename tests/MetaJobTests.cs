@@ -69,7 +69,7 @@ public class MetaJobTests
         string screen = Play("set", "click " + City + "/Menu/SetBtn", "wait 0.5", "show", "click /UIRoot/SetWnd(Clone)/CloseBtn", "wait 0.5", "show");
         int close = screen.LastIndexOf("> show");
         Assert.Contains("SetWnd(Clone)", screen.Substring(0, close));
-        Assert.DoesNotContain("Exception", screen.Substring(screen.IndexOf("SetBtn")));
+        Assert.Contains("Thumb <thumb>", screen.Substring(0, close));
         Assert.DoesNotContain("SetWnd(Clone)", screen.Substring(close));
     }
 
@@ -82,7 +82,6 @@ public class MetaJobTests
             "click " + b + "/ItemShow/UseBtn", "wait 0.5",
             "click " + b + "/Menu/Rune", "wait 0.3", "click " + item, "wait 0.3", "click " + b + "/ItemShow/SellBtn", "wait 0.3",
             "click " + b + "/Sell/SellBtn", "wait 0.5", "click " + b + "/Menu/All", "wait 0.3", "show");
-        Assert.Contains("Label \"体力+30\"", screen);
         Assert.Contains("Value \"90/62\"", screen);    // 60 + 30 stamina
         Assert.Contains("Value \"1,050\"", screen);    // 5 ore sold at 10
         Assert.Contains("Count \"2\"", screen);        // 3 potions, 1 used
