@@ -743,20 +743,20 @@ namespace GameServer
 
         // ---- card draw (salvage) ----
 
-        /// <summary>Offers the DrawCardCfg cards of the player's level (names joined by ','), with the draws so far and whether this ten's gift was given.</summary>
+        /// <summary>Offers the DrawCardCfg cards of the player's level (their Index joined by ','), with the draws so far and whether this ten's gift was given.</summary>
         public static void GetRandomCard(Session s, object[] a)
         {
             List<Dictionary<string, string>> cards = DrawCards(s.Player);
-            s.Send("SetRandomCard", string.Join(",", cards.Select(r => r["Name"])), s.Player.DrawCount, s.Player.DrawGiftGiven ? 1 : 0);
+            s.Send("SetRandomCard", string.Join(",", cards.Select(r => r["Index"])), s.Player.DrawCount, s.Player.DrawGiftGiven ? 1 : 0);
         }
 
-        /// <summary>Consume type 1 takes a salvage ticket, any other the 钻石抽消耗 diamonds; one offered card is won.</summary>
+        /// <summary>Consume type 0 takes a salvage ticket, 1 the 钻石抽消耗 diamonds; one offered card is won (its Index is sent).</summary>
         public static void SaveCardInfo(Session s, object[] a)
         {
             Player p = s.Player;
             List<Dictionary<string, string>> cards = DrawCards(p);
             int cost = (int)Float(Tables.Find("Scene/MainLineValueCfg", "Name", "钻石抽消耗"), "Value", 0);
-            bool ticket = (int)a[0] == 1;
+            bool ticket = (int)a[0] == 0;
             if (cards.Count == 0 || (ticket ? p.ItemCount("打捞券") < 1 : p.Diamond < cost))
             {
                 s.Send("NotHaveEnoughTicket", "");
@@ -774,8 +774,9 @@ namespace GameServer
             GiveItem(s, won, ItemType(won), Tables.Int(cards[index], "ItemCount", 1));
             if (++p.DrawCount % 10 == 0)
                 p.DrawGiftGiven = false;
+            TaskDone(s, "深海捞宝");
             Store.Save();
-            s.Send("ReturnCardInfo", index, Tables.Rows("Hero/HeroSoulStoneCfg").Any(r => r["转化灵魂石名"] == won || r["召唤灵魂石名"] == won));
+            s.Send("ReturnCardInfo", Tables.Int(cards[index], "Index", 0), Tables.Rows("Hero/HeroSoulStoneCfg").Any(r => r["转化灵魂石名"] == won || r["召唤灵魂石名"] == won));
         }
 
         /// <summary>Every ten draws a hero of the card list is given once; a hero already owned comes as its 转化灵魂石.</summary>
@@ -840,8 +841,13 @@ namespace GameServer
 
         public static void DayTaskComplete(Session s, object[] a)
         {
+            TaskDone(s, (string)a[0]);
+        }
+
+        /// <summary>One more of a DayTaskCfg task done (the server counts the game events the tasks name).</summary>
+        static void TaskDone(Session s, string name)
+        {
             Player p = s.Player;
-            string name = (string)a[0];
             Dictionary<string, string> row = Tables.Find("DayTask/DayTaskCfg", "任务名称", name);
             if (row == null)
                 return;
@@ -850,6 +856,7 @@ namespace GameServer
             p.TaskProgress[name] = progress + 1;
             Store.Save();
             s.Send("RetDayTaskComplete", progress + 1 >= Tables.Int(row, "次数", 1), name);
+            s.Send("NeedUpdateTaskInfo");
         }
 
         public static void DayTaskReceive(Session s, object[] a)
