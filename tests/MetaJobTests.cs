@@ -3,6 +3,7 @@
 // stand-in, from the main city, as a user would.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 public class MetaJobTests
@@ -97,6 +98,42 @@ public class MetaJobTests
         Assert.Contains("Icon <day1_gray>", screen);
         Assert.Contains("Value \"2,000\"", screen);   // 1000 + 1000 gold
         Assert.Contains("Value \"150\"", screen);     // 100 + 50 diamonds
+        Assert.Contains("RewardWnd(Clone)", screen);
+    }
+
+    static string[] Salvage()
+    {
+        string c = City + "/DrawCardWnd(Clone)/CardWnd";
+        return new[] { "click " + City + "/Menu/SalvageBtn", "wait 0.5", "click " + City + "/ShowCardWnd(Clone)/EnterGame", "wait 1.5",
+                       "click " + c + "/Dialog", "wait 0.5", "click " + c + "/HelpBtn", "wait 0.5", "click " + c + "/PromptBox/OkBtn", "wait 1" };
+    }
+
+    // J24: the salvage field floats the DrawCardCfg items; throwing the lifebuoy spends the starting ticket and the server picks the winner.
+    [Fact]
+    public void SalvageThrowSpendsTicket()
+    {
+        List<string> cmds = new List<string> { "click " + City + "/Menu/SalvageBtn", "wait 0.5", "click " + City + "/ShowCardWnd(Clone)/EnterGame", "wait 1.5", "show" };
+        cmds.AddRange(Salvage().Skip(4));
+        cmds.Add("show");
+        string screen = Play("salvage", cmds.ToArray());
+        int thrown = screen.LastIndexOf("> show");
+        Assert.Contains("Ticket \"1\"", screen.Substring(0, thrown));
+        Assert.Contains("Card <item_iron>", screen.Substring(0, thrown));
+        Assert.Contains("LifeShadow(Clone)", screen.Substring(thrown));   // ReturnCardInfo named a winner
+        Assert.DoesNotContain("Ticket \"", screen.Substring(thrown));
+    }
+
+    // J29: a salvage completes 深海捞宝; its memo's receive button gives 打捞券 and 500 gold.
+    [Fact]
+    public void ReceiveDailyTask()
+    {
+        List<string> cmds = new List<string>(Salvage());
+        cmds.AddRange(new[] { "click " + City + "/DrawCardWnd(Clone)/CardWnd/CloseBtn", "wait 0.5", "click " + City + "/Menu/DayTaskBtn", "wait 2.5",
+            "click " + City + "/DayTaskWnd(Clone)/MemoScroll/Grid/MemoPanel(Clone)/Grid/Memo(Clone)/Task/ReceiveBtn", "wait 1.5", "show" });
+        string screen = Play("task", cmds.ToArray());
+        Assert.Contains("Content \"进行1次打捞\"", screen);
+        Assert.Contains("Value \"1,500\"", screen);
+        Assert.Contains("Ticket \"1\"", screen);
         Assert.Contains("RewardWnd(Clone)", screen);
     }
 }
