@@ -1,0 +1,36 @@
+// Jobs of the counsellor view, the PVP ladder, the activities, the ball game, the test levels and the GM
+// tools: each run from the program's start (the Player in a child process) against the server stand-in,
+// from the main city, as a user would.
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+public class ArenaJobTests
+{
+    const string City = "/UIRoot/mainline/mainlineScene";
+
+    static string Play(string job, params string[] commands)
+    {
+        List<string> all = new List<string>(JobHost.Login(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
+        all.AddRange(commands);
+        return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
+    }
+
+    // J26: a new player owns 墨言 (friendliness 3 of 10) of the two CounsellorCfg counsellors; the view shows its card,
+    // its bonuses and the owned count; closing it brings the main city back.
+    [Fact]
+    public void CounsellorViewShowsOwnedCounsellorAndCloses()
+    {
+        string screen = Play("cns", "click " + City + "/Menu/CounsellerBtn", "wait 1", "show",
+            "click /ShowCounsellor(Clone)/CloseBtn", "wait 0.5", "show");
+        int close = screen.LastIndexOf("> show");
+        string open = screen.Substring(0, close);
+        Assert.Contains("CounsellorCard(Clone) <墨言_选中>", open);
+        Assert.Contains("Friendly \"3/10\"", open);
+        Assert.Contains("UnlockNum \"1/2\"", open);
+        Assert.Contains("Add1 \"英雄攻击+10%\"", open);
+        Assert.Contains("Add2 \"人类生命+20%\"", open);
+        Assert.DoesNotContain("ShowCounsellor", screen.Substring(close));
+        Assert.Contains("mainCity(Clone)", screen.Substring(close));
+    }
+}
