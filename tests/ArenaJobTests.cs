@@ -33,4 +33,17 @@ public class ArenaJobTests
         Assert.DoesNotContain("ShowCounsellor", screen.Substring(close));
         Assert.Contains("mainCity(Clone)", screen.Substring(close));
     }
+
+    // J25: a new player has played none of the 3 placement matches (PVPValue 定级赛场数): the server stand-in's
+    // EnterPVP reply opens the ladder in its placement form, naming the first award (PVPAwardCfg 青铜 200).
+    [Fact]
+    public void PVPLadderOpensInPlacementForm()
+    {
+        string screen = Play("pvp", "click " + City + "/Menu/PVPBtn", "wait 1.5", "show");
+        string panel = screen.Substring(screen.LastIndexOf("PVP3DUI(Clone)"));
+        Assert.Contains("Guide \"完成定级赛后进入天梯\"", panel);
+        Assert.Contains("NextAward \"青铜组200名\"", panel);
+        Assert.Contains("FightBtn <开始匹配>", panel);
+        Assert.Contains("PVPPanelBg <pvpBg>", screen);
+    }
 }
