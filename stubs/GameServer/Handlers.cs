@@ -965,6 +965,132 @@ namespace GameServer
             s.Send("GetCounsellorFightTimes", s.Player.CounsellorFightTimes);
         }
 
+        // ---- PVP ladder ----
+
+        /// <summary>
+        /// The ladder panel: placement matches played, score, tier, position, the tier's members (player levels,
+        /// names, scores, best first), challenges left, seconds since the last fight, the tier/position last
+        /// awarded, and whether today's ladder award (for the current tier/position) can be taken.
+        /// </summary>
+        public static void EnterPVP(Session s, object[] a)
+        {
+            Player p = s.Player;
+            List<KeyValuePair<string, Player>> group = PVPGroup(p.PVPLevel);
+            int pos = PVPPos(s.User, p);
+            bool dayAward = p.PVPLevel > 0 && !p.PVPDayAwardTaken;
+            s.Send("ReturnEnterPVP", p.PVPGuideNum, p.PVPScore, p.PVPLevel, pos,
+                string.Join(",", group.Select(m => m.Value.Level)), string.Join(",", group.Select(m => m.Key)),
+                string.Join(",", group.Select(m => m.Value.PVPScore)),
+                Math.Max(0, (int)PVPValue("挑战次数") - p.PVPCount), (int)Math.Min(int.MaxValue, Now() - p.PVPLastFight),
+                p.PVPAwardLevel, p.PVPAwardPos, dayAward, p.PVPLevel, pos);
+        }
+
+        /// <summary>
+        /// The opponent: the placed player nearest in score (his heroes as name/level), else a robot of
+        /// PVPRobotSoldierRuleCfg at the player's level and score. Own name, level and score go with it.
+        /// </summary>
+        public static void CheckPVPEnemy(Session s, object[] a)
+        {
+            Player p = s.Player;
+            KeyValuePair<string, Player> enemy = PVPGroup(Math.Max(1, p.PVPLevel)).Where(m => m.Key != s.User)
+                .OrderBy(m => Math.Abs(m.Value.PVPScore - p.PVPScore)).FirstOrDefault();
+            const int population = 0; // 0: the enemy keeps the pvp field's own population limit
+            if (enemy.Value != null)
+            {
+                p.PVPEnemy = enemy.Key;
+                s.Send("ReturnPVPEnemyHero", string.Join(",", enemy.Value.Heroes.Select(h => h.Name + "/" + h.Level)), PVPPos(enemy.Key, enemy.Value), "",
+                    enemy.Value.Level, enemy.Value.PVPScore, enemy.Key, p.Level, p.PVPScore, population, s.User, enemy.Key);
+                return;
+            }
+            List<Dictionary<string, string>> robots = Tables.Rows("Fight/PVPRobotSoldierRuleCfg");
+            if (robots.Count == 0)
+                return;
+            p.PVPEnemy = "机器人";
+            s.Send("ReturnPVPEnemyHero", robots[ms_random.Next(robots.Count)]["Index"], PVPPos(s.User, p), "",
+                p.Level, p.PVPScore, p.PVPEnemy, p.Level, p.PVPScore, population, s.User, p.PVPEnemy);
+        }
+
+        /// <summary>
+        /// A PVP battle's result: a challenge is used, the score moves by 胜利积分 / 失败积分 (PVPValue); the
+        /// placement matches count up and the last of them places the player in tier 1 (青铜), awards
+        /// counted from below its position 200. Tiers do not change after that (no promotion here).
+        /// </summary>
+        public static void SetPVPGuideTime(Session s, object[] a)
+        {
+            Player p = s.Player;
+            bool win = (bool)a[0];
+            int before = p.PVPScore;
+            int change = (int)PVPValue(win ? "胜利积分" : "失败积分");
+            p.PVPScore = win ? p.PVPScore + change : Math.Max(0, p.PVPScore - change);
+            if (win) p.PVPWin++; else p.PVPLose++;
+            p.PVPCount++;
+            p.PVPLastFight = Now();
+            if (p.PVPLevel == 0 && ++p.PVPGuideNum >= (int)PVPValue("定级赛场数"))
+            {
+                p.PVPLevel = 1;
+                p.PVPAwardLevel = 1;
+                p.PVPAwardPos = 201;
+            }
+            Store.Save();
+            s.Send("ReturnPVPEvent", win, Math.Abs(p.PVPScore - before), p.PVPEnemy, p.PVPLevel, PVPPos(s.User, p), before, -1);
+        }
+
+        /// <summary>The ladder awards the client counted ("青铜200,青铜100"), each PVPAwardCfg row once, given and listed by key.</summary>
+        public static void PVPAward(Session s, object[] a)
+        {
+            Player p = s.Player;
+            s.Send("ReturnPVPAwardBegin", "");
+            foreach (string key in ((string)a[0]).Split(',').Where(k => k != ""))
+            {
+                foreach (Dictionary<string, string> r in Tables.Rows("Scene/Award/PVPAwardCfg").Where(r => r["AwardLevel"] + r["AwardPos"] == key))
+                {
+                    GiveItem(s, r["AwardName"], 0, Tables.Int(r, "AwardNum", 1));
+                    s.Send("ReturnPVPAward", key, r["AwardName"], Tables.Int(r, "AwardNum", 1));
+                }
+            }
+            p.PVPAwardLevel = p.PVPLevel;
+            p.PVPAwardPos = PVPPos(s.User, p);
+            Store.Save();
+            s.Send("ReturnPVPAwardEnd", "");
+        }
+
+        /// <summary>Today's ladder award for the key the client counted ("青铜200"), once a day.</summary>
+        public static void PVPDayAward(Session s, object[] a)
+        {
+            Player p = s.Player;
+            s.Send("ReturnPVPDayAwardBegin", "");
+            if (!p.PVPDayAwardTaken && p.PVPLevel > 0)
+            {
+                p.PVPDayAwardTaken = true;
+                foreach (Dictionary<string, string> r in Tables.Rows("Scene/Award/PVPDayAwardCfg").Where(r => r["AwardLevel"] + r["AwardPos"] == (string)a[0]))
+                {
+                    GiveItem(s, r["AwardName"], 0, Tables.Int(r, "AwardNum", 1));
+                    s.Send("ReturnPVPDayAward", r["AwardName"], Tables.Int(r, "AwardNum", 1));
+                }
+                Store.Save();
+            }
+            s.Send("ReturnPVPDayAwardEnd", "");
+        }
+
+        /// <summary>The placed accounts of a tier, best score first.</summary>
+        static List<KeyValuePair<string, Player>> PVPGroup(int level)
+        {
+            return Store.Accounts.Where(kv => level > 0 && kv.Value.Player.PVPLevel == level)
+                .Select(kv => new KeyValuePair<string, Player>(kv.Key, kv.Value.Player))
+                .OrderByDescending(kv => kv.Value.PVPScore).ThenBy(kv => kv.Key, StringComparer.Ordinal).ToList();
+        }
+
+        /// <summary>Position in the tier (1 = best), 0 before placement.</summary>
+        static int PVPPos(string user, Player p)
+        {
+            return p.PVPLevel == 0 ? 0 : PVPGroup(p.PVPLevel).FindIndex(kv => kv.Key == user) + 1;
+        }
+
+        static float PVPValue(string key)
+        {
+            return Float(Tables.Find("Fight/PVPValue", "键值", key), "数值", 0);
+        }
+
         // ---- GM ----
 
         /// <summary>"type,amount": type 1 gold, 2 diamonds, 3 stamina.</summary>
@@ -1145,6 +1271,8 @@ namespace GameServer
             p.BuyGoldTimes = 0;
             p.BuyPowerTimes = 0;
             p.BuySkillPointTimes = 0;
+            p.PVPCount = 0;
+            p.PVPDayAwardTaken = false;
             p.TaskProgress.Clear();
             p.TasksReceived.Clear();
             p.TaskAwardsReceived.Clear();

@@ -42,6 +42,23 @@ namespace GameServer
         /// <summary>Unix time (s) the stamina was last restored up to.</summary>
         public long StaminaTime;
         public int CounsellorFightTimes;
+        /// <summary>
+        /// The PVP ladder: placement matches played, score, tier (0 until placed, 1 青铜 .. 4 钻石), ladder
+        /// position, challenges used today, last fight time (unix s), wins and losses, the tier/position last
+        /// awarded, whether today's ladder award was taken, and the opponent of the match being fought.
+        /// </summary>
+        public int PVPGuideNum;
+        public int PVPScore;
+        public int PVPLevel;
+        public int PVPPos;
+        public int PVPCount;
+        public long PVPLastFight;
+        public int PVPWin;
+        public int PVPLose;
+        public int PVPAwardLevel;
+        public int PVPAwardPos;
+        public bool PVPDayAwardTaken;
+        public string PVPEnemy = "";
         /// <summary>The award record id of the last level entered, the last record whose hero exp was given, and the heroes sent.</summary>
         public int AwardRecordId;
         public int HeroExpRecord;
