@@ -968,7 +968,7 @@ namespace GameServer
         // ---- PVP ladder ----
 
         /// <summary>
-        /// The ladder panel: placement matches played, score, tier, position, the tier's members (player levels,
+        /// The ladder panel: placement matches played, score, tier, position, the tier's members (tiers,
         /// names, scores, best first), challenges left, seconds since the last fight, the tier/position last
         /// awarded, and whether today's ladder award (for the current tier/position) can be taken.
         /// </summary>
@@ -979,7 +979,7 @@ namespace GameServer
             int pos = PVPPos(s.User, p);
             bool dayAward = p.PVPLevel > 0 && !p.PVPDayAwardTaken;
             s.Send("ReturnEnterPVP", p.PVPGuideNum, p.PVPScore, p.PVPLevel, pos,
-                string.Join(",", group.Select(m => m.Value.Level)), string.Join(",", group.Select(m => m.Key)),
+                string.Join(",", group.Select(m => m.Value.PVPLevel)), string.Join(",", group.Select(m => m.Key)),
                 string.Join(",", group.Select(m => m.Value.PVPScore)),
                 Math.Max(0, (int)PVPValue("挑战次数") - p.PVPCount), (int)Math.Min(int.MaxValue, Now() - p.PVPLastFight),
                 p.PVPAwardLevel, p.PVPAwardPos, dayAward, p.PVPLevel, pos);
