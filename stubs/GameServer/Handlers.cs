@@ -525,6 +525,13 @@ namespace GameServer
             }
             s.Player.CurHeroes = (string)a[1];
             s.Player.AwardRecordId++;
+            string mode = ActivityMode(level);
+            if (mode != null)
+            {
+                int plays;
+                s.Player.ActivityPlays.TryGetValue(mode, out plays);
+                s.Player.ActivityPlays[mode] = plays + 1;
+            }
             s.Send("ReturnEnterLevelScene", level, s.Player.AwardRecordId);
         }
 
@@ -947,17 +954,34 @@ namespace GameServer
 
         // ---- activities ----
 
+        /// <summary>
+        /// The activity panel's difficulty buttons: how many of the activity's levels (BattlefieldSceneCfg
+        /// "&lt;mode&gt;1".."&lt;mode&gt;6") the player's level opens (开启等级限制).
+        /// </summary>
         public static void SetShowActivityBtn(Session s, object[] a)
         {
-            int level = Tables.Int(Tables.Find("Activities/ActivitiesInfoPanel", "模式名称", (string)a[0]), "等级", 0);
-            s.Send("RetShowActivityBtn", s.Player.Level >= level, level);
+            string mode = (string)a[0];
+            int open = 0;
+            while (open < 6 && Tables.Int(Tables.Find("Scene/BattlefieldSceneCfg", "关卡ID", mode + (open + 1)), "开启等级限制", int.MaxValue) <= s.Player.Level)
+                open++;
+            s.Send("RetShowActivityBtn", open > 0, open);
         }
 
+        /// <summary>Plays left today of an activity level ("threeMinutes1"): its mode's 次数 (ActivitiesInfoPanel) less today's entries.</summary>
         public static void GetActivityCount(Session s, object[] a)
         {
             string name = (string)a[0];
-            Dictionary<string, string> row = Tables.Find("Activities/ActivitiesInfoPanel", "玩法名称", name) ?? Tables.Find("Activities/ActivitiesInfoPanel", "模式名称", name);
-            s.Send("ReturnActivityCount", name, Tables.Int(row, "次数", 0));
+            string mode = ActivityMode(name);
+            int plays;
+            s.Player.ActivityPlays.TryGetValue(mode ?? "", out plays);
+            s.Send("ReturnActivityCount", name, Math.Max(0, Tables.Int(Tables.Find("Activities/ActivitiesInfoPanel", "模式名称", mode ?? ""), "次数", 0) - plays));
+        }
+
+        /// <summary>The ActivitiesInfoPanel mode a level belongs to (its id without the difficulty digit), or null.</summary>
+        static string ActivityMode(string level)
+        {
+            string mode = level.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9');
+            return Tables.Find("Activities/ActivitiesInfoPanel", "模式名称", mode) == null ? null : mode;
         }
 
         public static void GetCounsellorFightTimes(Session s, object[] a)

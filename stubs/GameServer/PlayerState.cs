@@ -59,6 +59,8 @@ namespace GameServer
         public int PVPAwardPos;
         public bool PVPDayAwardTaken;
         public string PVPEnemy = "";
+        /// <summary>Activity levels entered today, by ActivitiesInfoPanel mode (threeMinutes, FightGoldHill...).</summary>
+        public Dictionary<string, int> ActivityPlays = new Dictionary<string, int>();
         /// <summary>The award record id of the last level entered, the last record whose hero exp was given, and the heroes sent.</summary>
         public int AwardRecordId;
         public int HeroExpRecord;
