@@ -46,4 +46,22 @@ public class ArenaJobTests
         Assert.Contains("FightBtn <开始匹配>", panel);
         Assert.Contains("PVPPanelBg <pvpBg>", screen);
     }
+
+    // J27: the timed-kill activity opens its panel with the ActivitiesInfoPanel text; at level 1 only its first
+    // level (threeMinutes1, BattlefieldSceneCfg 开启等级限制 0) is open; that level has plays left today, so
+    // picking it leaves the main city menu for the activity's team select.
+    [Fact]
+    public void ActivityPanelOpensLevelsByPlayerLevel()
+    {
+        string panel = City + "/ActiviesPanel(Clone)";
+        string screen = Play("act", "click " + City + "/Activities/threeMinutes", "wait 1", "show",
+            "click " + panel + "/Levels/Level1", "wait 1", "show");
+        int pick = screen.LastIndexOf("> show");
+        string open = screen.Substring(0, pick);
+        Assert.Contains("Info \"在限定时间内击杀尽可能多的敌人\n杀敌越多奖励越多\"", open);
+        Assert.Contains("Level1 <难度按钮>", open);
+        Assert.Contains("Level2 <难度按钮_灰>", open);
+        Assert.DoesNotContain("ActiviesPanel", screen.Substring(pick));
+        Assert.DoesNotContain("MainlineBtn", screen.Substring(pick));
+    }
 }
