@@ -58,7 +58,7 @@ public class ArenaJobTests
             "click " + panel + "/Levels/Level1", "wait 1", "show");
         int pick = screen.LastIndexOf("> show");
         string open = screen.Substring(0, pick);
-        Assert.Contains("Info \"在限定时间内击杀尽可能多的敌人\n杀敌越多奖励越多\"", open);
+        Assert.Contains("Info \"在限定时间内击杀尽可能多的敌人\\n杀敌越多奖励越多\"", open);
         Assert.Contains("Level1 <难度按钮>", open);
         Assert.Contains("Level2 <难度按钮_灰>", open);
         Assert.DoesNotContain("ActiviesPanel", screen.Substring(pick));
