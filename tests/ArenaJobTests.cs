@@ -64,4 +64,24 @@ public class ArenaJobTests
         Assert.DoesNotContain("ActiviesPanel", screen.Substring(pick));
         Assert.DoesNotContain("MainlineBtn", screen.Substring(pick));
     }
+
+    // GM tools (test client, GacConfig TestClient): a key held over 4 s shows the debug button; its "GM" opens the
+    // debug tool, whose "GM" opens the "GM 工具" window; "一键NB" then "确定" asks the server stand-in for all heroes,
+    // items, techs and 999999 player exp, and the main city shows the level that exp reaches.
+    [Fact]
+    public void GMToolsOneKeyRaisesThePlayerLevel()
+    {
+        List<string> commands = new List<string>();
+        for (int i = 0; i < 135; i++)
+        {
+            commands.Add("key g");
+            commands.Add("wait 0.033");
+        }
+        commands.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2", "show" });
+        string screen = Play("gm", commands.ToArray());
+        string after = screen.Substring(screen.LastIndexOf("> show"));
+        Assert.Contains("gui [Window] GM 工具", after);
+        Assert.Contains("Level \"", after);
+        Assert.DoesNotContain("Level \"1\"", after);
+    }
 }
