@@ -116,14 +116,6 @@ public class SCR_Init : MonoBehaviour {
 
 		_CurrentServer.GetComponent<SCR_CurrentServer>().f_loginScene = this.gameObject;
 		_CurrentServer.GetComponent<SCR_CurrentServer>().f_loginGameBtn = _loginGameBtn;
-
-		//用户列表初始化
-		SCR_UserList scrUserList = _UserList.GetComponent<SCR_UserList>();
-		scrUserList.f_loginScene = this.gameObject;
-		scrUserList.f_MessageBox = _MessageBox;
-		scrUserList.f_CurrentServer = _CurrentServer;
-		scrUserList.f_UserNameInput = _UserNameInput;
-		scrUserList.f_PasswordInput = _PasswordInput;
         //注册回调函数
 		SCR_Dll2Unity.SetConnectingPanelEvent += new SCR_Dll2Unity.SetConnectingPanelDelegate(SetConnectingPanel);
 		SCR_Dll2Unity.SetMessageBoxEvent += new SCR_Dll2Unity.SetMessageBoxDelegate(SetMessageBox);
