@@ -204,7 +204,7 @@ namespace GameLogic.Scene.LoginScene
                     int uServerPort1 = int.Parse(temp[2]);
                     string sServerName1 = temp[3];
                     string sUserName = m_arrAllUsers[i + 1].ToString();
-                    if (sServerId == m_sServerId && sServerIp1 == sServerIp && uServerPort1 == uServerPort && sServerName1 == sServerName && sUserName == sUsername)
+                    if (sServerIp1 == sServerIp && uServerPort1 == uServerPort && sServerName1 == sServerName && sUserName == sUsername)
                     {
                         bIsHaved = true;
                         break;
