@@ -1,0 +1,93 @@
+// J2, login: the Player from its start against the game server stand-in, as a user logs in on the login screen.
+using System;
+using System.Threading.Tasks;
+using Xunit;
+
+public class LoginJobTests
+{
+    static string NewUser(string prefix)
+    {
+        return prefix + Guid.NewGuid().ToString("N").Substring(0, 12);
+    }
+
+    /// <summary>What each `show` printed, up to the next command.</summary>
+    static string[] Screens(string output)
+    {
+        string[] parts = output.Split("> show\n");
+        for (int i = 1; i < parts.Length; i++)
+            parts[i] = parts[i].Split("\n> ")[0];
+        return parts;
+    }
+
+    static string LastScreen(string output)
+    {
+        string[] screens = Screens(output);
+        return screens[screens.Length - 1];
+    }
+
+    static string[] Then(string[] first, params string[] more)
+    {
+        string[] all = new string[first.Length + more.Length];
+        first.CopyTo(all, 0);
+        more.CopyTo(all, first.Length);
+        return all;
+    }
+
+    [Fact]
+    public void Login_NewAccount_ReachesTheMainCity()
+    {
+        string screen = LastScreen(JobHost.Play(JobHost.NewDataDir(), Then(JobHost.Login(NewUser("lg")), "show")));
+        Assert.Contains("mainlineScene", screen);
+        Assert.DoesNotContain("LoginUIRoot", screen);
+    }
+
+    // The account saved on success is offered at the next start; picking it logs in with the saved password.
+    [Fact]
+    public void SecondStart_OffersTheSavedAccount_AndLogsInWithIt()
+    {
+        string dir = JobHost.NewDataDir(), user = NewUser("lg");
+        JobHost.Play(dir, JobHost.Login(user));
+        string output = JobHost.Play(dir, "wait 6", "show", "click /LoginUIRoot/ColiderBg/UserList/" + user,
+                                     "click /LoginUIRoot/ColiderBg/LoginBtn", "wait 8", "show");
+        string start = Screens(output)[1];
+        Assert.Contains("Account []\n      Label \"" + user + "\"", start);
+        Assert.Contains("UserList\n      " + user + "\n", start);
+        Assert.Contains("mainlineScene", LastScreen(output));
+    }
+
+    [Fact]
+    public void AccountNameWithASpace_IsRefusedByTheClientsOwnMessage()
+    {
+        string screen = LastScreen(JobHost.Play(JobHost.NewDataDir(), Then(JobHost.Login("lg one"), "show")));
+        Assert.Contains("MessageBox\n    Label \"用户名是由大小写字母,数字,_ 组成的,长度小于20\"", screen);
+        Assert.DoesNotContain("mainlineScene", screen);
+    }
+
+    [Fact]
+    public void WrongPassword_IsRefusedByTheServer()
+    {
+        string user = NewUser("lg");
+        JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user));
+        string screen = LastScreen(JobHost.Play(JobHost.NewDataDir(), Then(JobHost.Login(user, "wrong"), "show")));
+        Assert.Contains("MessageBox\n    Label \"密码错误\"", screen);
+        Assert.DoesNotContain("mainlineScene", screen);
+    }
+
+    // A second client logging in to a connected account is asked first: Cancel disconnects, OK takes the
+    // account over and the first client is logged out to the login screen.
+    [Fact]
+    public async Task AccountConnectedElsewhere_ForceLoginPanel_CancelThenOk()
+    {
+        string user = NewUser("lg");
+        Task<string> first = Task.Run(() => JobHost.Play(JobHost.NewDataDir(), Then(JobHost.Login(user), "wait 22", "show")));
+        string second = JobHost.Play(JobHost.NewDataDir(), Then(new[] { "wait 6" }, Then(JobHost.Login(user), "show",
+            "click /LoginUIRoot/ForceLoginPanel/Bg/CancelBtn", "wait 1", "show",
+            "click /LoginUIRoot/ColiderBg/LoginBtn", "wait 2", "click /LoginUIRoot/ForceLoginPanel/Bg/OkBtn", "wait 8", "show")));
+        string[] screens = Screens(second);
+        Assert.Contains("ForceLoginPanel\n    Bg\n      Label \"该账号已在线，是否强制登录？\"", screens[1]);
+        Assert.DoesNotContain("ForceLoginPanel", screens[2]);
+        Assert.DoesNotContain("ConnectingPanel", screens[2]);
+        Assert.Contains("mainlineScene", screens[3]);
+        Assert.Contains("LoginUIRoot", LastScreen(await first));
+    }
+}
