@@ -7,6 +7,9 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        // The platform the player was built for, e.g. PLAYER_PLATFORM=Android for the sign-in SDK build (GacConfig PlatformSDK 1).
+        string platform = Environment.GetEnvironmentVariable("PLAYER_PLATFORM");
+        if (platform != null) UnityEngine.Application.platform = (UnityEngine.RuntimePlatform)Enum.Parse(typeof(UnityEngine.RuntimePlatform), platform);
         PlayerHost.Boot(Environment.GetEnvironmentVariable("PLAYER_DATA"));
         TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
         string line;
