@@ -47,7 +47,7 @@ namespace UnityEngine
         {
             if (t.m_destroyed || (!includeInactive && !t.m_gameObject.m_activeSelf)) return;
             res.Add(t.m_gameObject);
-            foreach (Transform ch in t.m_children.ToArray()) Walk(ch, includeInactive, res);
+            for (int i = 0; i < t.m_children.Count; i++) Walk(t.m_children[i], includeInactive, res);
         }
 
         /// <summary>GameObject.Find: a name, or a path "a/b" ("/a/b" starts at a root); active objects only.</summary>
@@ -77,8 +77,9 @@ namespace UnityEngine
             if (!s_levels.Contains(name)) s_levels.Add(name);
         }
 
-        /// <summary>Opens a scene now: everything not kept with DontDestroyOnLoad goes, the scene is built,
-        /// then OnLevelWasLoaded(level) is sent.</summary>
+        /// <summary>Opens a scene now: everything not kept with DontDestroyOnLoad goes, the scene is built (its
+        /// registered builder, then the view Resources/Scenes/&lt;name&gt;.prefab if there is one), then
+        /// OnLevelWasLoaded(level) is sent.</summary>
         public static void LoadLevelNow(string name)
         {
             s_pendingLevel = null;
@@ -89,6 +90,11 @@ namespace UnityEngine
             Application.s_loadedLevel = s_levels.IndexOf(name);
             Action build;
             if (s_scenes.TryGetValue(name, out build)) build();
+            // what a scene itself held, where the code finds it by name or tag: the view Resources/Scenes/<name>
+            GameObject content = Resources.Load("Scenes/" + name, typeof(GameObject)) as GameObject;
+            if (content != null) Instantiate(content).name = content.name;
+            LightmapSettings.lightmaps = new LightmapData[content != null ? content.m_sceneLightmaps : 0];
+            for (int i = 0; i < LightmapSettings.lightmaps.Length; i++) LightmapSettings.lightmaps[i] = new LightmapData();
             foreach (GameObject go in AllSceneObjects(false))
                 foreach (Component c in go.m_components.ToArray())
                     if (c is MonoBehaviour && !c.m_destroyed) CallMessage(c, "OnLevelWasLoaded", Application.s_loadedLevel);
@@ -130,8 +136,8 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines();
             foreach (GameObject go in AllSceneObjects(false))
-                foreach (Component c in go.m_components.ToArray())
-                    if (!c.m_destroyed) c.Tick(Time.s_deltaTime);
+                for (int i = 0; i < go.m_components.Count; i++)
+                    if (!go.m_components[i].m_destroyed) go.m_components[i].Tick(Time.s_deltaTime);
             ForEachBehaviour(true, "LateUpdate");
             GUI.s_frameDone = false;
             ForEachBehaviour(true, "OnGUI");
