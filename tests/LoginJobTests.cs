@@ -1,5 +1,8 @@
 // J2, login: the Player from its start against the game server stand-in, as a user logs in on the login screen.
 using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -89,5 +92,39 @@ public class LoginJobTests
         Assert.DoesNotContain("ConnectingPanel", screens[2]);
         Assert.Contains("mainlineScene", screens[3]);
         Assert.Contains("LoginUIRoot", LastScreen(await first));
+    }
+
+    static Process StartServer(int port, string dataFolder)
+    {
+        var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + "\" " + port + " \"" + dataFolder + "\"")
+        {
+            RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = UnityEngine.Application.RootPath
+        };
+        Process p = Process.Start(psi);
+        p.StandardOutput.ReadLine(); // listening
+        p.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
+        return p;
+    }
+
+    // J35: the server drops the connection in the main city: the disconnection prompt opens, the client
+    // retries every 3 s, and once the server is back it logs in again (ResumeGame) and the prompt closes.
+    // The client's recent server (RecentUserInfo.txt, as a login writes it) names a server of this test's own.
+    [Fact]
+    public async Task ServerGoneInTheMainCity_DisconnectionPrompt_ThenReconnects()
+    {
+        string dir = JobHost.NewDataDir(), serverData = JobHost.NewDataDir();
+        File.WriteAllText(Path.Combine(dir, "RecentUserInfo.txt"), "local,127.0.0.1,61002,LocalServer\r\nnobody\r\n");
+        Process server = StartServer(61002, serverData);
+        Task<string> play = Task.Run(() => JobHost.Play(dir, Then(JobHost.Login(NewUser("lg")), "wait 8", "show", "wait 12", "show")));
+        Thread.Sleep(17000);
+        server.Kill();
+        server.WaitForExit();
+        Thread.Sleep(11000);
+        server = StartServer(61002, serverData);
+        string[] screens = Screens(await play);
+        server.Kill();
+        Assert.Contains("DisConnectionPromptWnd\n    Label \"与服务器的连接已断开，正在重连......\"", screens[1]);
+        Assert.Contains("mainlineScene", screens[2]);
+        Assert.DoesNotContain("DisConnectionPromptWnd", screens[2]);
     }
 }
