@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's part: opens the boot scene `mainScene` (one GameObject "InitGame" carrying
-// the game's SCR_InitGame), runs frames at a fixed step, and carries out the Player commands:
+// the game's SCR_InitGame and SCR_DebugToolButton), runs frames at a fixed step, and carries out the Player commands:
 // wait <seconds>, click <path>, type <path> <text>, gui <caption>, key <name>, show, quit.
 // NGUI is reached by name (UICamera.Click, UIInput.value, UILabel.text, UISprite.spriteName).
 using System;
@@ -28,6 +28,9 @@ public static class PlayerHost
         Type init = Views.FindType("SCR_InitGame");
         if (init == null) Console.Error.WriteLine("SCR_InitGame is missing from the game assembly (not compiled yet): the boot scene is empty");
         else go.AddComponent(init);
+        // the debug tool button sat on this object too (RetBIsOpenGM enables it on the game main object)
+        Type debugButton = Views.FindType("SCR_DebugToolButton");
+        if (debugButton != null) go.AddComponent(debugButton);
     }
 
     /// <summary>Carries out one command; returns what it prints.</summary>
