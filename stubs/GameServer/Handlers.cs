@@ -32,8 +32,10 @@ namespace GameServer
             }
             catch (TargetInvocationException e)
             {
-                // A request the state or tables cannot answer gets no reply; the server goes on.
+                // A request the state or tables cannot answer gets no reply but the error, as the game server
+                // tells it ("类型：<kind>" then "堆栈：<stack>"); the server goes on.
                 Console.WriteLine(name + " failed: " + e.InnerException);
+                s.SendError("类型：" + name + " " + e.InnerException.GetType().Name + "\n堆栈：" + e.InnerException);
             }
         }
 

@@ -88,6 +88,21 @@ namespace GameServer
                 throw new InvalidOperationException(name + " is not in Gas2GacProList");
             byte[] frame = Wire.Frame(Wire.ShellRpcCmdId, Wire.EncodeShellRpcCmd(Wire.Shell(id, Wire.EncodeArgs(Gas2Gac.FormatByName[name], values))));
             Console.WriteLine("-> " + name + "(" + string.Join(", ", values) + ")");
+            Write(frame);
+        }
+
+        /// <summary>Core message CGas2GacGC_Tell_Error{string strError = 1} (msg id 7, field 1 written as ShellRpcCmd's):
+        /// the client lists it in its server-error window (SCR_GasErrorMsg). The text is cut to fit a frame.</summary>
+        public void SendError(string text)
+        {
+            if (text.Length > 1000)
+                text = text.Substring(0, 1000);
+            Console.WriteLine("-> CGas2GacGC_Tell_Error(" + text + ")");
+            Write(Wire.Frame(Wire.TellErrorId, Wire.EncodeShellRpcCmd(System.Text.Encoding.UTF8.GetBytes(text))));
+        }
+
+        void Write(byte[] frame)
+        {
             try
             {
                 lock (m_sendLock)

@@ -12,6 +12,7 @@ namespace GameServer
     public static class Wire
     {
         public const short ShellRpcCmdId = 1;
+        public const short TellErrorId = 7;
         public const int MaxFrame = 4096;
 
         /// <summary>Reads one frame; returns null at the end of the stream. Throws on a bad frame.</summary>
