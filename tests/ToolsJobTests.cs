@@ -1,0 +1,92 @@
+// The debug and test tools of a test client (etc/GacConfig TestClient true), run from the program's start (the
+// Player in a child process) on the login screen, as a tester reaches them: holding a key for more than 4 s turns
+// test mode on (SCR_GMTools), which shows the draggable "GM" button (SCR_DebugToolButton); pressing it opens the
+// tools' IMGUI buttons.
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+public class ToolsJobTests
+{
+    /// <summary>Boot, hold a key for about 4.3 s (one `key` a frame), then the given commands.</summary>
+    static string PlayAfterHold(params string[] commands)
+    {
+        List<string> all = new List<string> { "wait 2", "show" };
+        for (int i = 0; i < 130; i++)
+        {
+            all.Add("key space");
+            all.Add("wait 0.02");
+        }
+        all.Add("wait 0.1");
+        all.AddRange(commands);
+        return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
+    }
+
+    static string LastShow(string screen) { return screen.Substring(screen.LastIndexOf("> show")); }
+
+    // SCR_DebugToolButton: hidden until test mode; its "GM" button opens the debug tools (memory, texture buttons).
+    [Fact]
+    public void LongKeyHoldShowsDebugButtonThatOpensTheTools()
+    {
+        string screen = PlayAfterHold("show", "gui GM", "wait 0.1", "show");
+        string before = screen.Substring(0, screen.IndexOf("> key"));
+        string held = screen.Substring(screen.IndexOf("> show", screen.IndexOf("> key")), screen.LastIndexOf("> show") - screen.IndexOf("> show", screen.IndexOf("> key")));
+        Assert.DoesNotContain("gui [Button] GM", before);
+        Assert.Contains("gui [Button] GM", held);
+        Assert.DoesNotContain("显示内存信息", held);
+        Assert.Contains("gui [Button] 显示内存信息", LastShow(screen));
+        Assert.Contains("gui [Button] 显示贴图内存", LastShow(screen));
+    }
+
+    // SCR_AddDebugScript: the tools camera hides itself at start and comes back with test mode.
+    [Fact]
+    public void ToolsCameraComesBackWithTestMode()
+    {
+        string screen = PlayAfterHold("show");
+        string before = screen.Substring(0, screen.IndexOf("> key"));
+        Assert.Contains("\nTestTools\n", before);
+        Assert.DoesNotContain("ToolsCamera", before);
+        Assert.Contains("\nTestTools\n  ToolsCamera\n", LastShow(screen));
+    }
+
+    // SCR_ShowMemMsg: the memory list of the loaded textures, meshes, materials, clips and sounds, and their total.
+    [Fact]
+    public void MemoryListShowsEachKindAndTotal()
+    {
+        string screen = LastShow(PlayAfterHold("gui GM", "wait 0.1", "gui 显示内存信息", "wait 0.1", "show"));
+        Assert.Contains("gui [Window] 显示内存信息", screen);
+        Assert.Contains("MEM (Texture): 0.00 MB", screen);
+        Assert.Contains("MEM (AudioClip): 0.00 MB", screen);
+        Assert.Contains("MEM (All): 0.00 MB", screen);
+    }
+
+    // SCR_ShowTexMEM: the loaded textures by size, numbered (the login scene's light map at least).
+    [Fact]
+    public void TextureListNumbersTheLoadedTextures()
+    {
+        string screen = LastShow(PlayAfterHold("gui GM", "wait 0.1", "gui 显示贴图内存", "wait 0.1", "show"));
+        Assert.Contains("gui [Window] 显示贴图内存", screen);
+        Assert.Contains("gui [Label] 1: MEM : 0.00 MB  ", screen);
+    }
+
+    // SCR_ShowErrorLog: its "Gac" button (test mode) opens the client log list; the capture is off here (the Unity
+    // stand-in reports no internet reachability, so SCR_UploadingLog registers no log callback): the list is empty.
+    [Fact]
+    public void ClientLogListOpensEmpty()
+    {
+        string screen = LastShow(PlayAfterHold("gui GM", "wait 0.1", "gui Gac", "wait 0.1", "show"));
+        Assert.Contains("gui [Window] 客户端报错", screen);
+        Assert.Contains("gui [Button] 清理信息", screen);
+        string list = screen.Substring(screen.IndexOf("gui [Window] 客户端报错"));
+        Assert.DoesNotContain("gui [Button] 1. ", list);
+    }
+
+    // SCR_GasErrorMsg: its "Gas" button (test mode) opens the server error list, empty while no request failed.
+    [Fact]
+    public void ServerErrorListOpens()
+    {
+        string screen = LastShow(PlayAfterHold("gui GM", "wait 0.1", "gui Gas", "wait 0.1", "show"));
+        Assert.Contains("gui [Window] 服务端报错", screen);
+        Assert.DoesNotContain("[Exception]", screen);
+    }
+}
