@@ -32,8 +32,10 @@ namespace GameServer
             }
             catch (TargetInvocationException e)
             {
-                // A request the state or tables cannot answer gets no reply; the server goes on.
+                // A request the state or tables cannot answer gets no reply but the error, as the game server
+                // tells it ("类型：<kind>" then "堆栈：<stack>"); the server goes on.
                 Console.WriteLine(name + " failed: " + e.InnerException);
+                s.SendError("类型：" + name + " " + e.InnerException.GetType().Name + "\n堆栈：" + e.InnerException);
             }
         }
 
@@ -553,6 +555,13 @@ namespace GameServer
             }
             s.Player.CurHeroes = (string)a[1];
             s.Player.AwardRecordId++;
+            string mode = ActivityMode(level);
+            if (mode != null)
+            {
+                int plays;
+                s.Player.ActivityPlays.TryGetValue(mode, out plays);
+                s.Player.ActivityPlays[mode] = plays + 1;
+            }
             s.Send("ReturnEnterLevelScene", level, s.Player.AwardRecordId);
         }
 
@@ -771,20 +780,20 @@ namespace GameServer
 
         // ---- card draw (salvage) ----
 
-        /// <summary>Offers the DrawCardCfg cards of the player's level (names joined by ','), with the draws so far and whether this ten's gift was given.</summary>
+        /// <summary>Offers the DrawCardCfg cards of the player's level (their Index joined by ','), with the draws so far and whether this ten's gift was given.</summary>
         public static void GetRandomCard(Session s, object[] a)
         {
             List<Dictionary<string, string>> cards = DrawCards(s.Player);
-            s.Send("SetRandomCard", string.Join(",", cards.Select(r => r["Name"])), s.Player.DrawCount, s.Player.DrawGiftGiven ? 1 : 0);
+            s.Send("SetRandomCard", string.Join(",", cards.Select(r => r["Index"])), s.Player.DrawCount, s.Player.DrawGiftGiven ? 1 : 0);
         }
 
-        /// <summary>Consume type 1 takes a salvage ticket, any other the 钻石抽消耗 diamonds; one offered card is won.</summary>
+        /// <summary>Consume type 0 takes a salvage ticket, 1 the 钻石抽消耗 diamonds; one offered card is won (its Index is sent).</summary>
         public static void SaveCardInfo(Session s, object[] a)
         {
             Player p = s.Player;
             List<Dictionary<string, string>> cards = DrawCards(p);
             int cost = (int)Float(Tables.Find("Scene/MainLineValueCfg", "Name", "钻石抽消耗"), "Value", 0);
-            bool ticket = (int)a[0] == 1;
+            bool ticket = (int)a[0] == 0;
             if (cards.Count == 0 || (ticket ? p.ItemCount("打捞券") < 1 : p.Diamond < cost))
             {
                 s.Send("NotHaveEnoughTicket", "");
@@ -802,8 +811,9 @@ namespace GameServer
             GiveItem(s, won, ItemType(won), Tables.Int(cards[index], "ItemCount", 1));
             if (++p.DrawCount % 10 == 0)
                 p.DrawGiftGiven = false;
+            TaskDone(s, "深海捞宝");
             Store.Save();
-            s.Send("ReturnCardInfo", index, Tables.Rows("Hero/HeroSoulStoneCfg").Any(r => r["转化灵魂石名"] == won || r["召唤灵魂石名"] == won));
+            s.Send("ReturnCardInfo", Tables.Int(cards[index], "Index", 0), Tables.Rows("Hero/HeroSoulStoneCfg").Any(r => r["转化灵魂石名"] == won || r["召唤灵魂石名"] == won));
         }
 
         /// <summary>Every ten draws a hero of the card list is given once; a hero already owned comes as its 转化灵魂石.</summary>
@@ -868,8 +878,13 @@ namespace GameServer
 
         public static void DayTaskComplete(Session s, object[] a)
         {
+            TaskDone(s, (string)a[0]);
+        }
+
+        /// <summary>One more of a DayTaskCfg task done (the server counts the game events the tasks name).</summary>
+        static void TaskDone(Session s, string name)
+        {
             Player p = s.Player;
-            string name = (string)a[0];
             Dictionary<string, string> row = Tables.Find("DayTask/DayTaskCfg", "任务名称", name);
             if (row == null)
                 return;
@@ -878,6 +893,7 @@ namespace GameServer
             p.TaskProgress[name] = progress + 1;
             Store.Save();
             s.Send("RetDayTaskComplete", progress + 1 >= Tables.Int(row, "次数", 1), name);
+            s.Send("NeedUpdateTaskInfo");
         }
 
         public static void DayTaskReceive(Session s, object[] a)
@@ -926,6 +942,7 @@ namespace GameServer
             s.Player.Achievements.Add(name);
             GiveAward(s, "Achievement/AchievementRewardCfg", "成就名", name, "奖励物品名", "奖励物品类型", "奖励物品数量");
             Store.Save();
+            s.Send("RetFinishedAchievement", name);
             s.Send("UpdateAchievement", true, name);
         }
 
@@ -975,22 +992,165 @@ namespace GameServer
 
         // ---- activities ----
 
+        /// <summary>
+        /// The activity panel's difficulty buttons: how many of the activity's levels (BattlefieldSceneCfg
+        /// "&lt;mode&gt;1".."&lt;mode&gt;6") the player's level opens (开启等级限制).
+        /// </summary>
         public static void SetShowActivityBtn(Session s, object[] a)
         {
-            int level = Tables.Int(Tables.Find("Activities/ActivitiesInfoPanel", "模式名称", (string)a[0]), "等级", 0);
-            s.Send("RetShowActivityBtn", s.Player.Level >= level, level);
+            string mode = (string)a[0];
+            int open = 0;
+            while (open < 6 && Tables.Int(Tables.Find("Scene/BattlefieldSceneCfg", "关卡ID", mode + (open + 1)), "开启等级限制", int.MaxValue) <= s.Player.Level)
+                open++;
+            s.Send("RetShowActivityBtn", open > 0, open);
         }
 
+        /// <summary>Plays left today of an activity level ("threeMinutes1"): its mode's 次数 (ActivitiesInfoPanel) less today's entries.</summary>
         public static void GetActivityCount(Session s, object[] a)
         {
             string name = (string)a[0];
-            Dictionary<string, string> row = Tables.Find("Activities/ActivitiesInfoPanel", "玩法名称", name) ?? Tables.Find("Activities/ActivitiesInfoPanel", "模式名称", name);
-            s.Send("ReturnActivityCount", name, Tables.Int(row, "次数", 0));
+            string mode = ActivityMode(name);
+            int plays;
+            s.Player.ActivityPlays.TryGetValue(mode ?? "", out plays);
+            s.Send("ReturnActivityCount", name, Math.Max(0, Tables.Int(Tables.Find("Activities/ActivitiesInfoPanel", "模式名称", mode ?? ""), "次数", 0) - plays));
+        }
+
+        /// <summary>The ActivitiesInfoPanel mode a level belongs to (its id without the difficulty digit), or null.</summary>
+        static string ActivityMode(string level)
+        {
+            string mode = level.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9');
+            return Tables.Find("Activities/ActivitiesInfoPanel", "模式名称", mode) == null ? null : mode;
         }
 
         public static void GetCounsellorFightTimes(Session s, object[] a)
         {
             s.Send("GetCounsellorFightTimes", s.Player.CounsellorFightTimes);
+        }
+
+        // ---- PVP ladder ----
+
+        /// <summary>
+        /// The ladder panel: placement matches played, score, tier, position, the tier's members (tiers,
+        /// names, scores, best first), challenges left, seconds since the last fight, the tier/position last
+        /// awarded, and whether today's ladder award (for the current tier/position) can be taken.
+        /// </summary>
+        public static void EnterPVP(Session s, object[] a)
+        {
+            Player p = s.Player;
+            List<KeyValuePair<string, Player>> group = PVPGroup(p.PVPLevel);
+            int pos = PVPPos(s.User, p);
+            bool dayAward = p.PVPLevel > 0 && !p.PVPDayAwardTaken;
+            s.Send("ReturnEnterPVP", p.PVPGuideNum, p.PVPScore, p.PVPLevel, pos,
+                string.Join(",", group.Select(m => m.Value.PVPLevel)), string.Join(",", group.Select(m => m.Key)),
+                string.Join(",", group.Select(m => m.Value.PVPScore)),
+                Math.Max(0, (int)PVPValue("挑战次数") - p.PVPCount), (int)Math.Min(int.MaxValue, Now() - p.PVPLastFight),
+                p.PVPAwardLevel, p.PVPAwardPos, dayAward, p.PVPLevel, pos);
+        }
+
+        /// <summary>
+        /// The opponent: the placed player nearest in score (his heroes as name/level), else a robot of
+        /// PVPRobotSoldierRuleCfg at the player's level and score. Own name, level and score go with it.
+        /// </summary>
+        public static void CheckPVPEnemy(Session s, object[] a)
+        {
+            Player p = s.Player;
+            KeyValuePair<string, Player> enemy = PVPGroup(Math.Max(1, p.PVPLevel)).Where(m => m.Key != s.User)
+                .OrderBy(m => Math.Abs(m.Value.PVPScore - p.PVPScore)).FirstOrDefault();
+            const int population = 0; // 0: the enemy keeps the pvp field's own population limit
+            if (enemy.Value != null)
+            {
+                p.PVPEnemy = enemy.Key;
+                s.Send("ReturnPVPEnemyHero", string.Join(",", enemy.Value.Heroes.Select(h => h.Name + "/" + h.Level)), PVPPos(enemy.Key, enemy.Value), "",
+                    enemy.Value.Level, enemy.Value.PVPScore, enemy.Key, p.Level, p.PVPScore, population, s.User, enemy.Key);
+                return;
+            }
+            List<Dictionary<string, string>> robots = Tables.Rows("Fight/PVPRobotSoldierRuleCfg");
+            if (robots.Count == 0)
+                return;
+            p.PVPEnemy = "机器人";
+            s.Send("ReturnPVPEnemyHero", robots[ms_random.Next(robots.Count)]["Index"], PVPPos(s.User, p), "",
+                p.Level, p.PVPScore, p.PVPEnemy, p.Level, p.PVPScore, population, s.User, p.PVPEnemy);
+        }
+
+        /// <summary>
+        /// A PVP battle's result: a challenge is used, the score moves by 胜利积分 / 失败积分 (PVPValue); the
+        /// placement matches count up and the last of them places the player in tier 1 (青铜), awards
+        /// counted from below its position 200. Tiers do not change after that (no promotion here).
+        /// </summary>
+        public static void SetPVPGuideTime(Session s, object[] a)
+        {
+            Player p = s.Player;
+            bool win = (bool)a[0];
+            int before = p.PVPScore;
+            int change = (int)PVPValue(win ? "胜利积分" : "失败积分");
+            p.PVPScore = win ? p.PVPScore + change : Math.Max(0, p.PVPScore - change);
+            if (win) p.PVPWin++; else p.PVPLose++;
+            p.PVPCount++;
+            p.PVPLastFight = Now();
+            if (p.PVPLevel == 0 && ++p.PVPGuideNum >= (int)PVPValue("定级赛场数"))
+            {
+                p.PVPLevel = 1;
+                p.PVPAwardLevel = 1;
+                p.PVPAwardPos = 201;
+            }
+            Store.Save();
+            s.Send("ReturnPVPEvent", win, Math.Abs(p.PVPScore - before), p.PVPEnemy, p.PVPLevel, PVPPos(s.User, p), before, -1);
+        }
+
+        /// <summary>The ladder awards the client counted ("青铜200,青铜100"), each PVPAwardCfg row once, given and listed by key.</summary>
+        public static void PVPAward(Session s, object[] a)
+        {
+            Player p = s.Player;
+            s.Send("ReturnPVPAwardBegin", "");
+            foreach (string key in ((string)a[0]).Split(',').Where(k => k != ""))
+            {
+                foreach (Dictionary<string, string> r in Tables.Rows("Scene/Award/PVPAwardCfg").Where(r => r["AwardLevel"] + r["AwardPos"] == key))
+                {
+                    GiveItem(s, r["AwardName"], 0, Tables.Int(r, "AwardNum", 1));
+                    s.Send("ReturnPVPAward", key, r["AwardName"], Tables.Int(r, "AwardNum", 1));
+                }
+            }
+            p.PVPAwardLevel = p.PVPLevel;
+            p.PVPAwardPos = PVPPos(s.User, p);
+            Store.Save();
+            s.Send("ReturnPVPAwardEnd", "");
+        }
+
+        /// <summary>Today's ladder award for the key the client counted ("青铜200"), once a day.</summary>
+        public static void PVPDayAward(Session s, object[] a)
+        {
+            Player p = s.Player;
+            s.Send("ReturnPVPDayAwardBegin", "");
+            if (!p.PVPDayAwardTaken && p.PVPLevel > 0)
+            {
+                p.PVPDayAwardTaken = true;
+                foreach (Dictionary<string, string> r in Tables.Rows("Scene/Award/PVPDayAwardCfg").Where(r => r["AwardLevel"] + r["AwardPos"] == (string)a[0]))
+                {
+                    GiveItem(s, r["AwardName"], 0, Tables.Int(r, "AwardNum", 1));
+                    s.Send("ReturnPVPDayAward", r["AwardName"], Tables.Int(r, "AwardNum", 1));
+                }
+                Store.Save();
+            }
+            s.Send("ReturnPVPDayAwardEnd", "");
+        }
+
+        /// <summary>The placed accounts of a tier, best score first.</summary>
+        static List<KeyValuePair<string, Player>> PVPGroup(int level)
+        {
+            return Store.Accounts.Where(kv => level > 0 && kv.Value.Player.PVPLevel == level)
+                .Select(kv => new KeyValuePair<string, Player>(kv.Key, kv.Value.Player))
+                .OrderByDescending(kv => kv.Value.PVPScore).ThenBy(kv => kv.Key, StringComparer.Ordinal).ToList();
+        }
+
+        /// <summary>Position in the tier (1 = best), 0 before placement.</summary>
+        static int PVPPos(string user, Player p)
+        {
+            return p.PVPLevel == 0 ? 0 : PVPGroup(p.PVPLevel).FindIndex(kv => kv.Key == user) + 1;
+        }
+
+        static float PVPValue(string key)
+        {
+            return Float(Tables.Find("Fight/PVPValue", "键值", key), "数值", 0);
         }
 
         // ---- GM ----
@@ -1101,13 +1261,13 @@ namespace GameServer
                 GiveItem(s, r[nameColumn], Tables.Int(r, typeColumn, 0), Tables.Int(r, countColumn, 1));
         }
 
-        /// <summary>An award item: 金币/钻石/体力 go to the figures, a hero name adds the hero, anything else to the bag.</summary>
+        /// <summary>An award item: 金币 (金钱 in the item tables)/钻石/体力 go to the figures, a hero name adds the hero, anything else to the bag.</summary>
         static void GiveItem(Session s, string name, int type, int count)
         {
             Player p = s.Player;
             switch (name)
             {
-                case "金币": p.Gold += count; s.Send("RetAddIntegral", Gold, p.Gold); return;
+                case "金币": case "金钱": p.Gold += count; s.Send("RetAddIntegral", Gold, p.Gold); return;
                 case "钻石": p.Diamond += count; s.Send("RetAddIntegral", Diamond, p.Diamond); return;
                 case "体力": p.Stamina += count; s.Send("RetAddIntegral", Stamina, p.Stamina); return;
             }
@@ -1191,6 +1351,8 @@ namespace GameServer
             p.BuyGoldTimes = 0;
             p.BuyPowerTimes = 0;
             p.BuySkillPointTimes = 0;
+            p.PVPCount = 0;
+            p.PVPDayAwardTaken = false;
             p.TaskProgress.Clear();
             p.TasksReceived.Clear();
             p.TaskAwardsReceived.Clear();

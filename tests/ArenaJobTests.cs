@@ -1,0 +1,87 @@
+// Jobs of the counsellor view, the PVP ladder, the activities, the ball game, the test levels and the GM
+// tools: each run from the program's start (the Player in a child process) against the server stand-in,
+// from the main city, as a user would.
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+public class ArenaJobTests
+{
+    const string City = "/UIRoot/mainline/mainlineScene";
+
+    static string Play(string job, params string[] commands)
+    {
+        List<string> all = new List<string>(JobHost.Login(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
+        all.AddRange(commands);
+        return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
+    }
+
+    // J26: a new player owns 墨言 (friendliness 3 of 10) of the two CounsellorCfg counsellors; the view shows its card,
+    // its bonuses and the owned count; closing it brings the main city back.
+    [Fact]
+    public void CounsellorViewShowsOwnedCounsellorAndCloses()
+    {
+        string screen = Play("cns", "click " + City + "/Menu/CounsellerBtn", "wait 1", "show",
+            "click /ShowCounsellor(Clone)/CloseBtn", "wait 0.5", "show");
+        int close = screen.LastIndexOf("> show");
+        string open = screen.Substring(0, close);
+        Assert.Contains("CounsellorCard(Clone) <墨言_选中>", open);
+        Assert.Contains("Friendly \"3/10\"", open);
+        Assert.Contains("UnlockNum \"1/2\"", open);
+        Assert.Contains("Add1 \"英雄攻击+10%\"", open);
+        Assert.Contains("Add2 \"人类生命+20%\"", open);
+        Assert.DoesNotContain("ShowCounsellor", screen.Substring(close));
+        Assert.Contains("mainCity(Clone)", screen.Substring(close));
+    }
+
+    // J25: a new player has played none of the 3 placement matches (PVPValue 定级赛场数): the server stand-in's
+    // EnterPVP reply opens the ladder in its placement form, naming the first award (PVPAwardCfg 青铜 200).
+    [Fact]
+    public void PVPLadderOpensInPlacementForm()
+    {
+        string screen = Play("pvp", "click " + City + "/Menu/PVPBtn", "wait 1.5", "show");
+        string panel = screen.Substring(screen.LastIndexOf("PVP3DUI(Clone)"));
+        Assert.Contains("Guide \"完成定级赛后进入天梯\"", panel);
+        Assert.Contains("NextAward \"青铜组200名\"", panel);
+        Assert.Contains("FightBtn <开始匹配>", panel);
+        Assert.Contains("PVPPanelBg <pvpBg>", screen);
+    }
+
+    // J27: the timed-kill activity opens its panel with the ActivitiesInfoPanel text; at level 1 only its first
+    // level (threeMinutes1, BattlefieldSceneCfg 开启等级限制 0) is open; that level has plays left today, so
+    // picking it leaves the main city menu for the activity's team select.
+    [Fact]
+    public void ActivityPanelOpensLevelsByPlayerLevel()
+    {
+        string panel = City + "/ActiviesPanel(Clone)";
+        string screen = Play("act", "click " + City + "/Activities/threeMinutes", "wait 1", "show",
+            "click " + panel + "/Levels/Level1", "wait 1", "show");
+        int pick = screen.LastIndexOf("> show");
+        string open = screen.Substring(0, pick);
+        Assert.Contains("Info \"在限定时间内击杀尽可能多的敌人\\n杀敌越多奖励越多\"", open);
+        Assert.Contains("Level1 <难度按钮>", open);
+        Assert.Contains("Level2 <难度按钮_灰>", open);
+        Assert.DoesNotContain("ActiviesPanel", screen.Substring(pick));
+        Assert.DoesNotContain("MainlineBtn", screen.Substring(pick));
+    }
+
+    // GM tools (test client, GacConfig TestClient): a key held over 4 s shows the debug button; its "GM" opens the
+    // debug tool, whose "GM" opens the "GM 工具" window; "一键NB" then "确定" asks the server stand-in for all heroes,
+    // items, techs and 999999 player exp, and the main city shows the level that exp reaches.
+    [Fact]
+    public void GMToolsOneKeyRaisesThePlayerLevel()
+    {
+        List<string> commands = new List<string>();
+        for (int i = 0; i < 135; i++)
+        {
+            commands.Add("key g");
+            commands.Add("wait 0.033");
+        }
+        commands.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2", "show" });
+        string screen = Play("gm", commands.ToArray());
+        string after = screen.Substring(screen.LastIndexOf("> show"));
+        Assert.Contains("gui [Window] GM 工具", after);
+        Assert.Contains("Level \"", after);
+        Assert.DoesNotContain("Level \"1\"", after);
+    }
+}
