@@ -137,6 +137,11 @@ namespace GameServer
                     s.Send("InitHeroEquipInlayMsgBegin", h.Name, e.Key, e.Value);
             s.Send("InitHeroEquipInlayMsgEnd", "");
             foreach (Hero h in p.Heroes)
+            {
+                SendHeroRunes(s, h, "InitHeroRuneInlayMsgBegin", "InitHeroRuneInlayMsg");
+                s.Send("InitHeroRuneInlayMsgEnd", h.Name);
+            }
+            foreach (Hero h in p.Heroes)
                 SendHeroSkills(s, h);
             s.Send("InitHeroSkillMsgEnd", "");
             foreach (KeyValuePair<string, int> c in p.Counsellors)
@@ -193,8 +198,62 @@ namespace GameServer
 
         public static void InitRuneMsg(Session s, object[] a)
         {
+            SendRuneGuide(s);
+        }
+
+        /// <summary>The rune slots of heroes from stage 4 (CSHeroMain.RetRuneState): state 1 empty, 2 holding a rune.</summary>
+        static void SendRuneGuide(Session s)
+        {
             s.Send("InitRuneMsgGuideBegin", "");
+            foreach (Hero h in s.Player.Heroes)
+                for (int part = 1; h.Stage >= 4 && part <= 4; part++)
+                    s.Send("InitRuneMsgGuide", h.Name, part, h.Runes.ContainsKey(part) ? 2 : 1);
             s.Send("InitRuneMsgGuideEnd", "");
+        }
+
+        /// <summary>A hero's runes as CSHeroRuneData.UpdateRuneData reads them: hero, part, rune name, count (the End,
+        /// sent by the caller, names the hero whose rune properties the client then updates).</summary>
+        static void SendHeroRunes(Session s, Hero h, string begin, string msg)
+        {
+            s.Send(begin, h.Name);
+            foreach (KeyValuePair<int, string> r in h.Runes)
+                s.Send(msg, h.Name, r.Key, r.Value, 1);
+        }
+
+        /// <summary>Inlays a bag rune of that part (RuneItemCfg 符文部位) in a hero from stage 4; the rune it replaces goes
+        /// back to the bag. The End carries the part, which CSRune.RetRuneWndInfo compares with the open one.</summary>
+        public static void HeroRuneInlay(Session s, object[] a)
+        {
+            Player p = s.Player;
+            Hero h = p.FindHero((string)a[0]);
+            string rune = (string)a[1];
+            int part = (int)a[2];
+            if (h == null || h.Stage < 4 || p.ItemCount(rune) < 1 || Tables.Int(Tables.Find("Item/Rune/RuneItemCfg", "符文名称", rune), "符文部位", 0) != part)
+                return;
+            string old;
+            if (h.Runes.TryGetValue(part, out old))
+                ChangeItem(s, old, 0, 1);
+            ChangeItem(s, rune, 0, -1);
+            h.Runes[part] = rune;
+            Store.Save();
+            SendHeroRunes(s, h, "ReturnHeroRuneInlayMsgBegin", "ReturnHeroRuneInlayMsg");
+            SendRuneGuide(s);
+            s.Send("ReturnHeroRuneInlayMsgEnd", h.Name, part);
+        }
+
+        public static void HeroUnLoadRune(Session s, object[] a)
+        {
+            Hero h = s.Player.FindHero((string)a[0]);
+            int part = (int)a[1];
+            string old;
+            if (h == null || !h.Runes.TryGetValue(part, out old))
+                return;
+            h.Runes.Remove(part);
+            ChangeItem(s, old, 0, 1);
+            Store.Save();
+            SendHeroRunes(s, h, "ReturnHeroRuneInlayMsgBegin", "ReturnHeroRuneInlayMsg");
+            SendRuneGuide(s);
+            s.Send("ReturnHeroRuneInlayMsgEnd", h.Name, part);
         }
 
         public static void SaveFirstFinish(Session s, object[] a)

@@ -19,6 +19,8 @@ namespace GameServer
         public int NewMark;
         /// <summary>Inlaid equipment by part (1..4).</summary>
         public Dictionary<int, string> Equips = new Dictionary<int, string>();
+        /// <summary>Inlaid runes by part (1..4).</summary>
+        public Dictionary<int, string> Runes = new Dictionary<int, string>();
     }
 
     public class BagItem
