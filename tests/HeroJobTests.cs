@@ -174,4 +174,23 @@ public class HeroJobTests
         Assert.Equal(0, State(user).ItemCount("铁块"));
         Assert.Equal("铁剑", State(user).FindHero("剑士").Equips[1]);
     }
+
+    // J17: on a stage-4 hero's inlaid equipment the equipment window offers a rune; the bag's rune of that part,
+    // chosen from the list, is inlaid and shown with its suit.
+    [Fact]
+    public void J17_RuneInlay()
+    {
+        string user = Seed("rune", p => { p.Heroes[0].Stage = 4; p.Heroes[0].Equips[1] = "铁剑"; }, ("力量符文", 4, 1));
+        const string Wnd = "/UIRoot/EquipWnd(Clone)";
+        string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
+            "click \"/UIRoot/HeroMainWnd(Clone)/Equips/Equip1\"", "wait 1", "click \"" + Wnd + "/Chip/RunObj/RuneWnd/InplyBtn\"", "wait 1", "show",
+            "click \"" + Wnd + "/RuneShowWnd/Grid/RuneItem(Clone)\"", "wait 2", "show");
+
+        Assert.Contains("Label \"添加符文\"", screens[0]);
+        Assert.Contains("Icon <力量符文>", screens[0]);
+        Assert.Contains("Name \"力量符文.勇者\"", screens[1]);
+        Assert.Contains("ClearBtn", screens[1]);
+        Assert.Equal("力量符文", State(user).FindHero("剑士").Runes[1]);
+        Assert.Equal(0, State(user).ItemCount("力量符文"));
+    }
 }
