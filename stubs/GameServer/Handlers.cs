@@ -32,8 +32,10 @@ namespace GameServer
             }
             catch (TargetInvocationException e)
             {
-                // A request the state or tables cannot answer gets no reply; the server goes on.
+                // A request the state or tables cannot answer gets no reply but the error, as the game server
+                // tells it ("类型：<kind>" then "堆栈：<stack>"); the server goes on.
                 Console.WriteLine(name + " failed: " + e.InnerException);
+                s.SendError("类型：" + name + " " + e.InnerException.GetType().Name + "\n堆栈：" + e.InnerException);
             }
         }
 
@@ -134,8 +136,8 @@ namespace GameServer
                 foreach (KeyValuePair<int, string> e in h.Equips)
                     s.Send("InitHeroEquipInlayMsgBegin", h.Name, e.Key, e.Value);
             s.Send("InitHeroEquipInlayMsgEnd", "");
-            foreach (KeyValuePair<string, int> sk in p.SkillLevels)
-                s.Send("InitHeroSkillMsgBegin", sk.Key, sk.Value);
+            foreach (Hero h in p.Heroes)
+                SendHeroSkills(s, h);
             s.Send("InitHeroSkillMsgEnd", "");
             foreach (KeyValuePair<string, int> c in p.Counsellors)
                 s.Send("InitCounsellorBegin", c.Key, c.Value);
@@ -448,6 +450,7 @@ namespace GameServer
             h.Equips.Clear();
             h.Stage++;
             Store.Save();
+            SendHeroSkills(s, h);
             s.Send("ReturnHeroAdvance", true, h.Name, h.Stage);
         }
 
@@ -460,7 +463,9 @@ namespace GameServer
             int level;
             if (!p.SkillLevels.TryGetValue(skill, out level))
                 level = 1;
-            int cost = Tables.Int(Tables.Find("Fight/Skill/UpgradeHeroSkillMoneyCfg", "技能等级", level.ToString()), "需要金币", 0);
+            // The client's CSUpgradeHeroSkillMoneyCfg.GetMoney: slots 3 and 4 read the rows 20 and 40 levels on.
+            int row = level + (slot == 2 ? 20 : slot == 3 ? 40 : 0);
+            int cost = Tables.Int(Tables.Find("Fight/Skill/UpgradeHeroSkillMoneyCfg", "技能等级", row.ToString()), "需要金币", 0);
             if (p.FindHero((string)a[0]) == null || p.SkillPoints < 1 || p.Gold < cost)
             {
                 s.Send("RetSkillUpgradeMsg", false, slot);
@@ -525,6 +530,13 @@ namespace GameServer
             }
             s.Player.CurHeroes = (string)a[1];
             s.Player.AwardRecordId++;
+            string mode = ActivityMode(level);
+            if (mode != null)
+            {
+                int plays;
+                s.Player.ActivityPlays.TryGetValue(mode, out plays);
+                s.Player.ActivityPlays[mode] = plays + 1;
+            }
             s.Send("ReturnEnterLevelScene", level, s.Player.AwardRecordId);
         }
 
@@ -955,22 +967,165 @@ namespace GameServer
 
         // ---- activities ----
 
+        /// <summary>
+        /// The activity panel's difficulty buttons: how many of the activity's levels (BattlefieldSceneCfg
+        /// "&lt;mode&gt;1".."&lt;mode&gt;6") the player's level opens (开启等级限制).
+        /// </summary>
         public static void SetShowActivityBtn(Session s, object[] a)
         {
-            int level = Tables.Int(Tables.Find("Activities/ActivitiesInfoPanel", "模式名称", (string)a[0]), "等级", 0);
-            s.Send("RetShowActivityBtn", s.Player.Level >= level, level);
+            string mode = (string)a[0];
+            int open = 0;
+            while (open < 6 && Tables.Int(Tables.Find("Scene/BattlefieldSceneCfg", "关卡ID", mode + (open + 1)), "开启等级限制", int.MaxValue) <= s.Player.Level)
+                open++;
+            s.Send("RetShowActivityBtn", open > 0, open);
         }
 
+        /// <summary>Plays left today of an activity level ("threeMinutes1"): its mode's 次数 (ActivitiesInfoPanel) less today's entries.</summary>
         public static void GetActivityCount(Session s, object[] a)
         {
             string name = (string)a[0];
-            Dictionary<string, string> row = Tables.Find("Activities/ActivitiesInfoPanel", "玩法名称", name) ?? Tables.Find("Activities/ActivitiesInfoPanel", "模式名称", name);
-            s.Send("ReturnActivityCount", name, Tables.Int(row, "次数", 0));
+            string mode = ActivityMode(name);
+            int plays;
+            s.Player.ActivityPlays.TryGetValue(mode ?? "", out plays);
+            s.Send("ReturnActivityCount", name, Math.Max(0, Tables.Int(Tables.Find("Activities/ActivitiesInfoPanel", "模式名称", mode ?? ""), "次数", 0) - plays));
+        }
+
+        /// <summary>The ActivitiesInfoPanel mode a level belongs to (its id without the difficulty digit), or null.</summary>
+        static string ActivityMode(string level)
+        {
+            string mode = level.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9');
+            return Tables.Find("Activities/ActivitiesInfoPanel", "模式名称", mode) == null ? null : mode;
         }
 
         public static void GetCounsellorFightTimes(Session s, object[] a)
         {
             s.Send("GetCounsellorFightTimes", s.Player.CounsellorFightTimes);
+        }
+
+        // ---- PVP ladder ----
+
+        /// <summary>
+        /// The ladder panel: placement matches played, score, tier, position, the tier's members (tiers,
+        /// names, scores, best first), challenges left, seconds since the last fight, the tier/position last
+        /// awarded, and whether today's ladder award (for the current tier/position) can be taken.
+        /// </summary>
+        public static void EnterPVP(Session s, object[] a)
+        {
+            Player p = s.Player;
+            List<KeyValuePair<string, Player>> group = PVPGroup(p.PVPLevel);
+            int pos = PVPPos(s.User, p);
+            bool dayAward = p.PVPLevel > 0 && !p.PVPDayAwardTaken;
+            s.Send("ReturnEnterPVP", p.PVPGuideNum, p.PVPScore, p.PVPLevel, pos,
+                string.Join(",", group.Select(m => m.Value.PVPLevel)), string.Join(",", group.Select(m => m.Key)),
+                string.Join(",", group.Select(m => m.Value.PVPScore)),
+                Math.Max(0, (int)PVPValue("挑战次数") - p.PVPCount), (int)Math.Min(int.MaxValue, Now() - p.PVPLastFight),
+                p.PVPAwardLevel, p.PVPAwardPos, dayAward, p.PVPLevel, pos);
+        }
+
+        /// <summary>
+        /// The opponent: the placed player nearest in score (his heroes as name/level), else a robot of
+        /// PVPRobotSoldierRuleCfg at the player's level and score. Own name, level and score go with it.
+        /// </summary>
+        public static void CheckPVPEnemy(Session s, object[] a)
+        {
+            Player p = s.Player;
+            KeyValuePair<string, Player> enemy = PVPGroup(Math.Max(1, p.PVPLevel)).Where(m => m.Key != s.User)
+                .OrderBy(m => Math.Abs(m.Value.PVPScore - p.PVPScore)).FirstOrDefault();
+            const int population = 0; // 0: the enemy keeps the pvp field's own population limit
+            if (enemy.Value != null)
+            {
+                p.PVPEnemy = enemy.Key;
+                s.Send("ReturnPVPEnemyHero", string.Join(",", enemy.Value.Heroes.Select(h => h.Name + "/" + h.Level)), PVPPos(enemy.Key, enemy.Value), "",
+                    enemy.Value.Level, enemy.Value.PVPScore, enemy.Key, p.Level, p.PVPScore, population, s.User, enemy.Key);
+                return;
+            }
+            List<Dictionary<string, string>> robots = Tables.Rows("Fight/PVPRobotSoldierRuleCfg");
+            if (robots.Count == 0)
+                return;
+            p.PVPEnemy = "机器人";
+            s.Send("ReturnPVPEnemyHero", robots[ms_random.Next(robots.Count)]["Index"], PVPPos(s.User, p), "",
+                p.Level, p.PVPScore, p.PVPEnemy, p.Level, p.PVPScore, population, s.User, p.PVPEnemy);
+        }
+
+        /// <summary>
+        /// A PVP battle's result: a challenge is used, the score moves by 胜利积分 / 失败积分 (PVPValue); the
+        /// placement matches count up and the last of them places the player in tier 1 (青铜), awards
+        /// counted from below its position 200. Tiers do not change after that (no promotion here).
+        /// </summary>
+        public static void SetPVPGuideTime(Session s, object[] a)
+        {
+            Player p = s.Player;
+            bool win = (bool)a[0];
+            int before = p.PVPScore;
+            int change = (int)PVPValue(win ? "胜利积分" : "失败积分");
+            p.PVPScore = win ? p.PVPScore + change : Math.Max(0, p.PVPScore - change);
+            if (win) p.PVPWin++; else p.PVPLose++;
+            p.PVPCount++;
+            p.PVPLastFight = Now();
+            if (p.PVPLevel == 0 && ++p.PVPGuideNum >= (int)PVPValue("定级赛场数"))
+            {
+                p.PVPLevel = 1;
+                p.PVPAwardLevel = 1;
+                p.PVPAwardPos = 201;
+            }
+            Store.Save();
+            s.Send("ReturnPVPEvent", win, Math.Abs(p.PVPScore - before), p.PVPEnemy, p.PVPLevel, PVPPos(s.User, p), before, -1);
+        }
+
+        /// <summary>The ladder awards the client counted ("青铜200,青铜100"), each PVPAwardCfg row once, given and listed by key.</summary>
+        public static void PVPAward(Session s, object[] a)
+        {
+            Player p = s.Player;
+            s.Send("ReturnPVPAwardBegin", "");
+            foreach (string key in ((string)a[0]).Split(',').Where(k => k != ""))
+            {
+                foreach (Dictionary<string, string> r in Tables.Rows("Scene/Award/PVPAwardCfg").Where(r => r["AwardLevel"] + r["AwardPos"] == key))
+                {
+                    GiveItem(s, r["AwardName"], 0, Tables.Int(r, "AwardNum", 1));
+                    s.Send("ReturnPVPAward", key, r["AwardName"], Tables.Int(r, "AwardNum", 1));
+                }
+            }
+            p.PVPAwardLevel = p.PVPLevel;
+            p.PVPAwardPos = PVPPos(s.User, p);
+            Store.Save();
+            s.Send("ReturnPVPAwardEnd", "");
+        }
+
+        /// <summary>Today's ladder award for the key the client counted ("青铜200"), once a day.</summary>
+        public static void PVPDayAward(Session s, object[] a)
+        {
+            Player p = s.Player;
+            s.Send("ReturnPVPDayAwardBegin", "");
+            if (!p.PVPDayAwardTaken && p.PVPLevel > 0)
+            {
+                p.PVPDayAwardTaken = true;
+                foreach (Dictionary<string, string> r in Tables.Rows("Scene/Award/PVPDayAwardCfg").Where(r => r["AwardLevel"] + r["AwardPos"] == (string)a[0]))
+                {
+                    GiveItem(s, r["AwardName"], 0, Tables.Int(r, "AwardNum", 1));
+                    s.Send("ReturnPVPDayAward", r["AwardName"], Tables.Int(r, "AwardNum", 1));
+                }
+                Store.Save();
+            }
+            s.Send("ReturnPVPDayAwardEnd", "");
+        }
+
+        /// <summary>The placed accounts of a tier, best score first.</summary>
+        static List<KeyValuePair<string, Player>> PVPGroup(int level)
+        {
+            return Store.Accounts.Where(kv => level > 0 && kv.Value.Player.PVPLevel == level)
+                .Select(kv => new KeyValuePair<string, Player>(kv.Key, kv.Value.Player))
+                .OrderByDescending(kv => kv.Value.PVPScore).ThenBy(kv => kv.Key, StringComparer.Ordinal).ToList();
+        }
+
+        /// <summary>Position in the tier (1 = best), 0 before placement.</summary>
+        static int PVPPos(string user, Player p)
+        {
+            return p.PVPLevel == 0 ? 0 : PVPGroup(p.PVPLevel).FindIndex(kv => kv.Key == user) + 1;
+        }
+
+        static float PVPValue(string key)
+        {
+            return Float(Tables.Find("Fight/PVPValue", "键值", key), "数值", 0);
         }
 
         // ---- GM ----
@@ -1017,6 +1172,24 @@ namespace GameServer
             s.Player.Heroes.Add(h);
             s.Send("InitHeroMsgBegin", h.Name, h.Stage, h.Level, h.Exp, h.Star, h.NewMark);
             s.Send("InitHeroMsgEnd", "");
+            SendHeroSkills(s, h);
+        }
+
+        /// <summary>The hero's skills (HeroFightSkillCfg 英雄名 = hero name + 1..4) that its stage has opened, at their
+        /// levels: skill n opens at stage 1, 2, 4, 7 (CSHeroMain's ms_arrSkillNeedStage); the client owns only what is sent.</summary>
+        static void SendHeroSkills(Session s, Hero h)
+        {
+            int[] needStage = { 1, 2, 4, 7 };
+            for (int i = 0; i < needStage.Length; i++)
+            {
+                string skill = h.Name + (i + 1);
+                int level;
+                if (h.Stage < needStage[i] || Tables.Find("Fight/Skill/HeroFightSkillCfg", "英雄名", skill) == null)
+                    continue;
+                if (!s.Player.SkillLevels.TryGetValue(skill, out level))
+                    level = 1;
+                s.Send("InitHeroSkillMsgBegin", skill, level);
+            }
         }
 
         /// <summary>Player exp; levels follow UserLevelExpCfg (升级经验值 = exp to the next level), each level-up adds 升级增加体力 stamina.</summary>
@@ -1153,6 +1326,8 @@ namespace GameServer
             p.BuyGoldTimes = 0;
             p.BuyPowerTimes = 0;
             p.BuySkillPointTimes = 0;
+            p.PVPCount = 0;
+            p.PVPDayAwardTaken = false;
             p.TaskProgress.Clear();
             p.TasksReceived.Clear();
             p.TaskAwardsReceived.Clear();
