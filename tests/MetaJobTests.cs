@@ -108,19 +108,21 @@ public class MetaJobTests
                        "click " + c + "/Dialog", "wait 0.5", "click " + c + "/HelpBtn", "wait 0.5", "click " + c + "/PromptBox/OkBtn", "wait 1" };
     }
 
-    // J24: the salvage field floats the DrawCardCfg items; throwing the lifebuoy spends the starting ticket and the server picks the winner.
+    // J24: the salvage field floats the DrawCardCfg items; throwing the lifebuoy spends the starting ticket, the server picks
+    // the winner, the race runs and the winner is shown.
     [Fact]
     public void SalvageThrowSpendsTicket()
     {
         List<string> cmds = new List<string> { "click " + City + "/Menu/SalvageBtn", "wait 0.5", "click " + City + "/ShowCardWnd(Clone)/EnterGame", "wait 1.5", "show" };
         cmds.AddRange(Salvage().Skip(4));
-        cmds.Add("show");
+        cmds.AddRange(new[] { "show", "wait 15", "show" });
         string screen = Play("salvage", cmds.ToArray());
-        int thrown = screen.LastIndexOf("> show");
+        int thrown = screen.IndexOf("> show", screen.IndexOf("> show") + 1), raced = screen.LastIndexOf("> show");
         Assert.Contains("Ticket \"1\"", screen.Substring(0, thrown));
         Assert.Contains("Card <item_iron>", screen.Substring(0, thrown));
-        Assert.Contains("LifeShadow(Clone)", screen.Substring(thrown));   // ReturnCardInfo named a winner
+        Assert.Contains("LifeShadow(Clone)", screen.Substring(thrown, raced - thrown));   // ReturnCardInfo named a winner
         Assert.DoesNotContain("Ticket \"", screen.Substring(thrown));
+        Assert.Contains("HeroShow(Clone)", screen.Substring(raced));                      // the race's winner is shown
     }
 
     // J29: a salvage completes 深海捞宝; its memo's receive button gives 打捞券 and 500 gold.
