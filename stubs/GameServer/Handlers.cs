@@ -75,14 +75,14 @@ namespace GameServer
             if (other != null && other != s)
             {
                 s.PendingUser = user;
-                s.PendingFirstLogin = first;
                 s.Send("IfNeedForceLogin", "该账号已在别处登录");
                 return;
             }
             Login(s, user, first);
         }
 
-        /// <summary>The client agreed to take over: the old connection is told to log out.</summary>
+        /// <summary>The client agreed to take over: the old connection is told to log out. bNeedSyncData (true from the
+        /// login screen's panel, false when a reconnect answers by itself) says whether the player data is sent again.</summary>
         public static void ForceLogin(Session s, object[] a)
         {
             if (s.PendingUser == null)
@@ -95,7 +95,7 @@ namespace GameServer
             }
             string user = s.PendingUser;
             s.PendingUser = null;
-            Login(s, user, s.PendingFirstLogin);
+            Login(s, user, (bool)a[0]);
         }
 
         static Account NewAccount(string md5)

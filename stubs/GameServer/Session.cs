@@ -23,7 +23,6 @@ namespace GameServer
         public string User;
         /// <summary>A login waiting for ForceLogin because the account is connected elsewhere.</summary>
         public string PendingUser;
-        public bool PendingFirstLogin;
 
         public Session(TcpClient client)
         {
