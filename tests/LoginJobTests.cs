@@ -2,6 +2,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -108,23 +109,42 @@ public class LoginJobTests
 
     // J35: the server drops the connection in the main city: the disconnection prompt opens, the client
     // retries every 3 s, and once the server is back it logs in again (ResumeGame) and the prompt closes.
-    // The client's recent server (RecentUserInfo.txt, as a login writes it) names a server of this test's own.
+    // The client's recent server (RecentUserInfo.txt, as a login writes it) names a server of this test's own,
+    // stopped and started again as the Player reaches the commands after each `show`.
     [Fact]
-    public async Task ServerGoneInTheMainCity_DisconnectionPrompt_ThenReconnects()
+    public void ServerGoneInTheMainCity_DisconnectionPrompt_ThenReconnects()
     {
         string dir = JobHost.NewDataDir(), serverData = JobHost.NewDataDir();
         File.WriteAllText(Path.Combine(dir, "RecentUserInfo.txt"), "local,127.0.0.1,61002,LocalServer\r\nnobody\r\n");
+        string script = Path.Combine(dir, "script.txt");
+        File.WriteAllLines(script, Then(JobHost.Login(NewUser("lg")), "show", "wait 4", "show", "wait 10", "show", "quit"));
+        var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" \"" + script + "\"")
+        {
+            RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = UnityEngine.Application.RootPath
+        };
+        psi.Environment["PLAYER_DATA"] = dir;
         Process server = StartServer(61002, serverData);
-        Task<string> play = Task.Run(() => JobHost.Play(dir, Then(JobHost.Login(NewUser("lg")), "wait 8", "show", "wait 12", "show")));
-        Thread.Sleep(17000);
+        StringBuilder output = new StringBuilder();
+        using (Process player = Process.Start(psi))
+        {
+            string line;
+            while ((line = player.StandardOutput.ReadLine()) != null)
+            {
+                output.Append(line).Append('\n');
+                if (line == "> wait 4")
+                {
+                    server.Kill();
+                    server.WaitForExit();
+                }
+                else if (line == "> wait 10")
+                    server = StartServer(61002, serverData);
+            }
+        }
         server.Kill();
-        server.WaitForExit();
-        Thread.Sleep(11000);
-        server = StartServer(61002, serverData);
-        string[] screens = Screens(await play);
-        server.Kill();
-        Assert.Contains("DisConnectionPromptWnd\n    Label \"与服务器的连接已断开，正在重连......\"", screens[1]);
-        Assert.Contains("mainlineScene", screens[2]);
-        Assert.DoesNotContain("DisConnectionPromptWnd", screens[2]);
+        string[] screens = Screens(output.ToString());
+        Assert.Contains("mainlineScene", screens[1]);
+        Assert.Contains("DisConnectionPromptWnd\n    Label \"与服务器的连接已断开，正在重连......\"", screens[2]);
+        Assert.Contains("mainlineScene", screens[3]);
+        Assert.DoesNotContain("DisConnectionPromptWnd", screens[3]);
     }
 }
