@@ -1,0 +1,161 @@
+// Jobs of the player's figures, bag, shop, cards, tasks, achievements, login rewards, CD key, settings
+// and audio: each run from the program's start (the Player in a child process) against the server
+// stand-in, from the main city, as a user would.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+public class MetaJobTests
+{
+    const string City = "/UIRoot/mainline/mainlineScene";
+
+    static string User(string job)
+    {
+        return job + Guid.NewGuid().ToString("N").Substring(0, 10);
+    }
+
+    static string Play(string job, params string[] commands)
+    {
+        List<string> all = new List<string>(JobHost.Login(User(job)));
+        all.AddRange(commands);
+        return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
+    }
+
+    // J6: buy gold and stamina with diamonds (UserBuyGoldCfg / UserBuyPowerCfg row 1); recharge shows its toast.
+    [Fact]
+    public void BuyGoldAndStaminaAndRechargeToast()
+    {
+        string p = City + "/PlayerInfo";
+        string screen = Play("gold",
+            "click " + p + "/Gold/BuyBtn", "wait 1", "click /UIRoot/BuyTokenWnd(Clone)/OKBtn", "wait 1",
+            "click " + p + "/Power/BuyBtn", "wait 1", "click /UIRoot/BuyTokenWnd(Clone)/OKBtn", "wait 1",
+            "click " + p + "/Diamond/BuyBtn", "wait 1", "click /UIRoot/ConfirmWnd(Clone)/NormalOK", "wait 0.5", "show");
+        Assert.Contains("Value \"2,000\"", screen);     // 1000 + 1000 gold
+        Assert.Contains("Value \"40\"", screen);        // 100 - 10 - 50 diamonds
+        Assert.Contains("Value \"180/62\"", screen);    // 60 + 120 stamina
+        Assert.Contains("现为内测阶段暂不提供充值功能", screen);
+    }
+
+    // J32: a CD key from stubs/GameServer/cdkeys.txt (kind 1) gives its CDKeyRewardCfg items, shown in the reward window.
+    [Fact]
+    public void CDKeyGivesItsAward()
+    {
+        string w = City + "/CDKeyWnd(Clone)";
+        string screen = Play("cdkey", "click " + City + "/Menu/CDKeyBtn", "wait 0.5", "type " + w + "/Input WELCOME2026",
+            "click " + w + "/OKBtn", "wait 1.5", "show");
+        Assert.Contains("Icon <钻石>", screen);
+        Assert.Contains("Value \"6,000\"", screen);   // 1000 + 5000 gold
+        Assert.Contains("Value \"200\"", screen);     // 100 + 100 diamonds
+    }
+
+    // J30: level 1 meets 初出茅庐 (主角等级 [1]); claiming it gives 20 diamonds and it leaves the list.
+    [Fact]
+    public void ClaimAchievement()
+    {
+        string w = City + "/AchievementWnd(Clone)/ItemPanel/Grid";
+        string screen = Play("ach", "click " + City + "/Menu/AchievementBtn", "wait 1", "show",
+            "click " + w + "/Guide_AchieveItem0/Guide_AchieveItemGetBtn0", "wait 1.5", "show");
+        int claim = screen.LastIndexOf("> show");
+        Assert.Contains("Name \"初出茅庐\"", screen.Substring(0, claim));
+        Assert.DoesNotContain("Name \"初出茅庐\"", screen.Substring(claim));
+        Assert.Contains("Value \"120\"", screen.Substring(claim));
+        Assert.Contains("RewardWnd(Clone)", screen.Substring(claim));
+    }
+
+    // J33: the settings window opens from the menu with its selections (read from the local saves) and closes.
+    [Fact]
+    public void SettingsWindowOpensAndCloses()
+    {
+        string screen = Play("set", "click " + City + "/Menu/SetBtn", "wait 0.5", "show", "click /UIRoot/SetWnd(Clone)/CloseBtn", "wait 0.5", "show");
+        int close = screen.LastIndexOf("> show");
+        Assert.Contains("SetWnd(Clone)", screen.Substring(0, close));
+        Assert.Contains("Thumb <thumb>", screen.Substring(0, close));
+        Assert.DoesNotContain("SetWnd(Clone)", screen.Substring(close));
+    }
+
+    // J22: the bag lists the starting items (stubs/GameServer/player.json); a stamina potion is used, the ore sold.
+    [Fact]
+    public void BagUseAndSell()
+    {
+        string b = City + "/BagWnd(Clone)", item = b + "/Content/Panel/Grid/BagItem(Clone)";
+        string screen = Play("bag", "click " + City + "/Menu/BagBtn", "wait 0.5", "click " + item, "wait 0.3",
+            "click " + b + "/ItemShow/UseBtn", "wait 0.5",
+            "click " + b + "/Menu/Rune", "wait 0.3", "click " + item, "wait 0.3", "click " + b + "/ItemShow/SellBtn", "wait 0.3",
+            "click " + b + "/Sell/SellBtn", "wait 0.5", "click " + b + "/Menu/All", "wait 0.3", "show");
+        Assert.Contains("Value \"90/62\"", screen);    // 60 + 30 stamina
+        Assert.Contains("Value \"1,050\"", screen);    // 5 ore sold at 10
+        Assert.Contains("Count \"2\"", screen);        // 3 potions, 1 used
+        Assert.DoesNotContain("Icon <item_iron>", screen);
+    }
+
+    // J31: a new account collects the first day's login reward (AddupLoginAwardCfg index 1) and the day turns grey.
+    [Fact]
+    public void CollectAddupLoginReward()
+    {
+        string w = City + "/AddupLoginWnd(Clone)";
+        string screen = Play("addup", "click " + City + "/Menu/AddupLoginBtn", "wait 0.5", "click " + w + "/CollectBtn", "wait 1.5", "show");
+        Assert.Contains("Icon <day1_gray>", screen);
+        Assert.Contains("Value \"2,000\"", screen);   // 1000 + 1000 gold
+        Assert.Contains("Value \"150\"", screen);     // 100 + 50 diamonds
+        Assert.Contains("RewardWnd(Clone)", screen);
+    }
+
+    static string[] Salvage()
+    {
+        string c = City + "/DrawCardWnd(Clone)/CardWnd";
+        return new[] { "click " + City + "/Menu/SalvageBtn", "wait 0.5", "click " + City + "/ShowCardWnd(Clone)/EnterGame", "wait 1.5",
+                       "click " + c + "/Dialog", "wait 0.5", "click " + c + "/HelpBtn", "wait 0.5", "click " + c + "/PromptBox/OkBtn", "wait 1" };
+    }
+
+    // J24: the salvage field floats the DrawCardCfg items; throwing the lifebuoy spends the starting ticket and the server picks the winner.
+    [Fact]
+    public void SalvageThrowSpendsTicket()
+    {
+        List<string> cmds = new List<string> { "click " + City + "/Menu/SalvageBtn", "wait 0.5", "click " + City + "/ShowCardWnd(Clone)/EnterGame", "wait 1.5", "show" };
+        cmds.AddRange(Salvage().Skip(4));
+        cmds.Add("show");
+        string screen = Play("salvage", cmds.ToArray());
+        int thrown = screen.LastIndexOf("> show");
+        Assert.Contains("Ticket \"1\"", screen.Substring(0, thrown));
+        Assert.Contains("Card <item_iron>", screen.Substring(0, thrown));
+        Assert.Contains("LifeShadow(Clone)", screen.Substring(thrown));   // ReturnCardInfo named a winner
+        Assert.DoesNotContain("Ticket \"", screen.Substring(thrown));
+    }
+
+    // J29: a salvage completes 深海捞宝; its memo's receive button gives 打捞券 and 500 gold.
+    [Fact]
+    public void ReceiveDailyTask()
+    {
+        List<string> cmds = new List<string>(Salvage());
+        cmds.AddRange(new[] { "click " + City + "/DrawCardWnd(Clone)/CardWnd/CloseBtn", "wait 0.5", "click " + City + "/Menu/DayTaskBtn", "wait 2.5",
+            "click " + City + "/DayTaskWnd(Clone)/MemoScroll/Grid/MemoPanel(Clone)/Grid/Memo(Clone)/Task/ReceiveBtn", "wait 1.5", "show" });
+        string screen = Play("task", cmds.ToArray());
+        Assert.Contains("Content \"进行1次打捞\"", screen);
+        Assert.Contains("Value \"1,500\"", screen);
+        Assert.Contains("Ticket \"1\"", screen);
+        Assert.Contains("RewardWnd(Clone)", screen);
+    }
+
+    // J6 rule: the second stamina purchase (row 2: 100 diamonds) is refused with 50 diamonds left, and nothing changes.
+    [Fact]
+    public void BuyStaminaWithoutDiamondsIsRefused()
+    {
+        string p = City + "/PlayerInfo";
+        string[] buy = { "click " + p + "/Power/BuyBtn", "wait 1", "click /UIRoot/BuyTokenWnd(Clone)/OKBtn", "wait 0.8" };
+        string screen = Play("broke", buy.Concat(buy).Concat(new[] { "show" }).ToArray());
+        Assert.Contains("Label \"钻石不足\"", screen);
+        Assert.Contains("Value \"50\"", screen);
+        Assert.Contains("Value \"180/62\"", screen);
+    }
+
+    // J32 rule: an unknown key gets the server's refusal as a toast.
+    [Fact]
+    public void UnknownCDKeyIsRefused()
+    {
+        string w = City + "/CDKeyWnd(Clone)";
+        string screen = Play("badkey", "click " + City + "/Menu/CDKeyBtn", "wait 0.5", "type " + w + "/Input NOSUCHKEY", "click " + w + "/OKBtn", "wait 0.8", "show");
+        Assert.Contains("Label \"兑换码无效\"", screen);
+        Assert.DoesNotContain("RewardWnd(Clone)", screen);
+    }
+}
