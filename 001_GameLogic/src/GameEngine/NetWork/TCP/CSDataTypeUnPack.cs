@@ -25,7 +25,7 @@ namespace GameEngine.NetWork.TCP
         {
             if (m_method != null)
             {
-                try { m_method.Invoke(null, new object[] { eConnID, this }); } catch (TargetInvocationException e) { Console.WriteLine("TEMPMETA " + m_funcname + ": " + e.InnerException); throw; }
+                m_method.Invoke(null, new object[] { eConnID, this });
             }
         }
 
