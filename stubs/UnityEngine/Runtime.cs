@@ -444,7 +444,11 @@ namespace UnityEngine
             catch (TargetInvocationException ex) { LogException(ex.InnerException ?? ex); }
         }
 
-        internal static void LogException(Exception ex) { Debug.LogException(ex); }
+        internal static void LogException(Exception ex)
+        {
+            while (ex is TargetInvocationException && ex.InnerException != null) ex = ex.InnerException;
+            Debug.LogException(ex);
+        }
 
         // ---------------------------------------------------------------- instantiate
 
