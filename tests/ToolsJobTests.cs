@@ -1,5 +1,5 @@
 // The debug and test tools of a test client (etc/GacConfig TestClient true), run from the program's start (the
-// Player in a child process) on the login screen, as a tester reaches them: holding a key for more than 4 s turns
+// Player in a child process) on the login screen (and in a battle), as a tester reaches them: holding a key for more than 4 s turns
 // test mode on (SCR_GMTools), which shows the draggable "GM" button (SCR_DebugToolButton); pressing it opens the
 // tools' IMGUI buttons.
 using System;
@@ -38,15 +38,32 @@ public class ToolsJobTests
         Assert.Contains("gui [Button] 显示贴图内存", LastShow(screen));
     }
 
-    // SCR_AddDebugScript: the tools camera hides itself at start and comes back with test mode.
+    // SCR_AddDebugScript: the tools camera hides itself at start and comes back with test mode; with it, a battle
+    // shows the enemy's mana and the population count (a new player's first level, 1_1, with the starting hero).
     [Fact]
-    public void ToolsCameraComesBackWithTestMode()
+    public void TestModeShowsEnemyManaAndPopulationCountInBattle()
     {
-        string screen = PlayAfterHold("show");
-        string before = screen.Substring(0, screen.IndexOf("> key"));
-        Assert.Contains("\nTestTools\n", before);
-        Assert.DoesNotContain("ToolsCamera", before);
-        Assert.Contains("\nTestTools\n  ToolsCamera\n", LastShow(screen));
+        const string Level = "/UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament/";
+        List<string> all = new List<string>(JobHost.Login("tls" + Guid.NewGuid().ToString("N").Substring(0, 10)));
+        all.AddRange(new[] { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1", "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 6",
+            "click " + Level + "Chapter/ChapterScroll/SelectChapGrid/1", "wait 2", "click " + Level + "Field/Fight", "wait 3",
+            "click /UIRoot/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 1", "click /UIRoot/SelectHero(Clone)/FightBtn", "wait 10", "show" });
+        for (int i = 0; i < 130; i++)
+        {
+            all.Add("key space");
+            all.Add("wait 0.02");
+        }
+        all.AddRange(new[] { "wait 0.1", "show" });
+        string screen = JobHost.Play(JobHost.NewDataDir(), all.ToArray());
+        string battle = screen.Substring(screen.IndexOf("> show"), screen.IndexOf("> key") - screen.IndexOf("> show"));
+        Assert.Contains("\nbattleScene\n", battle);
+        Assert.DoesNotContain("ToolsCamera", battle);
+        Assert.DoesNotContain("EnemyMagic", battle);
+        Assert.DoesNotContain("    Count", battle);
+        string held = LastShow(screen);
+        Assert.Contains("\nTestTools\n  ToolsCamera\n", held);
+        Assert.Contains("\n  EnemyMagic \"\"\n", held);
+        Assert.Contains("\n    Count \"\"\n", held);
     }
 
     // SCR_ShowMemMsg: the memory list of the loaded textures, meshes, materials, clips and sounds, and their total.
