@@ -1,7 +1,7 @@
 // The debug and test tools of a test client (etc/GacConfig TestClient true), run from the program's start (the
-// Player in a child process) on the login screen (and in a battle), as a tester reaches them: holding a key for more than 4 s turns
-// test mode on (SCR_GMTools), which shows the draggable "GM" button (SCR_DebugToolButton); pressing it opens the
-// tools' IMGUI buttons.
+// Player in a child process) on the login screen and in a battle, as a tester reaches them: holding a key for more
+// than 4 s turns test mode on (SCR_GMTools), which shows the draggable "GM" button (SCR_DebugToolButton); pressing
+// it opens the tools' IMGUI buttons.
 using System;
 using System.Collections.Generic;
 using Xunit;
