@@ -1,6 +1,6 @@
 // Stand-in for the Unity player's part: opens the boot scene `mainScene` (one GameObject "InitGame" carrying
 // the game's SCR_InitGame and its GM button SCR_DebugToolButton), runs frames at a fixed step, and carries out the Player commands:
-// wait <seconds>, click <path>, type <path> <text>, gui <caption>, key <name>, show, quit.
+// wait <seconds>, click <path>, type <path> <text>, gui <caption> (\n for a line break), key <name>, show, quit.
 // NGUI is reached by name (UICamera.Click, UIInput.value, UILabel.text, UISprite.spriteName).
 using System;
 using System.Reflection;
@@ -76,7 +76,7 @@ public static class PlayerHost
                     return "";
                 }
             case "gui":
-                GUI.Press(arg);
+                GUI.Press(arg.Replace("\\n", "\n"));
                 return "";
             case "key":
                 Input.PressKey(arg);
@@ -100,12 +100,12 @@ public static class PlayerHost
     }
 
     /// <summary>The screen as text: active GameObjects as an indented tree with UILabel text ("..."), UIInput
-    /// value ([...]) and UISprite spriteName (&lt;...&gt;), then the IMGUI controls of the last frame.</summary>
+    /// value ([...]) and UISprite spriteName (&lt;...&gt;), then the IMGUI controls of the last frame (line breaks as \n).</summary>
     public static string Show()
     {
         StringBuilder sb = new StringBuilder();
         foreach (GameObject root in Runtime.Roots) ShowTree(root.transform, 0, sb);
-        foreach (string c in GUI.LastFrame) sb.Append("gui ").Append(c).Append('\n');
+        foreach (string c in GUI.LastFrame) sb.Append("gui ").Append(c.Replace("\n", "\\n")).Append('\n');
         return sb.ToString();
     }
 
