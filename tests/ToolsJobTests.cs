@@ -98,12 +98,17 @@ public class ToolsJobTests
         Assert.DoesNotContain("gui [Button] 1. ", list);
     }
 
-    // SCR_GasErrorMsg: its "Gas" button (test mode) opens the server error list, empty while no request failed.
+    // SCR_GasErrorMsg: its "Gas" button (test mode) opens the server error list, empty while no request failed;
+    // "关闭" closes it and brings the button back.
     [Fact]
-    public void ServerErrorListOpens()
+    public void ServerErrorListOpensAndCloses()
     {
-        string screen = LastShow(PlayAfterHold("gui GM", "wait 0.1", "gui Gas", "wait 0.1", "show"));
-        Assert.Contains("gui [Window] 服务端报错", screen);
+        string screen = PlayAfterHold("gui GM", "wait 0.1", "gui Gas", "wait 0.1", "show", "gui 关\\n闭", "wait 0.1", "show");
+        int last = screen.LastIndexOf("> show");
+        string open = screen.Substring(0, last);
+        Assert.Contains("gui [Window] 服务端报错", open.Substring(open.LastIndexOf("> show")));
+        Assert.DoesNotContain("服务端报错", screen.Substring(last));
+        Assert.Contains("gui [Button] Gas", screen.Substring(last));
         Assert.DoesNotContain("[Exception]", screen);
     }
 }
