@@ -47,7 +47,7 @@ public class ToolsJobTests
         List<string> all = new List<string>(JobHost.Login("tls" + Guid.NewGuid().ToString("N").Substring(0, 10)));
         all.AddRange(new[] { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1", "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 6",
             "click " + Level + "Chapter/ChapterScroll/SelectChapGrid/1", "wait 2", "click " + Level + "Field/Fight", "wait 3",
-            "click /UIRoot/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 1", "click /UIRoot/SelectHero(Clone)/FightBtn", "wait 10", "show" });
+            "click /UIRoot/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 1", "click /UIRoot/SelectHero(Clone)/FightBtn", "wait 12", "show" });
         for (int i = 0; i < 130; i++)
         {
             all.Add("key space");
