@@ -620,6 +620,35 @@ namespace GameServer
         }
 
         /// <summary>
+        /// A three-headed dragon wave ("1Wave") cleared: the wave's FightThreeHeadsDragonAwardCfg Money (gold) and
+        /// EXP (player exp), and each of its items by its Probability (percent), 1..MaxNum of it; every item type
+        /// of the wave is listed with what it gave (0 when it did not drop).
+        /// </summary>
+        public static void ThreeHeadsDragon(Session s, object[] a)
+        {
+            Player p = s.Player;
+            string wave = (string)a[0];
+            List<Dictionary<string, string>> rows = Tables.Rows("Scene/Award/FightThreeHeadsDragonAwardCfg").Where(r => r["WaveType"] == wave).ToList();
+            if (rows.Count == 0)
+                return;
+            p.Gold += Tables.Int(rows[0], "Money", 0);
+            AddPlayerExp(p, Tables.Int(rows[0], "EXP", 0));
+            string types = "", nums = "";
+            foreach (Dictionary<string, string> r in rows)
+            {
+                int n = ms_random.Next(100) < Tables.Int(r, "Probability", 100) ? ms_random.Next(1, Tables.Int(r, "MaxNum", 1) + 1) : 0;
+                if (n > 0)
+                    GiveItem(s, r["ItemType"], 0, n);
+                types += r["ItemType"] + "/";
+                nums += n + "/";
+            }
+            Store.Save();
+            s.Send("RetAddIntegral", Gold, p.Gold);
+            s.Send("RetPlayerLevel", p.Level, p.Exp);
+            s.Send("ThreeHeadsDragonDef", wave, types, nums);
+        }
+
+        /// <summary>
         /// The heroes that fought the level (sent again as sHeroInfo after a reconnect) get the 兵种经验
         /// of UserLevelExpCfg, once for the award record of the last level entered.
         /// </summary>
