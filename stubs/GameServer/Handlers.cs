@@ -32,8 +32,10 @@ namespace GameServer
             }
             catch (TargetInvocationException e)
             {
-                // A request the state or tables cannot answer gets no reply; the server goes on.
+                // A request the state or tables cannot answer gets no reply but the error, as the game server
+                // tells it ("类型：<kind>" then "堆栈：<stack>"); the server goes on.
                 Console.WriteLine(name + " failed: " + e.InnerException);
+                s.SendError("类型：" + name + " " + e.InnerException.GetType().Name + "\n堆栈：" + e.InnerException);
             }
         }
 
@@ -134,8 +136,8 @@ namespace GameServer
                 foreach (KeyValuePair<int, string> e in h.Equips)
                     s.Send("InitHeroEquipInlayMsgBegin", h.Name, e.Key, e.Value);
             s.Send("InitHeroEquipInlayMsgEnd", "");
-            foreach (KeyValuePair<string, int> sk in p.SkillLevels)
-                s.Send("InitHeroSkillMsgBegin", sk.Key, sk.Value);
+            foreach (Hero h in p.Heroes)
+                SendHeroSkills(s, h);
             s.Send("InitHeroSkillMsgEnd", "");
             foreach (KeyValuePair<string, int> c in p.Counsellors)
                 s.Send("InitCounsellorBegin", c.Key, c.Value);
@@ -448,6 +450,7 @@ namespace GameServer
             h.Equips.Clear();
             h.Stage++;
             Store.Save();
+            SendHeroSkills(s, h);
             s.Send("ReturnHeroAdvance", true, h.Name, h.Stage);
         }
 
@@ -460,7 +463,9 @@ namespace GameServer
             int level;
             if (!p.SkillLevels.TryGetValue(skill, out level))
                 level = 1;
-            int cost = Tables.Int(Tables.Find("Fight/Skill/UpgradeHeroSkillMoneyCfg", "技能等级", level.ToString()), "需要金币", 0);
+            // The client's CSUpgradeHeroSkillMoneyCfg.GetMoney: slots 3 and 4 read the rows 20 and 40 levels on.
+            int row = level + (slot == 2 ? 20 : slot == 3 ? 40 : 0);
+            int cost = Tables.Int(Tables.Find("Fight/Skill/UpgradeHeroSkillMoneyCfg", "技能等级", row.ToString()), "需要金币", 0);
             if (p.FindHero((string)a[0]) == null || p.SkillPoints < 1 || p.Gold < cost)
             {
                 s.Send("RetSkillUpgradeMsg", false, slot);
@@ -779,20 +784,20 @@ namespace GameServer
 
         // ---- card draw (salvage) ----
 
-        /// <summary>Offers the DrawCardCfg cards of the player's level (names joined by ','), with the draws so far and whether this ten's gift was given.</summary>
+        /// <summary>Offers the DrawCardCfg cards of the player's level (their Index joined by ','), with the draws so far and whether this ten's gift was given.</summary>
         public static void GetRandomCard(Session s, object[] a)
         {
             List<Dictionary<string, string>> cards = DrawCards(s.Player);
-            s.Send("SetRandomCard", string.Join(",", cards.Select(r => r["Name"])), s.Player.DrawCount, s.Player.DrawGiftGiven ? 1 : 0);
+            s.Send("SetRandomCard", string.Join(",", cards.Select(r => r["Index"])), s.Player.DrawCount, s.Player.DrawGiftGiven ? 1 : 0);
         }
 
-        /// <summary>Consume type 1 takes a salvage ticket, any other the 钻石抽消耗 diamonds; one offered card is won.</summary>
+        /// <summary>Consume type 0 takes a salvage ticket, 1 the 钻石抽消耗 diamonds; one offered card is won (its Index is sent).</summary>
         public static void SaveCardInfo(Session s, object[] a)
         {
             Player p = s.Player;
             List<Dictionary<string, string>> cards = DrawCards(p);
             int cost = (int)Float(Tables.Find("Scene/MainLineValueCfg", "Name", "钻石抽消耗"), "Value", 0);
-            bool ticket = (int)a[0] == 1;
+            bool ticket = (int)a[0] == 0;
             if (cards.Count == 0 || (ticket ? p.ItemCount("打捞券") < 1 : p.Diamond < cost))
             {
                 s.Send("NotHaveEnoughTicket", "");
@@ -810,8 +815,9 @@ namespace GameServer
             GiveItem(s, won, ItemType(won), Tables.Int(cards[index], "ItemCount", 1));
             if (++p.DrawCount % 10 == 0)
                 p.DrawGiftGiven = false;
+            TaskDone(s, "深海捞宝");
             Store.Save();
-            s.Send("ReturnCardInfo", index, Tables.Rows("Hero/HeroSoulStoneCfg").Any(r => r["转化灵魂石名"] == won || r["召唤灵魂石名"] == won));
+            s.Send("ReturnCardInfo", Tables.Int(cards[index], "Index", 0), Tables.Rows("Hero/HeroSoulStoneCfg").Any(r => r["转化灵魂石名"] == won || r["召唤灵魂石名"] == won));
         }
 
         /// <summary>Every ten draws a hero of the card list is given once; a hero already owned comes as its 转化灵魂石.</summary>
@@ -876,8 +882,13 @@ namespace GameServer
 
         public static void DayTaskComplete(Session s, object[] a)
         {
+            TaskDone(s, (string)a[0]);
+        }
+
+        /// <summary>One more of a DayTaskCfg task done (the server counts the game events the tasks name).</summary>
+        static void TaskDone(Session s, string name)
+        {
             Player p = s.Player;
-            string name = (string)a[0];
             Dictionary<string, string> row = Tables.Find("DayTask/DayTaskCfg", "任务名称", name);
             if (row == null)
                 return;
@@ -886,6 +897,7 @@ namespace GameServer
             p.TaskProgress[name] = progress + 1;
             Store.Save();
             s.Send("RetDayTaskComplete", progress + 1 >= Tables.Int(row, "次数", 1), name);
+            s.Send("NeedUpdateTaskInfo");
         }
 
         public static void DayTaskReceive(Session s, object[] a)
@@ -934,6 +946,7 @@ namespace GameServer
             s.Player.Achievements.Add(name);
             GiveAward(s, "Achievement/AchievementRewardCfg", "成就名", name, "奖励物品名", "奖励物品类型", "奖励物品数量");
             Store.Save();
+            s.Send("RetFinishedAchievement", name);
             s.Send("UpdateAchievement", true, name);
         }
 
@@ -1188,6 +1201,24 @@ namespace GameServer
             s.Player.Heroes.Add(h);
             s.Send("InitHeroMsgBegin", h.Name, h.Stage, h.Level, h.Exp, h.Star, h.NewMark);
             s.Send("InitHeroMsgEnd", "");
+            SendHeroSkills(s, h);
+        }
+
+        /// <summary>The hero's skills (HeroFightSkillCfg 英雄名 = hero name + 1..4) that its stage has opened, at their
+        /// levels: skill n opens at stage 1, 2, 4, 7 (CSHeroMain's ms_arrSkillNeedStage); the client owns only what is sent.</summary>
+        static void SendHeroSkills(Session s, Hero h)
+        {
+            int[] needStage = { 1, 2, 4, 7 };
+            for (int i = 0; i < needStage.Length; i++)
+            {
+                string skill = h.Name + (i + 1);
+                int level;
+                if (h.Stage < needStage[i] || Tables.Find("Fight/Skill/HeroFightSkillCfg", "英雄名", skill) == null)
+                    continue;
+                if (!s.Player.SkillLevels.TryGetValue(skill, out level))
+                    level = 1;
+                s.Send("InitHeroSkillMsgBegin", skill, level);
+            }
         }
 
         /// <summary>Player exp; levels follow UserLevelExpCfg (升级经验值 = exp to the next level), each level-up adds 升级增加体力 stamina.</summary>
@@ -1234,13 +1265,13 @@ namespace GameServer
                 GiveItem(s, r[nameColumn], Tables.Int(r, typeColumn, 0), Tables.Int(r, countColumn, 1));
         }
 
-        /// <summary>An award item: 金币/钻石/体力 go to the figures, a hero name adds the hero, anything else to the bag.</summary>
+        /// <summary>An award item: 金币 (金钱 in the item tables)/钻石/体力 go to the figures, a hero name adds the hero, anything else to the bag.</summary>
         static void GiveItem(Session s, string name, int type, int count)
         {
             Player p = s.Player;
             switch (name)
             {
-                case "金币": p.Gold += count; s.Send("RetAddIntegral", Gold, p.Gold); return;
+                case "金币": case "金钱": p.Gold += count; s.Send("RetAddIntegral", Gold, p.Gold); return;
                 case "钻石": p.Diamond += count; s.Send("RetAddIntegral", Diamond, p.Diamond); return;
                 case "体力": p.Stamina += count; s.Send("RetAddIntegral", Stamina, p.Stamina); return;
             }
