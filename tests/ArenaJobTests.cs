@@ -84,4 +84,20 @@ public class ArenaJobTests
         Assert.Contains("Level \"", after);
         Assert.DoesNotContain("Level \"1\"", after);
     }
+
+    // J37: in a test client (GacConfig TestClient) the level select shows the test button; its window's "test" level
+    // fills the level description (money of UserLevelExpCfg level 1, the field's exp), whose OK opens the team select.
+    [Fact]
+    public void TestLevelOpensItsDescriptionAndTeamSelect()
+    {
+        string sel = "/UIRoot/selectLevel/selectLevelScene";
+        string screen = Play("tst", "click " + City + "/Menu/MainlineBtn", "wait 3", "click " + sel + "/TestBtn", "wait 0.5",
+            "click " + sel + "/TestWnd/TestBtn", "wait 1", "show", "click " + sel + "/LevelDesc/OKBtn", "wait 1.5", "show");
+        int ok = screen.LastIndexOf("> show");
+        string desc = screen.Substring(0, ok);
+        Assert.Contains("Exp \"20\"", desc);
+        Assert.Contains("OKBtn <ok>", desc);
+        Assert.Contains("SelectHero(Clone)", screen.Substring(ok));
+        Assert.DoesNotContain("LevelDesc", screen.Substring(ok));
+    }
 }
