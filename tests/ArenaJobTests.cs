@@ -3,6 +3,8 @@
 // from the main city, as a user would.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using GameServer;
 using Xunit;
 
 public class ArenaJobTests
@@ -14,6 +16,21 @@ public class ArenaJobTests
         List<string> all = new List<string>(JobHost.Login(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
         all.AddRange(commands);
         return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
+    }
+
+    /// <summary>A new account in the test's server stand-in, changed before its first login.</summary>
+    static string Seed(string prefix, Action<Player> change)
+    {
+        JobHost.StartServer();
+        string user = prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
+        lock (Store.Lock)
+        {
+            Player p = Store.Template.Copy();
+            change(p);
+            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
+            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
+        }
+        return user;
     }
 
     // J26: a new player owns 墨言 (friendliness 3 of 10) of the two CounsellorCfg counsellors; the view shows its card,
@@ -99,5 +116,29 @@ public class ArenaJobTests
         Assert.Contains("OKBtn <ok>", desc);
         Assert.Contains("SelectHero(Clone)", screen.Substring(ok));
         Assert.DoesNotContain("LevelDesc", screen.Substring(ok));
+    }
+
+    // J25: a placed player (青铜, 120 points) behind a better one is 2nd of the tier; the ladder shows score, challenges
+    // and position, pays the tier awards passed since position 201 (PVPAwardCfg 青铜 200/100/10: 1500 gold, 70
+    // diamonds) in their award windows, and the member list names both players.
+    [Fact]
+    public void PVPLadderRanksPaysAwardsAndListsTheTier()
+    {
+        Action<Player> placed = p => { p.PVPGuideNum = 3; p.PVPLevel = 1; p.PVPAwardLevel = 1; p.PVPAwardPos = 201; };
+        string best = Seed("pvpb", p => { placed(p); p.PVPScore = 300; });
+        string user = Seed("pvpa", p => { placed(p); p.PVPScore = 120; });
+        string panel = "/PVP3DUI(Clone)/PVPPanel";
+        string screen = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(new[] { "click " + City + "/Menu/PVPBtn", "wait 2.5", "show",
+            "click " + panel + "/MemberBtn", "wait 0.5", "show" }).ToArray());
+        int members = screen.LastIndexOf("> show");
+        string ladder = screen.Substring(0, members);
+        Assert.Contains("Score \"120\"", ladder);
+        Assert.Contains("Num \"5/5\"", ladder);
+        Assert.Contains("Pos \"002\"", ladder);
+        Assert.Contains("PVPPosTip \"历史排名达到青铜组10名\"", ladder);
+        Assert.Contains("Value \"2,500\"", ladder);
+        Assert.Contains("Value \"170\"", ladder);
+        Assert.Contains("Name \"" + best + "\"", screen.Substring(members));
+        Assert.Contains("Name \"" + user + "\"", screen.Substring(members));
     }
 }
