@@ -141,6 +141,7 @@ namespace GameServer
             s.Send("InitHeroSkillMsgEnd", "");
             foreach (KeyValuePair<string, int> c in p.Counsellors)
                 s.Send("InitCounsellorBegin", c.Key, c.Value);
+            s.Send("GetRandomCounsellorNames", p.RandomCounsellorNames);
             for (int i = 0; i < p.Bag.Count; i++)
                 if (p.Bag[i].Count > 0)
                     s.Send("InitPlayerBagBegin", i, p.Bag[i].Type, p.Bag[i].Name, p.Bag[i].Count);
@@ -1155,6 +1156,19 @@ namespace GameServer
         static float PVPValue(string key)
         {
             return Float(Tables.Find("Fight/PVPValue", "键值", key), "数值", 0);
+        }
+
+        /// <summary>The three counsellors drawn for the PVP team ("a/b/c"), kept until the battle ends.</summary>
+        public static void InsertRandomCounsellorNames(Session s, object[] a)
+        {
+            s.Player.RandomCounsellorNames = (string)a[0];
+            Store.Save();
+        }
+
+        public static void DeleteRandomCounsellorNames(Session s, object[] a)
+        {
+            s.Player.RandomCounsellorNames = "not exist";
+            Store.Save();
         }
 
         // ---- GM ----

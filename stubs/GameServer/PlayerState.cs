@@ -42,6 +42,8 @@ namespace GameServer
         /// <summary>Unix time (s) the stamina was last restored up to.</summary>
         public long StaminaTime;
         public int CounsellorFightTimes;
+        /// <summary>The counsellors drawn for the PVP team ("a/b/c"), "not exist" when none is drawn.</summary>
+        public string RandomCounsellorNames = "not exist";
         /// <summary>
         /// The PVP ladder: placement matches played, score, tier (0 until placed, 1 青铜 .. 4 钻石), ladder
         /// position, challenges used today, last fight time (unix s), wins and losses, the tier/position last
