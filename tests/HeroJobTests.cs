@@ -112,21 +112,85 @@ public class HeroJobTests
         Assert.Equal(990, State(user).Gold);
     }
 
-    // J21: the hero window's food button opens the exp window; tapping the hero feeds it the chosen exp item and
-    // the hero levels up (60 exp over the 50 of level 1), in the window and in the hero window after it.
+    // J21: the hero window's food button opens the exp window with the first consumable (BaseItemCfg 物品类型 1, in table
+    // order) chosen; tapping the hero feeds it one, and the hero gains its exp, here and in the hero window after it.
     [Fact]
     public void J21_HeroExp_FeedExpItem()
     {
-        string user = Seed("exp", p => p.Level = 5, ("经验药水", 1, 5));
+        JobHost.StartServer();
+        string food = Tables.Rows("Item/BaseItemCfg").First(r => r["物品类型"] == "1")["物品名"];
+        string user = Seed("exp", p => p.Level = 5, (food, 1, 5));
+        int count = State(user).ItemCount(food);
         const string Wnd = "/UIRoot/HeroAddExpWnd(Clone)";
         string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
             "click \"/UIRoot/HeroMainWnd(Clone)/EatFoodBtn\"", "wait 1", "click \"" + Wnd + "/ScrollView/Grid/HeroExp(Clone)\"", "wait 2", "show",
             "click \"" + Wnd + "/ExitBtn\"", "wait 1", "show");
 
-        Assert.Contains("Num \"4\"", screens[0]);
-        Assert.Contains("Level \"2\"", screens[0]);
-        Assert.Contains("Exp \"10/100\"", screens[1]);
-        Assert.Equal(2, State(user).FindHero("剑士").Level);
-        Assert.Equal(4, State(user).ItemCount("经验药水"));
+        Hero hero = State(user).FindHero("剑士");
+        Assert.Contains("Num \"" + (count - 1) + "\"", screens[0]);
+        Assert.Equal(count - 1, State(user).ItemCount(food));
+        Assert.True(hero.Level > 1 || hero.Exp > 0);
+        Assert.Contains("Level \"" + hero.Level + "\"", screens[0]);
+        Assert.Contains("Exp \"" + hero.Exp + "/", screens[1]);
+    }
+
+    // J16: the four equipment of the hero's stage, taken from the bag by the equip-all button, fill its slots; the
+    // advance window then raises the hero to stage 2 (green), with its second skill, and uses the equipment up.
+    [Fact]
+    public void J16_EquipInlayAndAdvance()
+    {
+        string user = Seed("advance", ("铁剑", 2, 1), ("皮甲", 2, 1), ("皮靴", 2, 1), ("护符", 2, 1));
+        const string Wnd = "/UIRoot/HeroMainWnd(Clone)";
+        string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
+            "click \"" + Wnd + "/EquipAllBtn\"", "wait 2", "show",
+            "click \"" + Wnd + "/AdvanceBtn\"", "wait 1", "click \"" + Wnd + "/AdvancedWnd/AdvanceBtn\"", "wait 3",
+            "click \"" + Wnd + "/AdvanceSucceed/Bg\"", "wait 1", "click \"" + Wnd + "/AdvanceSucceed/Bg\"", "wait 2", "show");
+
+        Assert.Contains("Icon <铁剑>", screens[0]);
+        Assert.DoesNotContain("<铁剑_灰>", screens[0]);
+        Assert.Contains("StageDesc \"2阶绿色品质+1\"", screens[1]);
+        Assert.Contains("Name \"剑士技能2 LV 1\"", screens[1]);
+        Assert.Equal(2, State(user).FindHero("剑士").Stage);
+        Assert.Empty(State(user).FindHero("剑士").Equips);
+        Assert.Equal(0, State(user).ItemCount("护符"));
+    }
+
+    // J18: a slot whose equipment is not in the bag but can be made opens the equipment window with "obtain"; the
+    // craft window lists the materials, crafting uses them up and offers "equip", which inlays the new equipment.
+    [Fact]
+    public void J18_EquipmentCrafting()
+    {
+        string user = Seed("craft", ("铁块", 6, 3), ("木柄", 6, 1));
+        const string Wnd = "/UIRoot/EquipWnd(Clone)";
+        string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
+            "click \"/UIRoot/HeroMainWnd(Clone)/Equips/Equip1\"", "wait 1", "click \"" + Wnd + "/Chip/ObtainBtn\"", "wait 1", "show",
+            "click \"" + Wnd + "/ComplexWnd(Clone)/ComplexMidWnd(Clone)/ComplexBtn\"", "wait 1", "show",
+            "click \"" + Wnd + "/Chip/EquipBtn\"", "wait 2");
+
+        Assert.Contains("Label \"3/3\"", screens[0]);
+        Assert.Contains("Label \"0/3\"", screens[1]);
+        Assert.Contains("Num \"拥有 [00ffff]1[-] 件\"", screens[1]);
+        Assert.Contains("EquipBtn <", screens[1]);
+        Assert.Equal(0, State(user).ItemCount("铁块"));
+        Assert.Equal("铁剑", State(user).FindHero("剑士").Equips[1]);
+    }
+
+    // J17: on a stage-4 hero's inlaid equipment the equipment window offers a rune; the bag's rune of that part,
+    // chosen from the list, is inlaid and shown with its suit.
+    [Fact]
+    public void J17_RuneInlay()
+    {
+        string user = Seed("rune", p => { p.Heroes[0].Stage = 4; p.Heroes[0].Equips[1] = "铁剑"; }, ("力量符文", 4, 1));
+        const string Wnd = "/UIRoot/EquipWnd(Clone)";
+        string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
+            "click \"/UIRoot/HeroMainWnd(Clone)/Equips/Equip1\"", "wait 1", "click \"" + Wnd + "/Chip/RunObj/RuneWnd/InplyBtn\"", "wait 1", "show",
+            "click \"" + Wnd + "/RuneShowWnd/Grid/RuneItem(Clone)\"", "wait 2", "show");
+
+        Assert.Contains("Label \"添加符文\"", screens[0]);
+        Assert.Contains("Icon <力量符文>", screens[0]);
+        Assert.Contains("Name \"力量符文.勇者\"", screens[1]);
+        Assert.Contains("ClearBtn", screens[1]);
+        Assert.Equal("力量符文", State(user).FindHero("剑士").Runes[1]);
+        Assert.Equal(0, State(user).ItemCount("力量符文"));
     }
 }

@@ -137,6 +137,11 @@ namespace GameServer
                     s.Send("InitHeroEquipInlayMsgBegin", h.Name, e.Key, e.Value);
             s.Send("InitHeroEquipInlayMsgEnd", "");
             foreach (Hero h in p.Heroes)
+            {
+                SendHeroRunes(s, h, "InitHeroRuneInlayMsgBegin", "InitHeroRuneInlayMsg");
+                s.Send("InitHeroRuneInlayMsgEnd", h.Name);
+            }
+            foreach (Hero h in p.Heroes)
                 SendHeroSkills(s, h);
             s.Send("InitHeroSkillMsgEnd", "");
             foreach (KeyValuePair<string, int> c in p.Counsellors)
@@ -167,14 +172,89 @@ namespace GameServer
 
         public static void InitEquipMsgGuide(Session s, object[] a)
         {
+            SendEquipGuide(s);
+        }
+
+        /// <summary>For each hero part not inlaid, the HeroAdvanceCfg equipment of its stage: in the bag (bIsComplex false:
+        /// 可装备), or else made by EquipComplex (true: 可合成, CSHeroMain.GetEquipLabel); the client keeps inlays waiting until the End.</summary>
+        static void SendEquipGuide(Session s)
+        {
             s.Send("InitEquipMsgGuideBegin", "");
+            foreach (Hero h in s.Player.Heroes)
+            {
+                Dictionary<string, string> row = Tables.Rows("Hero/HeroAdvanceCfg").FirstOrDefault(r => r["英雄名"] == h.Name && Tables.Int(r, "阶段", 0) == h.Stage);
+                for (int part = 1; row != null && part <= 4; part++)
+                {
+                    string equip = row["所需物品" + part];
+                    if (h.Equips.ContainsKey(part) || equip == "")
+                        continue;
+                    if (s.Player.ItemCount(equip) > 0)
+                        s.Send("InitEquipMsgGuide", h.Name, part, false);
+                    else if (Tables.Find("Item/Equip/EquipComplex", "合成装备名称", equip) != null)
+                        s.Send("InitEquipMsgGuide", h.Name, part, true);
+                }
+            }
             s.Send("InitEquipMsgGuideEnd", "");
         }
 
         public static void InitRuneMsg(Session s, object[] a)
         {
+            SendRuneGuide(s);
+        }
+
+        /// <summary>The rune slots of heroes from stage 4 (CSHeroMain.RetRuneState): state 1 empty, 2 holding a rune.</summary>
+        static void SendRuneGuide(Session s)
+        {
             s.Send("InitRuneMsgGuideBegin", "");
+            foreach (Hero h in s.Player.Heroes)
+                for (int part = 1; h.Stage >= 4 && part <= 4; part++)
+                    s.Send("InitRuneMsgGuide", h.Name, part, h.Runes.ContainsKey(part) ? 2 : 1);
             s.Send("InitRuneMsgGuideEnd", "");
+        }
+
+        /// <summary>A hero's runes as CSHeroRuneData.UpdateRuneData reads them: hero, part, rune name, count (the End,
+        /// sent by the caller, names the hero whose rune properties the client then updates).</summary>
+        static void SendHeroRunes(Session s, Hero h, string begin, string msg)
+        {
+            s.Send(begin, h.Name);
+            foreach (KeyValuePair<int, string> r in h.Runes)
+                s.Send(msg, h.Name, r.Key, r.Value, 1);
+        }
+
+        /// <summary>Inlays a bag rune of that part (RuneItemCfg 符文部位) in a hero from stage 4; the rune it replaces goes
+        /// back to the bag. The End carries the part, which CSRune.RetRuneWndInfo compares with the open one.</summary>
+        public static void HeroRuneInlay(Session s, object[] a)
+        {
+            Player p = s.Player;
+            Hero h = p.FindHero((string)a[0]);
+            string rune = (string)a[1];
+            int part = (int)a[2];
+            if (h == null || h.Stage < 4 || p.ItemCount(rune) < 1 || Tables.Int(Tables.Find("Item/Rune/RuneItemCfg", "符文名称", rune), "符文部位", 0) != part)
+                return;
+            string old;
+            if (h.Runes.TryGetValue(part, out old))
+                ChangeItem(s, old, 0, 1);
+            ChangeItem(s, rune, 0, -1);
+            h.Runes[part] = rune;
+            Store.Save();
+            SendHeroRunes(s, h, "ReturnHeroRuneInlayMsgBegin", "ReturnHeroRuneInlayMsg");
+            SendRuneGuide(s);
+            s.Send("ReturnHeroRuneInlayMsgEnd", h.Name, part);
+        }
+
+        public static void HeroUnLoadRune(Session s, object[] a)
+        {
+            Hero h = s.Player.FindHero((string)a[0]);
+            int part = (int)a[1];
+            string old;
+            if (h == null || !h.Runes.TryGetValue(part, out old))
+                return;
+            h.Runes.Remove(part);
+            ChangeItem(s, old, 0, 1);
+            Store.Save();
+            SendHeroRunes(s, h, "ReturnHeroRuneInlayMsgBegin", "ReturnHeroRuneInlayMsg");
+            SendRuneGuide(s);
+            s.Send("ReturnHeroRuneInlayMsgEnd", h.Name, part);
         }
 
         public static void SaveFirstFinish(Session s, object[] a)
@@ -425,16 +505,18 @@ namespace GameServer
             int part = (int)a[1];
             Dictionary<string, string> row = h == null ? null : Tables.Rows("Hero/HeroAdvanceCfg").FirstOrDefault(r => r["英雄名"] == h.Name && Tables.Int(r, "阶段", 0) == h.Stage);
             string equip = row == null || !row.ContainsKey("所需物品" + part) ? null : row["所需物品" + part];
+            // The client's CSEquipInlay.ReturnHeroEquipInlay reads the string as the hero's name.
             if (equip == null || h.Equips.ContainsKey(part) || p.ItemCount(equip) < 1)
             {
-                s.Send("ReturnHeroEquipInlay", false, "没有可镶嵌的装备");
+                s.Send("ReturnHeroEquipInlay", false, (string)a[0]);
                 return;
             }
             ChangeItem(s, equip, 0, -1);
             h.Equips[part] = equip;
             Store.Save();
             s.Send("InitHeroEquipInlayMsgBegin", h.Name, part, equip);
-            s.Send("ReturnHeroEquipInlay", true, "");
+            s.Send("ReturnHeroEquipInlay", true, h.Name);
+            SendEquipGuide(s);
         }
 
         /// <summary>With all four parts inlaid the hero reaches the next stage and the equipment is used up.</summary>
@@ -453,6 +535,7 @@ namespace GameServer
             Store.Save();
             SendHeroSkills(s, h);
             s.Send("ReturnHeroAdvance", true, h.Name, h.Stage);
+            SendEquipGuide(s);
         }
 
         /// <summary>Costs a skill point and the UpgradeHeroSkillMoneyCfg gold of the skill's level; uType is the 1-based skill slot.</summary>
@@ -497,6 +580,7 @@ namespace GameServer
             ChangeItem(s, equip, 0, 1);
             Store.Save();
             s.Send("ReturnEquipComplex", true, equip);
+            SendEquipGuide(s);
         }
 
         public static void GM_AddHero(Session s, object[] a)
