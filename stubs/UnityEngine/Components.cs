@@ -104,12 +104,14 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
         public AnimationClip() { length = 1f; frameRate = 30f; }
         public void AddEvent(AnimationEvent evt) { m_events.Add(evt); }
-        /// <summary>Not Unity: how a view writes a clip, "Name" or "Name:length".</summary>
+        /// <summary>Not Unity: how a view writes a clip, "Name", "Name:length" or "Name:length:Function"
+        /// (the clip's animation event calling Function at its end).</summary>
         public static AnimationClip FromViewText(string text)
         {
             string[] p = text.Split(':');
             AnimationClip c = new AnimationClip { name = p[0].Trim() };
             if (p.Length > 1) c.length = float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture);
+            if (p.Length > 2) c.AddEvent(new AnimationEvent { functionName = p[2].Trim(), time = c.length });
             return c;
         }
     }
