@@ -1,0 +1,93 @@
+// Jobs of the chapters and the battle: select a chapter and level, pick the team, fight the level
+// (deploy soldiers, the enemy's wave), win it and take its award, each run from the program's start
+// (the Player in a child process) against the server stand-in, from the main city, as a user would.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class BattleJobTests
+{
+    const string City = "/UIRoot/mainline/mainlineScene";
+    const string Field = "/UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament/Field";
+    const string Hero = "/UIRoot/SelectHero(Clone)";
+    const string Arms = "/battleScene/Down/PlayerArms/A0/Self";
+
+    static string Play(string job, params string[] commands)
+    {
+        List<string> all = new List<string>(JobHost.Login(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
+        all.AddRange(commands);
+        return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
+    }
+
+    /// <summary>The main city's stage button, chapter 1, then level 普通1_1 (the first, chosen) with 剑士 in the team.</summary>
+    static readonly string[] ToBattle =
+    {
+        "click " + City + "/Menu/MainlineBtn", "wait 2",
+        "click /UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1",
+        "click " + Field + "/Fight", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1",
+        "click " + Hero + "/FightBtn", "wait 8"
+    };
+
+    static string[] Shows(string output)
+    {
+        return output.Split(new[] { "> show" }, StringSplitOptions.None).Skip(1).ToArray();
+    }
+
+    static string[] Soldiers(string screen)
+    {
+        return Regex.Matches(screen, @"^Swordsman_\d+", RegexOptions.Multiline).Cast<Match>().Select(m => m.Value).ToArray();
+    }
+
+    // J7: the stage button opens the chapters; chapter 1 lists its levels, the first open, the next locked.
+    [Fact]
+    public void ChapterListsItsLevels()
+    {
+        string screen = Shows(Play("chap", ToBattle.Take(4).Concat(new[] { "show" }).ToArray())).Last();
+        Assert.Contains("ChapterName \"海选\"", screen);
+        Assert.Matches("1_1\\s+Child\\s+FieldBtn <大圆亮>\\s+FieldDesc \"海选赛\"", screen);
+        Assert.Matches("1_2\\s+Child\\s+FieldBtn <大圆灰>\\s+FieldDesc \"64强赛\"", screen);
+        Assert.Contains("EnemyName \"对手甲\"", screen);
+    }
+
+    // J9: the level's fight button opens the team window; the chosen hero goes to battle after the
+    // server's ReturnEnterLevelScene, and the battle shows its card.
+    [Fact]
+    public void TeamEntersTheLevel()
+    {
+        string[] shows = Shows(Play("team", ToBattle.Take(6).Concat(new[] { "show" }).Concat(ToBattle.Skip(6)).Concat(new[] { "wait 3", "show" }).ToArray()));
+        Assert.Matches("U0 <>\\s+Color <\\S+>", shows[0]);
+        Assert.Contains("Magic \"6\"", shows[0]);            // 普通1_1 costs 6 stamina
+        Assert.Contains("battleScene", shows[1]);
+        Assert.Matches("A0\\s+Self <>\\s+Icon <\\S+>\\s+Quality <\\S+>\\s+LittleMagic <>\\s+Name \"剑士\"", shows[1]);
+        Assert.DoesNotContain("SelectHero(Clone)", shows[1]);
+    }
+
+    // J10, J10a: soldiers deployed with the card meet the enemy's wave; some fall.
+    [Fact]
+    public void DeployedSoldiersFight()
+    {
+        string[] shows = Shows(Play("fight", ToBattle.Concat(new[] { "wait 3", "click " + Arms, "wait 1", "click " + Arms, "wait 3", "show", "wait 12", "show" }).ToArray()));
+        string[] before = Soldiers(shows[0]);
+        Assert.True(before.Length >= 3, string.Join(",", before));   // two deployed, the enemy's first
+        Assert.True(before.Except(Soldiers(shows[1])).Any(), "no soldier fell");
+    }
+
+    // J11: the won level's window shows its stars and award (UserLevelExpCfg money, the level's exp);
+    // back in the chapter the server counts it finished: 普通1_1 complete, 普通1_2 open.
+    [Fact]
+    public void WonLevelGivesItsAward()
+    {
+        List<string> commands = new List<string>(ToBattle);
+        for (int i = 0; i < 30; i++)
+            commands.AddRange(new[] { "wait 2", "click " + Arms });
+        commands.AddRange(new[] { "wait 8", "show", "click /battleScene/GameOverWin/AccountWnd/OKBtn", "wait 12", "show" });
+        string[] shows = Shows(Play("win", commands.ToArray()));
+        Assert.Matches("AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", shows[0]);
+        Assert.Matches("AwardToken\\(Clone\\) <EXP>\\s+Count \"20\"", shows[0]);
+        string first = shows[1].Substring(shows[1].IndexOf("1_1"), shows[1].IndexOf("1_2") - shows[1].IndexOf("1_1"));
+        Assert.Contains("ChampoinComplete", first);
+        Assert.Matches("1_2\\s+Child\\s+FieldBtn <大圆亮>", shows[1]);
+    }
+}
