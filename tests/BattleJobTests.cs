@@ -74,6 +74,18 @@ public class BattleJobTests
         Assert.True(before.Except(Soldiers(shows[1])).Any(), "no soldier fell");
     }
 
+    // J10e: quitting the battle goes back to the chapter's levels, nothing won (普通1_2 still locked);
+    // the level's fight button (team kept) starts it again.
+    [Fact]
+    public void QuitBattleAndFightAgain()
+    {
+        string[] shows = Shows(Play("quit", ToBattle.Concat(new[] { "wait 3", "click /battleScene/CloseGameBtn", "wait 10", "show",
+            "click " + Field + "/Fight", "wait 1", "click " + Hero + "/FightBtn", "wait 11", "show" }).ToArray()));
+        Assert.DoesNotContain("battleScene", shows[0]);
+        Assert.Matches("1_2\\s+Child\\s+FieldBtn <大圆灰>", shows[0]);
+        Assert.Matches("A0\\s+Self <>", shows[1]);
+    }
+
     // J11: the won level's window shows its stars and award (UserLevelExpCfg money, the level's exp);
     // back in the chapter the server counts it finished: 普通1_1 complete, 普通1_2 open.
     [Fact]
