@@ -146,6 +146,7 @@ namespace GameServer
                     s.Send("InitPlayerBagBegin", i, p.Bag[i].Type, p.Bag[i].Name, p.Bag[i].Count);
             s.Send("InitPlayerBagEnd", "");
             s.Send("SetAccountLevelStar", string.Concat(p.LevelStars.Select(kv => kv.Key + "," + kv.Value + "*")));
+            SendTechRecords(s, p);
             s.Send("InitAccountPower", p.Stars, "");
             foreach (KeyValuePair<string, string> t in p.OwnedTech)
                 s.Send("InitUserOwnItem", t.Key, t.Value);
@@ -719,19 +720,41 @@ namespace GameServer
             s.Send("CheckFinishBuy", s.Player.OwnedTech.ContainsKey((string)a[0]));
         }
 
+        /// <summary>
+        /// Buys TechnologyCfg item "row_col" at its table Consume; the client's shop then learns the column's
+        /// highest bought row (InitAccountCanbuyItem) before the star count that refreshes the items.
+        /// </summary>
         public static void UpdateUserPower(Session s, object[] a)
         {
             Player p = s.Player;
-            int cost = (int)a[0];
             string item = (string)a[2];
-            string type = (string)a[3];
-            if (cost > p.Stars || p.OwnedTech.ContainsKey(item))
+            Dictionary<string, string> row = Tables.Find("Tech/TechnologyCfg", "Index", item);
+            if (row == null || p.OwnedTech.ContainsKey(item))
+                return;
+            int cost = Tables.Int(row, "Consume", 0);
+            if (cost > p.Stars)
                 return;
             p.Stars -= cost;
-            p.OwnedTech[item] = type;
+            p.OwnedTech[item] = row["Type"];
             Store.Save();
+            SendTechRecords(s, p);
             s.Send("InitAccountPower", p.Stars, "update");
-            s.Send("InitUserOwnItem", item, type);
+            s.Send("InitUserOwnItem", item, row["Type"]);
+        }
+
+        /// <summary>For each shop column ("row_col" items) with a bought item: the highest row bought.</summary>
+        static void SendTechRecords(Session s, Player p)
+        {
+            Dictionary<int, int> top = new Dictionary<int, int>();
+            foreach (string item in p.OwnedTech.Keys)
+            {
+                string[] rc = item.Split('_');
+                int r = int.Parse(rc[0]), c = int.Parse(rc[1]);
+                if (!top.ContainsKey(c) || top[c] < r)
+                    top[c] = r;
+            }
+            foreach (KeyValuePair<int, int> t in top)
+                s.Send("InitAccountCanbuyItem", t.Key, t.Value);
         }
 
         public static void GM_AddStarNum(Session s, object[] a)
