@@ -1,0 +1,75 @@
+// The star shop (jobs.md J23) from the program's start: log in, open the select-level view from the main city,
+// open the shop from its button, pick a tech, buy it with level stars, and check the screen the Player prints
+// and the server stand-in's state.
+using System;
+using System.Linq;
+using GameServer;
+using Xunit;
+
+public class ShopJobTests
+{
+    const string Root = "/UIRoot/selectLevel/selectLevelScene";
+    const string Grid = Root + "/ShopWnd/ShopItemPanel/grid";
+
+    /// <summary>A new account (password "secret") with these shop stars and techs; returns its user name.</summary>
+    static string Seed(int stars, params string[] techs)
+    {
+        JobHost.StartServer();
+        string user = "shop" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        lock (Store.Lock)
+        {
+            Player p = Store.Template.Copy();
+            p.Stars = stars;
+            foreach (string t in techs)
+                p.OwnedTech[t] = Tables.Find("Tech/TechnologyCfg", "Index", t)["Type"];
+            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
+            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
+        }
+        return user;
+    }
+
+    /// <summary>Logs in, opens the shop, runs the commands; returns the screens printed, one per show.</summary>
+    static string[] Shop(string user, params string[] commands)
+    {
+        string[] open = { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 3", "click " + Root + "/ShopBtn", "wait 2" };
+        string output = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(open).Concat(commands).ToArray());
+        return output.Split("> show").Skip(1).ToArray();
+    }
+
+    /// <summary>The lines the screen prints for one shop item (its line and its children's).</summary>
+    static string Item(string screen, string name)
+    {
+        return System.Text.RegularExpressions.Regex.Match(screen, @"\n {12}" + name + @" <.*?(?=\n {0,12}\S)", System.Text.RegularExpressions.RegexOptions.Singleline).Value;
+    }
+
+    // J23: buying 1_2 costs its 3 stars, marks it bought and, by its OpenTerm [0_3,], opens 0_3 of another column.
+    [Fact]
+    public void BuyingATechSpendsStarsAndOpensItsFollower()
+    {
+        string user = Seed(5, "0_2");
+        string[] screens = Shop(user, "show", "click " + Grid + "/1_2/Click", "wait 0.5", "click " + Root + "/ShopWnd/BuyBtn", "wait 2", "show");
+        Assert.Contains("Lock <lock>", Item(screens[0], "0_3"));
+        Assert.DoesNotContain("Lock <lock>", Item(screens[0], "1_2"));
+        Assert.Contains("boughtSprite <bought>", Item(screens[1], "1_2"));
+        Assert.DoesNotContain("Lock <lock>", Item(screens[1], "0_3"));
+        Assert.Contains("Label \"围墙加固二\"", screens[1]);
+        Assert.Contains("StarNum \"2\"", screens[1]);
+        lock (Store.Lock)
+        {
+            Assert.Equal(2, Store.Accounts[user].Player.Stars);
+            Assert.Equal("围墙血量2", Store.Accounts[user].Player.OwnedTech["1_2"]);
+        }
+    }
+
+    // Too few stars: the client's own check shows the prompt (static text 10010) and nothing is bought.
+    [Fact]
+    public void TooFewStarsShowsThePromptAndBuysNothing()
+    {
+        string user = Seed(1);
+        string[] screens = Shop(user, "click " + Grid + "/0_0/Click", "wait 0.5", "click " + Root + "/ShopWnd/BuyBtn", "wait 2", "show");
+        Assert.Contains("content \"星星不足，无法购买该科技\"", screens[0]);
+        Assert.DoesNotContain("boughtSprite", Item(screens[0], "0_0"));
+        lock (Store.Lock)
+            Assert.Empty(Store.Accounts[user].Player.OwnedTech);
+    }
+}
