@@ -1,6 +1,6 @@
-// The star shop (jobs.md J23) from the program's start: log in, open the select-level view from the main city,
-// open the shop from its button, pick a tech, buy it with level stars, and check the screen the Player prints
-// and the server stand-in's state.
+// The star shop (jobs.md J23) and the chapter completion award (J8) from the program's start: log in, open the
+// select-level view from the main city, open the shop from its button, pick a tech, buy it with level stars; win
+// a chapter's last level and take its award; check the screen the Player prints and the server stand-in's state.
 using System;
 using System.Linq;
 using GameServer;
@@ -14,12 +14,17 @@ public class ShopJobTests
     /// <summary>A new account (password "secret") with these shop stars and techs; returns its user name.</summary>
     static string Seed(int stars, params string[] techs)
     {
+        return Seed(p => p.Stars = stars, techs);
+    }
+
+    static string Seed(Action<Player> change, params string[] techs)
+    {
         JobHost.StartServer();
         string user = "shop" + Guid.NewGuid().ToString("N").Substring(0, 10);
         lock (Store.Lock)
         {
             Player p = Store.Template.Copy();
-            p.Stars = stars;
+            change(p);
             foreach (string t in techs)
                 p.OwnedTech[t] = Tables.Find("Tech/TechnologyCfg", "Index", t)["Type"];
             string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
@@ -71,5 +76,30 @@ public class ShopJobTests
         Assert.DoesNotContain("boughtSprite", Item(screens[0], "0_0"));
         lock (Store.Lock)
             Assert.Empty(Store.Accounts[user].Player.OwnedTech);
+    }
+
+    // J8: winning 普通1_2, the last level of chapter 1 (won here by the GM tools' KO), brings back the chapter
+    // award window with ChapterAwardCfg's items; the server gives them once; the window's button closes it.
+    [Fact]
+    public void ChapterLastLevelWonShowsTheChapterAward()
+    {
+        string user = Seed(p => p.FinishedLevels.Add("1"));
+        string field = Root + "/SelectLevel/Tournament/Field", hero = "/UIRoot/SelectHero(Clone)";
+        var commands = new System.Collections.Generic.List<string> { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 2",
+            "click " + Root + "/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1", "click " + field + "/Fight", "wait 1",
+            "click " + hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1", "click " + hero + "/FightBtn", "wait 8" };
+        for (int i = 0; i < 135; i++)
+            commands.AddRange(new[] { "key g", "wait 0.033" });
+        commands.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui KO", "wait 0.1", "gui 确定", "wait 8",
+            "click /battleScene/GameOverWin/AccountWnd/OKBtn", "wait 12", "show",
+            "click /UIRoot/ChapterAward(Clone)/ClickBg", "wait 0.5", "click /UIRoot/ChapterAward(Clone)/ExitBtn", "wait 3", "show" });
+        string[] screens = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(commands).ToArray()).Split("> show").Skip(1).ToArray();
+        Assert.Contains("ChapterAward(Clone)", screens[0]);
+        Assert.Contains("[fcfe5f]海选[-]", screens[0]);
+        Assert.Matches("Name \"小体力药水\"\\s+Num \"2\"", screens[0]);
+        Assert.Matches("Name \"铁矿石\"\\s+Num \"3\"", screens[0]);
+        Assert.DoesNotContain("ChapterAward(Clone)", screens[1]);
+        lock (Store.Lock)
+            Assert.Equal(new[] { "普通1_2" }, Store.Accounts[user].Player.ChapterAwards);
     }
 }
