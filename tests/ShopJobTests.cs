@@ -78,6 +78,19 @@ public class ShopJobTests
             Assert.Empty(Store.Accounts[user].Player.OwnedTech);
     }
 
+    // J23's reset button: the server clears the level stars and the chapter's star count shows 0 again.
+    [Fact]
+    public void ResetLevelButtonClearsTheLevelStars()
+    {
+        string user = Seed(p => { p.FinishedLevels.Add("1"); p.LevelStars["1"] = 3; });
+        string[] screens = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(new[] { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn",
+            "wait 3", "show", "click " + Root + "/ResetLevelBtn", "wait 2", "show" }).ToArray()).Split("> show").Skip(1).ToArray();
+        Assert.Contains("StarCount \"3/6\"", screens[0]);
+        Assert.Contains("StarCount \"0/6\"", screens[1]);
+        lock (Store.Lock)
+            Assert.Empty(Store.Accounts[user].Player.LevelStars);
+    }
+
     // J8: winning 普通1_2, the last level of chapter 1 (won here by the GM tools' KO), brings back the chapter
     // award window with ChapterAwardCfg's items; the server gives them once; the window's button closes it.
     [Fact]
