@@ -857,6 +857,7 @@ namespace GameServer
                 s.Send("InitUserOwnItem", r["Index"], r["Type"]);
             }
             Store.Save();
+            SendTechRecords(s, s.Player);
             s.Send("RetGMMsg", "已购买全部科技");
         }
 
