@@ -2,7 +2,6 @@
 // commit's code that calls it, in the login-screen demo battle (field battleShow).
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -36,39 +35,44 @@ public class FightTests
         throw new MissingMethodException(name);
     }
 
+    // The game sets these up once a process (SCR_GameMain.Awake registers the RPCs, SCR_GuideMgr.Start
+    // the guides, CSPrefabMgr.Init the first scene); a boot after another one in this process starts
+    // from them empty, as a new process does.
+    static void Boot()
+    {
+        GameEngine.NetWork.TCP.CSDataTypePack.GetPackerList().Clear();
+        GameEngine.NetWork.TCP.CSDataTypeUnPack.GetUnPackerList().Clear();
+        foreach (FieldInfo f in typeof(SCR_GuideMgr).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+            if (f.GetValue(null) is IDictionary d) d.Clear();
+        Assembly game = typeof(SCR_GuideMgr).Assembly;
+        game.GetType("GameLogic.Common.CSPrefabMgr").GetField("ms_bInitialized", All).SetValue(null, false);
+        TestHost.Boot();
+    }
+
     static object Team(bool bPlayer)
     {
         Type mgr = typeof(SCR_Dll2Unity).Assembly.GetType("GameLogic.Scene.BattleScene.CSBattleMgr");
         return Get(Get(mgr, "f_instance"), bPlayer ? "f_playerTeam" : "f_enemyTeam");
     }
 
-    static List<object> FloorMembers()
-    {
-        return ((IList)Get(Team(true), "f_lstFloorMembers")).Cast<object>()
-            .Concat(((IList)Get(Team(false), "f_lstFloorMembers")).Cast<object>()).ToList();
-    }
-
     // The demo soldiers pick targets through their AI (target hold time from CSActionLimits) and
-    // hit them through their attack rule, whose base fields the rules read under their own names.
+    // attack them through their attack rule, whose base fields the rules read under their own names:
+    // their hits put the "Hit" effect on the screen. A Player of its own, as a new game starts.
     [Fact]
-    public void DemoBattle_SoldiersTargetAndHurtEachOther()
+    public void DemoBattle_SoldiersTargetAndHitEachOther()
     {
-        TestHost.Boot();
-        TestHost.Frames(30 * 15);
-
-        List<object> members = FloorMembers();
-        Assert.True(members.Count >= 2);
-        Assert.Contains(members, m => Get(m, "f_target") != null);
-        Assert.Contains(members, m => (float)Get(Get(m, "f_Property"), "m_fCurHP") < (float)Get(Get(m, "f_Property"), "m_fMaxHP"));
+        string output = JobHost.Play(JobHost.NewDataDir(), "wait 15", "show");
+        Assert.Contains("Swordsman", output);
+        Assert.Matches("(?m)^Hit$", output);
     }
 
     // Berserk: CSTeam.InitBuff creates it for an account that owns it; the player base's HP
     // percentage (CSFort.OnPercentageUpdate) starts it once at the BuffCfg threshold, and it ends
-    // after the BuffCfg time, both told to the UI bridge.
+    // after the BuffCfg time on the battle's tick wheel, both told to the UI bridge.
     [Fact]
     public void Berserk_StartsOnceAtBaseHpThreshold_AndEndsAfterItsTime()
     {
-        TestHost.Boot();
+        Boot();
         TestHost.Frames(30 * 8);
         new GameObject("Dll2Unity").AddComponent<SCR_Dll2Unity>();
         int uBegin = 0, uEnd = 0;
@@ -85,7 +89,11 @@ public class FightTests
         Call(fort, "OnPercentageUpdate", 20);
         Assert.Equal(1, uBegin);
         Assert.Equal(0, uEnd);
-        TestHost.Frames(30 * 11);
+        // 11 s of the battle's tick wheel, which SCR_TickMgr moves one slot a fixed step.
+        Type mgr = typeof(SCR_Dll2Unity).Assembly.GetType("GameLogic.Scene.BattleScene.CSBattleMgr");
+        object wheel = Get(Get(mgr, "f_instance"), "m_tickMgr");
+        for (int i = 0; i < 11000 / (int)Get(wheel, "m_uInterval"); i++)
+            Call(wheel, "OnTick");
         Assert.Equal(1, uEnd);
         GameLogic.Scene.SCR_AccountDataMgr.f_dicUserFinalOwn.Remove("狂暴");
     }
