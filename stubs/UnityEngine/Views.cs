@@ -211,6 +211,14 @@ namespace UnityEngine
                 list.CopyTo(arr, 0);
                 return arr;
             }
+            ConstructorInfo toMethod = type.GetConstructor(new[] { typeof(MonoBehaviour), typeof(string) });
+            int at = value.LastIndexOf(':'), dot = value.LastIndexOf('.');
+            if (toMethod != null && at > 0 && dot > at)
+            {
+                // a callback, `path:Component.Method` (e.g. NGUI's EventDelegate in UIButton.onClick)
+                MonoBehaviour target = (MonoBehaviour)ParseValue(FindType(value.Substring(at + 1, dot - at - 1)), value.Substring(0, at), root, source);
+                return toMethod.Invoke(new object[] { target, value.Substring(dot + 1) });
+            }
             MethodInfo fromText = type.GetMethod("FromViewText", BindingFlags.Static | BindingFlags.Public, null, new[] { typeof(string) }, null);
             if (fromText != null) return fromText.Invoke(null, new object[] { value });
             if (typeof(Object).IsAssignableFrom(type))
