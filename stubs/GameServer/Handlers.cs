@@ -163,6 +163,8 @@ namespace GameServer
             s.Send("RetCollectFinishInfo", true, "", string.Join(",", p.AddupLoginCollected));
             s.Send("RetIsCollectToDay", p.LastCollectDate == Today() ? 1 : 0);
             SendDayTasks(s);
+            // the client holds no ball game board yet: it asks for one when the game opens
+            s.Send("NeedGetBallGameData");
         }
 
         public static void GetFinishLevel(Session s, object[] a)
@@ -1396,6 +1398,60 @@ namespace GameServer
         static int ItemType(string name)
         {
             return Tables.Int(Tables.Find("Item/BaseItemCfg", "物品名", name), "物品类型", 0);
+        }
+
+        // ---- ball game (落球) ----
+
+        /// <summary>
+        /// A coin comes back each 落球金币回复时间 seconds (ActivitiesValueCfg) after the last drop, up to 5. The
+        /// board's eight prizes are drawn again when all are won: 金币 (100 a player level), 钻石 (10) and
+        /// consumables and materials of the bag tables (1 each), shuffled.
+        /// </summary>
+        public static void GetBallGameData(Session s, object[] a)
+        {
+            Player p = s.Player;
+            int cd = Math.Max(1, (int)Float(Tables.Find("Activities/ActivitiesValueCfg", "Name", "落球金币回复时间"), "Value", 600));
+            if (p.BallGold < 5 && Now() - p.BallGoldTime >= cd)
+                p.BallGold = (int)Math.Min(5, p.BallGold + (Now() - p.BallGoldTime) / cd);
+            if (p.BallAwards.TrueForAll(x => x == ""))
+            {
+                List<KeyValuePair<string, int>> prizes = new List<KeyValuePair<string, int>>
+                {
+                    new KeyValuePair<string, int>("金币", 100 * p.Level), new KeyValuePair<string, int>("钻石", 10)
+                };
+                foreach (Dictionary<string, string> r in Tables.Rows("Item/BaseItemCfg"))
+                    if (prizes.Count < 8 && (r["物品类型"] == "1" || r["物品类型"] == "6"))
+                        prizes.Add(new KeyValuePair<string, int>(r["物品名"], 1));
+                prizes = prizes.OrderBy(x => ms_random.Next()).ToList();
+                p.BallAwards = prizes.Select(x => x.Key).ToList();
+                p.BallAwardNums = prizes.Select(x => x.Value).ToList();
+                while (p.BallAwards.Count < 8) { p.BallAwards.Add(""); p.BallAwardNums.Add(0); }
+            }
+            Store.Save();
+            List<object> args = new List<object> { p.BallGold, p.BallGold == 5 ? 0 : (int)p.BallGoldTime, 0 };
+            args.AddRange(p.BallAwards);
+            s.Send("SetBallGameData", args.ToArray());
+        }
+
+        /// <summary>A drop (a coin) into prize slot a[0] (1-based) wins that prize; the slot is emptied.</summary>
+        public static void BallGameAward(Session s, object[] a)
+        {
+            Player p = s.Player;
+            int slot = (int)a[0] - 1;
+            if (p.BallGold <= 0 || slot < 0 || slot >= p.BallAwards.Count || p.BallAwards[slot] == "")
+            {
+                s.Send("ReturnBallGameAward", false, "", "", 0);
+                return;
+            }
+            string name = p.BallAwards[slot];
+            int num = p.BallAwardNums[slot];
+            p.BallAwards[slot] = "";
+            p.BallGold--;
+            p.BallGoldTime = Now();
+            Dictionary<string, string> item = Tables.Find("Item/BaseItemCfg", "物品名", name);
+            GiveItem(s, name, Tables.Int(item, "物品类型", 0), num);
+            Store.Save();
+            s.Send("ReturnBallGameAward", true, item == null ? "" : item["物品类型"], name, num);
         }
 
         static float Float(Dictionary<string, string> row, string column, float fallback)
