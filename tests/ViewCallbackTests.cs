@@ -1,0 +1,37 @@
+// Jobs reached only through callbacks a view sets (UIButton.onClick = path:Component.Method): each run from
+// the program's start (the Player in a child process) against the server stand-in, from the main city.
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+public class ViewCallbackTests
+{
+    const string City = "/UIRoot/mainline/mainlineScene";
+
+    static string Play(string job, params string[] commands)
+    {
+        List<string> all = new List<string>(JobHost.Login(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
+        all.AddRange(commands);
+        return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
+    }
+
+    // J28: the main city's ball button (a copy of the view, so its callback must reach the copy's
+    // SCR_MainLineWndMgr) asks the server for the board; a drop falls into a hole and wins its prize;
+    // closing the prize asks for the board again: one coin fewer, its countdown running.
+    [Fact]
+    public void BallGameDropWinsAPrize()
+    {
+        string bg = City + "/BallGameBg(Clone)";
+        string[] shows = Play("ball", "click " + City + "/Activities/BallGame", "wait 1", "show",
+            "click " + bg + "/StartBtn", "wait 5", "show", "click /UIRoot/BallGameAward(Clone)/OkBtn", "wait 1", "show")
+            .Split("> show");
+        Assert.Contains("RestAwardTime \"05:00:00\"", shows[1]);
+        Assert.Equal(8, shows[1].Split("HoleAward(Clone)").Length - 1);
+        Assert.Contains("AwardItem(Clone)", shows[2]);
+        Assert.DoesNotContain("BallGameAward(Clone)", shows[3]);     // its OK button closed the copy
+        Assert.Contains("GoldTime \"金币", shows[3]);
+        Assert.Contains("Gold3", shows[3]);
+        Assert.DoesNotContain("Gold4", shows[3]);
+        Assert.Equal(7, shows[3].Split("HoleAward(Clone)").Length - 1);
+    }
+}
