@@ -34,4 +34,17 @@ public class ViewCallbackTests
         Assert.DoesNotContain("Gold4", shows[3]);
         Assert.Equal(7, shows[3].Split("HoleAward(Clone)").Length - 1);
     }
+
+    // J19: the menu's enchant button opens the main city's enchant window (the copy's), its hero list
+    // shows the player's heroes; picking one shows that hero and asks for an equipment; back closes it.
+    [Fact]
+    public void EnchantWindowPicksAHero()
+    {
+        string w = City + "/EnchantWnd";
+        string[] shows = Play("ench", "click " + City + "/Menu/EnchantBtn", "wait 0.5", "click " + w + "/ChooseBtn", "wait 1",
+            "click " + w + "/HeroList/Grid/剑士", "wait 0.5", "show", "click " + w + "/BackBtn", "wait 0.5", "show").Split("> show");
+        Assert.Contains("Name \"剑士\"", shows[1]);
+        Assert.Contains("Tip \"请选择装备\"", shows[1]);
+        Assert.DoesNotContain("EnchantWnd", shows[2]);
+    }
 }
