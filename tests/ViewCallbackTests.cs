@@ -2,6 +2,8 @@
 // the program's start (the Player in a child process) against the server stand-in, from the main city.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using GameServer;
 using Xunit;
 
 public class ViewCallbackTests
@@ -46,5 +48,29 @@ public class ViewCallbackTests
         Assert.Contains("Name \"剑士\"", shows[1]);
         Assert.Contains("Tip \"请选择装备\"", shows[1]);
         Assert.DoesNotContain("EnchantWnd", shows[2]);
+    }
+
+    // J25: a placed player (青铜) picks a hero and fights: the check panel shows the opponent; its 换对手
+    // button asks for another one, its 挑战 button leaves the city for the ladder's battle field.
+    [Fact]
+    public void PVPCheckButtonsChangeAndChallenge()
+    {
+        JobHost.StartServer();
+        string user = "pvpc" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        lock (Store.Lock)
+        {
+            Player p = Store.Template.Copy();
+            p.PVPGuideNum = 3; p.PVPLevel = 1; p.PVPAwardLevel = 1; p.PVPAwardPos = 201; p.PVPScore = 120;
+            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
+            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
+        }
+        string sel = City + "/SelectHero(Clone)", check = City + "/PVPCheckPanel(Clone)";
+        string[] shows = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(new[] { "click " + City + "/Menu/PVPBtn", "wait 2",
+            "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5", "click " + sel + "/Unlocked/Grid/Row1/Grid/U0", "wait 0.5",
+            "click " + sel + "/FightBtn", "wait 1", "click " + check + "/ChangeBtn", "wait 1", "show",
+            "click " + check + "/FightBtn", "wait 3", "show" }).ToArray()).Split("> show");
+        Assert.Contains("Name \"机器人\"", shows[1]);
+        Assert.DoesNotContain("PVPCheckPanel", shows[2]);
+        Assert.Contains("battleScene", shows[2]);
     }
 }
