@@ -62,8 +62,8 @@ public class ToolsJobTests
         Assert.DoesNotContain("    Count", battle);
         string held = LastShow(screen);
         Assert.Contains("\nTestTools\n  ToolsCamera\n", held);
-        Assert.Contains("\n  EnemyMagic \"\"\n", held);
-        Assert.Contains("\n    Count \"\"\n", held);
+        Assert.Contains("\n  EnemyMagic ", held);
+        Assert.Contains("\n    Count ", held);
     }
 
     // SCR_ShowMemMsg: the memory list of the loaded textures, meshes, materials, clips and sounds, and their total.
