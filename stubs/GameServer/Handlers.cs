@@ -77,14 +77,14 @@ namespace GameServer
             if (other != null && other != s)
             {
                 s.PendingUser = user;
-                s.PendingFirstLogin = first;
                 s.Send("IfNeedForceLogin", "该账号已在别处登录");
                 return;
             }
             Login(s, user, first);
         }
 
-        /// <summary>The client agreed to take over: the old connection is told to log out.</summary>
+        /// <summary>The client agreed to take over: the old connection is told to log out. bNeedSyncData (true from the
+        /// login screen's panel, false when a reconnect answers by itself) says whether the player data is sent again.</summary>
         public static void ForceLogin(Session s, object[] a)
         {
             if (s.PendingUser == null)
@@ -97,7 +97,7 @@ namespace GameServer
             }
             string user = s.PendingUser;
             s.PendingUser = null;
-            Login(s, user, s.PendingFirstLogin);
+            Login(s, user, (bool)a[0]);
         }
 
         static Account NewAccount(string md5)
@@ -137,15 +137,22 @@ namespace GameServer
                     s.Send("InitHeroEquipInlayMsgBegin", h.Name, e.Key, e.Value);
             s.Send("InitHeroEquipInlayMsgEnd", "");
             foreach (Hero h in p.Heroes)
+            {
+                SendHeroRunes(s, h, "InitHeroRuneInlayMsgBegin", "InitHeroRuneInlayMsg");
+                s.Send("InitHeroRuneInlayMsgEnd", h.Name);
+            }
+            foreach (Hero h in p.Heroes)
                 SendHeroSkills(s, h);
             s.Send("InitHeroSkillMsgEnd", "");
             foreach (KeyValuePair<string, int> c in p.Counsellors)
                 s.Send("InitCounsellorBegin", c.Key, c.Value);
+            s.Send("GetRandomCounsellorNames", p.RandomCounsellorNames);
             for (int i = 0; i < p.Bag.Count; i++)
                 if (p.Bag[i].Count > 0)
                     s.Send("InitPlayerBagBegin", i, p.Bag[i].Type, p.Bag[i].Name, p.Bag[i].Count);
             s.Send("InitPlayerBagEnd", "");
             s.Send("SetAccountLevelStar", string.Concat(p.LevelStars.Select(kv => kv.Key + "," + kv.Value + "*")));
+            SendTechRecords(s, p);
             s.Send("InitAccountPower", p.Stars, "");
             foreach (KeyValuePair<string, string> t in p.OwnedTech)
                 s.Send("InitUserOwnItem", t.Key, t.Value);
@@ -157,6 +164,8 @@ namespace GameServer
             s.Send("RetCollectFinishInfo", true, "", string.Join(",", p.AddupLoginCollected));
             s.Send("RetIsCollectToDay", p.LastCollectDate == Today() ? 1 : 0);
             SendDayTasks(s);
+            // the client holds no ball game board yet: it asks for one when the game opens
+            s.Send("NeedGetBallGameData");
         }
 
         public static void GetFinishLevel(Session s, object[] a)
@@ -166,14 +175,89 @@ namespace GameServer
 
         public static void InitEquipMsgGuide(Session s, object[] a)
         {
+            SendEquipGuide(s);
+        }
+
+        /// <summary>For each hero part not inlaid, the HeroAdvanceCfg equipment of its stage: in the bag (bIsComplex false:
+        /// 可装备), or else made by EquipComplex (true: 可合成, CSHeroMain.GetEquipLabel); the client keeps inlays waiting until the End.</summary>
+        static void SendEquipGuide(Session s)
+        {
             s.Send("InitEquipMsgGuideBegin", "");
+            foreach (Hero h in s.Player.Heroes)
+            {
+                Dictionary<string, string> row = Tables.Rows("Hero/HeroAdvanceCfg").FirstOrDefault(r => r["英雄名"] == h.Name && Tables.Int(r, "阶段", 0) == h.Stage);
+                for (int part = 1; row != null && part <= 4; part++)
+                {
+                    string equip = row["所需物品" + part];
+                    if (h.Equips.ContainsKey(part) || equip == "")
+                        continue;
+                    if (s.Player.ItemCount(equip) > 0)
+                        s.Send("InitEquipMsgGuide", h.Name, part, false);
+                    else if (Tables.Find("Item/Equip/EquipComplex", "合成装备名称", equip) != null)
+                        s.Send("InitEquipMsgGuide", h.Name, part, true);
+                }
+            }
             s.Send("InitEquipMsgGuideEnd", "");
         }
 
         public static void InitRuneMsg(Session s, object[] a)
         {
+            SendRuneGuide(s);
+        }
+
+        /// <summary>The rune slots of heroes from stage 4 (CSHeroMain.RetRuneState): state 1 empty, 2 holding a rune.</summary>
+        static void SendRuneGuide(Session s)
+        {
             s.Send("InitRuneMsgGuideBegin", "");
+            foreach (Hero h in s.Player.Heroes)
+                for (int part = 1; h.Stage >= 4 && part <= 4; part++)
+                    s.Send("InitRuneMsgGuide", h.Name, part, h.Runes.ContainsKey(part) ? 2 : 1);
             s.Send("InitRuneMsgGuideEnd", "");
+        }
+
+        /// <summary>A hero's runes as CSHeroRuneData.UpdateRuneData reads them: hero, part, rune name, count (the End,
+        /// sent by the caller, names the hero whose rune properties the client then updates).</summary>
+        static void SendHeroRunes(Session s, Hero h, string begin, string msg)
+        {
+            s.Send(begin, h.Name);
+            foreach (KeyValuePair<int, string> r in h.Runes)
+                s.Send(msg, h.Name, r.Key, r.Value, 1);
+        }
+
+        /// <summary>Inlays a bag rune of that part (RuneItemCfg 符文部位) in a hero from stage 4; the rune it replaces goes
+        /// back to the bag. The End carries the part, which CSRune.RetRuneWndInfo compares with the open one.</summary>
+        public static void HeroRuneInlay(Session s, object[] a)
+        {
+            Player p = s.Player;
+            Hero h = p.FindHero((string)a[0]);
+            string rune = (string)a[1];
+            int part = (int)a[2];
+            if (h == null || h.Stage < 4 || p.ItemCount(rune) < 1 || Tables.Int(Tables.Find("Item/Rune/RuneItemCfg", "符文名称", rune), "符文部位", 0) != part)
+                return;
+            string old;
+            if (h.Runes.TryGetValue(part, out old))
+                ChangeItem(s, old, 0, 1);
+            ChangeItem(s, rune, 0, -1);
+            h.Runes[part] = rune;
+            Store.Save();
+            SendHeroRunes(s, h, "ReturnHeroRuneInlayMsgBegin", "ReturnHeroRuneInlayMsg");
+            SendRuneGuide(s);
+            s.Send("ReturnHeroRuneInlayMsgEnd", h.Name, part);
+        }
+
+        public static void HeroUnLoadRune(Session s, object[] a)
+        {
+            Hero h = s.Player.FindHero((string)a[0]);
+            int part = (int)a[1];
+            string old;
+            if (h == null || !h.Runes.TryGetValue(part, out old))
+                return;
+            h.Runes.Remove(part);
+            ChangeItem(s, old, 0, 1);
+            Store.Save();
+            SendHeroRunes(s, h, "ReturnHeroRuneInlayMsgBegin", "ReturnHeroRuneInlayMsg");
+            SendRuneGuide(s);
+            s.Send("ReturnHeroRuneInlayMsgEnd", h.Name, part);
         }
 
         public static void SaveFirstFinish(Session s, object[] a)
@@ -424,16 +508,18 @@ namespace GameServer
             int part = (int)a[1];
             Dictionary<string, string> row = h == null ? null : Tables.Rows("Hero/HeroAdvanceCfg").FirstOrDefault(r => r["英雄名"] == h.Name && Tables.Int(r, "阶段", 0) == h.Stage);
             string equip = row == null || !row.ContainsKey("所需物品" + part) ? null : row["所需物品" + part];
+            // The client's CSEquipInlay.ReturnHeroEquipInlay reads the string as the hero's name.
             if (equip == null || h.Equips.ContainsKey(part) || p.ItemCount(equip) < 1)
             {
-                s.Send("ReturnHeroEquipInlay", false, "没有可镶嵌的装备");
+                s.Send("ReturnHeroEquipInlay", false, (string)a[0]);
                 return;
             }
             ChangeItem(s, equip, 0, -1);
             h.Equips[part] = equip;
             Store.Save();
             s.Send("InitHeroEquipInlayMsgBegin", h.Name, part, equip);
-            s.Send("ReturnHeroEquipInlay", true, "");
+            s.Send("ReturnHeroEquipInlay", true, h.Name);
+            SendEquipGuide(s);
         }
 
         /// <summary>With all four parts inlaid the hero reaches the next stage and the equipment is used up.</summary>
@@ -452,6 +538,7 @@ namespace GameServer
             Store.Save();
             SendHeroSkills(s, h);
             s.Send("ReturnHeroAdvance", true, h.Name, h.Stage);
+            SendEquipGuide(s);
         }
 
         /// <summary>Costs a skill point and the UpgradeHeroSkillMoneyCfg gold of the skill's level; uType is the 1-based skill slot.</summary>
@@ -496,6 +583,7 @@ namespace GameServer
             ChangeItem(s, equip, 0, 1);
             Store.Save();
             s.Send("ReturnEquipComplex", true, equip);
+            SendEquipGuide(s);
         }
 
         public static void GM_AddHero(Session s, object[] a)
@@ -625,6 +713,35 @@ namespace GameServer
         }
 
         /// <summary>
+        /// A three-headed dragon wave ("1Wave") cleared: the wave's FightThreeHeadsDragonAwardCfg Money (gold) and
+        /// EXP (player exp), and each of its items by its Probability (percent), 1..MaxNum of it; every item type
+        /// of the wave is listed with what it gave (0 when it did not drop).
+        /// </summary>
+        public static void ThreeHeadsDragon(Session s, object[] a)
+        {
+            Player p = s.Player;
+            string wave = (string)a[0];
+            List<Dictionary<string, string>> rows = Tables.Rows("Scene/Award/FightThreeHeadsDragonAwardCfg").Where(r => r["WaveType"] == wave).ToList();
+            if (rows.Count == 0)
+                return;
+            p.Gold += Tables.Int(rows[0], "Money", 0);
+            AddPlayerExp(p, Tables.Int(rows[0], "EXP", 0));
+            string types = "", nums = "";
+            foreach (Dictionary<string, string> r in rows)
+            {
+                int n = ms_random.Next(100) < Tables.Int(r, "Probability", 100) ? ms_random.Next(1, Tables.Int(r, "MaxNum", 1) + 1) : 0;
+                if (n > 0)
+                    GiveItem(s, r["ItemType"], 0, n);
+                types += r["ItemType"] + "/";
+                nums += n + "/";
+            }
+            Store.Save();
+            s.Send("RetAddIntegral", Gold, p.Gold);
+            s.Send("RetPlayerLevel", p.Level, p.Exp);
+            s.Send("ThreeHeadsDragonDef", wave, types, nums);
+        }
+
+        /// <summary>
         /// The heroes that fought the level (sent again as sHeroInfo after a reconnect) get the 兵种经验
         /// of UserLevelExpCfg, once for the award record of the last level entered.
         /// </summary>
@@ -719,19 +836,41 @@ namespace GameServer
             s.Send("CheckFinishBuy", s.Player.OwnedTech.ContainsKey((string)a[0]));
         }
 
+        /// <summary>
+        /// Buys TechnologyCfg item "row_col" at its table Consume; the client's shop then learns the column's
+        /// highest bought row (InitAccountCanbuyItem) before the star count that refreshes the items.
+        /// </summary>
         public static void UpdateUserPower(Session s, object[] a)
         {
             Player p = s.Player;
-            int cost = (int)a[0];
             string item = (string)a[2];
-            string type = (string)a[3];
-            if (cost > p.Stars || p.OwnedTech.ContainsKey(item))
+            Dictionary<string, string> row = Tables.Find("Tech/TechnologyCfg", "Index", item);
+            if (row == null || p.OwnedTech.ContainsKey(item))
+                return;
+            int cost = Tables.Int(row, "Consume", 0);
+            if (cost > p.Stars)
                 return;
             p.Stars -= cost;
-            p.OwnedTech[item] = type;
+            p.OwnedTech[item] = row["Type"];
             Store.Save();
+            SendTechRecords(s, p);
             s.Send("InitAccountPower", p.Stars, "update");
-            s.Send("InitUserOwnItem", item, type);
+            s.Send("InitUserOwnItem", item, row["Type"]);
+        }
+
+        /// <summary>For each shop column ("row_col" items) with a bought item: the highest row bought.</summary>
+        static void SendTechRecords(Session s, Player p)
+        {
+            Dictionary<int, int> top = new Dictionary<int, int>();
+            foreach (string item in p.OwnedTech.Keys)
+            {
+                string[] rc = item.Split('_');
+                int r = int.Parse(rc[0]), c = int.Parse(rc[1]);
+                if (!top.ContainsKey(c) || top[c] < r)
+                    top[c] = r;
+            }
+            foreach (KeyValuePair<int, int> t in top)
+                s.Send("InitAccountCanbuyItem", t.Key, t.Value);
         }
 
         public static void GM_AddStarNum(Session s, object[] a)
@@ -750,6 +889,7 @@ namespace GameServer
                 s.Send("InitUserOwnItem", r["Index"], r["Type"]);
             }
             Store.Save();
+            SendTechRecords(s, s.Player);
             s.Send("RetGMMsg", "已购买全部科技");
         }
 
@@ -1128,6 +1268,19 @@ namespace GameServer
             return Float(Tables.Find("Fight/PVPValue", "键值", key), "数值", 0);
         }
 
+        /// <summary>The three counsellors drawn for the PVP team ("a/b/c"), kept until the battle ends.</summary>
+        public static void InsertRandomCounsellorNames(Session s, object[] a)
+        {
+            s.Player.RandomCounsellorNames = (string)a[0];
+            Store.Save();
+        }
+
+        public static void DeleteRandomCounsellorNames(Session s, object[] a)
+        {
+            s.Player.RandomCounsellorNames = "not exist";
+            Store.Save();
+        }
+
         // ---- GM ----
 
         /// <summary>"type,amount": type 1 gold, 2 diamonds, 3 stamina.</summary>
@@ -1269,6 +1422,60 @@ namespace GameServer
         static int ItemType(string name)
         {
             return Tables.Int(Tables.Find("Item/BaseItemCfg", "物品名", name), "物品类型", 0);
+        }
+
+        // ---- ball game (落球) ----
+
+        /// <summary>
+        /// A coin comes back each 落球金币回复时间 seconds (ActivitiesValueCfg) after the last drop, up to 5. The
+        /// board's eight prizes are drawn again when all are won: 金币 (100 a player level), 钻石 (10) and
+        /// consumables and materials of the bag tables (1 each), shuffled.
+        /// </summary>
+        public static void GetBallGameData(Session s, object[] a)
+        {
+            Player p = s.Player;
+            int cd = Math.Max(1, (int)Float(Tables.Find("Activities/ActivitiesValueCfg", "Name", "落球金币回复时间"), "Value", 600));
+            if (p.BallGold < 5 && Now() - p.BallGoldTime >= cd)
+                p.BallGold = (int)Math.Min(5, p.BallGold + (Now() - p.BallGoldTime) / cd);
+            if (p.BallAwards.TrueForAll(x => x == ""))
+            {
+                List<KeyValuePair<string, int>> prizes = new List<KeyValuePair<string, int>>
+                {
+                    new KeyValuePair<string, int>("金币", 100 * p.Level), new KeyValuePair<string, int>("钻石", 10)
+                };
+                foreach (Dictionary<string, string> r in Tables.Rows("Item/BaseItemCfg"))
+                    if (prizes.Count < 8 && (r["物品类型"] == "1" || r["物品类型"] == "6"))
+                        prizes.Add(new KeyValuePair<string, int>(r["物品名"], 1));
+                prizes = prizes.OrderBy(x => ms_random.Next()).ToList();
+                p.BallAwards = prizes.Select(x => x.Key).ToList();
+                p.BallAwardNums = prizes.Select(x => x.Value).ToList();
+                while (p.BallAwards.Count < 8) { p.BallAwards.Add(""); p.BallAwardNums.Add(0); }
+            }
+            Store.Save();
+            List<object> args = new List<object> { p.BallGold, p.BallGold == 5 ? 0 : (int)p.BallGoldTime, 0 };
+            args.AddRange(p.BallAwards);
+            s.Send("SetBallGameData", args.ToArray());
+        }
+
+        /// <summary>A drop (a coin) into prize slot a[0] (1-based) wins that prize; the slot is emptied.</summary>
+        public static void BallGameAward(Session s, object[] a)
+        {
+            Player p = s.Player;
+            int slot = (int)a[0] - 1;
+            if (p.BallGold <= 0 || slot < 0 || slot >= p.BallAwards.Count || p.BallAwards[slot] == "")
+            {
+                s.Send("ReturnBallGameAward", false, "", "", 0);
+                return;
+            }
+            string name = p.BallAwards[slot];
+            int num = p.BallAwardNums[slot];
+            p.BallAwards[slot] = "";
+            p.BallGold--;
+            p.BallGoldTime = Now();
+            Dictionary<string, string> item = Tables.Find("Item/BaseItemCfg", "物品名", name);
+            GiveItem(s, name, Tables.Int(item, "物品类型", 0), num);
+            Store.Save();
+            s.Send("ReturnBallGameAward", true, item == null ? "" : item["物品类型"], name, num);
         }
 
         static float Float(Dictionary<string, string> row, string column, float fallback)

@@ -19,6 +19,8 @@ namespace GameServer
         public int NewMark;
         /// <summary>Inlaid equipment by part (1..4).</summary>
         public Dictionary<int, string> Equips = new Dictionary<int, string>();
+        /// <summary>Inlaid runes by part (1..4).</summary>
+        public Dictionary<int, string> Runes = new Dictionary<int, string>();
     }
 
     public class BagItem
@@ -42,6 +44,8 @@ namespace GameServer
         /// <summary>Unix time (s) the stamina was last restored up to.</summary>
         public long StaminaTime;
         public int CounsellorFightTimes;
+        /// <summary>The counsellors drawn for the PVP team ("a/b/c"), "not exist" when none is drawn.</summary>
+        public string RandomCounsellorNames = "not exist";
         /// <summary>
         /// The PVP ladder: placement matches played, score, tier (0 until placed, 1 青铜 .. 4 钻石), ladder
         /// position, challenges used today, last fight time (unix s), wins and losses, the tier/position last
@@ -94,6 +98,12 @@ namespace GameServer
         public Dictionary<string, int> TaskProgress = new Dictionary<string, int>();
         public List<string> TasksReceived = new List<string>();
         public List<int> TaskAwardsReceived = new List<int>();
+        /// <summary>The ball game: coins (drops) left, the time (unix s) of the last drop, the eight prize slots
+        /// ("" once won) and their counts.</summary>
+        public int BallGold = 5;
+        public long BallGoldTime;
+        public List<string> BallAwards = new List<string>();
+        public List<int> BallAwardNums = new List<int>();
 
         public Hero FindHero(string name)
         {
