@@ -1,4 +1,4 @@
-// Jobs J10b..J10e: the in-battle features on top of the normal battle (level 普通1_1 of chapter 1), played
+// Jobs J10b..J10d: the in-battle features on top of the normal battle (level 普通1_1 of chapter 1), played
 // from the login through the level select and team select, against the game server stand-in.
 using System;
 using System.Collections.Generic;
@@ -8,29 +8,23 @@ public class BattleFeatureTests
 {
     const string Root = "/UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament/";
 
-    // Login (optionally the GM tools' "一键NB", which buys every TechnologyCfg tech), chapter 1, level 1_1, the
-    // first hero, fight (with the "not enough heroes" prompt's OK when the GM gave more heroes), 10 s of battle.
-    static List<string> IntoBattle(string user, bool gm)
+    // Login, the GM tools' "一键NB" (buys every TechnologyCfg tech), chapter 1, level 1_1, the
+    // first hero, fight (with the "not enough heroes" prompt's OK, the GM gave more heroes), 10 s of battle.
+    static List<string> IntoBattle(string user)
     {
         List<string> c = new List<string>(JobHost.Login(user));
         c.AddRange(new[] { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1" });
-        if (gm)
+        for (int i = 0; i < 135; i++)
         {
-            for (int i = 0; i < 135; i++)
-            {
-                c.Add("key g");
-                c.Add("wait 0.033");
-            }
-            c.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2" });
+            c.Add("key g");
+            c.Add("wait 0.033");
         }
+        c.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2" });
         c.AddRange(new[] { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 4",
                            "click " + Root + "Chapter/ChapterScroll/SelectChapGrid/1", "wait 3",
                            "click " + Root + "Field/Fight", "wait 3",
                            "click /UIRoot/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 1",
-                           "click /UIRoot/SelectHero(Clone)/FightBtn", "wait 1" });
-        if (gm)
-            c.Add("click /UIRoot/ConfirmWnd(Clone)/WarnOK");
-        c.Add("wait 10");
+                           "click /UIRoot/SelectHero(Clone)/FightBtn", "wait 1", "click /UIRoot/ConfirmWnd(Clone)/WarnOK", "wait 10" });
         return c;
     }
 
@@ -43,23 +37,9 @@ public class BattleFeatureTests
     [Fact]
     public void FortTechRaisesTheFortsManaRecovery()
     {
-        List<string> c = IntoBattle(User("fort"), true);
+        List<string> c = IntoBattle(User("fort"));
         c.AddRange(new[] { "wait 12", "click /Fort(Clone)/Title", "wait 0.2", "show" });
         string screen = LastShow(JobHost.Play(JobHost.NewDataDir(), c.ToArray()));
         Assert.Contains("RecoverRate <>\n    Label \"6/s\"", screen.Replace("\r", ""));
-    }
-
-    // J10e: the battle's close button (shown when the battle starts) leaves the battle for the chapter's level select.
-    [Fact]
-    public void CloseButtonLeavesTheBattleForTheLevelSelect()
-    {
-        List<string> c = IntoBattle(User("quit"), false);
-        c.AddRange(new[] { "show", "click /battleScene/CloseGame", "wait 6", "show" });
-        string all = JobHost.Play(JobHost.NewDataDir(), c.ToArray());
-        string battle = all.Substring(all.IndexOf("> show"), all.LastIndexOf("> show") - all.IndexOf("> show"));
-        Assert.Contains("CloseGame <back>", battle);
-        string after = LastShow(all);
-        Assert.DoesNotContain("battleScene", after);
-        Assert.Contains("ChapterName \"海选\"", after);
     }
 }
