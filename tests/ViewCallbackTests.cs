@@ -69,7 +69,7 @@ public class ViewCallbackTests
             "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5", "click " + sel + "/Unlocked/Grid/Row1/Grid/U0", "wait 0.5",
             "click " + sel + "/FightBtn", "wait 1", "click " + check + "/ChangeBtn", "wait 1", "show",
             "click " + check + "/FightBtn", "wait 3", "show" }).ToArray()).Split("> show");
-        Assert.Contains("PVPCheckPanel(Clone)", shows[1]); // the opponent changed: a robot, or a placed player other tests left
+        Assert.Contains("PVPCheckPanel(Clone)", shows[1]); // after 换对手 the panel stays: its opponent is a robot or a player other tests placed
         Assert.DoesNotContain("PVPCheckPanel", shows[2]);
         Assert.Contains("battleScene", shows[2]);
     }
