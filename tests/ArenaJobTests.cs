@@ -18,21 +18,6 @@ public class ArenaJobTests
         return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
     }
 
-    /// <summary>A new account in the test's server stand-in, changed before its first login.</summary>
-    static string Seed(string prefix, Action<Player> change)
-    {
-        JobHost.StartServer();
-        string user = prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
-        lock (Store.Lock)
-        {
-            Player p = Store.Template.Copy();
-            change(p);
-            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
-            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
-        }
-        return user;
-    }
-
     // J26: a new player owns 墨言 (friendliness 3 of 10) of the two CounsellorCfg counsellors; the view shows its card,
     // its bonuses and the owned count; closing it brings the main city back.
     [Fact]
@@ -82,24 +67,22 @@ public class ArenaJobTests
         Assert.DoesNotContain("MainlineBtn", screen.Substring(pick));
     }
 
-    // GM tools (test client, GacConfig TestClient): a key held over 4 s shows the debug button; its "GM" opens the
-    // debug tool, whose "GM" opens the "GM 工具" window; "一键NB" then "确定" asks the server stand-in for all heroes,
-    // items, techs and 999999 player exp, and the main city shows the level that exp reaches.
+    // T1 GM tools (test client, GacConfig TestClient): a key held over 4 s shows the debug button; its "GM" opens the
+    // debug tool, whose "GM" opens the "GM 工具" window. 增加积分 with the typed "1,500" (gold, 500) adds 500 gold; "一键NB"
+    // asks the server stand-in for all heroes, items, techs and 999999 player exp: the city shows the level it reaches.
     [Fact]
-    public void GMToolsOneKeyRaisesThePlayerLevel()
+    public void GMToolsTypedCommandAddsGoldAndOneKeyRaisesThePlayerLevel()
     {
-        List<string> commands = new List<string>();
-        for (int i = 0; i < 135; i++)
-        {
-            commands.Add("key g");
-            commands.Add("wait 0.033");
-        }
-        commands.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2", "show" });
+        List<string> commands = JobHost.OpenGMWindow();
+        commands.AddRange(new[] { "gui 增加积分", "wait 0.1", "guitype 1,500", "gui 确定", "wait 2", "show",
+            "gui 一键NB", "wait 0.1", "gui 确定", "wait 2", "show" });
         string screen = Play("gm", commands.ToArray());
-        string after = screen.Substring(screen.LastIndexOf("> show"));
-        Assert.Contains("gui [Window] GM 工具", after);
-        Assert.Contains("Level \"", after);
-        Assert.DoesNotContain("Level \"1\"", after);
+        int last = screen.LastIndexOf("> show");
+        string gold = screen.Substring(0, last);
+        Assert.Contains("gui [Window] GM 工具", gold);
+        Assert.Contains("gui [TextField] 1,500", gold);
+        Assert.Contains("Value \"1,500\"", gold.Substring(gold.LastIndexOf("> show")));
+        Assert.Contains("Level \"30\"", screen.Substring(last));   // the last row of UserLevelExpCfg
     }
 
     // J37: in a test client (GacConfig TestClient) the level select shows the test button; its window's "test" level
@@ -125,8 +108,8 @@ public class ArenaJobTests
     public void PVPLadderRanksPaysAwardsAndListsTheTier()
     {
         Action<Player> placed = p => { p.PVPGuideNum = 3; p.PVPLevel = 1; p.PVPAwardLevel = 1; p.PVPAwardPos = 201; };
-        string best = Seed("pvpb", p => { placed(p); p.PVPScore = 300; });
-        string user = Seed("pvpa", p => { placed(p); p.PVPScore = 120; });
+        string best = JobHost.Seed("pvpb", p => { placed(p); p.PVPScore = 300; });
+        string user = JobHost.Seed("pvpa", p => { placed(p); p.PVPScore = 120; });
         string panel = "/PVP3DUI(Clone)/PVPPanel";
         string screen = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(new[] { "click " + City + "/Menu/PVPBtn", "wait 2.5", "show",
             "click " + panel + "/MemberBtn", "wait 0.5", "show" }).ToArray());

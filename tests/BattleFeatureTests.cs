@@ -14,12 +14,8 @@ public class BattleFeatureTests
     {
         List<string> c = new List<string>(JobHost.Login(user));
         c.AddRange(new[] { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1" });
-        for (int i = 0; i < 135; i++)
-        {
-            c.Add("key g");
-            c.Add("wait 0.033");
-        }
-        c.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2" });
+        c.AddRange(JobHost.OpenGMWindow());
+        c.AddRange(new[] { "gui 一键NB", "wait 0.1", "gui 确定", "wait 2" });
         c.AddRange(new[] { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 4",
                            "click " + Root + "Chapter/ChapterScroll/SelectChapGrid/1", "wait 3",
                            "click " + Root + "Field/Fight", "wait 3",

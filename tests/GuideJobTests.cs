@@ -14,12 +14,8 @@ public class GuideJobTests
     public void ClosingTheIntroComicStartsTheFirstGuideStep()
     {
         List<string> commands = new List<string>(JobHost.Login("gd" + Guid.NewGuid().ToString("N").Substring(0, 10)));
-        for (int i = 0; i < 135; i++)
-        {
-            commands.Add("key g");
-            commands.Add("wait 0.033");
-        }
-        commands.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui 关闭指引", "wait 0.1", "gui 确定", "wait 0.5", "show",
+        commands.AddRange(JobHost.OpenGMWindow());
+        commands.AddRange(new[] { "gui 关闭指引", "wait 0.1", "gui 确定", "wait 0.5", "show",
             "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1", "show" });
         string screen = JobHost.Play(JobHost.NewDataDir(), commands.ToArray());
         int last = screen.LastIndexOf("> show");

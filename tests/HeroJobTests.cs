@@ -18,18 +18,12 @@ public class HeroJobTests
 
     static string Seed(string prefix, Action<Player> change, params (string name, int type, int count)[] items)
     {
-        JobHost.StartServer();
-        string user = prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
-        lock (Store.Lock)
+        return JobHost.Seed(prefix, p =>
         {
-            Player p = Store.Template.Copy();
             foreach (var it in items)
                 p.AddItem(it.name, it.type, it.count);
             change(p);
-            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
-            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
-        }
-        return user;
+        });
     }
 
     static Player State(string user)

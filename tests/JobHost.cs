@@ -2,9 +2,11 @@
 // commands, against the game server stand-in serving in this test process on 127.0.0.1:61000, the port that
 // Resources/etc/GacServerList names. A child process a run, because the game keeps static state.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using GameServer;
 
 public static class JobHost
 {
@@ -16,12 +18,50 @@ public static class JobHost
         lock (s_lock)
         {
             if (s_serving) return;
-            s_serving = true;
             System.Net.Sockets.TcpListener listener;
             try { listener = GameServer.Program.Start(61000, null); }
-            catch (System.Net.Sockets.SocketException) { return; } // one is serving already (./start.sh): use it
+            catch (System.Net.Sockets.SocketException ex)
+            {
+                throw new InvalidOperationException("port 61000 (etc/GacServerList) is taken, e.g. by ./start.sh's server: stop it before the tests", ex);
+            }
+            s_serving = true;
             new Thread(() => GameServer.Program.Serve(listener)) { IsBackground = true }.Start();
         }
+    }
+
+    /// <summary>A new account (password "secret") in the tests' server stand-in, changed before its first login; returns its user name.</summary>
+    public static string Seed(string prefix, Action<Player> change)
+    {
+        StartServer();
+        string user = prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
+        lock (Store.Lock)
+        {
+            Player p = Store.Template.Copy();
+            change(p);
+            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
+            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
+        }
+        return user;
+    }
+
+    /// <summary>The commands that open the GM window: the key hold, the debug button "GM", then the tools' own "GM" (the second of that caption).</summary>
+    public static List<string> OpenGMWindow()
+    {
+        List<string> commands = HoldKey();
+        commands.AddRange(new[] { "gui GM", "wait 0.1", "gui GM #2", "wait 0.1" });
+        return commands;
+    }
+
+    /// <summary>The commands that hold a key down for 4.5 s, the hold that SCR_GMTools.Update takes to toggle the GM and debug tools.</summary>
+    public static List<string> HoldKey()
+    {
+        List<string> commands = new List<string>();
+        for (int i = 0; i < 135; i++)
+        {
+            commands.Add("key g");
+            commands.Add("wait 0.033");
+        }
+        return commands;
     }
 
     /// <summary>A new, empty persistentDataPath for the Player.</summary>

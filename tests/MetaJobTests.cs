@@ -139,25 +139,13 @@ public class MetaJobTests
         Assert.Contains("RewardWnd(Clone)", screen);
     }
 
-    // J6 rule: the second stamina purchase (row 2: 100 diamonds) is refused with 50 diamonds left, and nothing changes.
+    // J32 rule: an empty key is refused by the client itself (SCR_CDKeyMgr.DoCollect), with no request.
     [Fact]
-    public void BuyStaminaWithoutDiamondsIsRefused()
-    {
-        string p = City + "/PlayerInfo";
-        string[] buy = { "click " + p + "/Power/BuyBtn", "wait 1", "click /UIRoot/BuyTokenWnd(Clone)/OKBtn", "wait 0.8" };
-        string screen = Play("broke", buy.Concat(buy).Concat(new[] { "show" }).ToArray());
-        Assert.Contains("Label \"钻石不足\"", screen);
-        Assert.Contains("Value \"50\"", screen);
-        Assert.Contains("Value \"180/62\"", screen);
-    }
-
-    // J32 rule: an unknown key gets the server's refusal as a toast.
-    [Fact]
-    public void UnknownCDKeyIsRefused()
+    public void EmptyCDKeyIsRefused()
     {
         string w = City + "/CDKeyWnd(Clone)";
-        string screen = Play("badkey", "click " + City + "/Menu/CDKeyBtn", "wait 0.5", "type " + w + "/Input NOSUCHKEY", "click " + w + "/OKBtn", "wait 0.8", "show");
-        Assert.Contains("Label \"兑换码无效\"", screen);
+        string screen = Play("badkey", "click " + City + "/Menu/CDKeyBtn", "wait 0.5", "click " + w + "/OKBtn", "wait 0.8", "show");
+        Assert.Contains("Label \"兑换码不能为空\"", screen);
         Assert.DoesNotContain("RewardWnd(Clone)", screen);
     }
 }

@@ -19,18 +19,12 @@ public class ShopJobTests
 
     static string Seed(Action<Player> change, params string[] techs)
     {
-        JobHost.StartServer();
-        string user = "shop" + Guid.NewGuid().ToString("N").Substring(0, 10);
-        lock (Store.Lock)
+        return JobHost.Seed("shop", p =>
         {
-            Player p = Store.Template.Copy();
             change(p);
             foreach (string t in techs)
                 p.OwnedTech[t] = Tables.Find("Tech/TechnologyCfg", "Index", t)["Type"];
-            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
-            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
-        }
-        return user;
+        });
     }
 
     /// <summary>Logs in, opens the shop, runs the commands; returns the screens printed, one per show.</summary>
@@ -101,9 +95,8 @@ public class ShopJobTests
         var commands = new System.Collections.Generic.List<string> { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 2",
             "click " + Root + "/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1", "click " + field + "/Fight", "wait 1",
             "click " + hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1", "click " + hero + "/FightBtn", "wait 8" };
-        for (int i = 0; i < 135; i++)
-            commands.AddRange(new[] { "key g", "wait 0.033" });
-        commands.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui KO", "wait 0.1", "gui 确定", "wait 8",
+        commands.AddRange(JobHost.OpenGMWindow());
+        commands.AddRange(new[] { "gui KO", "wait 0.1", "gui 确定", "wait 8",
             "click /battleScene/GameOverWin/AccountWnd/OKBtn", "wait 12", "show",
             "click /UIRoot/ChapterAward(Clone)/ClickBg", "wait 0.5", "click /UIRoot/ChapterAward(Clone)/ExitBtn", "wait 3", "show" });
         string[] screens = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(commands).ToArray()).Split("> show").Skip(1).ToArray();

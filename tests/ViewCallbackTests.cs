@@ -55,15 +55,7 @@ public class ViewCallbackTests
     [Fact]
     public void PVPCheckButtonsChangeAndChallenge()
     {
-        JobHost.StartServer();
-        string user = "pvpc" + Guid.NewGuid().ToString("N").Substring(0, 10);
-        lock (Store.Lock)
-        {
-            Player p = Store.Template.Copy();
-            p.PVPGuideNum = 3; p.PVPLevel = 1; p.PVPAwardLevel = 1; p.PVPAwardPos = 201; p.PVPScore = 120;
-            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
-            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
-        }
+        string user = JobHost.Seed("pvpc", p => { p.PVPGuideNum = 3; p.PVPLevel = 1; p.PVPAwardLevel = 1; p.PVPAwardPos = 201; p.PVPScore = 120; });
         string sel = City + "/SelectHero(Clone)", check = City + "/PVPCheckPanel(Clone)";
         string[] shows = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(new[] { "click " + City + "/Menu/PVPBtn", "wait 2",
             "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5", "click " + sel + "/Unlocked/Grid/Row1/Grid/U0", "wait 0.5",

@@ -41,7 +41,7 @@ public class SCR_ReturnMainlineBtn : MonoBehaviour
     {
         if (m_bCanCheckGuide)
         {
-            // The from-battle and chapter-award flags are consumed only when the last normal stage has no end dialogue
+            // The from-battle flag is consumed only when the last normal stage has no end dialogue
             // left, so a dialogue can delay it to a later check.
             if (CSGuideCfg._bIsFromBattle && !CSDialogTriggerCfg.HasEndDialog(Mapinfo.ms_sNormalLastFieldName))
             {
@@ -59,7 +59,6 @@ public class SCR_ReturnMainlineBtn : MonoBehaviour
                         SCR_GuideMgr.TriggerEvent("选关界面");	
                     }
                 }
-                CSGuideCfg._bIsShowChapterAwardPanel = false;
             }
 
             m_bCanCheckGuide = false;

@@ -589,9 +589,9 @@ namespace GameServer
         public static void GM_AddHero(Session s, object[] a)
         {
             string str = (string)a[0];
-            IEnumerable<string> names = str == "all"
+            IEnumerable<string> names = str == "all" || str == "0"
                 ? Tables.Rows("Hero/SoldierCfg").Where(r => Tables.Int(r, "IsPlayer", 0) == 1).Select(r => r["Name"])
-                : str.Split('@').Where(n => n != "" && n != "0");
+                : str.Split('@').Where(n => n != "");
             List<string> added = new List<string>();
             foreach (string name in names)
             {

@@ -1,6 +1,7 @@
-// Stand-in for the Unity player's part: opens the boot scene `mainScene` (one GameObject "InitGame" carrying
-// the game's SCR_InitGame and its GM button SCR_DebugToolButton), runs frames at a fixed step, and carries out the Player commands:
-// wait <seconds>, click <path>, type <path> <text>, gui <caption> (\n for a line break), key <name>, show, quit.
+// Stand-in for the Unity player's part: opens the boot scene `mainScene` (its objects are the view
+// Resources/Scenes/mainScene), runs frames at a fixed step, and carries out the Player commands:
+// wait <seconds>, click <path>, type <path> <text>, gui <caption> [#n] (\n for a line break; #n: the nth button of that caption), guitype <text> (into the next
+// IMGUI text field drawn), key <name>, show, quit.
 // NGUI is reached by name (UICamera.Click, UIInput.value, UILabel.text, UISprite.spriteName).
 using System;
 using System.Reflection;
@@ -18,20 +19,7 @@ public static class PlayerHost
         Runtime.Reset();
         Runtime.FrameStep = FrameStep;
         Application.SetPersistentDataPath(dataDir ?? System.IO.Path.Combine(Application.RootPath, ".player-data"));
-        Runtime.RegisterScene("mainScene", BuildMainScene);
-        Runtime.RegisterScene("mainlineScene", () => { GameObject g = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Scenes/mainlineScene")); g.name = "UIRoot"; }); // TEMP meta
         Runtime.LoadLevelNow("mainScene");
-    }
-
-    static void BuildMainScene()
-    {
-        GameObject go = new GameObject("InitGame");
-        Type init = Views.FindType("SCR_InitGame");
-        if (init == null) Console.Error.WriteLine("SCR_InitGame is missing from the game assembly (not compiled yet): the boot scene is empty");
-        else go.AddComponent(init);
-        // the scene's object also carried the GM button (RetBIsOpenGM finds it beside SCR_GameMain); it hides itself outside test clients
-        Type gm = Views.FindType("SCR_DebugToolButton");
-        if (gm != null) go.AddComponent(gm);
     }
 
     /// <summary>Carries out one command; returns what it prints.</summary>
@@ -76,7 +64,16 @@ public static class PlayerHost
                     return "";
                 }
             case "gui":
-                GUI.Press(arg.Replace("\\n", "\n"));
+                {
+                    // "gui <caption> #n": the nth button of that caption in a frame
+                    int nth = 1, hash = arg.LastIndexOf(" #");
+                    if (hash > 0 && int.TryParse(arg.Substring(hash + 2), out nth)) arg = arg.Substring(0, hash);
+                    else nth = 1;
+                    GUI.Press(arg.Replace("\\n", "\n"), nth);
+                    return "";
+                }
+            case "guitype":
+                GUI.Type(arg);
                 return "";
             case "key":
                 Input.PressKey(arg);

@@ -1,6 +1,7 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUISkin, GUIStyle) used by the debug windows.
 // Nothing is drawn: each control is recorded for the frame (GUI.LastFrame, printed by the Player's `show`),
-// a button returns true once when the Player asked `gui <caption>`, other controls return their input.
+// a button returns true once when the Player asked `gui <caption>`, a text field or area returns what the Player
+// typed with `guitype <text>`, other controls return their input.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -38,7 +39,9 @@ namespace UnityEngine
 
     public static class GUI
     {
-        internal static readonly List<string> s_pressCaptions = new List<string>();
+        internal static readonly List<KeyValuePair<string, int>> s_pressCaptions = new List<KeyValuePair<string, int>>();
+        static readonly Dictionary<string, int> s_frameCaptions = new Dictionary<string, int>();
+        internal static string s_typed;
         static List<string> s_frame = new List<string>();
         static List<string> s_lastFrame = new List<string>();
         internal static bool s_frameDone;
@@ -46,8 +49,10 @@ namespace UnityEngine
 
         public delegate void WindowFunction(int id);
 
-        /// <summary>Not Unity: the next button with this caption returns true (the Player's `gui caption`).</summary>
-        public static void Press(string caption) { s_pressCaptions.Add(caption); }
+        /// <summary>Not Unity: the nth button with this caption in a frame returns true, once (the Player's `gui caption [#n]`).</summary>
+        public static void Press(string caption, int nth) { s_pressCaptions.Add(new KeyValuePair<string, int>(caption, nth)); }
+        /// <summary>Not Unity: the next text field or area drawn takes this text (the Player's `guitype text`).</summary>
+        public static void Type(string text) { s_typed = text; }
         /// <summary>Not Unity: the controls the last frame's OnGUI calls made, one "[Kind] text" each.</summary>
         public static string[] LastFrame { get { return s_lastFrame.ToArray(); } }
 
@@ -55,13 +60,23 @@ namespace UnityEngine
         {
             s_lastFrame = s_frame;
             s_frame = new List<string>();
+            s_frameCaptions.Clear();
         }
         internal static bool PressButton(string text)
         {
             s_frame.Add("[Button] " + text);
-            return s_pressCaptions.Remove(text);
+            int n;
+            s_frameCaptions.TryGetValue(text, out n);
+            s_frameCaptions[text] = ++n;
+            return s_pressCaptions.Remove(new KeyValuePair<string, int>(text, n));
         }
         internal static void Record(string kind, string text) { s_frame.Add("[" + kind + "] " + text); }
+        static string TypedText(string kind, string text)
+        {
+            if (s_typed != null) { text = s_typed; s_typed = null; }
+            Record(kind, text);
+            return text;
+        }
 
         public static GUISkin skin { get { return s_skin; } set { } }
         public static Color backgroundColor { get; set; }
@@ -73,8 +88,8 @@ namespace UnityEngine
         public static void Label(Rect position, string text) { Record("Label", text); }
         public static void Label(Rect position, string text, GUIStyle style) { Record("Label", text); }
         public static void Box(Rect position, string text) { Record("Box", text); }
-        public static string TextField(Rect position, string text, int maxLength) { Record("TextField", text); return text; }
-        public static string TextArea(Rect position, string text, int maxLength) { Record("TextArea", text); return text; }
+        public static string TextField(Rect position, string text, int maxLength) { return TypedText("TextField", text); }
+        public static string TextArea(Rect position, string text, int maxLength) { return TypedText("TextArea", text); }
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
         {
             Record("Window", text);

@@ -18,7 +18,6 @@ namespace UnityEngine
         static readonly List<GameObject> s_roots = new List<GameObject>();
         static readonly List<Object> s_pendingDestroy = new List<Object>();
         static readonly List<KeyValuePair<Object, float>> s_delayedDestroy = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
         static readonly List<string> s_levels = new List<string>();
         static string s_pendingLevel;
         internal static bool s_buildingAsset;
@@ -70,15 +69,8 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>Registers the builder of a scene that Application.LoadLevel(name) opens (the Player registers mainScene).</summary>
-        public static void RegisterScene(string name, Action build)
-        {
-            s_scenes[name] = build;
-            if (!s_levels.Contains(name)) s_levels.Add(name);
-        }
-
-        /// <summary>Opens a scene now: everything not kept with DontDestroyOnLoad goes, the scene is built (its
-        /// registered builder, then the view Resources/Scenes/&lt;name&gt;.prefab if there is one), then
+        /// <summary>Opens a scene now: everything not kept with DontDestroyOnLoad goes, the scene is built (the
+        /// view Resources/Scenes/&lt;name&gt;.prefab if there is one), then
         /// OnLevelWasLoaded(level) is sent.</summary>
         public static void LoadLevelNow(string name)
         {
@@ -88,8 +80,6 @@ namespace UnityEngine
             if (!s_levels.Contains(name)) s_levels.Add(name);
             Application.s_loadedLevelName = name;
             Application.s_loadedLevel = s_levels.IndexOf(name);
-            Action build;
-            if (s_scenes.TryGetValue(name, out build)) build();
             // what a scene itself held, where the code finds it by name or tag: the view Resources/Scenes/<name>
             GameObject content = Resources.Load("Scenes/" + name, typeof(GameObject)) as GameObject;
             if (content != null) Instantiate(content).name = content.name;
@@ -115,6 +105,7 @@ namespace UnityEngine
             Resources.ClearCache();
             QuitRequested = false;
             GUI.s_pressCaptions.Clear();
+            GUI.s_typed = null;
         }
 
         // ---------------------------------------------------------------- frame loop

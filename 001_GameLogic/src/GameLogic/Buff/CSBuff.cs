@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using GameEngine.Tick;
 using GameLogic.Config;
+using GameLogic.Framework;
+using GameLogic.Scene.BattleScene;
 
 namespace GameLogic.Buff
 {
@@ -7,6 +10,9 @@ namespace GameLogic.Buff
     /// A battle buff. CSTeam.InitBuff creates the battle's buffs by name, and they start later by
     /// name: the speed buffs from morale (SetSoldierSpeed), the berserk buff from the player base's
     /// HP percentage (SetHpValue). DoBuff starts a buff and DoBuffEnd ends it.
+    /// Berserk ("狂暴") is this class itself: for the time (seconds) of its BuffCfg row, the arms buttons show
+    /// the berserk mark and refresh with the buff's CD factor (SCR_ArmsBtnCDMgr reads both from BuffCfg).
+    /// A time of 0 never ends.
     /// </summary>
     class CSBuff
     {
@@ -14,6 +20,7 @@ namespace GameLogic.Buff
 
         protected string m_sBuffName;
         protected bool m_bIsBuffed;
+        private CSTick m_tickBuffEnd;
 
         /// <summary>
         /// Both teams create the same names, so the buff created last is the one kept.
@@ -23,7 +30,7 @@ namespace GameLogic.Buff
             CSBuff buff;
             if (sBuffName == "狂暴")
             {
-                buff = new CSBerserkBuff();
+                buff = new CSBuff();
             }
             else
             {
@@ -64,10 +71,30 @@ namespace GameLogic.Buff
         protected virtual void DoBuff()
         {
             m_bIsBuffed = true;
+            if (m_sBuffName == "狂暴")
+            {
+                CSDll2Unity.BerserkBuffBegin();
+                int uBuffTime = CSBuffCfg.GetData(m_sBuffName).f_uBuffTime;
+                if (uBuffTime > 0)
+                {
+                    m_tickBuffEnd = CSBattleMgr.f_instance.RegisterTick(OnTickBuffEnd, uBuffTime * 1000);
+                }
+            }
         }
 
         protected virtual void DoBuffEnd()
         {
+            if (m_sBuffName == "狂暴")
+            {
+                CSDll2Unity.BerserkBuffEnd();
+            }
+        }
+
+        private void OnTickBuffEnd()
+        {
+            CSBattleMgr.f_instance.UnRegisterTick(m_tickBuffEnd);
+            m_tickBuffEnd = null;
+            DoBuffEnd();
         }
     }
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using GameLogic.Config;
 
@@ -13,22 +12,12 @@ namespace GameLogic.Fb
     /// </summary>
     public class CSChapterAward
     {
-        private static Dictionary<string, int> ms_dictChapterAward = new Dictionary<string, int>();
-
-        /// <summary>
-        /// Opens a new award list, so items of an earlier chapter don't mix in.
-        /// </summary>
         public static void ReturnChapterAwardBegin()
         {
-            ms_dictChapterAward.Clear();
         }
 
-        /// <summary>
-        /// Stores one granted item; a repeated item overwrites the earlier count.
-        /// </summary>
         public static void ReturnChapterAward(int uItemType, string sItemId, int uItemValue)
         {
-            ms_dictChapterAward[sItemId] = uItemValue;
         }
 
         public static void ReturnChapterAwardEnd(bool bIsSucceed)
@@ -37,16 +26,7 @@ namespace GameLogic.Fb
             if (!bIsSucceed)
             {
                 Debug.Log("章节奖励领取失败");
-                ms_dictChapterAward.Clear();
             }
-        }
-
-        /// <summary>
-        /// Items of the last granted chapter award.
-        /// </summary>
-        public static Dictionary<string, int> f_dictChapterAward
-        {
-            get { return ms_dictChapterAward; }
         }
     }
 }

@@ -1,2 +1,0 @@
-// Stand-ins for the Unity assets (placeholder).
-namespace Plugins { }
