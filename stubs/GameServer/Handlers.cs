@@ -19,8 +19,8 @@ namespace GameServer
             MethodInfo m = typeof(Handlers).GetMethod(name, BindingFlags.Public | BindingFlags.Static);
             if (m == null || name == "Dispatch")
                 return;
-            // Everything past login needs a logged-in account.
-            if (s.User == null && name != "LoginGame" && name != "SDKMILoginGame" && name != "ForceLogin")
+            // Everything past login needs a logged-in account, but the connection tests.
+            if (s.User == null && name != "LoginGame" && name != "SDKMILoginGame" && name != "ForceLogin" && !name.StartsWith("TestRpcToGas"))
                 return;
             try
             {
@@ -892,6 +892,12 @@ namespace GameServer
             SendTechRecords(s, s.Player);
             s.Send("RetGMMsg", "已购买全部科技");
         }
+
+        // ---- connection tests (SCR_TestConnStress): each test message is answered by its client-side counterpart ----
+
+        public static void TestRpcToGas(Session s, object[] a) { s.Send("TestRpcToGac"); }
+        public static void TestRpcToGas2(Session s, object[] a) { s.Send("TestRpcToGac2"); }
+        public static void TestRpcToGas3(Session s, object[] a) { s.Send("TestRpcToGac3"); }
 
         // ---- card draw (salvage) ----
 

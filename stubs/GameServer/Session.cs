@@ -1,5 +1,5 @@
-// Stand-in for the game server: one client connection. Reads frames, ignores the core messages other
-// than ShellRpcCmd (test, ping, BeTesting), decodes each shell RPC by Gac2GasProList and hands it to
+// Stand-in for the game server: one client connection. Reads frames, echoes the core test message
+// Gac2GasTestRpc1 as Gas2GacTestRpc1, ignores the other core messages (ping, BeTesting), decodes each shell RPC by Gac2GasProList and hands it to
 // Handlers under the store lock; Send writes a Gas2Gac RPC by name (names not in Gas2GacProList throw:
 // the client would drop the connection on an id it has no handler for).
 using System;
@@ -52,6 +52,12 @@ namespace GameServer
                     byte[] body = Wire.ReadFrame(m_stream, out msgId);
                     if (body == null)
                         break;
+                    if (msgId == Wire.TestRpc1Id)
+                    {
+                        Console.WriteLine("<- Gac2GasTestRpc1");
+                        Write(Wire.Frame(Wire.TestRpc1ReplyId, body));
+                        continue;
+                    }
                     if (msgId != Wire.ShellRpcCmdId)
                         continue;
                     byte[] args;

@@ -12,6 +12,8 @@ namespace GameServer
     public static class Wire
     {
         public const short ShellRpcCmdId = 1;
+        public const short TestRpc1Id = 2;          // Gac2GasTestRpc1, answered by Gas2GacTestRpc1 (5) of the same fields
+        public const short TestRpc1ReplyId = 5;
         public const short TellErrorId = 7;
         public const int MaxFrame = 4096;
 

@@ -35,6 +35,7 @@ dt.Write(uMemSize);
 dt.Write(sGraphicDeviceName);
 dt.Write(sOperatingSystem);
 dt.Write(sLanguage);
+dt.Write((int)UnityEngine.Application.internetReachability);
 // True on the first login and false when logging in again after a reconnect.
 dt.Write(bIsFirstLogin);
 dt.Write(sGameId);
