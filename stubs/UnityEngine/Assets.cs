@@ -1,7 +1,8 @@
 // Stand-in for Unity's asset side: Resources (Load/LoadAll/FindObjectsOfTypeAll from
 // <root>/001_GameLogic/Resources), TextAsset, blank placeholders for art and sound (Texture, Texture2D,
-// AudioClip, Material, Shader, Mesh, LightProbes...), light maps, and AssetBundle (compile surface: bundles
-// are not used in Develop mode, none exist here).
+// AudioClip, Material, Shader, Mesh, LightProbes...), light maps, and AssetBundle in a plain form of its own: a
+// bundle file is a zip archive of the text assets it holds, one entry each, named by asset name (and any
+// extension); its main asset is its first entry.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -172,20 +173,37 @@ namespace UnityEngine
 
     public sealed class AssetBundle : Object
     {
-        string m_path;
-        /// <summary>Null when the file is missing (as Unity); no bundle format is read here.</summary>
+        readonly List<Object> m_assets = new List<Object>();
+
+        /// <summary>Reads the bundle file (a zip of its assets); null when the file is missing (as Unity).</summary>
         public static AssetBundle CreateFromFile(string path)
         {
             if (!File.Exists(path)) return null;
-            return new AssetBundle { m_path = path, name = Path.GetFileNameWithoutExtension(path) };
+            AssetBundle bundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(path) };
+            using (System.IO.Compression.ZipArchive zip = System.IO.Compression.ZipFile.OpenRead(path))
+                foreach (System.IO.Compression.ZipArchiveEntry e in zip.Entries)
+                {
+                    if (e.Name.Length == 0) continue;
+                    MemoryStream m = new MemoryStream();
+                    using (Stream s = e.Open()) s.CopyTo(m);
+                    bundle.m_assets.Add(new TextAsset(m.ToArray()) { name = Path.GetFileNameWithoutExtension(e.Name) });
+                }
+            return bundle;
         }
-        public Object mainAsset { get { return null; } }
+        public Object mainAsset { get { return m_assets.Count > 0 ? m_assets[0] : null; } }
         public Object Load(string name, Type type)
         {
-            Debug.LogError("AssetBundle " + m_path + ": bundles hold nothing in the stand-in");
+            foreach (Object o in m_assets)
+                if (o.name == name && type.IsInstanceOfType(o)) return o;
             return null;
         }
-        public Object[] LoadAll(Type type) { return new Object[0]; }
-        public void Unload(bool unloadAllLoadedObjects) { }
+        public Object[] LoadAll(Type type) { return m_assets.FindAll(type.IsInstanceOfType).ToArray(); }
+        /// <summary>The bundle lets go of its assets; with true, the ones it gave out are destroyed too.</summary>
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            if (unloadAllLoadedObjects)
+                foreach (Object o in m_assets) DestroyImmediate(o);
+            m_assets.Clear();
+        }
     }
 }

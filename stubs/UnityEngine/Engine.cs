@@ -53,7 +53,8 @@ namespace UnityEngine
         }
 
         public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
-        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
+        /// <summary>A device that talks to the game server over the local network (here: loopback).</summary>
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static SystemLanguage systemLanguage
         {
             get

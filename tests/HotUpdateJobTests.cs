@@ -1,0 +1,113 @@
+// J1 with a hot update (etc/VersionsType not "Develop") and T2, the error-log capture and upload, from the
+// Player's start against the web host stand-in (stubs/WebHost) serving in this test process on 127.0.0.1:61001,
+// the port that etc/AssetBundleURL and etc/UploadLogHost name.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+public class HotUpdateJobTests
+{
+    static readonly StringWriter s_webLog = new StringWriter();
+    static string s_webFolder;
+
+    static void StartWebHost()
+    {
+        lock (s_webLog)
+        {
+            if (s_webFolder != null) return;
+            s_webFolder = JobHost.NewDataDir();
+            System.Net.HttpListener listener = WebHost.Program.Start(61001, s_webFolder, false, s_webLog);
+            new System.Threading.Thread(() => WebHost.Program.Serve(listener)) { IsBackground = true }.Start();
+        }
+    }
+
+    static string WebLog() { lock (s_webLog) return s_webLog.ToString(); }
+
+    /// <summary>A game root beside the repo whose Resources are the repo's (linked) but for the given etc files.</summary>
+    static string RootWith(Dictionary<string, string> etc)
+    {
+        string res = Path.Combine(UnityEngine.Application.dataPath, "Resources");
+        string root = JobHost.NewDataDir(), copy = Path.Combine(root, "001_GameLogic", "Resources");
+        Directory.CreateDirectory(Path.Combine(copy, "etc"));
+        foreach (string d in Directory.GetDirectories(res))
+            if (Path.GetFileName(d) != "etc") Directory.CreateSymbolicLink(Path.Combine(copy, Path.GetFileName(d)), d);
+        foreach (string f in Directory.GetFiles(Path.Combine(res, "etc")))
+            File.Copy(f, Path.Combine(copy, "etc", Path.GetFileName(f)));
+        foreach (var e in etc) File.WriteAllText(Path.Combine(copy, "etc", e.Key + ".txt"), e.Value);
+        return root;
+    }
+
+    /// <summary>JobHost.Play, with the Player started in the given game root.</summary>
+    static string PlayIn(string root, string dataDir, params string[] commands)
+    {
+        JobHost.StartServer();
+        string script = Path.Combine(dataDir, "script.txt");
+        File.WriteAllLines(script, commands);
+        File.AppendAllText(script, "quit\n");
+        var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" \"" + script + "\"")
+        {
+            RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false, WorkingDirectory = root
+        };
+        psi.Environment["PLAYER_DATA"] = dataDir;
+        using (Process p = Process.Start(psi))
+        {
+            var err = p.StandardError.ReadToEndAsync();
+            string output = p.StandardOutput.ReadToEnd();
+            if (!p.WaitForExit(300000)) p.Kill();
+            return output + err.Result;
+        }
+    }
+
+    // J1, Release: the update screen shows the progress while UpZipName.txt and the archive it names download; the
+    // native 7z stand-in unpacks the bundles and the login screen lists the server of the update's GacServerList
+    // bundle, not the one of the game's own Resources.
+    [Fact]
+    public void ReleaseStartUpdatesThenShowsTheServerListOfTheUpdate()
+    {
+        StartWebHost();
+        string root = RootWith(new Dictionary<string, string> { { "VersionsType", "Release" }, { "GacServerList", "local,127.0.0.1,61000,NotTheUpdate\r\n" } });
+        string data = JobHost.NewDataDir();
+        string screen = PlayIn(root, data, "wait 0.1", "show", "wait 8", "show");
+        int last = screen.LastIndexOf("> show");
+        Assert.Contains("UpDateLoading(Clone)\n  Msg \"", screen.Substring(0, last));
+        Assert.Contains("%\"", screen.Substring(0, last));
+        Assert.Contains("CurrentServer \"当前服：LocalServer\"", screen.Substring(last));
+        Assert.DoesNotContain("UpDateLoading", screen.Substring(last));
+        Assert.True(File.Exists(Path.Combine(data, "AssetBundle", "Cfg.unity3d")));
+        Assert.False(File.Exists(Path.Combine(data, "AssetBundle", File.ReadAllText(Path.Combine(data, "AssetBundle", "UpZipName.txt")).Trim())));
+        Assert.DoesNotContain("[Exception]", screen);
+        Assert.Contains("GET /Android/update_", WebLog());
+    }
+
+    // T2: a GM command without its argument throws; the capture lists it in the client log list (客户端报错) and
+    // writes gac_err_*.info/.comm, which the next start posts to the web host stand-in.
+    [Fact]
+    public void ExceptionIsListedAndUploadedAtTheNextStart()
+    {
+        StartWebHost();
+        string data = JobHost.NewDataDir();
+        List<string> commands = new List<string>();
+        for (int i = 0; i < 135; i++)
+        {
+            commands.Add("key g");
+            commands.Add("wait 0.033");
+        }
+        commands.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui 策划加兵", "wait 0.1", "gui 确定", "wait 0.1",
+                                  "gui Gac", "wait 0.1", "show" });
+        string screen = JobHost.Play(data, commands.ToArray());
+        string list = screen.Substring(screen.IndexOf("gui [Window] 客户端报错"));
+        Assert.Contains(". ", list);
+        Assert.Contains("IndexOutOfRangeException", list);
+        string[] info = Directory.GetFiles(data, "gac_err_*.info");
+        Assert.Single(info);
+        string guid = Path.GetFileNameWithoutExtension(info[0]);
+
+        JobHost.Play(data, "wait 3");
+        Assert.Contains("stored uploads/" + guid + ".info", WebLog());
+        Assert.Contains("stored uploads/" + guid + ".comm", WebLog());
+        Assert.Contains("IndexOutOfRangeException", File.ReadAllText(Path.Combine(s_webFolder, "uploads", guid + ".info")));
+        Assert.Empty(Directory.GetFiles(data, "gac_err_*"));
+    }
+}
