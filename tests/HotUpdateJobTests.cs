@@ -9,7 +9,8 @@ using Xunit;
 
 public class HotUpdateJobTests
 {
-    static readonly StringWriter s_webLog = new StringWriter();
+    static readonly StringWriter s_webText = new StringWriter();
+    static readonly TextWriter s_webLog = TextWriter.Synchronized(s_webText);
     static string s_webFolder;
 
     static void StartWebHost()
@@ -23,7 +24,7 @@ public class HotUpdateJobTests
         }
     }
 
-    static string WebLog() { lock (s_webLog) return s_webLog.ToString(); }
+    static string WebLog() { lock (s_webLog) return s_webText.ToString(); }
 
     /// <summary>A game root beside the repo whose Resources are the repo's (linked) but for the given etc files.</summary>
     static string RootWith(Dictionary<string, string> etc)
