@@ -3,7 +3,6 @@
 // the port that etc/AssetBundleURL and etc/UploadLogHost name.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -26,41 +25,6 @@ public class HotUpdateJobTests
 
     static string WebLog() { lock (s_webLog) return s_webText.ToString(); }
 
-    /// <summary>A game root beside the repo whose Resources are the repo's (linked) but for the given etc files.</summary>
-    static string RootWith(Dictionary<string, string> etc)
-    {
-        string res = Path.Combine(UnityEngine.Application.dataPath, "Resources");
-        string root = JobHost.NewDataDir(), copy = Path.Combine(root, "001_GameLogic", "Resources");
-        Directory.CreateDirectory(Path.Combine(copy, "etc"));
-        foreach (string d in Directory.GetDirectories(res))
-            if (Path.GetFileName(d) != "etc") Directory.CreateSymbolicLink(Path.Combine(copy, Path.GetFileName(d)), d);
-        foreach (string f in Directory.GetFiles(Path.Combine(res, "etc")))
-            File.Copy(f, Path.Combine(copy, "etc", Path.GetFileName(f)));
-        foreach (var e in etc) File.WriteAllText(Path.Combine(copy, "etc", e.Key + ".txt"), e.Value);
-        return root;
-    }
-
-    /// <summary>JobHost.Play, with the Player started in the given game root.</summary>
-    static string PlayIn(string root, string dataDir, params string[] commands)
-    {
-        JobHost.StartServer();
-        string script = Path.Combine(dataDir, "script.txt");
-        File.WriteAllLines(script, commands);
-        File.AppendAllText(script, "quit\n");
-        var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" \"" + script + "\"")
-        {
-            RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false, WorkingDirectory = root
-        };
-        psi.Environment["PLAYER_DATA"] = dataDir;
-        using (Process p = Process.Start(psi))
-        {
-            var err = p.StandardError.ReadToEndAsync();
-            string output = p.StandardOutput.ReadToEnd();
-            if (!p.WaitForExit(300000)) p.Kill();
-            return output + err.Result;
-        }
-    }
-
     // J1, Release: the update screen shows the progress while UpZipName.txt and the archive it names download; the
     // native 7z stand-in unpacks the bundles and the login screen lists the server of the update's GacServerList
     // bundle, not the one of the game's own Resources.
@@ -68,9 +32,9 @@ public class HotUpdateJobTests
     public void ReleaseStartUpdatesThenShowsTheServerListOfTheUpdate()
     {
         StartWebHost();
-        string root = RootWith(new Dictionary<string, string> { { "VersionsType", "Release" }, { "GacServerList", "local,127.0.0.1,61000,NotTheUpdate\r\n" } });
+        string root = JobHost.RootWith(new Dictionary<string, string> { { "VersionsType", "Release" }, { "GacServerList", "local,127.0.0.1,61000,NotTheUpdate\r\n" } });
         string data = JobHost.NewDataDir();
-        string screen = PlayIn(root, data, "wait 0.1", "show", "wait 8", "show");
+        string screen = JobHost.PlayIn(root, data, "wait 0.1", "show", "wait 8", "show");
         int last = screen.LastIndexOf("> show");
         Assert.Contains("UpDateLoading(Clone)\n  Msg \"", screen.Substring(0, last));
         Assert.Contains("%\"", screen.Substring(0, last));
@@ -89,13 +53,8 @@ public class HotUpdateJobTests
     {
         StartWebHost();
         string data = JobHost.NewDataDir();
-        List<string> commands = new List<string>();
-        for (int i = 0; i < 135; i++)
-        {
-            commands.Add("key g");
-            commands.Add("wait 0.033");
-        }
-        commands.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui 策划加兵", "wait 0.1", "gui 确定", "wait 0.1",
+        List<string> commands = JobHost.OpenGMWindow();
+        commands.AddRange(new[] { "gui 策划加兵", "wait 0.1", "gui 确定", "wait 0.1",
                                   "gui Gac", "wait 0.1", "show" });
         string screen = JobHost.Play(data, commands.ToArray());
         string list = screen.Substring(screen.IndexOf("gui [Window] 客户端报错"));

@@ -79,8 +79,29 @@ public static class JobHost
                        "click /LoginUIRoot/ColiderBg/LoginBtn", "wait 8" };
     }
 
+    /// <summary>A game root beside the repo (a build with other settings) whose Resources are the repo's (linked) but
+    /// for the given etc files (name without .txt, text).</summary>
+    public static string RootWith(Dictionary<string, string> etc)
+    {
+        string res = Path.Combine(UnityEngine.Application.dataPath, "Resources");
+        string root = NewDataDir(), copy = Path.Combine(root, "001_GameLogic", "Resources");
+        Directory.CreateDirectory(Path.Combine(copy, "etc"));
+        foreach (string d in Directory.GetDirectories(res))
+            if (Path.GetFileName(d) != "etc") Directory.CreateSymbolicLink(Path.Combine(copy, Path.GetFileName(d)), d);
+        foreach (string f in Directory.GetFiles(Path.Combine(res, "etc")))
+            File.Copy(f, Path.Combine(copy, "etc", Path.GetFileName(f)));
+        foreach (var e in etc) File.WriteAllText(Path.Combine(copy, "etc", e.Key + ".txt"), e.Value);
+        return root;
+    }
+
     /// <summary>Runs the Player with these commands (then quit) in dataDir; returns all it printed.</summary>
     public static string Play(string dataDir, params string[] commands)
+    {
+        return PlayIn(UnityEngine.Application.RootPath, dataDir, commands);
+    }
+
+    /// <summary>Play, with the Player started in the given game root.</summary>
+    public static string PlayIn(string root, string dataDir, params string[] commands)
     {
         StartServer();
         string script = Path.Combine(dataDir, "script.txt");
@@ -89,7 +110,7 @@ public static class JobHost
         var psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" \"" + script + "\"")
         {
             RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
-            WorkingDirectory = UnityEngine.Application.RootPath
+            WorkingDirectory = root
         };
         psi.Environment["PLAYER_DATA"] = dataDir;
         using (Process p = Process.Start(psi))

@@ -17,7 +17,7 @@ namespace GameServer
         public static void Dispatch(Session s, string name, object[] a)
         {
             MethodInfo m = typeof(Handlers).GetMethod(name, BindingFlags.Public | BindingFlags.Static);
-            if (m == null || name == "Dispatch")
+            if (m == null || name == "Dispatch" || (s.ConnectionTestsOnly && !name.StartsWith("TestRpcToGas")))
                 return;
             // Everything past login needs a logged-in account, but the connection tests.
             if (s.User == null && name != "LoginGame" && name != "SDKMILoginGame" && name != "ForceLogin" && !name.StartsWith("TestRpcToGas"))

@@ -1,7 +1,8 @@
 // Stand-in for the game server: a console program listening on 127.0.0.1 (port 61000, as
 // Resources/etc/GacServerList names it; the first argument overrides it). The optional second argument
 // is a data folder where the accounts are kept (accounts.json) across runs; without it they live in
-// memory only. New accounts start from stubs/GameServer/player.json.
+// memory only. New accounts start from stubs/GameServer/player.json. With --connection-tests it is the
+// connection-test server that SCR_TestConnStress talks to (127.0.0.1:52520): it answers the test messages only.
 using System;
 using System.IO;
 using System.Net;
@@ -14,16 +15,18 @@ namespace GameServer
     {
         public static int Main(string[] args)
         {
+            bool bConnectionTests = Array.IndexOf(args, "--connection-tests") >= 0;
+            args = Array.FindAll(args, a => a != "--connection-tests");
             int port = args.Length > 0 ? int.Parse(args[0]) : 61000;
             string dataFolder = args.Length > 1 ? args[1] : null;
             TcpListener listener = Start(port, dataFolder);
             Console.WriteLine("game server stand-in listening on 127.0.0.1:" + port);
-            Serve(listener);
+            Serve(listener, bConnectionTests);
             return 0;
         }
 
-        /// <summary>Accepts clients until the listener is stopped; one thread per connection.</summary>
-        public static void Serve(TcpListener listener)
+        /// <summary>Accepts clients until the listener is stopped; one thread per connection. bConnectionTests: answer the test messages only.</summary>
+        public static void Serve(TcpListener listener, bool bConnectionTests = false)
         {
             while (true)
             {
@@ -36,7 +39,7 @@ namespace GameServer
                 {
                     return;
                 }
-                Session s = new Session(client);
+                Session s = new Session(client) { ConnectionTestsOnly = bConnectionTests };
                 new Thread(s.Run) { IsBackground = true }.Start();
             }
         }

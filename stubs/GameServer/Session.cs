@@ -23,6 +23,8 @@ namespace GameServer
         public string User;
         /// <summary>A login waiting for ForceLogin because the account is connected elsewhere.</summary>
         public string PendingUser;
+        /// <summary>A connection of the connection-test server: only the test messages are answered.</summary>
+        public bool ConnectionTestsOnly;
 
         public Session(TcpClient client)
         {
