@@ -22,7 +22,10 @@ public class SCR_InspectAniKeyXml : MonoBehaviour
 
 	void Start ()
 	{
-
+		if (_bisOpenInspectAniKeyXml) {
+			InspectAniKeyXml();
+			InspectAniKeyCfg();
+		}
 	}
 
 	/// <summary>

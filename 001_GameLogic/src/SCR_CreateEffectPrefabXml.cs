@@ -10,6 +10,7 @@ public class SCR_CreateEffectPrefabXml : MonoBehaviour {
 	void Awake() {
 		// LoadFxPrefabs reads this static, so it throws until some instance has run Awake.
 		ms_instance = this;
+		LoadFxPrefabs();
 	}
 
 	private static bool ms_bInitialized = false;
