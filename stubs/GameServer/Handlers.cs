@@ -624,6 +624,7 @@ namespace GameServer
                 int plays;
                 s.Player.ActivityPlays.TryGetValue(mode, out plays);
                 s.Player.ActivityPlays[mode] = plays + 1;
+                Store.Save();
             }
             s.Send("ReturnEnterLevelScene", level, s.Player.AwardRecordId);
         }
@@ -697,15 +698,42 @@ namespace GameServer
             s.Send("ReturnChapterAwardEnd", first);
         }
 
+        /// <summary>
+        /// A timed-kill level played out: the win panel's money (UserLevelExpCfg 奖励金钱) and the level's exp, and the
+        /// more kills the more equipment (BaseItemCfg type 2): one piece for each 10 kills, listed before the end.
+        /// </summary>
         public static void ThreeMinutesAward(Session s, object[] a)
         {
-            s.Send("ReturnFbAwardEnd", true, (string)a[1], "");
+            Player p = s.Player;
+            string level = (string)a[1];
+            p.Gold += Tables.Int(Tables.Find("user/UserLevelExpCfg", "等级", p.Level.ToString()), "奖励金钱", 0);
+            AddPlayerExp(p, Tables.Int(Tables.Find("Scene/BattlefieldSceneCfg", "关卡ID", level), "本关奖励EXP", 0));
+            List<string> equips = Tables.Rows("Item/BaseItemCfg").Where(r => r["物品类型"] == "2").Select(r => r["物品名"]).ToList();
+            List<string> won = new List<string>();
+            for (int i = 0; i < Math.Max(0, (int)a[0]) / 10 && equips.Count > 0; i++)
+            {
+                won.Add(equips[ms_random.Next(equips.Count)]);
+                GiveItem(s, won[won.Count - 1], 2, 1);
+            }
+            Store.Save();
+            s.Send("RetPlayerLevel", p.Level, p.Exp);
+            s.Send("RetAddIntegral", Gold, p.Gold);
+            s.Send("RetThreeMinExtraAward", string.Join(",", won));
+            s.Send("ReturnFbAwardBegin", level);
+            s.Send("ReturnFbAwardEnd", true, level, "");
         }
 
+        /// <summary>
+        /// A gold hill taken: the gold the client counted from its hits, at most what the hill holds (its BuildingCfg
+        /// HP, "金山" and the level's last digit, times BattleValueCfg 金币比率).
+        /// </summary>
         public static void FightGoldHillAward(Session s, object[] a)
         {
             Player p = s.Player;
-            int gold = Math.Max(0, (int)a[1]);
+            string level = (string)a[2];
+            float hill = Tables.Int(Tables.Find("Building/BuildingCfg", "Name", "金山" + level.Substring(level.Length - 1)), "HP", 0)
+                * Float(Tables.Find("Scene/BattleValueCfg", "Name", "金币比率"), "Value", 1);
+            int gold = Math.Max(0, Math.Min((int)a[0], (int)hill));
             p.Gold += gold;
             Store.Save();
             s.Send("RetAddIntegral", Gold, p.Gold);
@@ -1163,14 +1191,18 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The opponent: the placed player nearest in score (his heroes as name/level), else a robot of
-        /// PVPRobotSoldierRuleCfg at the player's level and score. Own name, level and score go with it.
+        /// The opponent: the placed player nearest in score other than the current opponent where there is
+        /// one (his heroes as name/level), else a robot of PVPRobotSoldierRuleCfg at the player's level and
+        /// score. Own name, level and score go with it.
         /// </summary>
         public static void CheckPVPEnemy(Session s, object[] a)
         {
             Player p = s.Player;
-            KeyValuePair<string, Player> enemy = PVPGroup(Math.Max(1, p.PVPLevel)).Where(m => m.Key != s.User)
-                .OrderBy(m => Math.Abs(m.Value.PVPScore - p.PVPScore)).FirstOrDefault();
+            List<KeyValuePair<string, Player>> others = PVPGroup(Math.Max(1, p.PVPLevel)).Where(m => m.Key != s.User)
+                .OrderBy(m => Math.Abs(m.Value.PVPScore - p.PVPScore)).ToList();
+            KeyValuePair<string, Player> enemy = others.FirstOrDefault(m => m.Key != p.PVPEnemy);
+            if (enemy.Value == null)
+                enemy = others.FirstOrDefault();
             const int population = 0; // 0: the enemy keeps the pvp field's own population limit
             if (enemy.Value != null)
             {
@@ -1427,17 +1459,17 @@ namespace GameServer
         // ---- ball game (落球) ----
 
         /// <summary>
-        /// A coin comes back each 落球金币回复时间 seconds (ActivitiesValueCfg) after the last drop, up to 5. The
-        /// board's eight prizes are drawn again when all are won: 金币 (100 a player level), 钻石 (10) and
-        /// consumables and materials of the bag tables (1 each), shuffled.
+        /// Each coin is a drop. A coin comes back each 落球金币回复时间 seconds (ActivitiesValueCfg) while there are fewer
+        /// than 5; the time the next one started is sent only when none is left, as the client waits on it before a
+        /// drop. The board's eight prizes are drawn again when all are won and at each RefreshTimeCfg BallAward1 time
+        /// (the reset the board shows): 金币 (100 a player level), 钻石 (10) and consumables and materials of the bag
+        /// tables (1 each), shuffled.
         /// </summary>
         public static void GetBallGameData(Session s, object[] a)
         {
             Player p = s.Player;
-            int cd = Math.Max(1, (int)Float(Tables.Find("Activities/ActivitiesValueCfg", "Name", "落球金币回复时间"), "Value", 600));
-            if (p.BallGold < 5 && Now() - p.BallGoldTime >= cd)
-                p.BallGold = (int)Math.Min(5, p.BallGold + (Now() - p.BallGoldTime) / cd);
-            if (p.BallAwards.TrueForAll(x => x == ""))
+            RestoreBallGold(p);
+            if (p.BallAwards.TrueForAll(x => x == "") || p.BallDrawTime < LastBallReset())
             {
                 List<KeyValuePair<string, int>> prizes = new List<KeyValuePair<string, int>>
                 {
@@ -1450,18 +1482,23 @@ namespace GameServer
                 p.BallAwards = prizes.Select(x => x.Key).ToList();
                 p.BallAwardNums = prizes.Select(x => x.Value).ToList();
                 while (p.BallAwards.Count < 8) { p.BallAwards.Add(""); p.BallAwardNums.Add(0); }
+                p.BallDrawTime = Now();
             }
             Store.Save();
-            List<object> args = new List<object> { p.BallGold, p.BallGold == 5 ? 0 : (int)p.BallGoldTime, 0 };
+            List<object> args = new List<object> { p.BallGold, p.BallGold == 0 ? (int)p.BallGoldTime : 0, 0 };
             args.AddRange(p.BallAwards);
             s.Send("SetBallGameData", args.ToArray());
         }
 
-        /// <summary>A drop (a coin) into prize slot a[0] (1-based) wins that prize; the slot is emptied.</summary>
+        /// <summary>
+        /// A drop (a coin) into prize slot a[0] (1-based) wins that prize; the slot is emptied. Refused only for no coin
+        /// or a slot without a prize, which the client's board and timer do not let happen.
+        /// </summary>
         public static void BallGameAward(Session s, object[] a)
         {
             Player p = s.Player;
             int slot = (int)a[0] - 1;
+            RestoreBallGold(p);
             if (p.BallGold <= 0 || slot < 0 || slot >= p.BallAwards.Count || p.BallAwards[slot] == "")
             {
                 s.Send("ReturnBallGameAward", false, "", "", 0);
@@ -1470,12 +1507,39 @@ namespace GameServer
             string name = p.BallAwards[slot];
             int num = p.BallAwardNums[slot];
             p.BallAwards[slot] = "";
-            p.BallGold--;
-            p.BallGoldTime = Now();
+            if (p.BallGold-- == 5)
+                p.BallGoldTime = Now();
             Dictionary<string, string> item = Tables.Find("Item/BaseItemCfg", "物品名", name);
             GiveItem(s, name, Tables.Int(item, "物品类型", 0), num);
             Store.Save();
             s.Send("ReturnBallGameAward", true, item == null ? "" : item["物品类型"], name, num);
+        }
+
+        /// <summary>The coins that came back since the last count; the next one's time starts where the last one's ended.</summary>
+        static void RestoreBallGold(Player p)
+        {
+            int cd = Math.Max(1, (int)Float(Tables.Find("Activities/ActivitiesValueCfg", "Name", "落球金币回复时间"), "Value", 600));
+            long back = Math.Min(5 - p.BallGold, (Now() - p.BallGoldTime) / cd);
+            if (back <= 0)
+                return;
+            p.BallGold += (int)back;
+            p.BallGoldTime += back * cd;
+        }
+
+        /// <summary>The latest of the board's reset times (RefreshTimeCfg BallAward1, "[05:00:00],") that has passed, in unix seconds.</summary>
+        static long LastBallReset()
+        {
+            DateTime now = DateTime.Now, last = DateTime.MinValue;
+            string times = Tables.Find("refresh/RefreshTime", "RefreshName", "BallAward1")?["RefreshTime"] ?? "";
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(times, @"\d\d:\d\d:\d\d"))
+            {
+                DateTime t = now.Date + TimeSpan.Parse(m.Value);
+                if (t > now)
+                    t = t.AddDays(-1);
+                if (t > last)
+                    last = t;
+            }
+            return last == DateTime.MinValue ? 0 : new DateTimeOffset(last).ToUnixTimeSeconds();
         }
 
         static float Float(Dictionary<string, string> row, string column, float fallback)
@@ -1524,7 +1588,7 @@ namespace GameServer
             return DateTime.Now.ToString("yyyy-MM-dd");
         }
 
-        /// <summary>Daily tasks and the buy counts start again each day.</summary>
+        /// <summary>Daily tasks, the buy counts and the activity plays start again each day.</summary>
         static void NewDay(Player p)
         {
             if (p.Day == Today())
@@ -1538,6 +1602,8 @@ namespace GameServer
             p.TaskProgress.Clear();
             p.TasksReceived.Clear();
             p.TaskAwardsReceived.Clear();
+            p.ActivityPlays.Clear();
+            Store.Save();
         }
     }
 }

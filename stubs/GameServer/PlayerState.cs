@@ -98,10 +98,11 @@ namespace GameServer
         public Dictionary<string, int> TaskProgress = new Dictionary<string, int>();
         public List<string> TasksReceived = new List<string>();
         public List<int> TaskAwardsReceived = new List<int>();
-        /// <summary>The ball game: coins (drops) left, the time (unix s) of the last drop, the eight prize slots
-        /// ("" once won) and their counts.</summary>
+        /// <summary>The ball game: coins (drops) left, the time (unix s) the next coin started coming back, the time
+        /// the board was drawn, the eight prize slots ("" once won) and their counts.</summary>
         public int BallGold = 5;
         public long BallGoldTime;
+        public long BallDrawTime;
         public List<string> BallAwards = new List<string>();
         public List<int> BallAwardNums = new List<int>();
 
