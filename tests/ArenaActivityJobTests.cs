@@ -1,0 +1,81 @@
+// The battles and drops of the PVP ladder, the activities and the ball game (J25, J27, J28): each run from the
+// program's start (the Player in a child process) against the server stand-in, from the main city, as a user would.
+using System;
+using System.Collections.Generic;
+using GameServer;
+using Xunit;
+
+public class ArenaActivityJobTests
+{
+    const string City = "/UIRoot/mainline/mainlineScene";
+
+    static string Play(string user, params string[] commands)
+    {
+        List<string> all = new List<string>(JobHost.Login(user));
+        all.AddRange(commands);
+        return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
+    }
+
+    static string NewUser(string job)
+    {
+        return job + Guid.NewGuid().ToString("N").Substring(0, 10);
+    }
+
+    static Player Account(string user)
+    {
+        lock (Store.Lock)
+            return Store.Accounts[user].Player;
+    }
+
+    // J25: a new player's first placement match (pvp1) is fought out by both sides' soldier trees; the result window
+    // shows the score won (PVPValue 胜利积分 20) and the server counts the match and the score.
+    [Fact]
+    public void PlacementFightEndsWithItsScore()
+    {
+        string user = NewUser("pvpf");
+        string[] shows = Play(user, "click " + City + "/Menu/PVPBtn", "wait 2", "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5",
+            "click " + City + "/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 0.5", "click " + City + "/SelectHero(Clone)/FightBtn",
+            "wait 45", "show").Split("> show");
+        Assert.DoesNotContain("Exception", shows[0]);
+        Assert.Contains("GameOverWin(Clone)", shows[1]);
+        Assert.Contains("ScoreChangeValue \"+20\"", shows[1]);
+        Assert.Equal(1, Account(user).PVPGuideNum);
+        Assert.Equal(20, Account(user).PVPScore);
+    }
+
+    // J27: the timed-kill level (threeMinutes1, ActivitiesValueCfg 10 s) ends as a win when its time runs out; the
+    // server pays the win panel's money (UserLevelExpCfg level 1: 100) and counts the day's play.
+    [Fact]
+    public void TimedKillBattlePlaysToItsAward()
+    {
+        string user = NewUser("actk");
+        int gold = Store.Template.Gold;
+        string[] shows = Play(user, "click " + City + "/Activities/threeMinutes", "wait 1", "click " + City + "/ActiviesPanel(Clone)/Levels/Level1",
+            "wait 1", "click " + City + "/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 0.5", "click " + City + "/SelectHero(Clone)/FightBtn",
+            "wait 25", "show").Split("> show");
+        Assert.DoesNotContain("Exception", shows[0]);
+        Assert.Matches("AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", shows[1]);
+        Assert.Equal(gold + 100, Account(user).Gold);
+        Assert.Equal(1, Account(user).ActivityPlays["threeMinutes"]);
+    }
+
+    // J28: each of the five coins is a drop that wins a prize; with none left the board shows the coin countdown and
+    // a sixth drop waits for it (no ball, no prize).
+    [Fact]
+    public void BallDropsUntilTheCoinsRunOut()
+    {
+        string user = NewUser("ball");
+        List<string> commands = new List<string> { "click " + City + "/Activities/BallGame", "wait 1" };
+        for (int i = 0; i < 5; i++)
+            commands.AddRange(new[] { "click " + City + "/BallGameBg(Clone)/StartBtn", "wait 5", "click /UIRoot/BallGameAward(Clone)/OkBtn", "wait 1" });
+        commands.AddRange(new[] { "show", "click " + City + "/BallGameBg(Clone)/StartBtn", "wait 5", "show" });
+        string[] shows = Play(user, commands.ToArray()).Split("> show");
+        Assert.DoesNotContain("Exception", shows[0]);
+        Assert.DoesNotContain("no active object", shows[0]);
+        Assert.Contains("GoldTime \"金币", shows[1]);
+        Assert.DoesNotContain("Gold0", shows[1]);
+        Assert.Equal(3, shows[1].Split("HoleAward(Clone)").Length - 1);
+        Assert.DoesNotContain("BallGameAward(Clone)", shows[2]);
+        Assert.Equal(0, Account(user).BallGold);
+    }
+}
