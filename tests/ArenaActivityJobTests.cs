@@ -49,13 +49,12 @@ public class ArenaActivityJobTests
     public void TimedKillBattlePlaysToItsAward()
     {
         string user = NewUser("actk");
-        int gold = Store.Template.Gold;
         string[] shows = Play(user, "click " + City + "/Activities/threeMinutes", "wait 1", "click " + City + "/ActiviesPanel(Clone)/Levels/Level1",
             "wait 1", "click " + City + "/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 0.5", "click " + City + "/SelectHero(Clone)/FightBtn",
             "wait 25", "show").Split("> show");
         Assert.DoesNotContain("Exception", shows[0]);
         Assert.Matches("AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", shows[1]);
-        Assert.Equal(gold + 100, Account(user).Gold);
+        Assert.Equal(Store.Template.Gold + 100, Account(user).Gold);
         Assert.Equal(1, Account(user).ActivityPlays["threeMinutes"]);
     }
 
