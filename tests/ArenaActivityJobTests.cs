@@ -34,6 +34,7 @@ public class ArenaActivityJobTests
     {
         string user = NewUser("pvpf");
         string[] shows = Play(user, "click " + City + "/Menu/PVPBtn", "wait 2", "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5",
+            "click " + City + "/SelectCounsellor(Clone)/Bg/Counsellor(Clone)/Photo", "wait 0.2", "click " + City + "/SelectCounsellor(Clone)/OKBtn", "wait 1",
             "click " + City + "/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 0.5", "click " + City + "/SelectHero(Clone)/FightBtn",
             "wait 45", "show").Split("> show");
         Assert.DoesNotContain("Exception", shows[0]);

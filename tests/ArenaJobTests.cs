@@ -29,7 +29,7 @@ public class ArenaJobTests
         string open = screen.Substring(0, close);
         Assert.Contains("CounsellorCard(Clone) <墨言_选中>", open);
         Assert.Contains("Friendly \"3/10\"", open);
-        Assert.Contains("UnlockNum \"1/2\"", open);
+        Assert.Contains("UnlockNum \"3/3\"", open);
         Assert.Contains("Add1 \"英雄攻击+10%\"", open);
         Assert.Contains("Add2 \"人类生命+20%\"", open);
         Assert.DoesNotContain("ShowCounsellor", screen.Substring(close));

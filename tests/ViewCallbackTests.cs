@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GameServer;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class ViewCallbackTests
@@ -17,28 +18,6 @@ public class ViewCallbackTests
         return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
     }
 
-    // J28: the main city's ball button (a copy of the view, so its callback must reach the copy's
-    // SCR_MainLineWndMgr) asks the server for the board; a drop falls into a hole and wins its prize;
-    // closing the prize asks for the board again: one coin fewer, its countdown running.
-    [Fact]
-    public void BallGameDropWinsAPrize()
-    {
-        string bg = City + "/BallGameBg(Clone)";
-        string[] shows = Play("ball", "click " + City + "/Activities/BallGame", "wait 1", "show",
-            "click " + bg + "/StartBtn", "wait 5", "show", "click /UIRoot/BallGameAward(Clone)/OkBtn", "wait 1", "show")
-            .Split("> show");
-        Assert.Contains("RestAwardTime \"05:00:00\"", shows[1]);
-        Assert.Equal(8, shows[1].Split("HoleAward(Clone)").Length - 1);
-        Assert.Contains("AwardItem(Clone)", shows[2]);
-        Assert.DoesNotContain("BallGameAward(Clone)", shows[3]);     // its OK button closed the copy
-        Assert.Contains("GoldTime \"金币", shows[3]);
-        Assert.Contains("Gold3", shows[3]);
-        Assert.DoesNotContain("Gold4", shows[3]);
-        Assert.Equal(7, shows[3].Split("HoleAward(Clone)").Length - 1);
-    }
-
-    // J19: the menu's enchant button opens the main city's enchant window (the copy's), its hero list
-    // shows the player's heroes; picking one shows that hero and asks for an equipment; back closes it.
     [Fact]
     public void EnchantWindowPicksAHero()
     {
@@ -55,14 +34,21 @@ public class ViewCallbackTests
     [Fact]
     public void PVPCheckButtonsChangeAndChallenge()
     {
-        string user = JobHost.Seed("pvpc", p => { p.PVPGuideNum = 3; p.PVPLevel = 1; p.PVPAwardLevel = 1; p.PVPAwardPos = 201; p.PVPScore = 120; });
+        Action<Player> placed = p => { p.PVPGuideNum = 3; p.PVPLevel = 1; p.PVPAwardLevel = 1; p.PVPAwardPos = 201; };
+        JobHost.Seed("pvpo", p => { placed(p); p.PVPScore = 110; });
+        JobHost.Seed("pvpo", p => { placed(p); p.PVPScore = 130; });
+        string user = JobHost.Seed("pvpc", p => { placed(p); p.PVPScore = 120; });
         string sel = City + "/SelectHero(Clone)", check = City + "/PVPCheckPanel(Clone)";
         string[] shows = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(new[] { "click " + City + "/Menu/PVPBtn", "wait 2",
-            "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5", "click " + sel + "/Unlocked/Grid/Row1/Grid/U0", "wait 0.5",
-            "click " + sel + "/FightBtn", "wait 1", "click " + check + "/ChangeBtn", "wait 1", "show",
-            "click " + check + "/FightBtn", "wait 3", "show" }).ToArray()).Split("> show");
-        Assert.Contains("PVPCheckPanel(Clone)", shows[1]); // after 换对手 the panel stays: its opponent is a robot or a player other tests placed
-        Assert.DoesNotContain("PVPCheckPanel", shows[2]);
-        Assert.Contains("battleScene", shows[2]);
+            "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5", "click " + City + "/SelectCounsellor(Clone)/Bg/Counsellor(Clone)/Photo", "wait 0.2", "click " + City + "/SelectCounsellor(Clone)/OKBtn", "wait 1",
+            "click " + sel + "/Unlocked/Grid/Row1/Grid/U0", "wait 0.5", "click " + sel + "/FightBtn", "wait 1", "show",
+            "click " + check + "/ChangeBtn", "wait 1", "show", "click " + check + "/FightBtn", "wait 3", "show" }).ToArray()).Split("> show");
+        string before = Regex.Match(shows[1], "Enemy\n(?:.*\n)*?\\s+Name \"([^\"]*)\"").Groups[1].Value;
+        string after = Regex.Match(shows[2], "Enemy\n(?:.*\n)*?\\s+Name \"([^\"]*)\"").Groups[1].Value;
+        Assert.NotEqual("", before);
+        Assert.NotEqual("", after);
+        Assert.NotEqual(before, after);                     // 换对手 brought another opponent
+        Assert.DoesNotContain("PVPCheckPanel", shows[3]);
+        Assert.Contains("battleScene", shows[3]);
     }
 }

@@ -129,26 +129,18 @@ public class SCR_PVPMgr : MonoBehaviour
 
         GameLogic.Scene.CSSceneMgr.ShowMainCity(true);
 
-        // With three counsellors to draw from, one is picked first; its OK button then opens the team select.
-        if (GameLogic.Item.Counsellor.CSCounsellor.OwneredCounsellorList.Count >= 3)
+        // A counsellor is picked first (SCR_SelectCounsellorMgr destroys its window once picked, so each entry builds
+        // one); its OK button then opens the team select.
+        if (_scrPVPBtn._SelectCounsellorMgr == null)
         {
-            if (_scrPVPBtn._SelectCounsellorMgr == null)
-            {
-                GameObject goSelect = GameLogic.Common.CSPrefabMgr.CreateGameObject("SelectCounsellor");
-                goSelect.transform.parent = SCR_MainLineRoot.f_instance.f_transfrom;
-                goSelect.transform.localPosition = Vector3.zero;
-                goSelect.transform.localScale = Vector3.one;
-                _scrPVPBtn._SelectCounsellorMgr = goSelect.GetComponent<SCR_SelectCounsellorMgr>();
-                _scrPVPBtn._SelectCounsellorMgr._scrPVPBtn = _scrPVPBtn;
-            }
-            _scrPVPBtn._SelectCounsellorMgr.CreateSelectCounsellor();
+            GameObject goSelect = GameLogic.Common.CSPrefabMgr.CreateGameObject("SelectCounsellor");
+            goSelect.transform.parent = SCR_MainLineRoot.f_instance.f_transfrom;
+            goSelect.transform.localPosition = Vector3.zero;
+            goSelect.transform.localScale = Vector3.one;
+            _scrPVPBtn._SelectCounsellorMgr = goSelect.GetComponent<SCR_SelectCounsellorMgr>();
+            _scrPVPBtn._SelectCounsellorMgr._scrPVPBtn = _scrPVPBtn;
         }
-        else
-        {
-            _scrPVPBtn.CreatePVPSelectHero();
-
-            _scrPVPBtn._PVPPanelBg.SetActive(false);
-        }
+        _scrPVPBtn._SelectCounsellorMgr.CreateSelectCounsellor();
 
         //新手引导
         if (SCR_GuideMgr.m_sCurGuide == "进入PVP")
