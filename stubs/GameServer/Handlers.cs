@@ -137,6 +137,9 @@ namespace GameServer
                     s.Send("InitHeroEquipInlayMsgBegin", h.Name, e.Key, e.Value);
             s.Send("InitHeroEquipInlayMsgEnd", "");
             foreach (Hero h in p.Heroes)
+                foreach (KeyValuePair<string, int> e in h.Enchants)
+                    s.Send("InitHeroEquipEnchantMsg", h.Name, e.Key, e.Value, 0);
+            foreach (Hero h in p.Heroes)
             {
                 SendHeroRunes(s, h, "InitHeroRuneInlayMsgBegin", "InitHeroRuneInlayMsg");
                 s.Send("InitHeroRuneInlayMsgEnd", h.Name);

@@ -21,6 +21,8 @@ namespace GameServer
         public Dictionary<int, string> Equips = new Dictionary<int, string>();
         /// <summary>Inlaid runes by part (1..4).</summary>
         public Dictionary<int, string> Runes = new Dictionary<int, string>();
+        /// <summary>Enchant level by equipment name.</summary>
+        public Dictionary<string, int> Enchants = new Dictionary<string, int>();
     }
 
     public class BagItem
