@@ -414,10 +414,12 @@ namespace GameServer
             Player p = s.Player;
             string name = (string)a[0];
             Hero h = p.FindHero((string)a[1]);
-            if (h == null || p.ItemCount(name) < 1)
+            // only items whose ItemPropertyCfg rows are of the type 经验 give exp, as the client reads them
+            List<Dictionary<string, string>> exp = Tables.Rows("Item/ItemPropertyCfg").Where(r => r["物品名"] == name && r["物品类型"] == "经验").ToList();
+            if (h == null || p.ItemCount(name) < 1 || exp.Count == 0)
                 return;
             int preLevel = h.Level, preExp = h.Exp;
-            int add = Tables.Int(Tables.Find("Item/ItemPropertyCfg", "物品名", name), "物品数据", 0);
+            int add = exp.Sum(r => Tables.Int(r, "物品数据", 0));
             AddHeroExp(p, h, add);
             ChangeItem(s, name, 0, -1);
             Store.Save();

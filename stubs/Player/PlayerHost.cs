@@ -1,6 +1,6 @@
 // Stand-in for the Unity player's part: opens the boot scene `mainScene` (one GameObject "InitGame" carrying
 // the game's SCR_InitGame and its GM button SCR_DebugToolButton), runs frames at a fixed step, and carries out the Player commands:
-// wait <seconds>, click <path>, type <path> <text>, gui <caption> (\n for a line break), key <name>, show, quit.
+// wait <seconds>, click <path> [n], type <path> <text>, gui <caption> (\n for a line break), key <name>, show, quit.
 // NGUI is reached by name (UICamera.Click, UIInput.value, UILabel.text, UISprite.spriteName).
 using System;
 using System.Reflection;
@@ -48,7 +48,11 @@ public static class PlayerHost
                 return "";
             case "click":
                 {
-                    GameObject go = GameObject.Find(Unquote(arg));
+                    // click <path> <n>: the n-th (from 1) active one of the same-named siblings the path ends in
+                    int n = 1, last = arg.LastIndexOf(' ');
+                    if (last > 0 && int.TryParse(arg.Substring(last + 1), out n)) arg = arg.Substring(0, last).Trim();
+                    else n = 1;
+                    GameObject go = NthSibling(Unquote(arg), n);
                     if (go == null) return "no active object " + arg + "\n";
                     MethodInfo click = TypeMethod("UICamera", "Click");
                     if (click != null) click.Invoke(null, new object[] { go });
@@ -89,6 +93,15 @@ public static class PlayerHost
             default:
                 return "unknown command: " + line + "\n";
         }
+    }
+
+    static GameObject NthSibling(string path, int n)
+    {
+        GameObject first = GameObject.Find(path);
+        if (first == null || n == 1 || first.transform.parent == null) return n == 1 ? first : null;
+        foreach (Transform t in first.transform.parent)
+            if (t.name == first.name && t.gameObject.activeSelf && --n == 0) return t.gameObject;
+        return null;
     }
 
     static string Unquote(string s) { return s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"' ? s.Substring(1, s.Length - 2) : s; }

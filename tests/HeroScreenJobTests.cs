@@ -1,0 +1,134 @@
+// The hero screens of issue 17 (jobs.md J13, J14, J18, J19, J21) from the program's start: log in, open the
+// screen, tap its buttons, and check the screen the Player prints and the server stand-in's state.
+using System;
+using System.Linq;
+using GameServer;
+using Xunit;
+
+public class HeroScreenJobTests
+{
+    const string City = "/UIRoot/mainline/mainlineScene";
+    const string HeroBtn = "click " + City + "/Menu/HeroBtn";
+    const string ListItem = "/UIRoot/HeroListWnd(Clone)/ScrollView/Grid/Content/HeroListItem(Clone)";
+    const string Main = "/UIRoot/HeroMainWnd(Clone)";
+
+    /// <summary>A new account (password "secret") from the starting player, changed; returns its user name.</summary>
+    static string Seed(string prefix, Action<Player> change)
+    {
+        JobHost.StartServer();
+        string user = prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
+        lock (Store.Lock)
+        {
+            Player p = Store.Template.Copy();
+            change(p);
+            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
+            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
+        }
+        return user;
+    }
+
+    /// <summary>Runs the Player; returns all it printed, then the screens (one per show) in shows.</summary>
+    static string Play(string user, out string[] shows, params string[] commands)
+    {
+        string output = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(commands).ToArray());
+        shows = output.Split("> show").Skip(1).ToArray();
+        return output;
+    }
+
+    // J13: tapping a hero without enough soul stones opens the stone's "where to get" window: the stone, the count
+    // held and needed, and the level that drops it (still locked); its back button closes it.
+    [Fact]
+    public void J13_WhereToGetSoulStones()
+    {
+        string user = Seed("stone", p => { });
+        string way = "/UIRoot/HeroListWnd(Clone)/HeroStoneWay(Clone)";
+        string output = Play(user, out string[] shows, HeroBtn, "wait 2", "click \"" + ListItem + "/UnSummon\"", "wait 2", "show",
+            "click \"" + way + "/BackBtn\"", "wait 1", "show");
+
+        Assert.DoesNotContain("Exception", output);
+        Assert.Contains("Name \"弓箭手灵魂石\"", shows[0]);
+        Assert.Contains("Num \"(0/10)\"", shows[0]);
+        Assert.Contains("FbName \"64强赛\"", shows[0]);
+        Assert.Contains("ChapControl \"未解锁\"", shows[0]);
+        Assert.DoesNotContain("HeroStoneWay", shows[1]);
+    }
+
+    // J14: the hero window's detail button opens the detail window (properties and radar); tapping the 3-D model
+    // plays its click animations; the detail window closes and opens again.
+    [Fact]
+    public void J14_HeroDetail()
+    {
+        string user = Seed("detail", p => { });
+        string output = Play(user, out string[] shows, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
+            "click \"" + Main + "/DetailBtn\"", "wait 1", "show", "click \"" + Main + "/HeroDetailWnd/CloseBtn\"", "wait 1", "show",
+            "click \"" + Main + "/HeroImg\"", "wait 4", "click \"" + Main + "/DetailBtn\"", "wait 1", "show");
+
+        Assert.DoesNotContain("Exception", output);
+        string wnd = shows[0].Substring(shows[0].IndexOf("HeroDetailWnd"));
+        Assert.Contains("Name \"剑士\"", wnd);
+        Assert.Contains("HP \"200.0\"", wnd);
+        Assert.Contains("AttackWay \"近战\"", wnd);
+        Assert.Contains("Block", wnd);
+        Assert.DoesNotContain("HeroDetailWnd", shows[1]);
+        Assert.Contains("HeroDetailWnd", shows[2]);
+    }
+
+    // J18: crafting 铁剑 lacks 铁块: its "where to get" lists the level that drops it; tapping the level leaves the
+    // hero screens for the select-level screen with that level marked and the item wanted shown.
+    [Fact]
+    public void J18_WhereToGetJumpsToLevel()
+    {
+        string user = Seed("way", p => { });
+        string complex = "/UIRoot/EquipWnd(Clone)/ComplexWnd(Clone)";
+        string output = Play(user, out string[] shows, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
+            "click \"" + Main + "/Equips/Equip1\"", "wait 1", "click \"/UIRoot/EquipWnd(Clone)/Chip/ObtainBtn\"", "wait 2",
+            "click \"" + complex + "/ComplexMidWnd(Clone)/Chips/ComplexItem(Clone)\"", "wait 2", "show",
+            "click \"" + complex + "/ComplexWayWnd(Clone)/Ways/ComplexWayItem(Clone)\"", "wait 6", "show");
+
+        Assert.DoesNotContain("Exception", output);
+        string way = shows[0].Substring(shows[0].IndexOf("ComplexWayWnd"));
+        Assert.Contains("Name \"铁块\"", way);
+        Assert.Contains("FbName \"海选赛\"", way);
+        Assert.Contains("ChapControl \"\"", way);
+        Assert.DoesNotContain("HeroMainWnd", shows[1]);
+        string level = shows[1].Substring(shows[1].IndexOf("1_1"));
+        Assert.Contains("SkipGuideMark(Clone)", level.Substring(0, level.IndexOf("1_2")));
+        Assert.Contains("CountLabel \"0/3\"", shows[1]);
+    }
+
+    // J19: the enchant levels the server sends at login show as stars on each equipped piece of the chosen hero.
+    [Fact]
+    public void J19_EnchantStarsShown()
+    {
+        string user = Seed("enchant", p =>
+        {
+            p.Heroes[0].Equips[1] = "铁剑"; p.Heroes[0].Equips[2] = "皮甲";
+            p.Heroes[0].Enchants["铁剑"] = 2;
+        });
+        string w = City + "/EnchantWnd";
+        string output = Play(user, out string[] shows, "click " + City + "/Menu/EnchantBtn", "wait 0.5", "click " + w + "/ChooseBtn", "wait 1",
+            "click " + w + "/HeroList/Grid/剑士", "wait 0.5", "show");
+
+        Assert.DoesNotContain("Exception", output);
+        string equip = shows[0].Substring(shows[0].IndexOf("    Equip"));
+        string slot1 = equip.Substring(0, equip.IndexOf("Slot2"));
+        string slot2 = equip.Substring(equip.IndexOf("Slot2"));
+        Assert.Contains("Img <铁剑>", slot1);
+        Assert.Contains("2 <star>", slot1);
+        Assert.DoesNotContain("3 <star>", slot1);
+        Assert.Contains("Img <皮甲>", slot2);
+        Assert.DoesNotContain("<star>", slot2.Substring(0, slot2.IndexOf("Slot3") < 0 ? slot2.Length : slot2.IndexOf("Slot3")));
+    }
+
+    // J21: in the exp window the second of the same-named item cells is picked (the Player's click <path> <n>)
+    // and fed to the hero, then the first: each exp item gives its own exp; a stamina potion gives none.
+    [Fact]
+    public void J21_TwoExpItems()
+    {
+        string user = Seed("exp2", p => { p.Level = 10; p.AddItem("经验药水", 1, 2); p.AddItem("中经验药水", 1, 2); });
+        const string Wnd = "/UIRoot/HeroAddExpWnd(Clone)";
+        string output = Play(user, out string[] shows, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
+            "click \"" + Main + "/EatFoodBtn\"", "wait 1", "show");
+        Assert.True(false, output);
+    }
+}
