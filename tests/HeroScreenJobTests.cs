@@ -120,15 +120,29 @@ public class HeroScreenJobTests
         Assert.DoesNotContain("<star>", slot2.Substring(0, slot2.IndexOf("Slot3") < 0 ? slot2.Length : slot2.IndexOf("Slot3")));
     }
 
-    // J21: in the exp window the second of the same-named item cells is picked (the Player's click <path> <n>)
-    // and fed to the hero, then the first: each exp item gives its own exp; a stamina potion gives none.
+    // J21: the exp window offers the bag's consumables, the first (a stamina potion) chosen: fed to the hero it gives
+    // no exp. The second and third of the same-named item cells (the Player's click <path> <n>) are exp potions:
+    // each fed gives its own exp (60, then 120: level 1 -> 3).
     [Fact]
     public void J21_TwoExpItems()
     {
         string user = Seed("exp2", p => { p.Level = 10; p.AddItem("经验药水", 1, 2); p.AddItem("中经验药水", 1, 2); });
         const string Wnd = "/UIRoot/HeroAddExpWnd(Clone)";
+        const string Item = "click \"" + Wnd + "/Items/Grid/BagItemName(Clone)\" ", Feed = "click \"" + Wnd + "/ScrollView/Grid/HeroExp(Clone)\"";
         string output = Play(user, out string[] shows, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
-            "click \"" + Main + "/EatFoodBtn\"", "wait 1", "show");
-        Assert.True(false, output);
+            "click \"" + Main + "/EatFoodBtn\"", "wait 1", Feed, "wait 2", "show", Item + 2, "wait 0.5", Feed, "wait 2", "show",
+            Item + 3, "wait 0.5", Feed, "wait 2", "show");
+
+        Assert.DoesNotContain("Exception", output);
+        string[] hero = shows.Select(w => w.Substring(w.IndexOf("HeroExp(Clone)"))).ToArray();
+        Assert.Contains("Level \"1\"", hero[0]);
+        Assert.Contains("Level \"2\"", hero[1]);
+        Assert.Contains("Level \"3\"", hero[2]);
+        lock (Store.Lock)
+        {
+            Player p = Store.Accounts[user].Player;
+            Assert.Equal(new[] { 3, 1, 1 }, new[] { "小体力药水", "经验药水", "中经验药水" }.Select(p.ItemCount));
+            Assert.Equal((3, 30), (p.FindHero("剑士").Level, p.FindHero("剑士").Exp));
+        }
     }
 }

@@ -414,15 +414,18 @@ namespace GameServer
             Player p = s.Player;
             string name = (string)a[0];
             Hero h = p.FindHero((string)a[1]);
-            // only items whose ItemPropertyCfg rows are of the type 经验 give exp, as the client reads them
-            List<Dictionary<string, string>> exp = Tables.Rows("Item/ItemPropertyCfg").Where(r => r["物品名"] == name && r["物品类型"] == "经验").ToList();
-            if (h == null || p.ItemCount(name) < 1 || exp.Count == 0)
+            if (h == null || p.ItemCount(name) < 1)
                 return;
             int preLevel = h.Level, preExp = h.Exp;
-            int add = exp.Sum(r => Tables.Int(r, "物品数据", 0));
-            AddHeroExp(p, h, add);
-            ChangeItem(s, name, 0, -1);
-            Store.Save();
+            // only an item whose ItemPropertyCfg rows are of the type 经验 gives exp and is used up; any other gets
+            // the answer with nothing added (the client waits for it)
+            int add = Tables.Rows("Item/ItemPropertyCfg").Where(r => r["物品名"] == name && r["物品类型"] == "经验").Sum(r => Tables.Int(r, "物品数据", 0));
+            if (add > 0)
+            {
+                AddHeroExp(p, h, add);
+                ChangeItem(s, name, 0, -1);
+                Store.Save();
+            }
             s.Send("UpDateHeroExp", h.Name, preLevel, preExp, h.Level, h.Exp, add, HeroLevelExp(h.Level), true);
         }
 
