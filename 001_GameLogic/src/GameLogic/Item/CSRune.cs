@@ -164,11 +164,11 @@ namespace GameLogic.Item
 
             if (heroRune != null)
             {
-                sInlayRuneName = heroRune.GetRuneNameByPart(uPart);
                 // "none" marks an empty slot; name, count, description and properties then stay
                 // empty.
-                if (sInlayRuneName != "none")
+                if (heroRune.GetRuneNameByPart(uPart) != "none")
                 {
+                    sInlayRuneName = heroRune.GetRuneNameByPart(uPart);
                     uRuneCount = heroRune.GetRuneCountByPart(uPart);
                     CSBaseItemCfg item = CSBaseItemCfg.GetData(sInlayRuneName);
                     sRuneName = sInlayRuneName;
