@@ -3,6 +3,7 @@
 // wait <seconds>, click <path> [n], type <path> <text>, gui <caption> (\n for a line break), key <name>, show, quit.
 // NGUI is reached by name (UICamera.Click, UIInput.value, UILabel.text, UISprite.spriteName).
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -48,11 +49,11 @@ public static class PlayerHost
                 return "";
             case "click":
                 {
-                    // click <path> <n>: the n-th (from 1) active one of the same-named siblings the path ends in
+                    // click <path> <n>: the n-th active object the path names (see NthMatch)
                     int n = 1, last = arg.LastIndexOf(' ');
                     if (last > 0 && int.TryParse(arg.Substring(last + 1), out n)) arg = arg.Substring(0, last).Trim();
                     else n = 1;
-                    GameObject go = NthSibling(Unquote(arg), n);
+                    GameObject go = NthMatch(Unquote(arg), n);
                     if (go == null) return "no active object " + arg + "\n";
                     MethodInfo click = TypeMethod("UICamera", "Click");
                     if (click != null) click.Invoke(null, new object[] { go });
@@ -95,13 +96,28 @@ public static class PlayerHost
         }
     }
 
-    static GameObject NthSibling(string path, int n)
+    /// <summary>The n-th (from 1) active object the path names, in tree order (same-named siblings make one path name several).</summary>
+    static GameObject NthMatch(string path, int n)
     {
-        GameObject first = GameObject.Find(path);
-        if (first == null || n == 1 || first.transform.parent == null) return n == 1 ? first : null;
-        foreach (Transform t in first.transform.parent)
-            if (t.name == first.name && t.gameObject.activeSelf && --n == 0) return t.gameObject;
-        return null;
+        if (n == 1) return GameObject.Find(path);
+        string[] parts = path.Trim('/').Split('/');
+        List<GameObject> found = new List<GameObject>();
+        foreach (GameObject root in Runtime.Roots) Collect(root.transform, parts, path.StartsWith("/"), found);
+        return n >= 1 && n <= found.Count ? found[n - 1] : null;
+    }
+
+    static void Collect(Transform t, string[] parts, bool rootOnly, List<GameObject> found)
+    {
+        if (!t.gameObject.activeSelf) return;
+        Match(t, parts, 0, found);
+        if (!rootOnly) foreach (Transform c in t) Collect(c, parts, false, found);
+    }
+
+    static void Match(Transform t, string[] parts, int i, List<GameObject> found)
+    {
+        if (!t.gameObject.activeSelf || t.name != parts[i]) return;
+        if (i == parts.Length - 1) found.Add(t.gameObject);
+        else foreach (Transform c in t) Match(c, parts, i + 1, found);
     }
 
     static string Unquote(string s) { return s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"' ? s.Substring(1, s.Length - 2) : s; }
