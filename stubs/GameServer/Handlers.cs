@@ -137,6 +137,9 @@ namespace GameServer
                     s.Send("InitHeroEquipInlayMsgBegin", h.Name, e.Key, e.Value);
             s.Send("InitHeroEquipInlayMsgEnd", "");
             foreach (Hero h in p.Heroes)
+                foreach (KeyValuePair<string, int> e in h.Enchants)
+                    s.Send("InitHeroEquipEnchantMsg", h.Name, e.Key, e.Value, 0);
+            foreach (Hero h in p.Heroes)
             {
                 SendHeroRunes(s, h, "InitHeroRuneInlayMsgBegin", "InitHeroRuneInlayMsg");
                 s.Send("InitHeroRuneInlayMsgEnd", h.Name);
@@ -414,10 +417,15 @@ namespace GameServer
             if (h == null || p.ItemCount(name) < 1)
                 return;
             int preLevel = h.Level, preExp = h.Exp;
-            int add = Tables.Int(Tables.Find("Item/ItemPropertyCfg", "物品名", name), "物品数据", 0);
-            AddHeroExp(p, h, add);
-            ChangeItem(s, name, 0, -1);
-            Store.Save();
+            // only an item whose ItemPropertyCfg rows are of the type 经验 gives exp and is used up; any other gets
+            // the answer with nothing added (the client waits for it)
+            int add = Tables.Rows("Item/ItemPropertyCfg").Where(r => r["物品名"] == name && r["物品类型"] == "经验").Sum(r => Tables.Int(r, "物品数据", 0));
+            if (add > 0)
+            {
+                AddHeroExp(p, h, add);
+                ChangeItem(s, name, 0, -1);
+                Store.Save();
+            }
             s.Send("UpDateHeroExp", h.Name, preLevel, preExp, h.Level, h.Exp, add, HeroLevelExp(h.Level), true);
         }
 

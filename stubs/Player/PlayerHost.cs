@@ -1,9 +1,10 @@
 // Stand-in for the Unity player's part: opens the boot scene `mainScene` (its objects are the view
 // Resources/Scenes/mainScene), runs frames at a fixed step, and carries out the Player commands:
-// wait <seconds>, click <path>, type <path> <text>, gui <caption> [#n] (\n for a line break; #n: the nth button of that caption), guitype <text> (into the next
-// IMGUI text field drawn), key <name>, show, quit.
+// wait <seconds>, click <path> [n] (n: the nth object the path names), type <path> <text>, gui <caption> [#n] (\n for a
+// line break; #n: the nth button of that caption), guitype <text> (into the next IMGUI text field drawn), key <name>, show, quit.
 // NGUI is reached by name (UICamera.Click, UIInput.value, UILabel.text, UISprite.spriteName).
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -36,7 +37,11 @@ public static class PlayerHost
                 return "";
             case "click":
                 {
-                    GameObject go = GameObject.Find(Unquote(arg));
+                    // click <path> <n>: the n-th active object the path names (see NthMatch)
+                    int n = 1, last = arg.LastIndexOf(' ');
+                    if (last > 0 && int.TryParse(arg.Substring(last + 1), out n)) arg = arg.Substring(0, last).Trim();
+                    else n = 1;
+                    GameObject go = NthMatch(Unquote(arg), n);
                     if (go == null) return "no active object " + arg + "\n";
                     MethodInfo click = TypeMethod("UICamera", "Click");
                     if (click != null) click.Invoke(null, new object[] { go });
@@ -86,6 +91,30 @@ public static class PlayerHost
             default:
                 return "unknown command: " + line + "\n";
         }
+    }
+
+    /// <summary>The n-th (from 1) active object the path names, in tree order (same-named siblings make one path name several).</summary>
+    static GameObject NthMatch(string path, int n)
+    {
+        if (n == 1) return GameObject.Find(path);
+        string[] parts = path.Trim('/').Split('/');
+        List<GameObject> found = new List<GameObject>();
+        foreach (GameObject root in Runtime.Roots) Collect(root.transform, parts, path.StartsWith("/"), found);
+        return n >= 1 && n <= found.Count ? found[n - 1] : null;
+    }
+
+    static void Collect(Transform t, string[] parts, bool rootOnly, List<GameObject> found)
+    {
+        if (!t.gameObject.activeSelf) return;
+        Match(t, parts, 0, found);
+        if (!rootOnly) foreach (Transform c in t) Collect(c, parts, false, found);
+    }
+
+    static void Match(Transform t, string[] parts, int i, List<GameObject> found)
+    {
+        if (!t.gameObject.activeSelf || t.name != parts[i]) return;
+        if (i == parts.Length - 1) found.Add(t.gameObject);
+        else foreach (Transform c in t) Match(c, parts, i + 1, found);
     }
 
     static string Unquote(string s) { return s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"' ? s.Substring(1, s.Length - 2) : s; }
