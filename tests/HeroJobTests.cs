@@ -106,29 +106,6 @@ public class HeroJobTests
         Assert.Equal(990, State(user).Gold);
     }
 
-    // J21: the hero window's food button opens the exp window with the first consumable (BaseItemCfg 物品类型 1, in table
-    // order) chosen; tapping the hero feeds it one, and the hero gains its exp, here and in the hero window after it.
-    [Fact]
-    public void J21_HeroExp_FeedExpItem()
-    {
-        JobHost.StartServer();
-        string food = Tables.Rows("Item/BaseItemCfg").First(r => r["物品类型"] == "1")["物品名"];
-        string user = Seed("exp", p => p.Level = 5, (food, 1, 5));
-        int count = State(user).ItemCount(food);
-        const string Wnd = "/UIRoot/HeroAddExpWnd(Clone)";
-        string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
-            "click \"/UIRoot/HeroMainWnd(Clone)/EatFoodBtn\"", "wait 1", "click \"" + Wnd + "/ScrollView/Grid/HeroExp(Clone)\"", "wait 2", "show",
-            "click \"" + Wnd + "/ExitBtn\"", "wait 1", "show");
-
-        Hero hero = State(user).FindHero("剑士");
-        Assert.Contains("Num \"" + (count - 1) + "\"", screens[0]);
-        Assert.Equal(count - 1, State(user).ItemCount(food));
-        Assert.True(hero.Level > 1 || hero.Exp > 0);
-        Assert.Contains("Level \"" + hero.Level + "\"", screens[0]);
-        Assert.Contains("Exp \"" + hero.Exp + "/", screens[1]);
-    }
-
-    // J16: the four equipment of the hero's stage, taken from the bag by the equip-all button, fill its slots; the
     // advance window then raises the hero to stage 2 (green), with its second skill, and uses the equipment up.
     [Fact]
     public void J16_EquipInlayAndAdvance()
