@@ -181,6 +181,10 @@ namespace GameLogic.Scene.LoginScene
             m_sServerName = sServerName;
             m_sUserName = sUsername;
             m_sPasswordMD5 = GetPasswordMD5(sPassword, sRecentUsername);			
+            if (m_sPasswordMD5 == "")
+            {
+                return;
+            }
             ConnectToServer(EConnClient.eCC_Main, m_sServerIp, m_uServerPort);
             CSSaveData.SetFileName(m_sServerId + "_" + m_sUserName);
         }
