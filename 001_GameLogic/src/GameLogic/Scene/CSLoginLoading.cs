@@ -23,6 +23,10 @@ namespace GameLogic.Scene
         {
             SCR_BattleScene smrBattleScene = SCR_GameMain.f_instance.GetComponentInChildren<SCR_BattleScene>();
 
+            // The demo battle stops (its units leave the grids) before the battle state is cleared,
+            // as ShowLoginBg does; the scene change that removes the units comes only at the end of
+            // the frame.
+            CSBattleShowMgr.StopBattleShowCheck();
             Framework.CSDll2Unity.OnPreLoadLevel();
 
             smrBattleScene.OnPreLoadLevel();
