@@ -66,13 +66,18 @@ namespace GameEngine.NetWork.TCP
             CreateConnClient((ushort)eConnID, ip, port);
         }
 
+        /// <summary>
+        /// errmsg names a fault (CSSyncConnClient logs it as 网络故障): the handler then gets the
+        /// disconnect, as for a lost connection. Without one the client asked for the shutdown
+        /// (logout, refused login, cancel) and no disconnect is reported.
+        /// </summary>
         public static void ShutDownConn(ushort eConnID, string errmsg)
         {
             CSSyncConnClient client;
             if (CSSyncConnClientMgr.f_Inst.f_dicSyncConnClient.TryGetValue(eConnID, out client))
             {
                 CSSyncConnClientMgr.f_Inst.f_dicSyncConnClient.Remove(eConnID);
-                client.ShutDown(errmsg, true);
+                client.ShutDown(errmsg, errmsg != null);
             }
         }
 
@@ -83,9 +88,10 @@ namespace GameEngine.NetWork.TCP
 
         public static void ShutDownAllConn(string errmsg)
         {
+            ShutDownPingServer();
             foreach (CSSyncConnClient client in CSSyncConnClientMgr.f_Inst.f_dicSyncConnClient.Values)
             {
-                client.ShutDown(errmsg, true);
+                client.ShutDown(errmsg, errmsg != null);
             }
             CSSyncConnClientMgr.f_Inst.f_dicSyncConnClient.Clear();
         }
