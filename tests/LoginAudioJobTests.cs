@@ -33,4 +33,23 @@ public class LoginAudioJobTests
         Assert.DoesNotContain("ForceLoginPanel", screen);
         Assert.DoesNotContain("Exception", output);
     }
+
+    // J36 in one run: a tap on a level the game keeps locked plays nothing of its own, yet is heard as a touch
+    // (点击界面响应, clip ClickRight); the battle then plays its field's music (BattleBGM) in a loop.
+    [Fact]
+    public void ClickSoundOnATouch_AndBattleMusic_AreHeard()
+    {
+        const string Field = "/UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament/Field";
+        const string Hero = "/UIRoot/SelectHero(Clone)";
+        string output = JobHost.Play(JobHost.NewDataDir(), Then(JobHost.Login("la" + Guid.NewGuid().ToString("N").Substring(0, 12)),
+            "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 2",
+            "click /UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1", "show",
+            "click " + Field + "/FieldsScrollView/LevelGrid/1_2/Child/FieldBtn", "wait 1", "show",
+            "click " + Field + "/Fight", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1",
+            "click " + Hero + "/FightBtn", "wait 8", "show"));
+        string[] screens = output.Split("> show\n");
+        Assert.Equal(4, screens.Length);
+        Assert.Contains("\nsound InitGame ClickRight\n", screens[2]);
+        Assert.Contains("\nsound BGMusicObj BattleBGM (loop)\n", screens[3]);
+    }
 }

@@ -50,6 +50,7 @@ public static class PlayerHost
                 {
                     GameObject go = GameObject.Find(Unquote(arg));
                     if (go == null) return "no active object " + arg + "\n";
+                    Input.AddTouch(Vector2.zero); // a tap is also a touch that begins, as a device reports it
                     MethodInfo click = TypeMethod("UICamera", "Click");
                     if (click != null) click.Invoke(null, new object[] { go });
                     else go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
@@ -100,12 +101,16 @@ public static class PlayerHost
     }
 
     /// <summary>The screen as text: active GameObjects as an indented tree with UILabel text ("..."), UIInput
-    /// value ([...]) and UISprite spriteName (&lt;...&gt;), then the IMGUI controls of the last frame (line breaks as \n).</summary>
+    /// value ([...]) and UISprite spriteName (&lt;...&gt;), then the IMGUI controls of the last frame (line breaks as \n),
+    /// then the sounds: each audio source's one-shot clips since the last show and the clip it plays now.</summary>
     public static string Show()
     {
         StringBuilder sb = new StringBuilder();
         foreach (GameObject root in Runtime.Roots) ShowTree(root.transform, 0, sb);
         foreach (string c in GUI.LastFrame) sb.Append("gui ").Append(c.Replace("\n", "\\n")).Append('\n');
+        foreach (GameObject root in Runtime.Roots)
+            foreach (AudioSource a in root.GetComponentsInChildren<AudioSource>())
+                foreach (string clip in a.TakeHeard()) sb.Append("sound ").Append(a.name).Append(' ').Append(clip).Append('\n');
         return sb.ToString();
     }
 

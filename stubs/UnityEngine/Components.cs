@@ -274,17 +274,27 @@ namespace UnityEngine
         public bool mute;
         public bool playOnAwake = true;
         float m_time = -1f;
+        readonly List<string> m_heard = new List<string>();
 
         public bool isPlaying { get { return m_time >= 0f; } }
         public void Play() { if (clip != null) m_time = 0f; }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null && isActiveAndEnabled) m_heard.Add(clip.name); }
         public void Stop() { m_time = -1f; }
+        /// <summary>Not Unity: the clips this source played one-shot since the last call, then the clip it plays now.</summary>
+        public string[] TakeHeard()
+        {
+            if (isPlaying && isActiveAndEnabled) m_heard.Add(clip.name + (loop ? " (loop)" : ""));
+            string[] res = m_heard.ToArray();
+            m_heard.Clear();
+            return res;
+        }
         internal override void Tick(float dt)
         {
             if (m_time < 0f) return;
             m_time += dt * pitch;
-            if (clip == null || m_time >= clip.length) m_time = loop && clip != null && clip.length > 0 ? m_time % clip.length : -1f;
+            // a blank looping clip (length 0) plays on
+            if (clip == null || m_time >= clip.length) m_time = loop && clip != null ? (clip.length > 0 ? m_time % clip.length : 0f) : -1f;
         }
     }
 
