@@ -19,14 +19,14 @@ public class LoginAudioJobTests
         return parts[parts.Length - 1].Split("\n> ")[0];
     }
 
-    // A second Player takes the account over: the first is logged out to the login screen and stays there,
-    // with no reconnect of its own (which would log in again and be asked to force the login).
+    // A second Player takes the account over (and stays in): the first is logged out to the login screen and
+    // stays there, with no reconnect of its own (which would log in again and be asked to force the login).
     [Fact]
     public async Task KickedByAForceLogin_StaysOnTheLoginScreen()
     {
         string user = "la" + Guid.NewGuid().ToString("N").Substring(0, 12);
         Task<string> first = Task.Run(() => JobHost.Play(JobHost.NewDataDir(), Then(JobHost.Login(user), "wait 16", "show")));
-        JobHost.Play(JobHost.NewDataDir(), Then(new[] { "wait 6" }, Then(JobHost.Login(user), "click /LoginUIRoot/ForceLoginPanel/Bg/OkBtn", "wait 1")));
+        JobHost.Play(JobHost.NewDataDir(), Then(new[] { "wait 6" }, Then(JobHost.Login(user), "click /LoginUIRoot/ForceLoginPanel/Bg/OkBtn", "wait 12")));
         string output = await first;
         string screen = LastScreen(output);
         Assert.Contains("LoginUIRoot", screen);
