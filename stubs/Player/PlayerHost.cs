@@ -1,6 +1,7 @@
 // Stand-in for the Unity player's part: opens the boot scene `mainScene` (one GameObject "InitGame" carrying
 // the game's SCR_InitGame and its GM button SCR_DebugToolButton), runs frames at a fixed step, and carries out the Player commands:
-// wait <seconds>, click <path>, type <path> <text>, gui <caption> (\n for a line break), key <name>, show, quit.
+// wait <seconds>, click <path> (on a 3-D object also a touch where the main camera sees it), type <path> <text>, drag <slider path> <fraction 0..1>, gui <caption> (\n for a line break),
+// key <name>, show, quit.
 // NGUI is reached by name (UICamera.Click, UIInput.value, UILabel.text, UISprite.spriteName).
 using System;
 using System.Reflection;
@@ -53,6 +54,7 @@ public static class PlayerHost
                     MethodInfo click = TypeMethod("UICamera", "Click");
                     if (click != null) click.Invoke(null, new object[] { go });
                     else go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+                    if (go.layer != 0 && go.GetComponent<Collider>() != null && Camera.main != null) Touch(go);
                     return "";
                 }
             case "type":
@@ -75,6 +77,15 @@ public static class PlayerHost
                     input.GetType().GetProperty("value").SetValue(input, text, null);
                     return "";
                 }
+            case "drag":
+                {
+                    int cut = arg.LastIndexOf(' ');
+                    GameObject go = cut > 0 ? GameObject.Find(Unquote(arg.Substring(0, cut).Trim())) : null;
+                    Component slider = go != null ? go.GetComponent("UISlider") : null;
+                    if (slider == null) return "no active UISlider " + arg + "\n";
+                    slider.GetType().GetMethod("Drag").Invoke(slider, new object[] { float.Parse(arg.Substring(cut + 1), System.Globalization.CultureInfo.InvariantCulture) });
+                    return "";
+                }
             case "gui":
                 GUI.Press(arg.Replace("\\n", "\n"));
                 return "";
@@ -91,6 +102,18 @@ public static class PlayerHost
         }
     }
 
+    // A tap on a 3-D object (a collider on a layer of its own) is also a touch on the screen where the main camera
+    // sees it: EasyTouch reports the tap, and the mouse button goes up there in the next frame (for the code's own ray).
+    static void Touch(GameObject go)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
+        Input.mousePosition = new Vector3(p.x, p.y, 0f);
+        Input.PressKey("mouse0");
+        Type easyTouch = Views.FindType("EasyTouch");
+        MethodInfo tap = easyTouch != null ? easyTouch.GetMethod("RaiseTap") : null;
+        if (tap != null) tap.Invoke(null, new object[] { new Vector2(p.x, p.y) });
+    }
+
     static string Unquote(string s) { return s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"' ? s.Substring(1, s.Length - 2) : s; }
 
     static MethodInfo TypeMethod(string typeName, string method)
@@ -100,7 +123,7 @@ public static class PlayerHost
     }
 
     /// <summary>The screen as text: active GameObjects as an indented tree with UILabel text ("..."), UIInput
-    /// value ([...]) and UISprite spriteName (&lt;...&gt;), then the IMGUI controls of the last frame (line breaks as \n).</summary>
+    /// value ([...]), UISprite spriteName (&lt;...&gt;), UIPopupList value ({...}) and UISlider value (=...), then the IMGUI controls of the last frame (line breaks as \n).</summary>
     public static string Show()
     {
         StringBuilder sb = new StringBuilder();
@@ -116,6 +139,8 @@ public static class PlayerHost
         Append(sb, t.gameObject, "UILabel", "text", " \"", "\"");
         Append(sb, t.gameObject, "UIInput", "value", " [", "]");
         Append(sb, t.gameObject, "UISprite", "spriteName", " <", ">");
+        Append(sb, t.gameObject, "UIPopupList", "value", " {", "}");
+        Append(sb, t.gameObject, "UISlider", "value", " =", "");
         sb.Append('\n');
         foreach (Transform ch in t) ShowTree(ch, depth + 1, sb);
     }

@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UIPopupList: a drop-down of items; choosing one sets value, which runs onChange
-// with UIPopupList.current set to the list.
+// with UIPopupList.current set to the list. A tap on the list opens its items (a child "Drop-down List" holding
+// one object a item, named and labelled by its text); a tap on an item selects it and closes the list.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,6 +12,7 @@ public class UIPopupList : MonoBehaviour
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField] string mSelectedItem;
+    GameObject mChild;
 
     public string value
     {
@@ -27,5 +29,34 @@ public class UIPopupList : MonoBehaviour
                 current = old;
             }
         }
+    }
+
+    public bool isOpen { get { return mChild != null; } }
+
+    protected void OnClick()
+    {
+        if (mChild != null) { Close(); return; }
+        mChild = new GameObject("Drop-down List");
+        mChild.transform.parent = transform;
+        foreach (string item in items)
+        {
+            GameObject go = new GameObject(item);
+            go.transform.parent = mChild.transform;
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<UILabel>().text = item;
+            UIEventListener.Get(go).onClick = OnItemClick;
+        }
+    }
+
+    void OnItemClick(GameObject go)
+    {
+        value = go.name;
+        Close();
+    }
+
+    public void Close()
+    {
+        if (mChild != null) Destroy(mChild);
+        mChild = null;
     }
 }
