@@ -77,6 +77,7 @@ public class SCR_EffectLevelSelection : MonoBehaviour
         if (!eECL.Equals(CSMultiLevelMatEffect.f_CurEffectComplexLevel))
         {
             CSMultiLevelMatEffect.f_CurEffectComplexLevel = eECL;
+            GameEngine.SaveData.CSSaveData.saveData("特效等级", (int)eECL, "登录前数据");
             CSStatFPS.CloseAutoStatFPS();
             CSPrefabCfg.ClearLoadedEffectPrefabData();
         }

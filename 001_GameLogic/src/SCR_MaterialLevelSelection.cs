@@ -75,6 +75,7 @@ public class SCR_MaterialLevelSelection : MonoBehaviour
         if (!eMaterialLevel.Equals(CSMultiLevelMatEffect.f_CurMaterialLevel))
         {
             CSMultiLevelMatEffect.f_CurMaterialLevel = eMaterialLevel;
+            GameEngine.SaveData.CSSaveData.saveData("材质等级", (int)eMaterialLevel, "登录前数据");
             CSStatFPS.CloseAutoStatFPS();
         }
     }

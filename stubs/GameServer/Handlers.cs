@@ -27,7 +27,7 @@ namespace GameServer
                 if (s.User != null)
                     NewDay(s.Player);
                 if (s.User != null && RestoreStamina(s.Player))
-                    s.Send("RetAddIntegral", Stamina, s.Player.Stamina);
+                    SendStamina(s);
                 m.Invoke(null, new object[] { s, a });
             }
             catch (TargetInvocationException e)
@@ -109,6 +109,8 @@ namespace GameServer
 
         static void Login(Session s, string user, bool first)
         {
+            if (ms_staminaTimer == null)
+                ms_staminaTimer = new System.Threading.Timer(_ => StaminaTick(), null, 1000, 1000);
             s.User = user;
             s.Send("LoginSuccess", "登录成功");
             if (!first)
@@ -416,6 +418,8 @@ namespace GameServer
             int preLevel = h.Level, preExp = h.Exp;
             int add = Tables.Int(Tables.Find("Item/ItemPropertyCfg", "物品名", name), "物品数据", 0);
             AddHeroExp(p, h, add);
+            if (h.Level > preLevel)
+                TaskDone(s, "士兵升级");
             ChangeItem(s, name, 0, -1);
             Store.Save();
             s.Send("UpDateHeroExp", h.Name, preLevel, preExp, h.Level, h.Exp, add, HeroLevelExp(h.Level), true);
@@ -496,6 +500,7 @@ namespace GameServer
             }
             ChangeItem(s, stone, 0, -need);
             h.Star++;
+            TaskDone(s, "士兵进化");
             Store.Save();
             s.Send("ReturnHeroRisingStar", true, "", h.Name, h.Star - 1, h.Star);
         }
@@ -535,6 +540,7 @@ namespace GameServer
             }
             h.Equips.Clear();
             h.Stage++;
+            TaskDone(s, "强化进阶");
             Store.Save();
             SendHeroSkills(s, h);
             s.Send("ReturnHeroAdvance", true, h.Name, h.Stage);
@@ -561,6 +567,7 @@ namespace GameServer
             p.SkillPoints--;
             p.Gold -= cost;
             p.SkillLevels[skill] = level + 1;
+            TaskDone(s, "技能升级");
             Store.Save();
             s.Send("RetAddIntegral", Gold, p.Gold);
             s.Send("InitHeroSkillMsgBegin", skill, level + 1);
@@ -651,6 +658,10 @@ namespace GameServer
                 p.FinishedLevels.Add(storageId);
             p.Gold += Tables.Int(Tables.Find("user/UserLevelExpCfg", "等级", p.Level.ToString()), "奖励金钱", 0);
             AddPlayerExp(p, Tables.Int(field, "本关奖励EXP", 0));
+            // a won level counts for the daily task of its kind (关卡类型)
+            string kind = field == null ? null : field["关卡类型"];
+            if (kind == "普通" || kind == "精英")
+                TaskDone(s, kind == "普通" ? "副本勇者" : "精英副本");
             s.Send("ReturnFbAwardBegin", level);
             foreach (Dictionary<string, string> drop in Tables.Rows("Scene/Award/FbItemAwardCfg").Where(r => r["关卡ID"] == level))
             {
@@ -760,6 +771,8 @@ namespace GameServer
                     continue;
                 int preLevel = h.Level, preExp = h.Exp;
                 AddHeroExp(p, h, add);
+                if (h.Level > preLevel)
+                    TaskDone(s, "士兵升级");
                 s.Send("UpDateHeroMsg", h.Name, preLevel, preExp, h.Level, h.Exp, add);
             }
             Store.Save();
@@ -931,11 +944,11 @@ namespace GameServer
             s.Send("ReturnCardInfo", Tables.Int(cards[index], "Index", 0), Tables.Rows("Hero/HeroSoulStoneCfg").Any(r => r["转化灵魂石名"] == won || r["召唤灵魂石名"] == won));
         }
 
-        /// <summary>Every ten draws a hero of the card list is given once; a hero already owned comes as its 转化灵魂石.</summary>
+        /// <summary>Every ten draws a hero of the card list (the cage's, Type 卡牌) is given once; a hero already owned comes as its 转化灵魂石.</summary>
         public static void SaveGiveHero(Session s, object[] a)
         {
             Player p = s.Player;
-            List<string> heroes = DrawCards(p).Select(r => r["Name"]).Where(n => Tables.Find("Hero/SoldierCfg", "Name", n) != null).ToList();
+            List<string> heroes = DrawCards(p, true).Select(r => r["Name"]).ToList();
             if (p.DrawCount == 0 || p.DrawCount % 10 != 0 || p.DrawGiftGiven || heroes.Count == 0)
             {
                 s.Send("ReturnGiveInfo", false, false, "", 0);
@@ -956,9 +969,11 @@ namespace GameServer
             s.Send("ReturnGiveInfo", true, owned != null, name, owned == null ? 1 : owned.Star);
         }
 
-        static List<Dictionary<string, string>> DrawCards(Player p)
+        /// <summary>The DrawCardCfg rows of the player's level: the items that float (or the heroes the cage holds).</summary>
+        static List<Dictionary<string, string>> DrawCards(Player p, bool cage = false)
         {
-            return Tables.Rows("Item/Card/DrawCardCfg").Where(r => Tables.Int(r, "NeedLevelFloor", 0) <= p.Level && p.Level <= Tables.Int(r, "NeedLevelUpper", int.MaxValue)).ToList();
+            return Tables.Rows("Item/Card/DrawCardCfg").Where(r => Tables.Int(r, "NeedLevelFloor", 0) <= p.Level && p.Level <= Tables.Int(r, "NeedLevelUpper", int.MaxValue)
+                && (r["Type"] == "卡牌") == cage).ToList();
         }
 
         // ---- daily tasks, achievements, add-up login, CD keys ----
@@ -1026,8 +1041,9 @@ namespace GameServer
             p.TasksReceived.Add(name);
             GiveAward(s, "DayTask/DayTaskAwardCfg", "奖励ID", row["奖励"], "物品名", "物品类型", "物品数量");
             Store.Save();
-            s.Send("RetDayTaskReceive", true, name);
+            // the client's handler redraws the memo from its records: they come first
             SendDayTasks(s);
+            s.Send("RetDayTaskReceive", true, name);
         }
 
         public static void DayTaskAwardReceive(Session s, object[] a)
@@ -1043,6 +1059,7 @@ namespace GameServer
             p.TaskAwardsReceived.Add(n);
             GiveAward(s, "DayTask/DayTaskAwardCfg", "奖励ID", row["奖励"], "物品名", "物品类型", "物品数量");
             Store.Save();
+            SendDayTasks(s);
             s.Send("RetTaskAwardReceive", true, n);
         }
 
@@ -1202,6 +1219,7 @@ namespace GameServer
             if (win) p.PVPWin++; else p.PVPLose++;
             p.PVPCount++;
             p.PVPLastFight = Now();
+            TaskDone(s, "对战王者");
             if (p.PVPLevel == 0 && ++p.PVPGuideNum >= (int)PVPValue("定级赛场数"))
             {
                 p.PVPLevel = 1;
@@ -1490,6 +1508,25 @@ namespace GameServer
         static long Now()
         {
             return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
+        // Stamina also comes back while the player does nothing: once a second each signed-in player's stamina is
+        // restored as far as its time allows, and a restore is pushed (the timer starts with the first login).
+        static System.Threading.Timer ms_staminaTimer;
+
+        static void StaminaTick()
+        {
+            lock (Store.Lock)
+                foreach (Session s in Session.All.ToArray())
+                    if (s.User != null && RestoreStamina(s.Player))
+                        SendStamina(s);
+        }
+
+        /// <summary>The restored stamina and the seconds to the next restore (SCR_PlayerHPReply's countdown).</summary>
+        static void SendStamina(Session s)
+        {
+            s.Send("RetAddIntegral", Stamina, s.Player.Stamina);
+            s.Send("RetHPReplyTime", StaminaInterval() - (int)(Now() - s.Player.StaminaTime));
         }
 
         static int StaminaInterval()

@@ -1,0 +1,128 @@
+// The main-city jobs of issue 21 (J5, J6, J22, J24, J29, J33) from the program's start: log in, do the job as a
+// user would, and check the screen the Player prints and the server stand-in's state.
+using System;
+using System.IO;
+using System.Linq;
+using GameServer;
+using Xunit;
+
+public class CityJobTests
+{
+    const string City = "/UIRoot/mainline/mainlineScene";
+
+    /// <summary>A new account (password "secret") in the given state; returns its user name.</summary>
+    static string Seed(string prefix, Action<Player> change)
+    {
+        JobHost.StartServer();
+        string user = prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
+        lock (Store.Lock)
+        {
+            Player p = Store.Template.Copy();
+            p.StaminaTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            change(p);
+            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
+            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
+        }
+        return user;
+    }
+
+    static Player State(string user)
+    {
+        lock (Store.Lock) return Store.Accounts[user].Player;
+    }
+
+    /// <summary>The screens the Player printed, one per show.</summary>
+    static string[] Play(string dataDir, string user, params string[] commands)
+    {
+        return JobHost.Play(dataDir, JobHost.Login(user).Concat(commands).ToArray()).Split("> show").Skip(1).ToArray();
+    }
+
+    // J5: a tap on the game hall (ActivesOne, open at level 1) opens its group and names it; the research
+    // building (科研所) is closed below ActionOpenCfg's level; the head opens the player info.
+    [Fact]
+    public void J5_BuildingTap()
+    {
+        string user = Seed("city", p => { });
+        string[] s = Play(JobHost.NewDataDir(), user, "click /mainCity(Clone)/Z_02", "wait 0.5", "show",
+            "click /mainCity(Clone)/Z_01", "wait 0.2", "show", "click " + City + "/PlayerInfo/Head", "wait 0.5", "show");
+        Assert.Contains("Name \"游戏厅\"", s[0]);
+        Assert.Contains("ZhuchengFX(Clone)", s[0]);
+        Assert.DoesNotContain("MainlineBtn", s[0]);                   // the main buttons make way
+        Assert.Contains("此功能需要2级开启", s[1]);
+        Assert.Contains("Exp \"0/100\"", s[2]);
+        Assert.DoesNotContain("Exception", string.Concat(s));
+    }
+
+    // J6: stamina comes back while the player does nothing, pushed when 每次恢复体力时间 (UserValueCfg) has passed
+    // since the last restore (the account's last restore lies that long ago, less 25 s).
+    [Fact]
+    public void J6_StaminaBackWhileIdle()
+    {
+        string row = File.ReadAllLines(Path.Combine(UnityEngine.Application.RootPath, "001_GameLogic/Resources/Cfg/Tgt/user/UserValueCfg.txt"))
+            .First(l => l.StartsWith("每次恢复体力时间\t"));
+        int interval = (int)(float.Parse(row.Split('\t')[1].Trim(), System.Globalization.CultureInfo.InvariantCulture) * 60);
+        string user = Seed("hp", p => p.StaminaTime -= interval - 25);
+        string[] s = Play(JobHost.NewDataDir(), user, "show", "wait 14", "show");
+        Assert.Contains("Value \"60/62\"", s[0]);
+        Assert.Contains("Value \"61/62\"", s[1]);
+    }
+
+    // J22: selling 2 of the 5 ore sends 2; the price follows the typed count.
+    [Fact]
+    public void J22_SellPartOfAStack()
+    {
+        string user = Seed("sell", p => { });
+        string b = City + "/BagWnd(Clone)";
+        string[] s = Play(JobHost.NewDataDir(), user, "click " + City + "/Menu/BagBtn", "wait 0.5", "click " + b + "/Menu/Rune", "wait 0.3",
+            "click " + b + "/Content/Panel/Grid/BagItem(Clone)", "wait 0.3", "click " + b + "/ItemShow/SellBtn", "wait 0.3",
+            "type " + b + "/Sell/Num 2", "show", "click " + b + "/Sell/SellBtn", "wait 0.5", "show");
+        Assert.Contains("Price \"20\"", s[0]);
+        Assert.Contains("Value \"1,020\"", s[1]);
+        Assert.Equal(3, State(user).ItemCount("铁矿石"));
+    }
+
+    // J24: after ten draws the cage's hero (DrawCardCfg 卡牌 row) is given once, by a tap on the cage.
+    [Fact]
+    public void J24_FreeHeroAfterTenDraws()
+    {
+        string user = Seed("cage", p => { p.DrawCount = 10; p.DrawGiftGiven = false; });
+        string c = City + "/DrawCardWnd(Clone)/CardWnd";
+        string[] s = Play(JobHost.NewDataDir(), user, "click " + City + "/Menu/SalvageBtn", "wait 0.5",
+            "click " + City + "/ShowCardWnd(Clone)/EnterGame", "wait 1.5", "click " + c + "/Cage/Cage", "click " + c + "/Cage/Bg", "wait 1.5", "show");
+        Assert.Contains("HeroShow(Clone)", s[0]);
+        Assert.NotNull(State(user).FindHero("弓箭手"));
+        Assert.True(State(user).DrawGiftGiven);
+    }
+
+    // J29: a skill upgrade counts 技能升级 (DayTaskCfg); its memo then offers the task's award.
+    [Fact]
+    public void J29_TaskCountedFromPlay()
+    {
+        string user = Seed("task", p => p.Heroes[0].Level = 3);
+        string[] s = Play(JobHost.NewDataDir(), user, "click " + City + "/Menu/HeroBtn", "wait 2",
+            "click \"/UIRoot/HeroListWnd(Clone)/ScrollView/Grid/Content/HeroListItem(Clone)/Summon\"", "wait 2",
+            "click \"/UIRoot/HeroMainWnd(Clone)/Skill/Skill1/Upgrade\"", "wait 1", "click /UIRoot/HeroMainWnd(Clone)/CloseBtn", "wait 1",
+            "click /UIRoot/HeroListWnd(Clone)/ReturnBtn", "wait 1", "click " + City + "/Menu/DayTaskBtn", "wait 2.5", "show");
+        Assert.Equal(1, State(user).TaskProgress["技能升级"]);
+        Assert.Contains("Content \"升级1次技能\"", s[0]);
+    }
+
+    // J33: each setting chosen in the settings window (two popup lists, four sliders) is still there after a restart.
+    [Fact]
+    public void J33_SettingKeptAcrossRestart()
+    {
+        string user = Seed("set", p => { });
+        string dir = JobHost.NewDataDir(), w = "/UIRoot/SetWnd(Clone)";
+        Play(dir, user, "click " + City + "/Menu/SetBtn", "wait 0.5",
+            "click " + w + "/AntiAliasing", "click \"" + w + "/AntiAliasing/Drop-down List/2x Multi Sampling\"",
+            "click " + w + "/Logic", "click \"" + w + "/Logic/Drop-down List/低(12.5%update)\"",
+            "drag " + w + "/Shadow 1", "drag " + w + "/HPBar 0", "drag " + w + "/Effect 1", "drag " + w + "/Material 0", "wait 0.5");
+        string[] s = Play(dir, user, "click " + City + "/Menu/SetBtn", "wait 0.5", "show");
+        Assert.Contains("AntiAliasing {2x Multi Sampling}", s[0]);
+        Assert.Contains("Logic {低(12.5%update)}", s[0]);
+        Assert.Contains("Shadow =1", s[0]);
+        Assert.Contains("HPBar =0", s[0]);
+        Assert.Contains("Effect =1", s[0]);
+        Assert.Contains("Material =0\n", s[0]);
+    }
+}
