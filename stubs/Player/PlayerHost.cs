@@ -1,7 +1,6 @@
 // Stand-in for the Unity player's part: opens the boot scene `mainScene` (one GameObject "InitGame" carrying
 // the game's SCR_InitGame and its GM button SCR_DebugToolButton), runs frames at a fixed step, and carries out the Player commands:
-// wait <seconds>, click <path> (on a 3-D object also a touch where the main camera sees it), type <path> <text>, drag <slider path> <fraction 0..1>, gui <caption> (\n for a line break),
-// key <name>, show, quit.
+// wait <seconds>, click <path>, type <path> <text>, gui <caption> (\n for a line break), key <name>, show, quit.
 // NGUI is reached by name (UICamera.Click, UIInput.value, UILabel.text, UISprite.spriteName).
 using System;
 using System.Reflection;
@@ -77,6 +76,13 @@ public static class PlayerHost
                     input.GetType().GetProperty("value").SetValue(input, text, null);
                     return "";
                 }
+            case "gui":
+                GUI.Press(arg.Replace("\\n", "\n"));
+                return "";
+            case "key":
+                Input.PressKey(arg);
+                return "";
+            // drag <slider path> <fraction 0..1>: the UISlider dragged to that fraction of its bar
             case "drag":
                 {
                     int cut = arg.LastIndexOf(' ');
@@ -86,12 +92,6 @@ public static class PlayerHost
                     slider.GetType().GetMethod("Drag").Invoke(slider, new object[] { float.Parse(arg.Substring(cut + 1), System.Globalization.CultureInfo.InvariantCulture) });
                     return "";
                 }
-            case "gui":
-                GUI.Press(arg.Replace("\\n", "\n"));
-                return "";
-            case "key":
-                Input.PressKey(arg);
-                return "";
             case "show":
                 return Show();
             case "quit":
