@@ -17,10 +17,10 @@ namespace GameServer
         public static void Dispatch(Session s, string name, object[] a)
         {
             MethodInfo m = typeof(Handlers).GetMethod(name, BindingFlags.Public | BindingFlags.Static);
-            if (m == null || name == "Dispatch")
+            if (m == null || name == "Dispatch" || (s.ConnectionTestsOnly && !name.StartsWith("TestRpcToGas")))
                 return;
-            // Everything past login needs a logged-in account.
-            if (s.User == null && name != "LoginGame" && name != "SDKMILoginGame" && name != "ForceLogin")
+            // Everything past login needs a logged-in account, but the connection tests.
+            if (s.User == null && name != "LoginGame" && name != "SDKMILoginGame" && name != "ForceLogin" && !name.StartsWith("TestRpcToGas"))
                 return;
             try
             {
@@ -596,9 +596,9 @@ namespace GameServer
         public static void GM_AddHero(Session s, object[] a)
         {
             string str = (string)a[0];
-            IEnumerable<string> names = str == "all"
+            IEnumerable<string> names = str == "all" || str == "0"
                 ? Tables.Rows("Hero/SoldierCfg").Where(r => Tables.Int(r, "IsPlayer", 0) == 1).Select(r => r["Name"])
-                : str.Split('@').Where(n => n != "" && n != "0");
+                : str.Split('@').Where(n => n != "");
             List<string> added = new List<string>();
             foreach (string name in names)
             {
@@ -905,6 +905,12 @@ namespace GameServer
             SendTechRecords(s, s.Player);
             s.Send("RetGMMsg", "已购买全部科技");
         }
+
+        // ---- connection tests (SCR_TestConnStress): each test message is answered by its client-side counterpart ----
+
+        public static void TestRpcToGas(Session s, object[] a) { s.Send("TestRpcToGac"); }
+        public static void TestRpcToGas2(Session s, object[] a) { s.Send("TestRpcToGac2"); }
+        public static void TestRpcToGas3(Session s, object[] a) { s.Send("TestRpcToGac3"); }
 
         // ---- card draw (salvage) ----
 

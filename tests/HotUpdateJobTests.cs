@@ -1,0 +1,73 @@
+// J1 with a hot update (etc/VersionsType not "Develop") and T2, the error-log capture and upload, from the
+// Player's start against the web host stand-in (stubs/WebHost) serving in this test process on 127.0.0.1:61001,
+// the port that etc/AssetBundleURL and etc/UploadLogHost name.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+public class HotUpdateJobTests
+{
+    static readonly StringWriter s_webText = new StringWriter();
+    static readonly TextWriter s_webLog = TextWriter.Synchronized(s_webText);
+    static string s_webFolder;
+
+    static void StartWebHost()
+    {
+        lock (s_webLog)
+        {
+            if (s_webFolder != null) return;
+            s_webFolder = JobHost.NewDataDir();
+            System.Net.HttpListener listener = WebHost.Program.Start(61001, s_webFolder, false, s_webLog);
+            new System.Threading.Thread(() => WebHost.Program.Serve(listener)) { IsBackground = true }.Start();
+        }
+    }
+
+    static string WebLog() { lock (s_webLog) return s_webText.ToString(); }
+
+    // J1, Release: the update screen shows the progress while UpZipName.txt and the archive it names download; the
+    // native 7z stand-in unpacks the bundles and the login screen lists the server of the update's GacServerList
+    // bundle, not the one of the game's own Resources.
+    [Fact]
+    public void ReleaseStartUpdatesThenShowsTheServerListOfTheUpdate()
+    {
+        StartWebHost();
+        string root = JobHost.RootWith(new Dictionary<string, string> { { "VersionsType", "Release" }, { "GacServerList", "local,127.0.0.1,61000,NotTheUpdate\r\n" } });
+        string data = JobHost.NewDataDir();
+        string screen = JobHost.PlayIn(root, data, "wait 0.1", "show", "wait 8", "show");
+        int last = screen.LastIndexOf("> show");
+        Assert.Contains("UpDateLoading(Clone)\n  Msg \"", screen.Substring(0, last));
+        Assert.Contains("%\"", screen.Substring(0, last));
+        Assert.Contains("CurrentServer \"当前服：LocalServer\"", screen.Substring(last));
+        Assert.DoesNotContain("UpDateLoading", screen.Substring(last));
+        Assert.True(File.Exists(Path.Combine(data, "AssetBundle", "Cfg.unity3d")));
+        Assert.False(File.Exists(Path.Combine(data, "AssetBundle", File.ReadAllText(Path.Combine(data, "AssetBundle", "UpZipName.txt")).Trim())));
+        Assert.DoesNotContain("[Exception]", screen);
+        Assert.Contains("GET /Android/update_", WebLog());
+    }
+
+    // T2: a GM command without its argument throws; the capture lists it in the client log list (客户端报错) and
+    // writes gac_err_*.info/.comm, which the next start posts to the web host stand-in.
+    [Fact]
+    public void ExceptionIsListedAndUploadedAtTheNextStart()
+    {
+        StartWebHost();
+        string data = JobHost.NewDataDir();
+        List<string> commands = JobHost.OpenGMWindow();
+        commands.AddRange(new[] { "gui 策划加兵", "wait 0.1", "gui 确定", "wait 0.1",
+                                  "gui Gac", "wait 0.1", "show" });
+        string screen = JobHost.Play(data, commands.ToArray());
+        string list = screen.Substring(screen.IndexOf("gui [Window] 客户端报错"));
+        Assert.Contains(". ", list);
+        Assert.Contains("IndexOutOfRangeException", list);
+        string[] info = Directory.GetFiles(data, "gac_err_*.info");
+        Assert.Single(info);
+        string guid = Path.GetFileNameWithoutExtension(info[0]);
+
+        JobHost.Play(data, "wait 3");
+        Assert.Contains("stored uploads/" + guid + ".info", WebLog());
+        Assert.Contains("stored uploads/" + guid + ".comm", WebLog());
+        Assert.Contains("IndexOutOfRangeException", File.ReadAllText(Path.Combine(s_webFolder, "uploads", guid + ".info")));
+        Assert.Empty(Directory.GetFiles(data, "gac_err_*"));
+    }
+}
