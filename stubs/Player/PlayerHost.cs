@@ -1,7 +1,8 @@
 // Stand-in for the Unity player's part: opens the boot scene `mainScene` (its objects are the view
 // Resources/Scenes/mainScene), runs frames at a fixed step, and carries out the Player commands:
 // wait <seconds>, click <path> [n] (n: the nth object the path names), type <path> <text>, gui <caption> [#n] (\n for a
-// line break; #n: the nth button of that caption), guitype <text> (into the next IMGUI text field drawn), key <name>, show, quit.
+// line break; #n: the nth button of that caption), guitype <text> (into the next IMGUI text field drawn), key <name>,
+// drag <slider path> <fraction>, show, quit.
 // NGUI is reached by name (UICamera.Click, UIInput.value, UILabel.text, UISprite.spriteName).
 using System;
 using System.Collections.Generic;
@@ -47,6 +48,7 @@ public static class PlayerHost
                     MethodInfo click = TypeMethod("UICamera", "Click");
                     if (click != null) click.Invoke(null, new object[] { go });
                     else go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+                    if (go.layer != 0 && go.GetComponent<Collider>() != null && Camera.main != null) Touch(go);
                     return "";
                 }
             case "type":
@@ -84,6 +86,16 @@ public static class PlayerHost
             case "key":
                 Input.PressKey(arg);
                 return "";
+            // drag <slider path> <fraction 0..1>: the UISlider dragged to that fraction of its bar
+            case "drag":
+                {
+                    int cut = arg.LastIndexOf(' ');
+                    GameObject go = cut > 0 ? GameObject.Find(Unquote(arg.Substring(0, cut).Trim())) : null;
+                    Component slider = go != null ? go.GetComponent("UISlider") : null;
+                    if (slider == null) return "no active UISlider " + arg + "\n";
+                    slider.GetType().GetMethod("Drag").Invoke(slider, new object[] { float.Parse(arg.Substring(cut + 1), System.Globalization.CultureInfo.InvariantCulture) });
+                    return "";
+                }
             case "show":
                 return Show();
             case "quit":
@@ -118,6 +130,18 @@ public static class PlayerHost
         else foreach (Transform c in t) Match(c, parts, i + 1, found);
     }
 
+    // A tap on a 3-D object (a collider on a layer of its own) is also a touch on the screen where the main camera
+    // sees it: EasyTouch reports the tap, and the mouse button goes up there in the next frame (for the code's own ray).
+    static void Touch(GameObject go)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
+        Input.mousePosition = new Vector3(p.x, p.y, 0f);
+        Input.PressKey("mouse0");
+        Type easyTouch = Views.FindType("EasyTouch");
+        MethodInfo tap = easyTouch != null ? easyTouch.GetMethod("RaiseTap") : null;
+        if (tap != null) tap.Invoke(null, new object[] { new Vector2(p.x, p.y) });
+    }
+
     static string Unquote(string s) { return s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"' ? s.Substring(1, s.Length - 2) : s; }
 
     static MethodInfo TypeMethod(string typeName, string method)
@@ -127,8 +151,9 @@ public static class PlayerHost
     }
 
     /// <summary>The screen as text: active GameObjects as an indented tree with UILabel text ("..."), UIInput
-    /// value ([...]) and UISprite spriteName (&lt;...&gt;), then the IMGUI controls of the last frame (line breaks as \n),
-    /// then the sounds: each audio source's one-shot clips since the last show and the clip it plays now.</summary>
+    /// value ([...]), UISprite spriteName (&lt;...&gt;), UIPopupList value ({...}) and UISlider value (=...), then the IMGUI
+    /// controls of the last frame (line breaks as \n), then the sounds: each audio source's one-shot clips since the last
+    /// show and the clip it plays now.</summary>
     public static string Show()
     {
         StringBuilder sb = new StringBuilder();
@@ -147,6 +172,8 @@ public static class PlayerHost
         Append(sb, t.gameObject, "UILabel", "text", " \"", "\"");
         Append(sb, t.gameObject, "UIInput", "value", " [", "]");
         Append(sb, t.gameObject, "UISprite", "spriteName", " <", ">");
+        Append(sb, t.gameObject, "UIPopupList", "value", " {", "}");
+        Append(sb, t.gameObject, "UISlider", "value", " =", "");
         sb.Append('\n');
         foreach (Transform ch in t) ShowTree(ch, depth + 1, sb);
     }
