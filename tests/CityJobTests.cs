@@ -10,22 +10,6 @@ public class CityJobTests
 {
     const string City = "/UIRoot/mainline/mainlineScene";
 
-    /// <summary>A new account (password "secret") in the given state; returns its user name.</summary>
-    static string Seed(string prefix, Action<Player> change)
-    {
-        JobHost.StartServer();
-        string user = prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
-        lock (Store.Lock)
-        {
-            Player p = Store.Template.Copy();
-            p.StaminaTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            change(p);
-            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
-            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
-        }
-        return user;
-    }
-
     static Player State(string user)
     {
         lock (Store.Lock) return Store.Accounts[user].Player;
@@ -42,7 +26,7 @@ public class CityJobTests
     [Fact]
     public void J5_BuildingTap()
     {
-        string user = Seed("city", p => { });
+        string user = JobHost.Seed("city", p => { });
         string[] s = Play(JobHost.NewDataDir(), user, "click /mainCity(Clone)/Z_02", "wait 0.5", "show",
             "click /mainCity(Clone)/Z_01", "wait 0.2", "show", "click " + City + "/PlayerInfo/Head", "wait 0.5", "show");
         Assert.Contains("Name \"游戏厅\"", s[0]);
@@ -61,7 +45,7 @@ public class CityJobTests
         string row = File.ReadAllLines(Path.Combine(UnityEngine.Application.RootPath, "001_GameLogic/Resources/Cfg/Tgt/user/UserValueCfg.txt"))
             .First(l => l.StartsWith("每次恢复体力时间\t"));
         int interval = (int)(float.Parse(row.Split('\t')[1].Trim(), System.Globalization.CultureInfo.InvariantCulture) * 60);
-        string user = Seed("hp", p => p.StaminaTime -= interval - 25);
+        string user = JobHost.Seed("hp", p => p.StaminaTime -= interval - 25);
         string[] s = Play(JobHost.NewDataDir(), user, "show", "wait 14", "show");
         Assert.Contains("Value \"60/62\"", s[0]);
         Assert.Contains("Value \"61/62\"", s[1]);
@@ -71,7 +55,7 @@ public class CityJobTests
     [Fact]
     public void J22_SellPartOfAStack()
     {
-        string user = Seed("sell", p => { });
+        string user = JobHost.Seed("sell", p => { });
         string b = City + "/BagWnd(Clone)";
         string[] s = Play(JobHost.NewDataDir(), user, "click " + City + "/Menu/BagBtn", "wait 0.5", "click " + b + "/Menu/Rune", "wait 0.3",
             "click " + b + "/Content/Panel/Grid/BagItem(Clone)", "wait 0.3", "click " + b + "/ItemShow/SellBtn", "wait 0.3",
@@ -85,7 +69,7 @@ public class CityJobTests
     [Fact]
     public void J24_FreeHeroAfterTenDraws()
     {
-        string user = Seed("cage", p => { p.DrawCount = 10; p.DrawGiftGiven = false; });
+        string user = JobHost.Seed("cage", p => { p.DrawCount = 10; p.DrawGiftGiven = false; });
         string c = City + "/DrawCardWnd(Clone)/CardWnd";
         string[] s = Play(JobHost.NewDataDir(), user, "click " + City + "/Menu/SalvageBtn", "wait 0.5",
             "click " + City + "/ShowCardWnd(Clone)/EnterGame", "wait 1.5", "click " + c + "/Cage/Cage", "click " + c + "/Cage/Bg", "wait 1.5", "show");
@@ -98,7 +82,7 @@ public class CityJobTests
     [Fact]
     public void J29_TaskCountedFromPlay()
     {
-        string user = Seed("task", p => p.Heroes[0].Level = 3);
+        string user = JobHost.Seed("task", p => p.Heroes[0].Level = 3);
         string[] s = Play(JobHost.NewDataDir(), user, "click " + City + "/Menu/HeroBtn", "wait 2",
             "click \"/UIRoot/HeroListWnd(Clone)/ScrollView/Grid/Content/HeroListItem(Clone)/Summon\"", "wait 2",
             "click \"/UIRoot/HeroMainWnd(Clone)/Skill/Skill1/Upgrade\"", "wait 1", "click /UIRoot/HeroMainWnd(Clone)/CloseBtn", "wait 1",
@@ -111,7 +95,7 @@ public class CityJobTests
     [Fact]
     public void J33_SettingKeptAcrossRestart()
     {
-        string user = Seed("set", p => { });
+        string user = JobHost.Seed("set", p => { });
         string dir = JobHost.NewDataDir(), w = "/UIRoot/SetWnd(Clone)";
         Play(dir, user, "click " + City + "/Menu/SetBtn", "wait 0.5",
             "click " + w + "/AntiAliasing", "click \"" + w + "/AntiAliasing/Drop-down List/2x Multi Sampling\"",

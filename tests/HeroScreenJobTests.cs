@@ -12,21 +12,6 @@ public class HeroScreenJobTests
     const string ListItem = "/UIRoot/HeroListWnd(Clone)/ScrollView/Grid/Content/HeroListItem(Clone)";
     const string Main = "/UIRoot/HeroMainWnd(Clone)";
 
-    /// <summary>A new account (password "secret") from the starting player, changed; returns its user name.</summary>
-    static string Seed(string prefix, Action<Player> change)
-    {
-        JobHost.StartServer();
-        string user = prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
-        lock (Store.Lock)
-        {
-            Player p = Store.Template.Copy();
-            change(p);
-            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
-            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
-        }
-        return user;
-    }
-
     /// <summary>Runs the Player; returns all it printed, then the screens (one per show) in shows.</summary>
     static string Play(string user, out string[] shows, params string[] commands)
     {
@@ -40,7 +25,7 @@ public class HeroScreenJobTests
     [Fact]
     public void J13_WhereToGetSoulStones()
     {
-        string user = Seed("stone", p => { });
+        string user = JobHost.Seed("stone", p => { });
         string way = "/UIRoot/HeroListWnd(Clone)/HeroStoneWay(Clone)";
         string output = Play(user, out string[] shows, HeroBtn, "wait 2", "click \"" + ListItem + "/UnSummon\"", "wait 2", "show",
             "click \"" + way + "/BackBtn\"", "wait 1", "show");
@@ -58,7 +43,7 @@ public class HeroScreenJobTests
     [Fact]
     public void J14_HeroDetail()
     {
-        string user = Seed("detail", p => { });
+        string user = JobHost.Seed("detail", p => { });
         string output = Play(user, out string[] shows, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
             "click \"" + Main + "/DetailBtn\"", "wait 1", "show", "click \"" + Main + "/HeroDetailWnd/CloseBtn\"", "wait 1", "show",
             "click \"" + Main + "/HeroImg\"", "wait 4", "click \"" + Main + "/DetailBtn\"", "wait 1", "show");
@@ -78,7 +63,7 @@ public class HeroScreenJobTests
     [Fact]
     public void J18_WhereToGetJumpsToLevel()
     {
-        string user = Seed("way", p => { });
+        string user = JobHost.Seed("way", p => { });
         string complex = "/UIRoot/EquipWnd(Clone)/ComplexWnd(Clone)";
         string output = Play(user, out string[] shows, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
             "click \"" + Main + "/Equips/Equip1\"", "wait 1", "click \"/UIRoot/EquipWnd(Clone)/Chip/ObtainBtn\"", "wait 2",
@@ -100,7 +85,7 @@ public class HeroScreenJobTests
     [Fact]
     public void J19_EnchantStarsShown()
     {
-        string user = Seed("enchant", p =>
+        string user = JobHost.Seed("enchant", p =>
         {
             p.Heroes[0].Equips[1] = "铁剑"; p.Heroes[0].Equips[2] = "皮甲";
             p.Heroes[0].Enchants["铁剑"] = 2;
@@ -126,7 +111,7 @@ public class HeroScreenJobTests
     [Fact]
     public void J21_TwoExpItems()
     {
-        string user = Seed("exp2", p => { p.Level = 10; p.AddItem("经验药水", 1, 2); p.AddItem("中经验药水", 1, 2); });
+        string user = JobHost.Seed("exp2", p => { p.Level = 10; p.AddItem("经验药水", 1, 2); p.AddItem("中经验药水", 1, 2); });
         const string Wnd = "/UIRoot/HeroAddExpWnd(Clone)";
         const string Item = "click \"" + Wnd + "/Items/Grid/BagItemName(Clone)\" ", Feed = "click \"" + Wnd + "/ScrollView/Grid/HeroExp(Clone)\"";
         string output = Play(user, out string[] shows, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",

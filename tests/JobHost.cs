@@ -37,6 +37,7 @@ public static class JobHost
         lock (Store.Lock)
         {
             Player p = Store.Template.Copy();
+            p.StaminaTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();   // as the server starts a new account
             change(p);
             string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
             Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
