@@ -1,0 +1,57 @@
+// Jobs of the chapter and level select, the team select, the sweep and the test levels (jobs.md J7, J9, J12,
+// J37) from the program's start: log in, open the select-level view from the main city's stage button, do the
+// job, and check the screen the Player prints and the server stand-in's state.
+using System;
+using System.Linq;
+using GameServer;
+using Xunit;
+
+public class ChapterJobTests
+{
+    const string Root = "/UIRoot/selectLevel/selectLevelScene";
+    const string Field = Root + "/SelectLevel/Tournament/Field";
+    const string Hero = "/UIRoot/SelectHero(Clone)";
+
+    /// <summary>A new account (password "secret") changed by change; returns its user name.</summary>
+    static string Seed(Action<Player> change)
+    {
+        JobHost.StartServer();
+        string user = "chap" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        lock (Store.Lock)
+        {
+            Player p = Store.Template.Copy();
+            change(p);
+            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
+            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
+        }
+        return user;
+    }
+
+    /// <summary>Logs in, taps the main city's stage button, runs the commands; returns the screens printed, one per show.</summary>
+    static string[] Play(string user, params string[] commands)
+    {
+        string[] open = { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 2" };
+        string output = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(open).Concat(commands).ToArray());
+        Assert.DoesNotContain("Exception", output);
+        return output.Split("> show").Skip(1).ToArray();
+    }
+
+    // J12: 普通1_1 won with three stars and 解锁扫荡 owned: the fight button sweeps; the sweep panel shows the
+    // level's money and exp, its 再扫一次 sweeps again (paid twice), 确定 closes it.
+    [Fact]
+    public void SweepAThreeStarLevelTwice()
+    {
+        string user = Seed(p => { p.FinishedLevels.Add("1"); p.LevelStars["1"] = 3; p.OwnedTech["0_3"] = "解锁扫荡"; });
+        int gold;
+        lock (Store.Lock) gold = Store.Accounts[user].Player.Gold;
+        string[] screens = Play(user, "click " + Root + "/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1",
+            "click " + Field + "/FieldsScrollView/LevelGrid/1_1/Child/FieldBtn", "wait 1", "click " + Field + "/Fight", "wait 2", "show",
+            "click " + Root + "/SelectLevel/SweepPanel(Clone)/ContinueBtn", "wait 2", "show",
+            "click " + Root + "/SelectLevel/SweepPanel(Clone)/OKBtn", "wait 1", "show");
+        Assert.Matches("SweepPanel\\(Clone\\)\\s+Background <black>\\s+LevelName \"海选赛\"", screens[0]);
+        Assert.Matches("AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", screens[0]);
+        Assert.Matches("AwardToken\\(Clone\\) <EXP>\\s+Count \"20\"", screens[1]);
+        Assert.DoesNotContain("SweepPanel", screens[2]);
+        lock (Store.Lock) Assert.Equal(gold + 200, Store.Accounts[user].Player.Gold);
+    }
+}
