@@ -30,14 +30,20 @@ public class ChapterJobTests
     /// <summary>Logs in, taps the main city's stage button, runs the commands; returns the screens printed, one per show.</summary>
     static string[] Play(string user, params string[] commands)
     {
+        return Play(JobHost.NewDataDir(), user, commands);
+    }
+
+    static string[] Play(string dataDir, string user, params string[] commands)
+    {
         string[] open = { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 2" };
-        string output = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(open).Concat(commands).ToArray());
+        string output = JobHost.Play(dataDir, JobHost.Login(user).Concat(open).Concat(commands).ToArray());
+        System.IO.File.WriteAllText("/tmp/w15/last.txt", output);
         Assert.DoesNotContain("Exception", output);
         return output.Split("> show").Skip(1).ToArray();
     }
 
     // J12: 普通1_1 won with three stars and 解锁扫荡 owned: the fight button sweeps; the sweep panel shows the
-    // level's money and exp, its 再扫一次 sweeps again (paid twice), 确定 closes it.
+    // level's money, exp and drops, its 再扫一次 sweeps again (paid twice), 确定 closes it.
     [Fact]
     public void SweepAThreeStarLevelTwice()
     {
@@ -50,8 +56,28 @@ public class ChapterJobTests
             "click " + Root + "/SelectLevel/SweepPanel(Clone)/OKBtn", "wait 1", "show");
         Assert.Matches("SweepPanel\\(Clone\\)\\s+Background <black>\\s+LevelName \"海选赛\"", screens[0]);
         Assert.Matches("AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", screens[0]);
+        Assert.Matches("Name \"剑士灵魂石\"\\s+Num \"2\"", screens[0]);     // FbItemAwardCfg's sure drop
         Assert.Matches("AwardToken\\(Clone\\) <EXP>\\s+Count \"20\"", screens[1]);
         Assert.DoesNotContain("SweepPanel", screens[2]);
         lock (Store.Lock) Assert.Equal(gold + 200, Store.Accounts[user].Player.Gold);
+    }
+
+    // J9: in the team window 剑士 goes to the first hero slot and 弓箭手, after 伙伴, to the first buddy slot:
+    // two heroes of the race 人族 show its bond (RaceYokePropertyCfg); the fight button takes both to the
+    // level, the buddy saved as 上阵伙伴.
+    [Fact]
+    public void TeamWithABuddy()
+    {
+        string user = Seed(p => p.Heroes.Add(new GameServer.Hero { Name = "弓箭手" }));
+        string dataDir = JobHost.NewDataDir();
+        string[] screens = Play(dataDir, user, "click " + Root + "/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1",
+            "click " + Field + "/Fight", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1",
+            "click " + Hero + "/BuddyBtn", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U1", "wait 1", "show",
+            "click /UIRoot/ShowYokeWnd(Clone)", "click " + Hero + "/FightBtn", "wait 8", "show");
+        Assert.Matches("Title \"激活人族羁绊\"\\s+Des \"攻击\\+10%\\s+生命\\+10%", screens[0]);
+        Assert.Matches("Buddy\\s+Grid\\s+\\S+ <弓箭手_选兵>", screens[0]);
+        Assert.Contains("battleScene", screens[1]);
+        string save = System.IO.File.ReadAllText(System.IO.Directory.GetFiles(dataDir, "ClientData_*.xml").Single());
+        Assert.Matches("<上阵伙伴>\\s+<sDataType [^>]*>\\s+<sMsg sMsg=\"弓箭手\"", save);
     }
 }

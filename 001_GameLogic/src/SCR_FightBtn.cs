@@ -178,7 +178,7 @@ public class SCR_FightBtn : MonoBehaviour
 			m_sFightHeroName += goArmsArr[Temp].GetComponent<SCR_ChosenHeroBtn>().f_sHeroName;
 
 
-	        int tempBuddy = 0;
+	        int tempBuddy = -1;
             GameObject[] goBuddyArr = _scrSelectHeroMgr.f_arrBuddy;
 	        for(int j = goBuddyArr.Length-1;j >= 0 ;--j)
 	        {
@@ -188,9 +188,8 @@ public class SCR_FightBtn : MonoBehaviour
 	                break;
 	            }
 	        }
-	        // A companion only in slot 0 gives tempBuddy 0, so this branch is skipped and the
-	        // companion list stays empty.
-	        if (tempBuddy != 0)
+	        // tempBuddy is the last filled companion slot (-1: none), so the list gets no trailing comma.
+	        if (tempBuddy != -1)
 	        {
 				for (int i = 0; i < tempBuddy; ++i)
 				{

@@ -1585,18 +1585,26 @@ namespace GameLogic.Framework
 
         //选择兵种增加
         public static void AddSelectHero(string sHeroName)
-        {}
+        {
+            CSRaceYokeMgr.f_instance.AddHero(sHeroName);
+        }
 
         //选择兵种减少
         public static void DelSelectHero(string sHeroName)
-        {}
+        {
+            CSRaceYokeMgr.f_instance.DelHero(sHeroName);
+        }
 
         //重置选择兵种
         public static void ResetSelectHero()
-        {}
+        {
+            CSRaceYokeMgr.f_instance.Reset();
+        }
 
         public static void EnterBattlerSetYokePro()
-        {}
+        {
+            CSRaceYokeMgr.f_instance.EnterBattlerSetYokePro();
+        }
 
 		public static void EnterBattleAddCounsellorSkill()
 		{
