@@ -30,10 +30,10 @@ public class ChapterJobTests
     /// <summary>Logs in, taps the main city's stage button, runs the commands; returns the screens printed, one per show.</summary>
     static string[] Play(string user, params string[] commands)
     {
-        return Play(JobHost.NewDataDir(), user, commands);
+        return PlayIn(JobHost.NewDataDir(), user, commands);
     }
 
-    static string[] Play(string dataDir, string user, params string[] commands)
+    static string[] PlayIn(string dataDir, string user, params string[] commands)
     {
         string[] open = { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 2" };
         string output = JobHost.Play(dataDir, JobHost.Login(user).Concat(open).Concat(commands).ToArray());
@@ -70,7 +70,7 @@ public class ChapterJobTests
     {
         string user = Seed(p => p.Heroes.Add(new GameServer.Hero { Name = "弓箭手" }));
         string dataDir = JobHost.NewDataDir();
-        string[] screens = Play(dataDir, user, "click " + Root + "/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1",
+        string[] screens = PlayIn(dataDir, user, "click " + Root + "/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1",
             "click " + Field + "/Fight", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1",
             "click " + Hero + "/BuddyBtn", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U1", "wait 1", "show",
             "click /UIRoot/ShowYokeWnd(Clone)", "click " + Hero + "/FightBtn", "wait 8", "show");
@@ -79,5 +79,19 @@ public class ChapterJobTests
         Assert.Contains("battleScene", screens[1]);
         string save = System.IO.File.ReadAllText(System.IO.Directory.GetFiles(dataDir, "ClientData_*.xml").Single());
         Assert.Matches("<上阵伙伴>\\s+<sDataType [^>]*>\\s+<sMsg sMsg=\"弓箭手\"", save);
+    }
+
+    // J37: the select view's 测试 opens the test levels; 测试关卡 and 确定 lead to the team window and the test
+    // battle; its camp switch sends the next soldier to the enemy's side (the enemy's population counts it).
+    [Fact]
+    public void TestBattleWithTheCampSwitch()
+    {
+        string user = Seed(p => { });
+        string[] screens = Play(user, "click " + Root + "/TestBtn", "wait 1", "click " + Root + "/TestWnd/TestBtn", "wait 1",
+            "click " + Root + "/LevelDesc/OKBtn", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1",
+            "click " + Hero + "/FightBtn", "wait 8", "click /battleScene/Down/PlayerArms/ChangeIsplayer", "wait 1",
+            "click /battleScene/Down/PlayerArms/A0/Self", "wait 3", "show");
+        Assert.Contains("Label \"敌方阵营\"", screens[0]);
+        Assert.Matches("Population\\s+Player \"0/\\d+\"\\s+Enemy \"1/\\d+\"", screens[0]);
     }
 }
