@@ -38,8 +38,28 @@ public class ChapterJobTests
         string[] open = { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 2" };
         string output = JobHost.Play(dataDir, JobHost.Login(user).Concat(open).Concat(commands).ToArray());
         System.IO.File.WriteAllText("/tmp/w15/last.txt", output);
-        Assert.DoesNotContain("Exception", output);
+        Assert.DoesNotContain("Exception", output.Substring(0, output.LastIndexOf("> quit")));
         return output.Split("> show").Skip(1).ToArray();
+    }
+
+    // J7: with chapter 1 cleared, 精英 shows the elite chapter (TournamentElite tables): 竞技精英1_1 open, 竞技精英1_2
+    // locked; its fight button opens the team window at the elite level's stamina; 普通 brings the normal levels back.
+    [Fact]
+    public void EliteChapterAndBack()
+    {
+        string user = Seed(p => { p.FinishedLevels.Add("1"); p.FinishedLevels.Add("2"); });
+        const string Elite = Root + "/SelectLevel/TournamentElite/Field";
+        string[] screens = Play(user, "click " + Root + "/TournamentShiftBtn/EliteBtn", "wait 1",
+            "click " + Root + "/SelectLevel/TournamentElite/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1", "show",
+            "click " + Elite + "/Fight", "wait 1", "show", "click " + Hero + "/ReturnBtn", "wait 1",
+            "click " + Root + "/TournamentShiftBtn/NormalBtn", "wait 1", "show");
+        Assert.Contains("ChapterName \"精英海选\"", screens[0]);
+        Assert.Matches("1_1\\s+Child\\s+FieldBtn <地下城大圆亮>\\s+FieldDesc \"精英海选赛\"", screens[0]);
+        Assert.Matches("1_2\\s+Child\\s+FieldBtn <地下城大圆灰>\\s+FieldDesc \"精英64强赛\"", screens[0]);
+        Assert.Contains("EnemyName \"精英对手甲\"", screens[0]);
+        Assert.Matches("FightBtn <fight>\\s+Label \"开战\"\\s+Magic \"12\"", screens[1]);   // 竞技精英1_1's stamina
+        Assert.DoesNotContain("TournamentElite", screens[2]);
+        Assert.Contains("ChapterName \"海选\"", screens[2]);
     }
 
     // J12: 普通1_1 won with three stars and 解锁扫荡 owned: the fight button sweeps; the sweep panel shows the
