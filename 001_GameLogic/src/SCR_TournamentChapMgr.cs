@@ -715,6 +715,12 @@ public class SCR_TournamentChapMgr : MonoBehaviour
         // The reward is marked as done before the window opens, so it is given only once even if
         // the window is closed early.
         I_Unity2Dll.SaveFirstFinish(sChapterAwardID);
+        // Winning the chapter's last level has claimed the award already (CSFbItemAward); a chapter
+        // cleared otherwise (the GM tools) claims it here.
+        if (!CSGuideCfg._bIsShowChapterAwardPanel)
+        {
+            CSGac2GasShellCall.ChapterAward(Mapinfo.ms_sNormalLastFieldName);
+        }
         obj.GetComponent<SCR_ChapterAwardWnd>().ShowRewardItem(lstAward, m_uShowChapter);
         CSAudioMgr.PlaySound("冠军奖励");
     }
