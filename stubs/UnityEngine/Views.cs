@@ -94,6 +94,7 @@ namespace UnityEngine
                     else if (lines.Count > 0) Debug.LogError(sourceName + ": a second root '" + head + "'");
                     stack.Add(line);
                     lines.Add(line);
+                    HashSet<Type> named = new HashSet<Type>();   // a type named twice on a line gets two components
                     foreach (string ct in SplitTop(compText, ' '))
                     {
                         string c = ct.Trim();
@@ -103,8 +104,9 @@ namespace UnityEngine
                         Type type = FindType(typeName);
                         if (type == null && FindClass(typeName)) { Entries(go).Add(c); continue; }
                         if (type == null) { Debug.LogError(sourceName + ": no component type " + typeName); continue; }
+                        bool again = !named.Add(type);
                         Component comp = type == typeof(Transform) ? go.transform : go.GetComponent(type);
-                        if (comp == null || comp.GetType() != type) comp = AddAssetComponent(go, type);
+                        if (comp == null || comp.GetType() != type || again) comp = AddAssetComponent(go, type);
                         List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
                         if (p >= 0)
                             foreach (string f in SplitTop(c.Substring(p + 1, c.Length - p - 2), ','))
