@@ -37,7 +37,6 @@ public class ChapterJobTests
     {
         string[] open = { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 2" };
         string output = JobHost.Play(dataDir, JobHost.Login(user).Concat(open).Concat(commands).ToArray());
-        System.IO.File.WriteAllText("/tmp/w15/last.txt", output);
         Assert.DoesNotContain("Exception", output.Substring(0, output.LastIndexOf("> quit")));
         return output.Split("> show").Skip(1).ToArray();
     }
@@ -59,7 +58,7 @@ public class ChapterJobTests
         Assert.Contains("EnemyName \"精英对手甲\"", screens[0]);
         Assert.Matches("FightBtn <fight>\\s+Label \"开战\"\\s+Magic \"12\"", screens[1]);   // 竞技精英1_1's stamina
         Assert.DoesNotContain("TournamentElite", screens[2]);
-        Assert.Contains("ChapterName \"海选\"", screens[2]);
+        Assert.Contains("ChapterName \"32强\"", screens[2]);      // the normal levels of the current chapter, 2
     }
 
     // J12: 普通1_1 won with three stars and 解锁扫荡 owned: the fight button sweeps; the sweep panel shows the
