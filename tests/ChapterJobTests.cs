@@ -1,0 +1,116 @@
+// Jobs of the chapter and level select, the team select, the sweep and the test levels (jobs.md J7, J9, J12,
+// J37) from the program's start: log in, open the select-level view from the main city's stage button, do the
+// job, and check the screen the Player prints and the server stand-in's state.
+using System;
+using System.Linq;
+using GameServer;
+using Xunit;
+
+public class ChapterJobTests
+{
+    const string Root = "/UIRoot/selectLevel/selectLevelScene";
+    const string Field = Root + "/SelectLevel/Tournament/Field";
+    const string Hero = "/UIRoot/SelectHero(Clone)";
+
+    /// <summary>A new account (password "secret") changed by change; returns its user name.</summary>
+    static string Seed(Action<Player> change)
+    {
+        JobHost.StartServer();
+        string user = "chap" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        lock (Store.Lock)
+        {
+            Player p = Store.Template.Copy();
+            change(p);
+            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
+            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
+        }
+        return user;
+    }
+
+    /// <summary>Logs in, taps the main city's stage button, runs the commands; returns the screens printed, one per show.</summary>
+    static string[] Play(string user, params string[] commands)
+    {
+        return PlayIn(JobHost.NewDataDir(), user, commands);
+    }
+
+    static string[] PlayIn(string dataDir, string user, params string[] commands)
+    {
+        string[] open = { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 2" };
+        string output = JobHost.Play(dataDir, JobHost.Login(user).Concat(open).Concat(commands).ToArray());
+        Assert.DoesNotContain("Exception", output.Substring(0, output.LastIndexOf("> quit")));
+        return output.Split("> show").Skip(1).ToArray();
+    }
+
+    // J7: with chapter 1 cleared, 精英 shows the elite chapter (TournamentElite tables): 竞技精英1_1 open, 竞技精英1_2
+    // locked; its fight button opens the team window at the elite level's stamina; 普通 brings the normal levels back.
+    [Fact]
+    public void EliteChapterAndBack()
+    {
+        string user = Seed(p => { p.FinishedLevels.Add("1"); p.FinishedLevels.Add("2"); });
+        const string Elite = Root + "/SelectLevel/TournamentElite/Field";
+        string[] screens = Play(user, "click " + Root + "/TournamentShiftBtn/EliteBtn", "wait 1",
+            "click " + Root + "/SelectLevel/TournamentElite/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1", "show",
+            "click " + Elite + "/Fight", "wait 1", "show", "click " + Hero + "/ReturnBtn", "wait 1",
+            "click " + Root + "/TournamentShiftBtn/NormalBtn", "wait 1", "show");
+        Assert.Contains("ChapterName \"精英海选\"", screens[0]);
+        Assert.Matches("1_1\\s+Child\\s+FieldBtn <地下城大圆亮>\\s+FieldDesc \"精英海选赛\"", screens[0]);
+        Assert.Matches("1_2\\s+Child\\s+FieldBtn <地下城大圆灰>\\s+FieldDesc \"精英64强赛\"", screens[0]);
+        Assert.Contains("EnemyName \"精英对手甲\"", screens[0]);
+        Assert.Matches("FightBtn <fight>\\s+Label \"开战\"\\s+Magic \"12\"", screens[1]);   // 竞技精英1_1's stamina
+        Assert.DoesNotContain("TournamentElite", screens[2]);
+        Assert.Contains("ChapterName \"32强\"", screens[2]);      // the normal levels of the current chapter, 2
+    }
+
+    // J12: 普通1_1 won with three stars and 解锁扫荡 owned: the fight button sweeps; the sweep panel shows the
+    // level's money, exp and drops, its 再扫一次 sweeps again (paid twice), 确定 closes it.
+    [Fact]
+    public void SweepAThreeStarLevelTwice()
+    {
+        string user = Seed(p => { p.FinishedLevels.Add("1"); p.LevelStars["1"] = 3; p.OwnedTech["0_3"] = "解锁扫荡"; });
+        int gold;
+        lock (Store.Lock) gold = Store.Accounts[user].Player.Gold;
+        string[] screens = Play(user, "click " + Root + "/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1",
+            "click " + Field + "/FieldsScrollView/LevelGrid/1_1/Child/FieldBtn", "wait 1", "click " + Field + "/Fight", "wait 2", "show",
+            "click " + Root + "/SelectLevel/SweepPanel(Clone)/ContinueBtn", "wait 2", "show",
+            "click " + Root + "/SelectLevel/SweepPanel(Clone)/OKBtn", "wait 1", "show");
+        Assert.Matches("SweepPanel\\(Clone\\)\\s+Background <black>\\s+LevelName \"海选赛\"", screens[0]);
+        Assert.Matches("AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", screens[0]);
+        Assert.Matches("Name \"剑士灵魂石\"\\s+Num \"2\"", screens[0]);     // FbItemAwardCfg's sure drop
+        Assert.Matches("AwardToken\\(Clone\\) <EXP>\\s+Count \"20\"", screens[1]);
+        Assert.DoesNotContain("SweepPanel", screens[2]);
+        lock (Store.Lock) Assert.Equal(gold + 200, Store.Accounts[user].Player.Gold);
+    }
+
+    // J9: in the team window 剑士 goes to the first hero slot and 弓箭手, after 伙伴, to the first buddy slot:
+    // two heroes of the race 人族 show its bond (RaceYokePropertyCfg); the fight button takes both to the
+    // level, the buddy saved as 上阵伙伴.
+    [Fact]
+    public void TeamWithABuddy()
+    {
+        string user = Seed(p => p.Heroes.Add(new GameServer.Hero { Name = "弓箭手" }));
+        string dataDir = JobHost.NewDataDir();
+        string[] screens = PlayIn(dataDir, user, "click " + Root + "/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1",
+            "click " + Field + "/Fight", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1",
+            "click " + Hero + "/BuddyBtn", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U1", "wait 1", "show",
+            "click /UIRoot/ShowYokeWnd(Clone)", "click " + Hero + "/FightBtn", "wait 8", "show");
+        Assert.Matches("Title \"激活人族羁绊\"\\s+Des \"攻击\\+10%\\s+生命\\+10%", screens[0]);
+        Assert.Matches("Buddy\\s+Grid\\s+\\S+ <弓箭手_选兵>", screens[0]);
+        Assert.Contains("battleScene", screens[1]);
+        string save = System.IO.File.ReadAllText(System.IO.Directory.GetFiles(dataDir, "ClientData_*.xml").Single());
+        Assert.Matches("<上阵伙伴>\\s+<sDataType [^>]*>\\s+<sMsg sMsg=\"弓箭手\"", save);
+    }
+
+    // J37: the select view's 测试 opens the test levels; 测试关卡 and 确定 lead to the team window and the test
+    // battle; its camp switch sends the next soldier to the enemy's side (the enemy's population counts it).
+    [Fact]
+    public void TestBattleWithTheCampSwitch()
+    {
+        string user = Seed(p => { });
+        string[] screens = Play(user, "click " + Root + "/TestBtn", "wait 1", "click " + Root + "/TestWnd/TestBtn", "wait 1",
+            "click " + Root + "/LevelDesc/OKBtn", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1",
+            "click " + Hero + "/FightBtn", "wait 8", "click /battleScene/Down/PlayerArms/ChangeIsplayer", "wait 1",
+            "click /battleScene/Down/PlayerArms/A0/Self", "wait 3", "show");
+        Assert.Contains("Label \"敌方阵营\"", screens[0]);
+        Assert.Matches("Population\\s+Player \"0/\\d+\"\\s+Enemy \"1/\\d+\"", screens[0]);
+    }
+}
