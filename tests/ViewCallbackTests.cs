@@ -36,8 +36,8 @@ public class ViewCallbackTests
     {
         Action<Player> placed = p => { p.PVPGuideNum = 3; p.PVPLevel = 1; p.PVPAwardLevel = 1; p.PVPAwardPos = 201; };
         JobHost.Seed("pvpo", p => { placed(p); p.PVPScore = 110; });
-        JobHost.Seed("pvpo", p => { placed(p); p.PVPScore = 130; });
-        string user = JobHost.Seed("pvpc", p => { placed(p); p.PVPScore = 120; });
+        JobHost.Seed("pvpo", p => { placed(p); p.PVPScore = 100; });
+        string user = JobHost.Seed("pvpc", p => { placed(p); p.PVPScore = 115; });
         string sel = City + "/SelectHero(Clone)", check = City + "/PVPCheckPanel(Clone)";
         string[] shows = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(new[] { "click " + City + "/Menu/PVPBtn", "wait 2",
             "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5", "click " + City + "/SelectCounsellor(Clone)/Bg/Counsellor(Clone)/Photo", "wait 0.2", "click " + City + "/SelectCounsellor(Clone)/OKBtn", "wait 1",
