@@ -265,6 +265,7 @@ namespace GameServer
             if (!s.Player.FirstFinish.Contains((string)a[0]))
                 s.Player.FirstFinish.Add((string)a[0]);
             Store.Save();
+            s.Send("ReturnFirstFinish", (string)a[0]);
         }
 
         public static void ResetHeroNewMark(Session s, object[] a)
