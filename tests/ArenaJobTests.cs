@@ -13,7 +13,7 @@ public class ArenaJobTests
 
     static string Play(string job, params string[] commands)
     {
-        List<string> all = new List<string>(JobHost.Login(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
+        List<string> all = new List<string>(GuideFlowJobTests.LoginGuideOff(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
         all.AddRange(commands);
         return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
     }
@@ -88,13 +88,8 @@ public class ArenaJobTests
     [Fact]
     public void GMToolsOneKeyRaisesThePlayerLevel()
     {
-        List<string> commands = new List<string>();
-        for (int i = 0; i < 135; i++)
-        {
-            commands.Add("key g");
-            commands.Add("wait 0.033");
-        }
-        commands.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2", "show" });
+        List<string> commands = new List<string>(); // test mode and the debug tool are on since the login (LoginGuideOff)
+        commands.AddRange(new[] { "gui GM", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2", "show" });
         string screen = Play("gm", commands.ToArray());
         string after = screen.Substring(screen.LastIndexOf("> show"));
         Assert.Contains("gui [Window] GM 工具", after);
@@ -128,7 +123,7 @@ public class ArenaJobTests
         string best = Seed("pvpb", p => { placed(p); p.PVPScore = 300; });
         string user = Seed("pvpa", p => { placed(p); p.PVPScore = 120; });
         string panel = "/PVP3DUI(Clone)/PVPPanel";
-        string screen = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(new[] { "click " + City + "/Menu/PVPBtn", "wait 2.5", "show",
+        string screen = JobHost.Play(JobHost.NewDataDir(), GuideFlowJobTests.LoginGuideOff(user).Concat(new[] { "click " + City + "/Menu/PVPBtn", "wait 2.5", "show",
             "click " + panel + "/MemberBtn", "wait 0.5", "show" }).ToArray());
         int members = screen.LastIndexOf("> show");
         string ladder = screen.Substring(0, members);

@@ -12,14 +12,9 @@ public class BattleFeatureTests
     // first hero, fight (with the "not enough heroes" prompt's OK, the GM gave more heroes), 10 s of battle.
     static List<string> IntoBattle(string user)
     {
-        List<string> c = new List<string>(JobHost.Login(user));
+        List<string> c = new List<string>(GuideFlowJobTests.LoginGuideOff(user)); // guide off; test mode and debug tool on
         c.AddRange(new[] { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1" });
-        for (int i = 0; i < 135; i++)
-        {
-            c.Add("key g");
-            c.Add("wait 0.033");
-        }
-        c.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2" });
+        c.AddRange(new[] { "gui GM", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2" });
         c.AddRange(new[] { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 4",
                            "click " + Root + "Chapter/ChapterScroll/SelectChapGrid/1", "wait 3",
                            "click " + Root + "Field/Fight", "wait 3",

@@ -40,7 +40,7 @@ public class HeroJobTests
     /// <summary>The screens the Player printed, one per show.</summary>
     static string[] Play(string user, params string[] commands)
     {
-        string output = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(commands).ToArray());
+        string output = JobHost.Play(JobHost.NewDataDir(), GuideFlowJobTests.LoginGuideOff(user).Concat(commands).ToArray());
         return output.Split("> show").Skip(1).ToArray();
     }
 

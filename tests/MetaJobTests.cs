@@ -17,7 +17,7 @@ public class MetaJobTests
 
     static string Play(string job, params string[] commands)
     {
-        List<string> all = new List<string>(JobHost.Login(User(job)));
+        List<string> all = new List<string>(GuideFlowJobTests.LoginGuideOff(User(job)));
         all.AddRange(commands);
         return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
     }

@@ -44,7 +44,12 @@ public class ToolsJobTests
     public void TestModeShowsEnemyManaAndPopulationCountInBattle()
     {
         const string Level = "/UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament/";
-        List<string> all = new List<string>(JobHost.Login("tls" + Guid.NewGuid().ToString("N").Substring(0, 10)));
+        List<string> all = new List<string>(GuideFlowJobTests.LoginGuideOff("tls" + Guid.NewGuid().ToString("N").Substring(0, 10)));
+        for (int i = 0; i < 135; i++) // test mode, which LoginGuideOff turned on, off again
+        {
+            all.Add("key g");
+            all.Add("wait 0.033");
+        }
         all.AddRange(new[] { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1", "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 6",
             "click " + Level + "Chapter/ChapterScroll/SelectChapGrid/1", "wait 2", "click " + Level + "Field/Fight", "wait 3",
             "click /UIRoot/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 1", "click /UIRoot/SelectHero(Clone)/FightBtn", "wait 12", "show" });

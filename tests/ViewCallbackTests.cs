@@ -12,7 +12,7 @@ public class ViewCallbackTests
 
     static string Play(string job, params string[] commands)
     {
-        List<string> all = new List<string>(JobHost.Login(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
+        List<string> all = new List<string>(GuideFlowJobTests.LoginGuideOff(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
         all.AddRange(commands);
         return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
     }
@@ -65,7 +65,7 @@ public class ViewCallbackTests
             Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
         }
         string sel = City + "/SelectHero(Clone)", check = City + "/PVPCheckPanel(Clone)";
-        string[] shows = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(new[] { "click " + City + "/Menu/PVPBtn", "wait 2",
+        string[] shows = JobHost.Play(JobHost.NewDataDir(), GuideFlowJobTests.LoginGuideOff(user).Concat(new[] { "click " + City + "/Menu/PVPBtn", "wait 2",
             "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5", "click " + sel + "/Unlocked/Grid/Row1/Grid/U0", "wait 0.5",
             "click " + sel + "/FightBtn", "wait 1", "click " + check + "/ChangeBtn", "wait 1", "show",
             "click " + check + "/FightBtn", "wait 3", "show" }).ToArray()).Split("> show");

@@ -1,0 +1,100 @@
+// Job of the guide (J34): the guide is on for every account (SCR_GuideController in the boot scene), so a new player is led
+// from the intro comic through the prologue battle 0_0 to the first normal level. LoginGuideOff is how the other job
+// tests that log in new accounts switch it off first: the GM tools' "关闭指引" on the login screen.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GameServer;
+using Xunit;
+
+public class GuideFlowJobTests
+{
+    /// <summary>JobHost.Login, with the guide switched off on the login screen first (key held 4.5 s for test mode, GM tools'
+    /// "关闭指引", then the GM window closed), in the time of the login's first wait.</summary>
+    public static string[] LoginGuideOff(string user, string password = "secret")
+    {
+        List<string> c = new List<string> { "wait 1.5" };
+        for (int i = 0; i < 135; i++)
+            c.AddRange(new[] { "key g", "wait 0.033" });
+        c.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui 关闭指引", "wait 0.1", "gui 确定", "wait 0.1", "gui 关闭" });
+        return c.Concat(JobHost.Login(user, password).Skip(1)).ToArray();
+    }
+
+    const string Battle = "/battleScene";
+    const string Talk = "/Talk(Clone)/Communication/Mask";
+
+    // A new account: closing the intro comic starts 主线0 (wire frame on 关卡); 关卡 enters the prologue 0_0 without the
+    // server, whose dialogue 0_0 frames the first soldier card; that card brings 0_0c (framing the fourth card, tapped
+    // three times), then 0_0e; the battle is won, OK goes back to the city where 普通1_1 talks and frames 关卡; 关卡 opens
+    // the chapters with 选择第一章's frame; chapter 1 brings 进入普通1_1, framing the fight button of the first level; the team
+    // select shows the swordsman (普通1_1士兵展示), frames him, then the fight button; level 1_1 opens with its card framed.
+    [Fact]
+    public void NewPlayerGoesFromTheComicThroughThePrologueToTheFirstLevel()
+    {
+        List<string> c = new List<string>(JobHost.Login("gf" + Guid.NewGuid().ToString("N").Substring(0, 10)));
+        c.AddRange(new[] { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1", "show",
+            "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 12", "show",
+            "click " + Battle + Talk, "wait 0.5", "show",
+            "click " + Battle + "/Down/PlayerArms/A0/Self", "wait 3", "show",
+            "click " + Battle + Talk, "wait 0.5",
+            "click " + Battle + "/Down/PlayerArms/A3/Self", "click " + Battle + "/Down/PlayerArms/A3/Self", "click " + Battle + "/Down/PlayerArms/A3/Self",
+            "wait 3", "show", "click " + Battle + Talk, "wait 50", "show",
+            "click " + Battle + "/GameOverWin/AccountWnd/OKBtn", "wait 10", "show",
+            "click /UIRoot" + Talk, "wait 0.5", "show",
+            "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 6", "show",
+            "click /UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 3", "show",
+            "click /UIRoot" + Talk, "wait 0.5", "show",
+            "click /UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament/Field/Fight", "wait 4", "show",
+            "click /UIRoot" + Talk, "wait 1", "click /UIRoot/HeroShow(Clone)/Exit", "wait 1", "show",
+            "click /UIRoot/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 1", "show",
+            "click /UIRoot/SelectHero(Clone)/FightBtn", "wait 12", "show" });
+        string[] s = JobHost.Play(JobHost.NewDataDir(), c.ToArray()).Split("> show").Skip(1).ToArray();
+        Assert.Contains("Tip \"进入主线\"", s[0]);
+        Assert.Contains("Content \"敌人来袭！点击剑士，召唤士兵守住基地。\"", s[1]);
+        Assert.Contains("Tip \"点击召唤剑士\"", s[2]);
+        Assert.Contains("Content \"再点击三次剑士，召唤更多士兵。\"", s[3]);
+        Assert.Contains("Content \"干得好！现在去打掉敌人的基地吧。\"", s[4]);
+        Assert.Contains("AniWin \"胜利\"", s[5]);
+        Assert.Contains("Content \"海选赛开始了，点击关卡参加比赛。\"", s[6]);
+        Assert.Contains("Tip \"进入主线\"", s[7]);
+        Assert.Contains("Tip \"选择章节\"", s[8]);
+        Assert.Contains("Content \"点击战斗，参加海选比赛。\"", s[9]);
+        Assert.Contains("Tip \"参加海选比赛\"", s[10]);
+        Assert.Contains("Content \"这是你的第一支部队：剑士。\"", s[11]);
+        Assert.Contains("Tip \"选择兵种上阵\"", s[12]);
+        Assert.Contains("Tip \"开始战斗吧\"", s[13]);
+        Assert.Contains("Tip \"点击开始建造\"", s[14]);
+        Assert.Contains("Duration \"02:00\"", s[14]);
+    }
+
+    // A screen's guide: an account that has finished every guide before 每日任务 (GuideCfg's chain, and the intro comic)
+    // meets it when the main city opens: its talk, then the wire frame on the daily-task button, which opens the tasks.
+    [Fact]
+    public void DailyTaskGuideStartsWhenTheCityOpens()
+    {
+        JobHost.StartServer();
+        string user = "gs" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        List<string> done = new List<string> { "串场漫画世界观" };
+        foreach (string line in File.ReadAllLines(Path.Combine(UnityEngine.Application.RootPath, "001_GameLogic/Resources/Cfg/Tgt/Guide/GuideCfg.txt")).Skip(1))
+        {
+            string name = line.Split('\t')[1];
+            if (name == "每日任务") break;
+            done.Add(name);
+        }
+        lock (Store.Lock)
+        {
+            Player p = Store.Template.Copy();
+            p.FirstFinish.AddRange(done);
+            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
+            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
+        }
+        string[] s = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(new[] { "show",
+            "click /UIRoot" + Talk, "wait 0.5", "show", "click /UIRoot/mainline/mainlineScene/Menu/DayTaskBtn", "wait 1", "show" }).ToArray())
+            .Split("> show").Skip(1).ToArray();
+        Assert.DoesNotContain("Cartoon(Clone)", s[0]);
+        Assert.Contains("Content \"完成每日任务可以获得奖励。\"", s[0]);
+        Assert.Contains("Tip \"每日任务\"", s[1]);
+        Assert.Contains("DayTaskWnd(Clone)", s[2]);
+    }
+}
