@@ -60,7 +60,8 @@ public class ToolsJobTests
         }
         all.AddRange(new[] { "wait 0.1", "show" });
         string screen = JobHost.Play(JobHost.NewDataDir(), all.ToArray());
-        string battle = screen.Substring(screen.IndexOf("> show"), screen.IndexOf("> key") - screen.IndexOf("> show"));
+        int shown = screen.IndexOf("> show");
+        string battle = screen.Substring(shown, screen.IndexOf("> key", shown) - shown);
         Assert.Contains("\nbattleScene\n", battle);
         Assert.DoesNotContain("ToolsCamera", battle);
         Assert.DoesNotContain("EnemyMagic", battle);
