@@ -36,7 +36,7 @@ public class GuideFlowJobTests
         c.AddRange(new[] { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1", "show",
             "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 12", "show",
             "click " + Battle + Talk, "wait 0.5", "show",
-            "click " + Battle + "/Down/PlayerArms/A0/Self", "wait 3", "show",
+            "click " + Battle + "/Down/PlayerArms/A0/Self", "wait 5", "show",
             "click " + Battle + Talk, "wait 0.5",
             "click " + Battle + "/Down/PlayerArms/A3/Self", "click " + Battle + "/Down/PlayerArms/A3/Self", "click " + Battle + "/Down/PlayerArms/A3/Self",
             "wait 3", "show", "click " + Battle + Talk, "wait 50", "show",
@@ -53,7 +53,7 @@ public class GuideFlowJobTests
         Assert.Contains("Tip \"进入主线\"", s[0]);
         Assert.Contains("Content \"敌人来袭！点击剑士，召唤士兵守住基地。\"", s[1]);
         Assert.Contains("Tip \"点击召唤剑士\"", s[2]);
-        Assert.Contains("Content \"再点击三次剑士，召唤更多士兵。\"", s[3]);
+        Assert.Contains("Content \"很好！再点击三次剑士，召唤更多士兵。\"", s[3]);
         Assert.Contains("Content \"干得好！现在去打掉敌人的基地吧。\"", s[4]);
         Assert.Contains("AniWin \"胜利\"", s[5]);
         Assert.Contains("Content \"海选赛开始了，点击关卡参加比赛。\"", s[6]);
