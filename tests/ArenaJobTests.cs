@@ -13,7 +13,7 @@ public class ArenaJobTests
 
     static string Play(string job, params string[] commands)
     {
-        List<string> all = new List<string>(JobHost.Login(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
+        List<string> all = new List<string>(JobHost.LoginGuideOff(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
         all.AddRange(commands);
         return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
     }
@@ -73,7 +73,7 @@ public class ArenaJobTests
     [Fact]
     public void GMToolsTypedCommandAddsGoldAndOneKeyRaisesThePlayerLevel()
     {
-        List<string> commands = JobHost.OpenGMWindow();
+        List<string> commands = new List<string> { "gui GM #2", "wait 0.1" }; // test mode and the debug tool are on since the login (LoginGuideOff)
         commands.AddRange(new[] { "gui 增加积分", "wait 0.1", "guitype 1,500", "gui 确定", "wait 2", "show",
             "gui 一键NB", "wait 0.1", "gui 确定", "wait 2", "show" });
         string screen = Play("gm", commands.ToArray());
@@ -111,7 +111,7 @@ public class ArenaJobTests
         string best = JobHost.Seed("pvpb", p => { placed(p); p.PVPScore = 300; });
         string user = JobHost.Seed("pvpa", p => { placed(p); p.PVPScore = 120; });
         string panel = "/PVP3DUI(Clone)/PVPPanel";
-        string screen = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(new[] { "click " + City + "/Menu/PVPBtn", "wait 2.5", "show",
+        string screen = JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(new[] { "click " + City + "/Menu/PVPBtn", "wait 2.5", "show",
             "click " + panel + "/MemberBtn", "wait 0.5", "show" }).ToArray());
         int members = screen.LastIndexOf("> show");
         string ladder = screen.Substring(0, members);

@@ -95,6 +95,19 @@ public static class JobHost
         return root;
     }
 
+    /// <summary>Login, with the guide (on for every account) switched off on the login screen first: the key held for test
+    /// mode, the GM tools' "关闭指引", then the GM window closed, in the time of the login's first wait. Test mode and the
+    /// debug tool stay on.</summary>
+    public static string[] LoginGuideOff(string user, string password = "secret")
+    {
+        List<string> c = new List<string> { "wait 1.5" };
+        c.AddRange(OpenGMWindow());
+        c.AddRange(new[] { "gui 关闭指引", "wait 0.1", "gui 确定", "wait 0.1", "gui 关闭" });
+        c.AddRange(Login(user, password));
+        c.RemoveAt(c.IndexOf("wait 6"));
+        return c.ToArray();
+    }
+
     /// <summary>Runs the Player with these commands (then quit) in dataDir; returns all it printed.</summary>
     public static string Play(string dataDir, params string[] commands)
     {

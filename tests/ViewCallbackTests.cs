@@ -13,7 +13,7 @@ public class ViewCallbackTests
 
     static string Play(string job, params string[] commands)
     {
-        List<string> all = new List<string>(JobHost.Login(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
+        List<string> all = new List<string>(JobHost.LoginGuideOff(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
         all.AddRange(commands);
         return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
     }
@@ -39,7 +39,7 @@ public class ViewCallbackTests
         JobHost.Seed("pvpo", p => { placed(p); p.PVPScore = 100; });
         string user = JobHost.Seed("pvpc", p => { placed(p); p.PVPScore = 115; });
         string sel = City + "/SelectHero(Clone)", check = City + "/PVPCheckPanel(Clone)";
-        string[] shows = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(new[] { "click " + City + "/Menu/PVPBtn", "wait 2",
+        string[] shows = JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(new[] { "click " + City + "/Menu/PVPBtn", "wait 2",
             "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5", "click " + City + "/SelectCounsellor(Clone)/Bg/Counsellor(Clone)/Photo", "wait 0.2", "click " + City + "/SelectCounsellor(Clone)/OKBtn", "wait 1",
             "click " + sel + "/Unlocked/Grid/Row1/Grid/U0", "wait 0.5", "click " + sel + "/FightBtn", "wait 1", "show",
             "click " + check + "/ChangeBtn", "wait 1", "show", "click " + check + "/FightBtn", "wait 3", "show" }).ToArray()).Split("> show");
