@@ -3,6 +3,7 @@ using GameEngine.Loader;
 using Xunit;
 
 // The config table loader that every CS*Cfg class rests on, over a real table of the game.
+[Collection("In-process runtime")]
 public class CfgLoadTests
 {
     [Fact]

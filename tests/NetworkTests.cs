@@ -10,6 +10,7 @@ using Xunit;
 
 // The client network against a loopback listener that speaks the wire contract by hand:
 // frame [u16 size][i16 msgId][protobuf body][u16 ~size].
+[Collection("In-process runtime")]
 public class NetworkTests
 {
     // A fresh Player runtime with the network started as SCR_GameMain.Awake starts it (the game's boot does so only
