@@ -18,10 +18,23 @@ public class BattleSkillJobTests
         "click " + Hero + "/FightBtn", "wait 8"
     };
 
-    static string[] Play(string job, IEnumerable<string> commands)
+    /// <summary>The GM tools' "一键NB" (every TechnologyCfg tech: the item skills, 开启自动战斗...), then the
+    /// battle (with the "not enough heroes" prompt's OK).</summary>
+    static IEnumerable<string> AllTech()
+    {
+        List<string> c = new List<string> { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1" };
+        for (int i = 0; i < 135; i++)
+            c.AddRange(new[] { "key g", "wait 0.033" });
+        c.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2" });
+        c.AddRange(ToBattle.Take(8));
+        c.AddRange(new[] { "click " + Hero + "/FightBtn", "wait 1", "click /UIRoot/ConfirmWnd(Clone)/WarnOK", "wait 10" });
+        return c;
+    }
+
+    static string[] Play(string job, IEnumerable<string> commands, bool allTech = false)
     {
         List<string> all = new List<string>(JobHost.Login(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
-        all.AddRange(ToBattle);
+        all.AddRange(allTech ? AllTech() : ToBattle);
         all.AddRange(commands);
         return JobHost.Play(JobHost.NewDataDir(), all.ToArray()).Split(new[] { "> show" }, StringSplitOptions.None).Skip(1).ToArray();
     }
@@ -42,5 +55,17 @@ public class BattleSkillJobTests
         Assert.Contains("GameOverFail\n    Title \"失败\"", shows[11].Replace("\r", ""));
         Assert.DoesNotContain("WarningWnd", shows[11]);
         Assert.Matches("1_2\\s+Child\\s+FieldBtn <大圆灰>", shows[12]);
+    }
+
+    // J10d: with 开启自动战斗 owned the battle shows the auto button; a tap turns auto fight on (its tip
+    // shown) and the soldier tree deploys soldiers with no other tap, until the level is won.
+    [Fact]
+    public void AutoFightPlaysTheLevel()
+    {
+        string[] shows = Play("auto", new[] { "show", "click /battleScene/AutoFight/AutoFightBtn", "wait 20", "show", "wait 30", "show" }, true);
+        Assert.Contains("AutoFightBtn <自动战斗_正常>", shows[0]);
+        Assert.Contains("AutoFightBtn <托管_正常>\n      Label \"已开启自动战斗\"", shows[1].Replace("\r", ""));
+        Assert.True(shows[1].Split('\n').Count(l => l.StartsWith("Swordsman_")) > shows[0].Split('\n').Count(l => l.StartsWith("Swordsman_")), shows[1]);
+        Assert.Contains("GameOverWin", shows[2]);
     }
 }
