@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using GameServer;
 using Xunit;
 
 public class BattleSkillJobTests
@@ -33,7 +34,12 @@ public class BattleSkillJobTests
 
     static string[] Play(string job, IEnumerable<string> commands, bool allTech = false)
     {
-        List<string> all = new List<string>(JobHost.Login(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
+        return Play(job + Guid.NewGuid().ToString("N").Substring(0, 10), commands, allTech, 0);
+    }
+
+    static string[] Play(string user, IEnumerable<string> commands, bool allTech, int _)
+    {
+        List<string> all = new List<string>(JobHost.Login(user));
         all.AddRange(allTech ? AllTech() : ToBattle);
         all.AddRange(commands);
         return JobHost.Play(JobHost.NewDataDir(), all.ToArray()).Split(new[] { "> show" }, StringSplitOptions.None).Skip(1).ToArray();
@@ -67,5 +73,23 @@ public class BattleSkillJobTests
         Assert.Contains("AutoFightBtn <托管_正常>\n      Label \"已开启自动战斗\"", shows[1].Replace("\r", ""));
         Assert.True(shows[1].Split('\n').Count(l => l.StartsWith("Swordsman_")) > shows[0].Split('\n').Count(l => l.StartsWith("Swordsman_")), shows[1]);
         Assert.Contains("GameOverWin", shows[2]);
+    }
+
+    // J10c: the owned 冲击波 tech puts its skill button in the battle with the player's 冲击波卷轴 (the GM gave 100);
+    // a tap shows the fight prompt and the picture in picture, then the shock waves fly and burst; the count falls
+    // by one, and quitting the battle settles the use (UseSkillFort): the server takes the item.
+    [Fact]
+    public void ItemSkillIsUsedAndSettled()
+    {
+        string user = "skill" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        string b = "/battleScene/Down/SkillBtnWnd/S0英雄横向冲击波";
+        string[] shows = Play(user, new[] { "show", "click " + b, "wait 1", "show", "wait 2", "show", "click /battleScene/CloseGameBtn", "wait 5" }, true, 0);
+        Assert.Matches("S0英雄横向冲击波 <>\\s+Hide\\s+Base <魔法底盘01>\\s+Icon <冲击波>\\s+Prop <冲击波道具>\\s+Count \"100\"", shows[0]);
+        Assert.Contains("Content \"横向冲击波！\"", shows[1]);
+        Assert.Contains("picture <PIP_Chongjibo>", shows[1]);
+        Assert.Contains("Chongjibo(Clone)", shows[2]);
+        Assert.Contains("Count \"99\"", shows[2]);
+        lock (Store.Lock)
+            Assert.Equal(99, Store.Accounts[user].Player.ItemCount("冲击波卷轴"));
     }
 }

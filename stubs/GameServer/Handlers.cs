@@ -772,16 +772,21 @@ namespace GameServer
             s.Player.CurHeroes = (string)a[1];
         }
 
-        /// <summary>The battle skill items used: comma lists of names and counts, taken from the bag.</summary>
+        /// <summary>The battle skills used: comma lists of skill names and use counts; each use takes its SkillCfg
+        /// 消耗物品 (消耗物品数量 of it) from the bag.</summary>
         public static void UseSkillFort(Session s, object[] a)
         {
-            string[] items = ((string)a[0]).Split(',');
+            string[] skills = ((string)a[0]).Split(',');
             string[] counts = ((string)a[1]).Split(',');
-            for (int i = 0; i < items.Length && i < counts.Length; i++)
+            for (int i = 0; i < skills.Length && i < counts.Length; i++)
             {
+                Dictionary<string, string> skill = Tables.Find("Fight/Skill/SkillCfg", "技能名", skills[i]);
                 int n;
-                if (items[i] != "" && int.TryParse(counts[i], out n) && n > 0)
-                    ChangeItem(s, items[i], 0, -Math.Min(n, s.Player.ItemCount(items[i])));
+                if (skill != null && int.TryParse(counts[i], out n) && n > 0)
+                {
+                    string item = skill["消耗物品"];
+                    ChangeItem(s, item, 0, -Math.Min(n * Tables.Int(skill, "消耗物品数量", 1), s.Player.ItemCount(item)));
+                }
             }
             Store.Save();
         }
