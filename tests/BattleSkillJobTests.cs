@@ -77,18 +77,23 @@ public class BattleSkillJobTests
 
     // J10c: the owned 冲击波 tech puts its skill button in the battle with the player's 冲击波卷轴 (the GM gave 100);
     // a tap shows the fight prompt and the picture in picture, then the shock waves fly and burst; the count falls
-    // by one, and quitting the battle settles the use (UseSkillFort): the server takes the item.
+    // by one. A deployed 剑士 brings its hero passive's button; a tap doubles the attack (its effect shown) and
+    // starts its CD. Quitting the battle settles the item use (UseSkillFort): the server takes the item.
     [Fact]
     public void ItemSkillIsUsedAndSettled()
     {
         string user = "skill" + Guid.NewGuid().ToString("N").Substring(0, 10);
         string b = "/battleScene/Down/SkillBtnWnd/S0英雄横向冲击波";
-        string[] shows = Play(user, new[] { "show", "click " + b, "wait 1", "show", "wait 2", "show", "click /battleScene/CloseGameBtn", "wait 5" }, true, 0);
+        string[] shows = Play(user, new[] { "show", "click " + b, "wait 1", "show", "wait 2", "show",
+            "click /battleScene/Down/PlayerArms/A0/Self", "wait 3", "click /battleScene/PassiveSkills/Slot1/PassiveSkillBtn(Clone)/Skill", "wait 1", "show",
+            "click /battleScene/CloseGameBtn", "wait 5" }, true, 0);
         Assert.Matches("S0英雄横向冲击波 <>\\s+Hide\\s+Base <魔法底盘01>\\s+Icon <冲击波>\\s+Prop <冲击波道具>\\s+Count \"100\"", shows[0]);
         Assert.Contains("Content \"横向冲击波！\"", shows[1]);
         Assert.Contains("picture <PIP_Chongjibo>", shows[1]);
         Assert.Contains("Chongjibo(Clone)", shows[2]);
         Assert.Contains("Count \"99\"", shows[2]);
+        Assert.Contains("Skill <强化攻击灰>", shows[3]);     // 剑士's passive (its skill 剑士1): used, in its CD
+        Assert.Contains("PressiveSkillFx(Clone)", shows[3]);
         lock (Store.Lock)
             Assert.Equal(99, Store.Accounts[user].Player.ItemCount("冲击波卷轴"));
     }

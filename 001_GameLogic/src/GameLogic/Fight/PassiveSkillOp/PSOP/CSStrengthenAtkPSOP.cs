@@ -85,6 +85,7 @@ namespace GameLogic.Fight.PassiveSkillOp.PSOP
                 character.ATK = character.ATK * 2;
                 CSUpdateMgr.RegisterUpdate(this);
                 m_timeCheckPoint = new CSTimeCheckPoint();
+                m_timeCheckPoint.SetCheckPoint();
 
                 m_goFx = CSPrefabMgr.CreateGameObject("PressiveSkillFx");
                 m_goFx.transform.parent = character.f_goRVOModel.transform;
