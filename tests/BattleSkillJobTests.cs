@@ -1,0 +1,100 @@
+// Jobs J10c, J10d and J11 (lost): skills, auto fight and the lost battle, each played from the
+// Player's start (login, level 普通1_1 of chapter 1 with 剑士) against the game server stand-in.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GameServer;
+using Xunit;
+
+public class BattleSkillJobTests
+{
+    const string Field = "/UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament/Field";
+    const string Hero = "/UIRoot/SelectHero(Clone)";
+
+    static readonly string[] ToBattle =
+    {
+        "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 2",
+        "click /UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1",
+        "click " + Field + "/Fight", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1",
+        "click " + Hero + "/FightBtn", "wait 8"
+    };
+
+    /// <summary>The GM tools' "一键NB" (every TechnologyCfg tech: the item skills, 开启自动战斗...), then the
+    /// battle (with the "not enough heroes" prompt's OK).</summary>
+    static IEnumerable<string> AllTech()
+    {
+        List<string> c = new List<string> { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1" };
+        for (int i = 0; i < 135; i++)
+            c.AddRange(new[] { "key g", "wait 0.033" });
+        c.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2" });
+        c.AddRange(ToBattle.Take(8));
+        c.AddRange(new[] { "click " + Hero + "/FightBtn", "wait 1", "click /UIRoot/ConfirmWnd(Clone)/WarnOK", "wait 10" });
+        return c;
+    }
+
+    static string[] Play(string job, IEnumerable<string> commands, bool allTech = false)
+    {
+        return Play(job + Guid.NewGuid().ToString("N").Substring(0, 10), commands, allTech, 0);
+    }
+
+    static string[] Play(string user, IEnumerable<string> commands, bool allTech, int _)
+    {
+        List<string> all = new List<string>(JobHost.Login(user));
+        all.AddRange(allTech ? AllTech() : ToBattle);
+        all.AddRange(commands);
+        return JobHost.Play(JobHost.NewDataDir(), all.ToArray()).Split(new[] { "> show" }, StringSplitOptions.None).Skip(1).ToArray();
+    }
+
+    // J11: with no soldier deployed the enemy breaks the wall (a star lost), the fort's HP falls to
+    // 基地血量百分比 (the warning pauses the battle, then goes), the fort falls: the lost panel; its OK
+    // goes back to the chapter, 普通1_2 still locked.
+    [Fact]
+    public void LostBattleShowsTheLostPanel()
+    {
+        List<string> c = new List<string>();
+        for (int i = 0; i < 12; i++)
+            c.AddRange(new[] { "wait 5", "show" });
+        c.AddRange(new[] { "click /battleScene/GameOverFail/OKBtn", "wait 10", "show" });
+        string[] shows = Play("lose", c);
+        Assert.Contains(shows, s => s.Contains("Label \"城墙被摧毁，失去一颗星\""));
+        Assert.Contains(shows, s => s.Contains("WarningWnd(Clone)"));
+        Assert.Contains("GameOverFail\n    Title \"失败\"", shows[11].Replace("\r", ""));
+        Assert.DoesNotContain("WarningWnd", shows[11]);
+        Assert.Matches("1_2\\s+Child\\s+FieldBtn <大圆灰>", shows[12]);
+    }
+
+    // J10d: with 开启自动战斗 owned the battle shows the auto button; a tap turns auto fight on (its tip
+    // shown) and the soldier tree deploys soldiers with no other tap, until the level is won.
+    [Fact]
+    public void AutoFightPlaysTheLevel()
+    {
+        string[] shows = Play("auto", new[] { "show", "click /battleScene/AutoFight/AutoFightBtn", "wait 20", "show", "wait 30", "show" }, true);
+        Assert.Contains("AutoFightBtn <自动战斗_正常>", shows[0]);
+        Assert.Contains("AutoFightBtn <托管_正常>\n      Label \"已开启自动战斗\"", shows[1].Replace("\r", ""));
+        Assert.True(shows[1].Split('\n').Count(l => l.StartsWith("Swordsman_")) > shows[0].Split('\n').Count(l => l.StartsWith("Swordsman_")), shows[1]);
+        Assert.Contains("GameOverWin", shows[2]);
+    }
+
+    // J10c: the owned 冲击波 tech puts its skill button in the battle with the player's 冲击波卷轴 (the GM gave 100);
+    // a tap shows the fight prompt and the picture in picture, then the shock waves fly and burst; the count falls
+    // by one. A deployed 剑士 brings its hero passive's button; a tap doubles the attack (its effect shown) and
+    // starts its CD. Quitting the battle settles the item use (UseSkillFort): the server takes the item.
+    [Fact]
+    public void ItemSkillIsUsedAndSettled()
+    {
+        string user = "skill" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        string b = "/battleScene/Down/SkillBtnWnd/S0英雄横向冲击波";
+        string[] shows = Play(user, new[] { "show", "click " + b, "wait 1", "show", "wait 2", "show",
+            "click /battleScene/Down/PlayerArms/A0/Self", "wait 3", "click /battleScene/PassiveSkills/Slot1/PassiveSkillBtn(Clone)/Skill", "wait 1", "show",
+            "click /battleScene/CloseGameBtn", "wait 5" }, true, 0);
+        Assert.Matches("S0英雄横向冲击波 <>\\s+Hide\\s+Base <魔法底盘01>\\s+Icon <冲击波>\\s+Prop <冲击波道具>\\s+Count \"100\"", shows[0]);
+        Assert.Contains("Content \"横向冲击波！\"", shows[1]);
+        Assert.Contains("picture <PIP_Chongjibo>", shows[1]);
+        Assert.Contains("Chongjibo(Clone)", shows[2]);
+        Assert.Contains("Count \"99\"", shows[2]);
+        Assert.Contains("Skill <强化攻击灰>", shows[3]);     // 剑士's passive (its skill 剑士1): used, in its CD
+        Assert.Contains("PressiveSkillFx(Clone)", shows[3]);
+        lock (Store.Lock)
+            Assert.Equal(99, Store.Accounts[user].Player.ItemCount("冲击波卷轴"));
+    }
+}
