@@ -11,7 +11,7 @@ public class ArenaActivityJobTests
 
     static string Play(string user, params string[] commands)
     {
-        List<string> all = new List<string>(JobHost.Login(user));
+        List<string> all = new List<string>(JobHost.LoginGuideOff(user));
         all.AddRange(commands);
         return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
     }

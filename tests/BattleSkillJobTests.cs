@@ -24,9 +24,7 @@ public class BattleSkillJobTests
     static IEnumerable<string> AllTech()
     {
         List<string> c = new List<string> { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1" };
-        for (int i = 0; i < 135; i++)
-            c.AddRange(new[] { "key g", "wait 0.033" });
-        c.AddRange(new[] { "gui GM", "wait 0.1", "gui GM", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2" });
+        c.AddRange(new[] { "gui GM #2", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2" });
         c.AddRange(ToBattle.Take(8));
         c.AddRange(new[] { "click " + Hero + "/FightBtn", "wait 1", "click /UIRoot/ConfirmWnd(Clone)/WarnOK", "wait 10" });
         return c;
@@ -39,7 +37,7 @@ public class BattleSkillJobTests
 
     static string[] Play(string user, IEnumerable<string> commands, bool allTech, int _)
     {
-        List<string> all = new List<string>(JobHost.Login(user));
+        List<string> all = new List<string>(allTech ? JobHost.LoginGuideOff(user) : JobHost.Login(user));
         all.AddRange(allTech ? AllTech() : ToBattle);
         all.AddRange(commands);
         return JobHost.Play(JobHost.NewDataDir(), all.ToArray()).Split(new[] { "> show" }, StringSplitOptions.None).Skip(1).ToArray();

@@ -36,7 +36,7 @@ public class ChapterJobTests
     static string[] PlayIn(string dataDir, string user, params string[] commands)
     {
         string[] open = { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 2" };
-        string output = JobHost.Play(dataDir, JobHost.Login(user).Concat(open).Concat(commands).ToArray());
+        string output = JobHost.Play(dataDir, JobHost.LoginGuideOff(user).Concat(open).Concat(commands).ToArray());
         Assert.DoesNotContain("Exception", output.Substring(0, output.LastIndexOf("> quit")));
         return output.Split("> show").Skip(1).ToArray();
     }

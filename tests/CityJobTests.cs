@@ -18,7 +18,7 @@ public class CityJobTests
     /// <summary>The screens the Player printed, one per show.</summary>
     static string[] Play(string dataDir, string user, params string[] commands)
     {
-        return JobHost.Play(dataDir, JobHost.Login(user).Concat(commands).ToArray()).Split("> show").Skip(1).ToArray();
+        return JobHost.Play(dataDir, JobHost.LoginGuideOff(user).Concat(commands).ToArray()).Split("> show").Skip(1).ToArray();
     }
 
     // J5: a tap on the game hall (ActivesOne, open at level 1) opens its group and names it; the research

@@ -15,7 +15,7 @@ public class HeroScreenJobTests
     /// <summary>Runs the Player; returns all it printed, then the screens (one per show) in shows.</summary>
     static string Play(string user, out string[] shows, params string[] commands)
     {
-        string output = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(commands).ToArray());
+        string output = JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(commands).ToArray());
         shows = output.Split("> show").Skip(1).ToArray();
         return output;
     }

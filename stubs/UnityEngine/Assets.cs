@@ -39,7 +39,6 @@ namespace UnityEngine
     public sealed class LightmapData
     {
         public Texture2D lightmapFar { get; set; }
-        public Texture2D lightmapNear { get; set; }
     }
 
     public static class LightmapSettings
@@ -168,7 +167,6 @@ namespace UnityEngine
             return res.ToArray();
         }
 
-        public static void UnloadUnusedAssets() { }
     }
 
     public sealed class AssetBundle : Object

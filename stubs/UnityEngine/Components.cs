@@ -59,11 +59,6 @@ namespace UnityEngine
             Vector3 l = new Vector3((position.x / Screen.width * 2f - 1f) * h * aspect, (position.y / Screen.height * 2f - 1f) * h, position.z);
             return transform.position + transform.TransformDirection(l);
         }
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
         public Ray ScreenPointToRay(Vector3 position)
         {
             if (orthographic)
@@ -78,7 +73,6 @@ namespace UnityEngine
 
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
     public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
 
     public class TrackedReference
@@ -271,7 +265,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         float m_time = -1f;
         readonly List<string> m_heard = new List<string>();
@@ -328,7 +321,6 @@ namespace UnityEngine
         public void SetFloat(string propertyName, float value) { m_props[propertyName] = value; }
         public Vector2 GetTextureOffset(string propertyName) { return Get<Vector2>(propertyName + "_ST_offset"); }
         public void SetTextureOffset(string propertyName, Vector2 offset) { m_props[propertyName + "_ST_offset"] = offset; }
-        public bool HasProperty(string propertyName) { return m_props.ContainsKey(propertyName); }
     }
 
     public class Renderer : Component
@@ -348,7 +340,6 @@ namespace UnityEngine
             set { m_instance = value; sharedMaterial = value; }
         }
         public Material[] materials { get { return new[] { material }; } set { material = value != null && value.Length > 0 ? value[0] : null; } }
-        public Material[] sharedMaterials { get { return new[] { sharedMaterial }; } set { sharedMaterial = value != null && value.Length > 0 ? value[0] : null; } }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 
@@ -363,7 +354,6 @@ namespace UnityEngine
         public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { }
     }
 
     public sealed class Mesh : Object
@@ -399,13 +389,11 @@ namespace UnityEngine
         public float startLifetime = 5f;
         public float startSize = 1f;
         public float startDelay;
-        public float startSpeed = 5f;
         public bool loop = true;
         public bool playOnAwake = true;
         float m_time = -1f;
 
         public bool isPlaying { get { return m_time >= 0f; } }
-        public bool isStopped { get { return m_time < 0f; } }
         public float time { get { return Math.Max(0f, m_time); } }
         public void Play() { m_time = 0f; }
         public void Play(bool withChildren) { foreach (ParticleSystem p in gameObject.GetComponentsInChildren<ParticleSystem>()) p.Play(); }

@@ -65,13 +65,11 @@ namespace UnityEngine
         }
         public static int targetFrameRate { get; set; }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
 
         public static void RegisterLogCallback(LogCallback handler) { s_logCallback = handler; }
         /// <summary>Loads the scene at the end of the frame (Runtime.LoadLevelNow).</summary>
         public static void LoadLevel(string name) { Runtime.LoadLevelAtEndOfFrame(name); }
         public static string loadedLevelName { get { return s_loadedLevelName; } }
-        public static int loadedLevel { get { return s_loadedLevel; } }
         public static void Quit() { Runtime.QuitRequested = true; }
     }
 
@@ -96,7 +94,6 @@ namespace UnityEngine
         public static float timeScale { get { return s_timeScale; } set { s_timeScale = value; } }
         public static float fixedDeltaTime = 0.02f;
         public static float fixedTime { get { return s_fixedTime; } }
-        public static int frameCount { get { return Runtime.s_frame; } }
     }
 
     public static class Debug
@@ -136,7 +133,6 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
@@ -184,11 +180,6 @@ namespace UnityEngine
         internal static void Reset() { EndFrame(); mousePosition = Vector3.zero; }
 
         public static bool anyKey { get { return s_down.Count > 0; } }
-        public static bool anyKeyDown { get { return s_pressedNow.Count > 0; } }
-        public static bool GetKey(string name) { return s_down.Contains(name.ToLowerInvariant()); }
-        public static bool GetKeyDown(string name) { return s_pressedNow.Contains(name.ToLowerInvariant()); }
-        public static bool GetKeyUp(string name) { return false; }
-        public static bool GetMouseButton(int button) { return s_down.Contains("mouse" + button); }
         public static bool GetMouseButtonDown(int button) { return s_pressedNow.Contains("mouse" + button); }
         public static bool GetMouseButtonUp(int button) { return s_pressedNow.Contains("mouse" + button); }
         public static int touchCount { get { return s_touches.Count; } }
@@ -208,7 +199,6 @@ namespace UnityEngine
             }
         }
         public static string deviceModel { get { return "Headless Player"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
         public static DeviceType deviceType { get { return DeviceType.Desktop; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }

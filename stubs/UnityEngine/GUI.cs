@@ -22,10 +22,8 @@ namespace UnityEngine
         public int fontSize { get; set; }
         public bool wordWrap { get; set; }
         public float fixedWidth { get; set; }
-        public float fixedHeight { get; set; }
         public bool richText { get; set; }
         public bool stretchHeight { get; set; }
-        public bool stretchWidth { get; set; }
         public TextAnchor alignment { get; set; }
     }
 
@@ -81,7 +79,6 @@ namespace UnityEngine
         public static GUISkin skin { get { return s_skin; } set { } }
         public static Color backgroundColor { get; set; }
         public static Color color { get; set; }
-        public static Color contentColor { get; set; }
 
         public static bool Button(Rect position, string text) { return PressButton(text); }
         public static bool Button(Rect position, string text, GUIStyle style) { return PressButton(text); }

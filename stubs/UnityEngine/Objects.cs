@@ -200,7 +200,6 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) { return Runtime.Find(name); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag)
         {
             GameObject[] all = FindGameObjectsWithTag(tag);
@@ -296,7 +295,6 @@ namespace UnityEngine
         internal List<Runtime.InvokeEntry> m_invokes = new List<Runtime.InvokeEntry>();
         internal List<Coroutine> m_coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
 
         public static void print(object message) { Debug.Log(message); }
 

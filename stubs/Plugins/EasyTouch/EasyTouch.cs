@@ -1,5 +1,5 @@
 // Stand-in for EasyTouch 3.x: the touch-gesture component and its static gesture events. The
-// host (the Player) raises gestures with RaiseTap/RaiseDrag/RaisePinch, for touches on the scene
+// host (the Player) raises a one-finger tap with RaiseTap, for touches on the scene
 // (touches on NGUI widgets, which enabledNGuiMode/nGUICameras/nGUILayers name, go to NGUI).
 using System.Collections.Generic;
 using UnityEngine;
@@ -47,36 +47,6 @@ public class EasyTouch : MonoBehaviour
         Gesture gesture = new Gesture { position = position, touchCount = 1 };
         if (On_TouchStart != null) On_TouchStart(gesture);
         if (On_TouchDown != null) On_TouchDown(gesture);
-        if (On_TouchUp != null) On_TouchUp(gesture);
-    }
-
-    // A one-finger drag from one screen position to another, in one move.
-    public static void RaiseDrag(Vector2 from, Vector2 to)
-    {
-        Gesture gesture = new Gesture { position = from, touchCount = 1 };
-        if (On_TouchStart != null) On_TouchStart(gesture);
-        if (On_TouchDown != null) On_TouchDown(gesture);
-        gesture = new Gesture { position = to, touchCount = 1 };
-        if (On_Drag != null) On_Drag(gesture);
-        if (On_DragEnd != null) On_DragEnd(gesture);
-        if (On_TouchUp != null) On_TouchUp(gesture);
-    }
-
-    // A two-finger pinch at a screen position: fingers closing (bIn) or opening, then released.
-    public static void RaisePinch(Vector2 position, bool bIn)
-    {
-        Gesture gesture = new Gesture { position = position, touchCount = 2 };
-        if (On_TouchStart != null) On_TouchStart(gesture);
-        if (On_TouchDown != null) On_TouchDown(gesture);
-        if (bIn)
-        {
-            if (On_PinchIn != null) On_PinchIn(gesture);
-        }
-        else
-        {
-            if (On_PinchOut != null) On_PinchOut(gesture);
-        }
-        if (On_PinchEnd != null) On_PinchEnd(gesture);
         if (On_TouchUp != null) On_TouchUp(gesture);
     }
 }

@@ -14,7 +14,6 @@ public class UICamera : MonoBehaviour
         public GameObject current;
         public GameObject pressed;
         public float pressTime;
-        public bool dragStarted;
     }
 
     static public List<UICamera> list = new List<UICamera>();

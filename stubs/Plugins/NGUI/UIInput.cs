@@ -28,7 +28,6 @@ public class UIInput : MonoBehaviour
         }
     }
 
-    public string defaultText { get { return mDefaultText; } }
 
     public string value
     {
