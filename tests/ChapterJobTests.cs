@@ -12,21 +12,6 @@ public class ChapterJobTests
     const string Field = Root + "/SelectLevel/Tournament/Field";
     const string Hero = "/UIRoot/SelectHero(Clone)";
 
-    /// <summary>A new account (password "secret") changed by change; returns its user name.</summary>
-    static string Seed(Action<Player> change)
-    {
-        JobHost.StartServer();
-        string user = "chap" + Guid.NewGuid().ToString("N").Substring(0, 10);
-        lock (Store.Lock)
-        {
-            Player p = Store.Template.Copy();
-            change(p);
-            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
-            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
-        }
-        return user;
-    }
-
     /// <summary>Logs in, taps the main city's stage button, runs the commands; returns the screens printed, one per show.</summary>
     static string[] Play(string user, params string[] commands)
     {
@@ -46,7 +31,7 @@ public class ChapterJobTests
     [Fact]
     public void EliteChapterAndBack()
     {
-        string user = Seed(p => { p.FinishedLevels.Add("1"); p.FinishedLevels.Add("2"); });
+        string user = JobHost.Seed("chap", p => { p.FinishedLevels.Add("1"); p.FinishedLevels.Add("2"); });
         const string Elite = Root + "/SelectLevel/TournamentElite/Field";
         string[] screens = Play(user, "click " + Root + "/TournamentShiftBtn/EliteBtn", "wait 1",
             "click " + Root + "/SelectLevel/TournamentElite/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1", "show",
@@ -66,7 +51,7 @@ public class ChapterJobTests
     [Fact]
     public void SweepAThreeStarLevelTwice()
     {
-        string user = Seed(p => { p.FinishedLevels.Add("1"); p.LevelStars["1"] = 3; p.OwnedTech["0_3"] = "解锁扫荡"; });
+        string user = JobHost.Seed("chap", p => { p.FinishedLevels.Add("1"); p.LevelStars["1"] = 3; p.OwnedTech["0_3"] = "解锁扫荡"; });
         int gold;
         lock (Store.Lock) gold = Store.Accounts[user].Player.Gold;
         string[] screens = Play(user, "click " + Root + "/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1",
@@ -87,7 +72,7 @@ public class ChapterJobTests
     [Fact]
     public void TeamWithABuddy()
     {
-        string user = Seed(p => p.Heroes.Add(new GameServer.Hero { Name = "弓箭手" }));
+        string user = JobHost.Seed("chap", p => p.Heroes.Add(new GameServer.Hero { Name = "弓箭手" }));
         string dataDir = JobHost.NewDataDir();
         string[] screens = PlayIn(dataDir, user, "click " + Root + "/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1",
             "click " + Field + "/Fight", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1",
@@ -105,12 +90,13 @@ public class ChapterJobTests
     [Fact]
     public void TestBattleWithTheCampSwitch()
     {
-        string user = Seed(p => { });
+        string user = JobHost.Seed("chap", p => { });
         string[] screens = Play(user, "click " + Root + "/TestBtn", "wait 1", "click " + Root + "/TestWnd/TestBtn", "wait 1",
             "click " + Root + "/LevelDesc/OKBtn", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1",
             "click " + Hero + "/FightBtn", "wait 8", "click /battleScene/Down/PlayerArms/ChangeIsplayer", "wait 1",
-            "click /battleScene/Down/PlayerArms/A0/Self", "wait 3", "show");
+            "click /battleScene/Down/PlayerArms/A0/Self", "wait 3", "show", "click /battleScene/ResetGameBtn", "wait 12", "show");
         Assert.Contains("Label \"敌方阵营\"", screens[0]);
         Assert.Matches("Population\\s+Player \"0/\\d+\"\\s+Enemy \"1/\\d+\"", screens[0]);
+        Assert.Matches("Population\\s+Player \"0/\\d+\"\\s+Enemy \"0/\\d+\"", screens[1]);   // the retry (SCR_ResetGameBtn, J10e) restarts the field
     }
 }
