@@ -21,12 +21,6 @@ public class ArenaActivityJobTests
         return job + Guid.NewGuid().ToString("N").Substring(0, 10);
     }
 
-    static Player Account(string user)
-    {
-        lock (Store.Lock)
-            return Store.Accounts[user].Player;
-    }
-
     // J25: a new player's first placement match (pvp1) is fought out by both sides' soldier trees; the result window
     // shows the score won (PVPValue 胜利积分 20) and the server counts the match and the score.
     [Fact]
@@ -40,8 +34,8 @@ public class ArenaActivityJobTests
         Assert.DoesNotContain("Exception", shows[0]);
         Assert.Contains("GameOverWin(Clone)", shows[1]);
         Assert.Contains("ScoreChangeValue \"+20\"", shows[1]);
-        Assert.Equal(1, Account(user).PVPGuideNum);
-        Assert.Equal(20, Account(user).PVPScore);
+        Assert.Equal(1, JobHost.State(user).PVPGuideNum);
+        Assert.Equal(20, JobHost.State(user).PVPScore);
     }
 
     // J27: the timed-kill level (threeMinutes1, ActivitiesValueCfg 10 s) ends as a win when its time runs out; the
@@ -55,8 +49,8 @@ public class ArenaActivityJobTests
             "wait 25", "show").Split("> show");
         Assert.DoesNotContain("Exception", shows[0]);
         Assert.Matches("AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", shows[1]);
-        Assert.Equal(Store.Template.Gold + 100, Account(user).Gold);
-        Assert.Equal(1, Account(user).ActivityPlays["threeMinutes"]);
+        Assert.Equal(Store.Template.Gold + 100, JobHost.State(user).Gold);
+        Assert.Equal(1, JobHost.State(user).ActivityPlays["threeMinutes"]);
     }
 
     // J28: each of the five coins is a drop that wins a prize; with none left the board shows the coin countdown and
@@ -76,6 +70,6 @@ public class ArenaActivityJobTests
         Assert.DoesNotContain("Gold0", shows[1]);
         Assert.Equal(3, shows[1].Split("HoleAward(Clone)").Length - 1);
         Assert.DoesNotContain("BallGameAward(Clone)", shows[2]);
-        Assert.Equal(0, Account(user).BallGold);
+        Assert.Equal(0, JobHost.State(user).BallGold);
     }
 }

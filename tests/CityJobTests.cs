@@ -10,11 +10,6 @@ public class CityJobTests
 {
     const string City = "/UIRoot/mainline/mainlineScene";
 
-    static Player State(string user)
-    {
-        lock (Store.Lock) return Store.Accounts[user].Player;
-    }
-
     /// <summary>The screens the Player printed, one per show.</summary>
     static string[] Play(string dataDir, string user, params string[] commands)
     {
@@ -62,7 +57,7 @@ public class CityJobTests
             "type " + b + "/Sell/Num 2", "show", "click " + b + "/Sell/SellBtn", "wait 0.5", "show");
         Assert.Contains("Price \"20\"", s[0]);
         Assert.Contains("Value \"1,020\"", s[1]);
-        Assert.Equal(3, State(user).ItemCount("铁矿石"));
+        Assert.Equal(3, JobHost.State(user).ItemCount("铁矿石"));
     }
 
     // J24: after ten draws the cage's hero (DrawCardCfg 卡牌 row) is given once, by a tap on the cage.
@@ -74,8 +69,8 @@ public class CityJobTests
         string[] s = Play(JobHost.NewDataDir(), user, "click " + City + "/Menu/SalvageBtn", "wait 0.5",
             "click " + City + "/ShowCardWnd(Clone)/EnterGame", "wait 1.5", "click " + c + "/Cage/Cage", "click " + c + "/Cage/Bg", "wait 1.5", "show");
         Assert.Contains("HeroShow(Clone)", s[0]);
-        Assert.NotNull(State(user).FindHero("弓箭手"));
-        Assert.True(State(user).DrawGiftGiven);
+        Assert.NotNull(JobHost.State(user).FindHero("弓箭手"));
+        Assert.True(JobHost.State(user).DrawGiftGiven);
     }
 
     // J29: a skill upgrade counts 技能升级 (DayTaskCfg); its memo then offers the task's award.
@@ -87,7 +82,7 @@ public class CityJobTests
             "click \"/UIRoot/HeroListWnd(Clone)/ScrollView/Grid/Content/HeroListItem(Clone)/Summon\"", "wait 2",
             "click \"/UIRoot/HeroMainWnd(Clone)/Skill/Skill1/Upgrade\"", "wait 1", "click /UIRoot/HeroMainWnd(Clone)/CloseBtn", "wait 1",
             "click /UIRoot/HeroListWnd(Clone)/ReturnBtn", "wait 1", "click " + City + "/Menu/DayTaskBtn", "wait 2.5", "show");
-        Assert.Equal(1, State(user).TaskProgress["技能升级"]);
+        Assert.Equal(1, JobHost.State(user).TaskProgress["技能升级"]);
         Assert.Contains("Content \"升级1次技能\"", s[0]);
     }
 

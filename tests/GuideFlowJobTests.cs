@@ -61,8 +61,6 @@ public class GuideFlowJobTests
     [Fact]
     public void DailyTaskGuideStartsWhenTheCityOpens()
     {
-        JobHost.StartServer();
-        string user = "gs" + Guid.NewGuid().ToString("N").Substring(0, 10);
         List<string> done = new List<string> { "串场漫画世界观" };
         foreach (string line in File.ReadAllLines(Path.Combine(UnityEngine.Application.RootPath, "001_GameLogic/Resources/Cfg/Tgt/Guide/GuideCfg.txt")).Skip(1))
         {
@@ -70,13 +68,7 @@ public class GuideFlowJobTests
             if (name == "每日任务") break;
             done.Add(name);
         }
-        lock (Store.Lock)
-        {
-            Player p = Store.Template.Copy();
-            p.FirstFinish.AddRange(done);
-            string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("secret")));
-            Store.Accounts[user] = new Account { PasswordMD5 = md5, Player = p };
-        }
+        string user = JobHost.Seed("gs", p => p.FirstFinish.AddRange(done));
         string[] s = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(new[] { "show",
             "click /UIRoot" + Talk, "wait 0.5", "show", "click /UIRoot/mainline/mainlineScene/Menu/DayTaskBtn", "wait 1", "show" }).ToArray())
             .Split("> show").Skip(1).ToArray();

@@ -26,11 +26,6 @@ public class HeroJobTests
         });
     }
 
-    static Player State(string user)
-    {
-        lock (Store.Lock) return Store.Accounts[user].Player;
-    }
-
     /// <summary>The screens the Player printed, one per show.</summary>
     static string[] Play(string user, params string[] commands)
     {
@@ -51,8 +46,8 @@ public class HeroJobTests
         Assert.Contains("Label \"12/10\"", screens[0]);
         Assert.Contains("HeroShow(Clone)", screens[1]);
         Assert.DoesNotContain("UnSummon", screens[1]);
-        Assert.NotNull(State(user).FindHero("弓箭手"));
-        Assert.Equal(2, State(user).ItemCount("弓箭手灵魂石"));
+        Assert.NotNull(JobHost.State(user).FindHero("弓箭手"));
+        Assert.Equal(2, JobHost.State(user).ItemCount("弓箭手灵魂石"));
     }
 
     // J14: a summoned hero's entry opens the hero window: name, stage and quality, fighting power, stars and
@@ -84,8 +79,8 @@ public class HeroJobTests
         Assert.Contains("End \"220.0\"", screens[0]);
         Assert.DoesNotContain("UpgradeWnd", screens[1]);
         Assert.Contains("Gold2 <", screens[1]);
-        Assert.Equal(2, State(user).FindHero("剑士").Star);
-        Assert.Equal(5, State(user).ItemCount("剑士灵魂石"));
+        Assert.Equal(2, JobHost.State(user).FindHero("剑士").Star);
+        Assert.Equal(5, JobHost.State(user).ItemCount("剑士灵魂石"));
     }
 
     // J20: without skill points the upgrade tap offers points for diamonds; bought, a tap raises the hero's first
@@ -101,9 +96,9 @@ public class HeroJobTests
         Assert.Contains("Des \"确定使用20钻石兑换10技能点\"", screens[0]);
         Assert.Contains("Name \"剑士技能1 LV 2\"", screens[1]);
         Assert.Contains("Con \"剩余技能点:9", screens[1]);
-        Assert.Equal(2, State(user).SkillLevels["剑士1"]);
-        Assert.Equal(80, State(user).Diamond);
-        Assert.Equal(990, State(user).Gold);
+        Assert.Equal(2, JobHost.State(user).SkillLevels["剑士1"]);
+        Assert.Equal(80, JobHost.State(user).Diamond);
+        Assert.Equal(990, JobHost.State(user).Gold);
     }
 
     // advance window then raises the hero to stage 2 (green), with its second skill, and uses the equipment up.
@@ -121,9 +116,9 @@ public class HeroJobTests
         Assert.DoesNotContain("<铁剑_灰>", screens[0]);
         Assert.Contains("StageDesc \"2阶绿色品质+1\"", screens[1]);
         Assert.Contains("Name \"剑士技能2 LV 1\"", screens[1]);
-        Assert.Equal(2, State(user).FindHero("剑士").Stage);
-        Assert.Empty(State(user).FindHero("剑士").Equips);
-        Assert.Equal(0, State(user).ItemCount("护符"));
+        Assert.Equal(2, JobHost.State(user).FindHero("剑士").Stage);
+        Assert.Empty(JobHost.State(user).FindHero("剑士").Equips);
+        Assert.Equal(0, JobHost.State(user).ItemCount("护符"));
     }
 
     // J18: a slot whose equipment is not in the bag but can be made opens the equipment window with "obtain"; the
@@ -142,8 +137,8 @@ public class HeroJobTests
         Assert.Contains("Label \"0/3\"", screens[1]);
         Assert.Contains("Num \"拥有 [00ffff]1[-] 件\"", screens[1]);
         Assert.Contains("EquipBtn <", screens[1]);
-        Assert.Equal(0, State(user).ItemCount("铁块"));
-        Assert.Equal("铁剑", State(user).FindHero("剑士").Equips[1]);
+        Assert.Equal(0, JobHost.State(user).ItemCount("铁块"));
+        Assert.Equal("铁剑", JobHost.State(user).FindHero("剑士").Equips[1]);
     }
 
     // J17: on a stage-4 hero's inlaid equipment the equipment window offers a rune; the bag's rune of that part,
@@ -161,7 +156,7 @@ public class HeroJobTests
         Assert.Contains("Icon <力量符文>", screens[0]);
         Assert.Contains("Name \"力量符文.勇者\"", screens[1]);
         Assert.Contains("ClearBtn", screens[1]);
-        Assert.Equal("力量符文", State(user).FindHero("剑士").Runes[1]);
-        Assert.Equal(0, State(user).ItemCount("力量符文"));
+        Assert.Equal("力量符文", JobHost.State(user).FindHero("剑士").Runes[1]);
+        Assert.Equal(0, JobHost.State(user).ItemCount("力量符文"));
     }
 }

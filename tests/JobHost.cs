@@ -45,6 +45,12 @@ public static class JobHost
         return user;
     }
 
+    /// <summary>The server stand-in's state of an account.</summary>
+    public static Player State(string user)
+    {
+        lock (Store.Lock) return Store.Accounts[user].Player;
+    }
+
     /// <summary>The commands that open the GM window: the key hold, the debug button "GM", then the tools' own "GM" (the second of that caption).</summary>
     public static List<string> OpenGMWindow()
     {

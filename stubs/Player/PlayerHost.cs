@@ -5,7 +5,6 @@
 // drag <slider path> <fraction>, show, quit.
 // NGUI is reached by name (UICamera.Click, UIInput.value, UILabel.text, UISprite.spriteName).
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -38,11 +37,11 @@ public static class PlayerHost
                 return "";
             case "click":
                 {
-                    // click <path> <n>: the n-th active object the path names (see NthMatch)
+                    // click <path> <n>: the n-th active object the path names
                     int n = 1, last = arg.LastIndexOf(' ');
                     if (last > 0 && int.TryParse(arg.Substring(last + 1), out n)) arg = arg.Substring(0, last).Trim();
                     else n = 1;
-                    GameObject go = NthMatch(Unquote(arg), n);
+                    GameObject go = Runtime.Find(Unquote(arg), n);
                     if (go == null) return "no active object " + arg + "\n";
                     Input.AddTouch(Vector2.zero); // a tap is also a touch that begins, as a device reports it
                     MethodInfo click = TypeMethod("UICamera", "Click");
@@ -104,30 +103,6 @@ public static class PlayerHost
             default:
                 return "unknown command: " + line + "\n";
         }
-    }
-
-    /// <summary>The n-th (from 1) active object the path names, in tree order (same-named siblings make one path name several).</summary>
-    static GameObject NthMatch(string path, int n)
-    {
-        if (n == 1) return GameObject.Find(path);
-        string[] parts = path.Trim('/').Split('/');
-        List<GameObject> found = new List<GameObject>();
-        foreach (GameObject root in Runtime.Roots) Collect(root.transform, parts, path.StartsWith("/"), found);
-        return n >= 1 && n <= found.Count ? found[n - 1] : null;
-    }
-
-    static void Collect(Transform t, string[] parts, bool rootOnly, List<GameObject> found)
-    {
-        if (!t.gameObject.activeSelf) return;
-        Match(t, parts, 0, found);
-        if (!rootOnly) foreach (Transform c in t) Collect(c, parts, false, found);
-    }
-
-    static void Match(Transform t, string[] parts, int i, List<GameObject> found)
-    {
-        if (!t.gameObject.activeSelf || t.name != parts[i]) return;
-        if (i == parts.Length - 1) found.Add(t.gameObject);
-        else foreach (Transform c in t) Match(c, parts, i + 1, found);
     }
 
     // A tap on a 3-D object (a collider on a layer of its own) is also a touch on the screen where the main camera

@@ -49,8 +49,9 @@ namespace UnityEngine
             for (int i = 0; i < t.m_children.Count; i++) Walk(t.m_children[i], includeInactive, res);
         }
 
-        /// <summary>GameObject.Find: a name, or a path "a/b" ("/a/b" starts at a root); active objects only.</summary>
-        internal static GameObject Find(string path)
+        /// <summary>GameObject.Find: a name, or a path "a/b" ("/a/b" starts at a root); active objects only. Not Unity:
+        /// nth > 1 gives the nth match in tree order (same-named siblings make one path name several).</summary>
+        public static GameObject Find(string path, int nth = 1)
         {
             bool fromRoot = path.StartsWith("/");
             string[] parts = path.Trim('/').Split('/');
@@ -64,7 +65,7 @@ namespace UnityEngine
                     t = t.m_parent;
                     ok = t != null && t.m_gameObject.name == parts[i];
                 }
-                if (ok && (!fromRoot || t.m_parent == null)) return go;
+                if (ok && (!fromRoot || t.m_parent == null) && --nth == 0) return go;
             }
             return null;
         }
