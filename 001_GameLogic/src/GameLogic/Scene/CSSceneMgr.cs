@@ -158,6 +158,8 @@ namespace GameLogic.Scene
                 Texture2DData[uLightmapFarCallbackNum] = tempTest;
                 m_MainCity = CSPrefabMgr.CreateGameObject("mainCity");
                 CSPrefabMgr.CreateGameObject("EasyTouch");
+                Mainline.CSMainlineMgr.f_instance.InitShowFort();
+                Mainline.CSMainlineMgr.f_instance.InitMainlineMgr();
                 // The new array is replaced by the live lightmap array on the next line. Entries
                 // are changed in place and then assigned back so Unity picks up the change. There
                 // must be at least as many lightmaps as configured textures.

@@ -41,9 +41,7 @@ namespace GameLogic.Scene.Mainline
 
         public void InitMainlineMgr()
         {
-
-            // The count is filled only by InitShowHeroName, so this returns early unless that ran
-            // first.
+            InitShowHeroName();
             if (m_uShowHeroNum == 0)
             {
                 return;
@@ -64,6 +62,7 @@ namespace GameLogic.Scene.Mainline
                 GameObject go = CSPrefabMgr.CreateCharacterModelObj(soliderCfg.prefabName, true);
                 SCR_MainCitySolider scr = go.AddComponent<SCR_MainCitySolider>();
                 scr.Init(sHeroName, soliderCfg);
+                AddBubble(sHeroName, go);
             }
         }
 
