@@ -13,13 +13,14 @@ public class BattleFeatureTests
     static List<string> IntoBattle(string user)
     {
         List<string> c = new List<string>(JobHost.LoginGuideOff(user)); // guide off; test mode and debug tool on
-        c.AddRange(new[] { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1" });
+        c.AddRange(new[] { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 6", "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1" });
         c.AddRange(new[] { "gui GM #2", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2" });
         c.AddRange(new[] { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 4",
                            "click " + Root + "Chapter/ChapterScroll/SelectChapGrid/1", "wait 3",
                            "click " + Root + "Field/Fight", "wait 3",
                            "click /UIRoot/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 1",
-                           "click /UIRoot/SelectHero(Clone)/FightBtn", "wait 1", "click /UIRoot/ConfirmWnd(Clone)/WarnOK", "wait 10" });
+                           "click /UIRoot/SelectHero(Clone)/FightBtn", "wait 1", "click /UIRoot/ConfirmWnd(Clone)/WarnOK", "wait 8",
+                           "click /battleScene/Talk(Clone)/Communication/Mask", "wait 2" }); // the level's start dialogue (DialogTriggerCfg)
         return c;
     }
 

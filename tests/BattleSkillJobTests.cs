@@ -23,10 +23,11 @@ public class BattleSkillJobTests
     /// battle (with the "not enough heroes" prompt's OK).</summary>
     static IEnumerable<string> AllTech()
     {
-        List<string> c = new List<string> { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1" };
+        List<string> c = new List<string> { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 6", "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1" };
         c.AddRange(new[] { "gui GM #2", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2" });
         c.AddRange(ToBattle.Take(8));
-        c.AddRange(new[] { "click " + Hero + "/FightBtn", "wait 1", "click /UIRoot/ConfirmWnd(Clone)/WarnOK", "wait 10" });
+        c.AddRange(new[] { "click " + Hero + "/FightBtn", "wait 1", "click /UIRoot/ConfirmWnd(Clone)/WarnOK", "wait 8",
+            "click /battleScene/Talk(Clone)/Communication/Mask", "wait 2" }); // the level's start dialogue (DialogTriggerCfg)
         return c;
     }
 

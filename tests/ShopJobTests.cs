@@ -87,6 +87,7 @@ public class ShopJobTests
 
     // J8: winning 普通1_2, the last level of chapter 1 (won here by the GM tools' KO), brings back the chapter
     // award window with ChapterAwardCfg's items; the server gives them once; the window's button closes it.
+    // The level's dialogues (DialogTriggerCfg): 1_2 holds the battle's start until tapped, 1_2e follows the award.
     [Fact]
     public void ChapterLastLevelWonShowsTheChapterAward()
     {
@@ -94,17 +95,22 @@ public class ShopJobTests
         string field = Root + "/SelectLevel/Tournament/Field", hero = "/UIRoot/SelectHero(Clone)";
         var commands = new System.Collections.Generic.List<string> { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 2",
             "click " + Root + "/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1", "click " + field + "/Fight", "wait 1",
-            "click " + hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1", "click " + hero + "/FightBtn", "wait 8" };
+            "click " + hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1", "click " + hero + "/FightBtn", "wait 8", "show",
+            "click /battleScene/Talk(Clone)/Communication/Mask", "wait 1" };
         commands.AddRange(JobHost.OpenGMWindow());
         commands.AddRange(new[] { "gui KO", "wait 0.1", "gui 确定", "wait 8",
             "click /battleScene/GameOverWin/AccountWnd/OKBtn", "wait 12", "show",
-            "click /UIRoot/ChapterAward(Clone)/ClickBg", "wait 0.5", "click /UIRoot/ChapterAward(Clone)/ExitBtn", "wait 3", "show" });
+            "click /UIRoot/ChapterAward(Clone)/ClickBg", "wait 0.5", "click /UIRoot/ChapterAward(Clone)/ExitBtn", "wait 3", "show",
+            "click /UIRoot/Talk(Clone)/Communication/Mask", "wait 3", "show" });
         string[] screens = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(commands).ToArray()).Split("> show").Skip(1).ToArray();
-        Assert.Contains("ChapterAward(Clone)", screens[0]);
-        Assert.Contains("[fcfe5f]海选[-]", screens[0]);
-        Assert.Matches("Name \"小体力药水\"\\s+Num \"2\"", screens[0]);
-        Assert.Matches("Name \"铁矿石\"\\s+Num \"3\"", screens[0]);
-        Assert.DoesNotContain("ChapterAward(Clone)", screens[1]);
+        Assert.Contains("Content \"64强赛开始了，打败对手就能晋级！\"", screens[0]);
+        Assert.Contains("ChapterAward(Clone)", screens[1]);
+        Assert.Contains("[fcfe5f]海选[-]", screens[1]);
+        Assert.Matches("Name \"小体力药水\"\\s+Num \"2\"", screens[1]);
+        Assert.Matches("Name \"铁矿石\"\\s+Num \"3\"", screens[1]);
+        Assert.DoesNotContain("ChapterAward(Clone)", screens[2]);
+        Assert.Contains("Content \"恭喜通过海选！下一章32强赛开启了。\"", screens[2]);
+        Assert.DoesNotContain("Talk(Clone)", screens[3]);
         lock (Store.Lock)
             Assert.Equal(new[] { "普通1_2" }, Store.Accounts[user].Player.ChapterAwards);
     }
