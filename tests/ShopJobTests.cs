@@ -31,7 +31,7 @@ public class ShopJobTests
     static string[] Shop(string user, params string[] commands)
     {
         string[] open = { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 3", "click " + Root + "/ShopBtn", "wait 2" };
-        string output = JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user).Concat(open).Concat(commands).ToArray());
+        string output = JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(open).Concat(commands).ToArray());
         return output.Split("> show").Skip(1).ToArray();
     }
 

@@ -201,6 +201,8 @@ namespace GameLogic.Map
                     if (sFieldID.Contains("普通"))
                     {
                         ms_lstTournamentLevel.Add(sFieldID);
+                        // The anti chapters' level buttons carry the same "普通" IDs.
+                        ms_lstAntiLevel.Add(sFieldID);
                     }
                     else if (sFieldID.Contains("竞技精英"))
                     {
@@ -304,6 +306,23 @@ namespace GameLogic.Map
                 uTournamentchapterCount = 0;
                 uTourEliteChapterCount = 0;
             }
+
+            // The older chapter map and the anti chapters get their own lists: the reached chapter
+            // (the next one once the last cleared chapter is full) and its cleared count.
+            int uNormalChapter = ms_lstNormalLevel.Count > 0 ? CSBattlefieldSceneCfg.GetData(ms_lstNormalLevel[ms_lstNormalLevel.Count - 1]).f_uChapter : 1;
+            if (ms_lstNormalLevel.Count > 0 && CSChapterCfg.RetComleteNewLevelCount(uNormalChapter, ms_lstNormalLevel.Count) == 0 && uNormalChapter < CSChapterCfg.RetChapterSum())
+                uNormalChapter += 1;
+            CSDll2Unity.ReturnFinishLevel(string.Join(",", ms_lstNormalLevel.ToArray()), uNormalChapter, ms_lstNormalLevel.Count);
+            int uAntiChapter = ms_lstAntiLevel.Count > 0 ? CSBattlefieldSceneCfg.GetData(ms_lstAntiLevel[ms_lstAntiLevel.Count - 1]).f_uChapter : 1;
+            int uAntiLevelCount = ms_lstAntiLevel.Count > 0 ? CSAntiChapterCfg.RetComleteLevelCount(uAntiChapter, ms_lstAntiLevel.Count) : 0;
+            if (ms_lstAntiLevel.Count > 0 && uAntiLevelCount == 0)
+            {
+                if (uAntiChapter == CSAntiChapterCfg.RetChapterSum())
+                    uAntiLevelCount = CSAntiChapterCfg.GetData(uAntiChapter).f_uChapterLevelCount;
+                else
+                    uAntiChapter += 1;
+            }
+            CSDll2Unity.ReturnFinishAntiLevel(string.Join(",", ms_lstAntiLevel.ToArray()), uAntiChapter, uAntiLevelCount);
 
             if (SCR_TournamentChapMgr.f_instance != null)
             {
