@@ -97,10 +97,11 @@ public class ChapterJobTests
         string dataDir = JobHost.NewDataDir();
         string[] screens = PlayIn(dataDir, user, "click " + Root + "/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1",
             "click " + Field + "/Fight", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1",
-            "click " + Hero + "/BuddyBtn", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U1", "wait 1", "show",
+            "click " + Hero + "/BuddyBtn", "wait 1", "click " + Hero + "/Unlocked/Grid/Row1/Grid/U1", "wait 1", "click " + Hero + "/DetailBtn", "wait 1", "show",
             "click /UIRoot/ShowYokeWnd(Clone)", "click " + Hero + "/FightBtn", "wait 8", "show");
         Assert.Matches("Title \"激活人族羁绊\"\\s+Des \"攻击\\+10%\\s+生命\\+10%", screens[0]);
         Assert.Matches("Buddy\\s+Grid\\s+\\S+ <弓箭手_选兵>", screens[0]);
+        Assert.Matches("HeroDetailWnd\\s+CloseBtn <back>[\\s\\S]*?ColorIcon <弓箭手_选兵>[\\s\\S]*?Name \"弓箭手\"", screens[0]);   // DetailBtn: the hero chosen last
         Assert.Contains("battleScene", screens[1]);
         string save = System.IO.File.ReadAllText(System.IO.Directory.GetFiles(dataDir, "ClientData_*.xml").Single());
         Assert.Matches("<上阵伙伴>\\s+<sDataType [^>]*>\\s+<sMsg sMsg=\"弓箭手\"", save);

@@ -914,6 +914,7 @@ public class SCR_SelectHeroMgr : MonoBehaviour
     public void AddToArms(string sName, Vector3 CardPos, bool bFlag = true)
     {
         m_lstChooseArms.Add(sName);
+        m_sChooseModelName = sName;
         GameObject goHero = CreateChosenHero(sName, m_dictUnlockedHeroBtn[sName]);
 
         if (m_uSelectType == (int)EBattleType.Hero)
