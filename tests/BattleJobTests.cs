@@ -102,4 +102,29 @@ public class BattleJobTests
         Assert.Contains("ChampoinComplete", first);
         Assert.Matches("1_2\\s+Child\\s+FieldBtn <大圆亮>", shows[1]);
     }
+
+    // J11, J6: an account 10 exp short of level 2 wins 普通1_1 (20 exp): back at the chapter the level-up panel shows
+    // the old and new level; a tap (all its rows shown) closes it. A reward window then works as before the level-up:
+    // the achievement 初出茅庐's 20 diamonds show in the reward window, with no level-up panel in front.
+    [Fact]
+    public void WinLevelsThePlayerUp()
+    {
+        string user = JobHost.Seed("lvup", p => p.Exp = 90);
+        List<string> commands = new List<string>(JobHost.LoginGuideOff(user));
+        commands.AddRange(ToBattle);
+        for (int i = 0; i < 30; i++)
+            commands.AddRange(new[] { "wait 2", "click " + Arms });
+        string tour = "/UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament";
+        commands.AddRange(new[] { "wait 8", "click /battleScene/GameOverWin/AccountWnd/OKBtn", "wait 12", "show",
+            "click /UIRoot/PlayerUpLevel/ClickBg", "wait 0.5", "show", "click " + tour + "/Field/FieldExit", "wait 1",
+            "click " + tour + "/Chapter/ChapterExit", "wait 5", "click " + City + "/Menu/AchievementBtn", "wait 1",
+            "click " + City + "/AchievementWnd(Clone)/ItemPanel/Grid/Guide_AchieveItem0/Guide_AchieveItemGetBtn0", "wait 1.5", "show" });
+        string[] shows = Shows(JobHost.Play(JobHost.NewDataDir(), commands.ToArray()));
+        Assert.Matches("PlayerUpLevel\\s+ClickBg <bg>\\s+Title \"等级提升\"\\s+Level\\s+Name \"等级\"\\s+Old \"1\"\\s+New \"2\"", shows[0]);
+        Assert.DoesNotContain("PlayerUpLevel", shows[1]);
+        Assert.Contains("Level \"2\"", shows[2]);
+        Assert.Matches("RewardWnd\\(Clone\\)(.|\n)*Icon <钻石>\\s+Name \"20\"", shows[2]);
+        Assert.DoesNotContain("PlayerUpLevel", shows[2]);
+        Assert.Equal(2, JobHost.State(user).Level);
+    }
 }
