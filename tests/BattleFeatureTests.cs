@@ -13,7 +13,7 @@ public class BattleFeatureTests
     static List<string> IntoBattle(string user)
     {
         List<string> c = new List<string>(JobHost.LoginGuideOff(user)); // guide off; test mode and debug tool on
-        c.AddRange(new[] { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 6", "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1" });
+        c.AddRange(JobHost.CloseComic);
         c.AddRange(new[] { "gui GM #2", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2" });
         c.AddRange(new[] { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 4",
                            "click " + Root + "Chapter/ChapterScroll/SelectChapGrid/1", "wait 3",

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameServer;
 using Xunit;
 
 public class BattleSkillJobTests
@@ -23,7 +22,7 @@ public class BattleSkillJobTests
     /// battle (with the "not enough heroes" prompt's OK).</summary>
     static IEnumerable<string> AllTech()
     {
-        List<string> c = new List<string> { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 6", "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1" };
+        List<string> c = new List<string>(JobHost.CloseComic);
         c.AddRange(new[] { "gui GM #2", "wait 0.1", "gui 一键NB", "wait 0.1", "gui 确定", "wait 2" });
         c.AddRange(ToBattle.Take(8));
         c.AddRange(new[] { "click " + Hero + "/FightBtn", "wait 1", "click /UIRoot/ConfirmWnd(Clone)/WarnOK", "wait 8",
@@ -93,7 +92,6 @@ public class BattleSkillJobTests
         Assert.Contains("Count \"99\"", shows[2]);
         Assert.Contains("Skill <强化攻击灰>", shows[3]);     // 剑士's passive (its skill 剑士1): used, in its CD
         Assert.Contains("PressiveSkillFx(Clone)", shows[3]);
-        lock (Store.Lock)
-            Assert.Equal(99, Store.Accounts[user].Player.ItemCount("冲击波卷轴"));
+        Assert.Equal(99, JobHost.State(user).ItemCount("冲击波卷轴"));
     }
 }

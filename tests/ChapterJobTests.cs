@@ -3,7 +3,6 @@
 // job, and check the screen the Player prints and the server stand-in's state.
 using System;
 using System.Linq;
-using GameServer;
 using Xunit;
 
 public class ChapterJobTests
@@ -73,8 +72,7 @@ public class ChapterJobTests
     public void SweepAThreeStarLevelTwice()
     {
         string user = JobHost.Seed("chap", p => { p.FinishedLevels.Add("1"); p.LevelStars["1"] = 3; p.OwnedTech["0_3"] = "解锁扫荡"; });
-        int gold;
-        lock (Store.Lock) gold = Store.Accounts[user].Player.Gold;
+        int gold = JobHost.State(user).Gold;
         string[] screens = Play(user, "click " + Root + "/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1",
             "click " + Field + "/FieldsScrollView/LevelGrid/1_1/Child/FieldBtn", "wait 1", "click " + Field + "/Fight", "wait 2", "show",
             "click " + Root + "/SelectLevel/SweepPanel(Clone)/ContinueBtn", "wait 2", "show",
@@ -84,7 +82,7 @@ public class ChapterJobTests
         Assert.Matches("Name \"剑士灵魂石\"\\s+Num \"2\"", screens[0]);     // FbItemAwardCfg's sure drop
         Assert.Matches("AwardToken\\(Clone\\) <EXP>\\s+Count \"20\"", screens[1]);
         Assert.DoesNotContain("SweepPanel", screens[2]);
-        lock (Store.Lock) Assert.Equal(gold + 200, Store.Accounts[user].Player.Gold);
+        Assert.Equal(gold + 200, JobHost.State(user).Gold);
     }
 
     // J9: in the team window 剑士 goes to the first hero slot and 弓箭手, after 伙伴, to the first buddy slot:

@@ -123,11 +123,8 @@ public class HeroScreenJobTests
         Assert.Contains("Level \"1\"", hero[0]);
         Assert.Contains("Level \"2\"", hero[1]);
         Assert.Contains("Level \"3\"", hero[2]);
-        lock (Store.Lock)
-        {
-            Player p = Store.Accounts[user].Player;
-            Assert.Equal(new[] { 3, 1, 1 }, new[] { "小体力药水", "经验药水", "中经验药水" }.Select(p.ItemCount));
-            Assert.Equal((3, 30), (p.FindHero("剑士").Level, p.FindHero("剑士").Exp));
-        }
+        Player p = JobHost.State(user);
+        Assert.Equal(new[] { 3, 1, 1 }, new[] { "小体力药水", "经验药水", "中经验药水" }.Select(p.ItemCount));
+        Assert.Equal((3, 30), (p.FindHero("剑士").Level, p.FindHero("剑士").Exp));
     }
 }

@@ -51,6 +51,9 @@ public static class JobHost
         lock (Store.Lock) return Store.Accounts[user].Player;
     }
 
+    /// <summary>The commands that close the intro comic (CartoonCfg's two pages: Continue, its bubbles fly in, Continue).</summary>
+    public static readonly string[] CloseComic = { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 6", "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1" };
+
     /// <summary>The commands that open the GM window: the key hold, the debug button "GM", then the tools' own "GM" (the second of that caption).</summary>
     public static List<string> OpenGMWindow()
     {

@@ -53,11 +53,8 @@ public class ShopJobTests
         Assert.DoesNotContain("Lock <lock>", Item(screens[1], "0_3"));
         Assert.Contains("Label \"围墙加固二\"", screens[1]);
         Assert.Contains("StarNum \"2\"", screens[1]);
-        lock (Store.Lock)
-        {
-            Assert.Equal(2, Store.Accounts[user].Player.Stars);
-            Assert.Equal("围墙血量2", Store.Accounts[user].Player.OwnedTech["1_2"]);
-        }
+        Assert.Equal(2, JobHost.State(user).Stars);
+        Assert.Equal("围墙血量2", JobHost.State(user).OwnedTech["1_2"]);
     }
 
     // Too few stars: the client's own check shows the prompt (static text 10010) and nothing is bought.
@@ -68,8 +65,7 @@ public class ShopJobTests
         string[] screens = Shop(user, "click " + Grid + "/0_0/Click", "wait 0.5", "click " + Root + "/ShopWnd/BuyBtn", "wait 2", "show");
         Assert.Contains("content \"星星不足，无法购买该科技\"", screens[0]);
         Assert.DoesNotContain("boughtSprite", Item(screens[0], "0_0"));
-        lock (Store.Lock)
-            Assert.Empty(Store.Accounts[user].Player.OwnedTech);
+        Assert.Empty(JobHost.State(user).OwnedTech);
     }
 
     // J23's reset button: the server clears the level stars and the chapter's star count shows 0 again.
@@ -81,8 +77,7 @@ public class ShopJobTests
             "wait 3", "show", "click " + Root + "/ResetLevelBtn", "wait 2", "show" }).ToArray()).Split("> show").Skip(1).ToArray();
         Assert.Contains("StarCount \"3/6\"", screens[0]);
         Assert.Contains("StarCount \"0/6\"", screens[1]);
-        lock (Store.Lock)
-            Assert.Empty(Store.Accounts[user].Player.LevelStars);
+        Assert.Empty(JobHost.State(user).LevelStars);
     }
 
     // J8: winning 普通1_2, the last level of chapter 1 (won here by the GM tools' KO), brings back the chapter
@@ -111,7 +106,6 @@ public class ShopJobTests
         Assert.DoesNotContain("ChapterAward(Clone)", screens[2]);
         Assert.Contains("Content \"恭喜通过海选！下一章32强赛开启了。\"", screens[2]);
         Assert.DoesNotContain("Talk(Clone)", screens[3]);
-        lock (Store.Lock)
-            Assert.Equal(new[] { "普通1_2" }, Store.Accounts[user].Player.ChapterAwards);
+        Assert.Equal(new[] { "普通1_2" }, JobHost.State(user).ChapterAwards);
     }
 }

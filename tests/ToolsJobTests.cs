@@ -42,7 +42,8 @@ public class ToolsJobTests
         const string Level = "/UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament/";
         List<string> all = new List<string>(JobHost.LoginGuideOff("tls" + Guid.NewGuid().ToString("N").Substring(0, 10)));
         all.AddRange(JobHost.HoldKey()); // test mode, which LoginGuideOff turned on, off again
-        all.AddRange(new[] { "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 6", "click /UIRoot/Cartoon(Clone)/ContinueBtn", "wait 1", "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 6",
+        all.AddRange(JobHost.CloseComic);
+        all.AddRange(new[] { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 6",
             "click " + Level + "Chapter/ChapterScroll/SelectChapGrid/1", "wait 2", "click " + Level + "Field/Fight", "wait 3",
             "click /UIRoot/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 1", "click /UIRoot/SelectHero(Clone)/FightBtn", "wait 12", "show" });
         all.AddRange(JobHost.HoldKey());
