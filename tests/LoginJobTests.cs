@@ -74,6 +74,7 @@ public class LoginJobTests
         JobHost.Play(JobHost.NewDataDir(), JobHost.Login(user));
         string screen = LastScreen(JobHost.Play(JobHost.NewDataDir(), Then(JobHost.Login(user, "wrong"), "show")));
         Assert.Contains("MessageBox\n    Label \"密码错误\"", screen);
+        Assert.Contains("Password [wrong]\n      Label \"*****\"", screen);   // the input's label shows stars
         Assert.DoesNotContain("mainlineScene", screen);
     }
 
