@@ -68,20 +68,22 @@ public class ArenaJobTests
     }
 
     // T1 GM tools (test client, GacConfig TestClient): a key held over 4 s shows the debug button; its "GM" opens the
-    // debug tool, whose "GM" opens the "GM 工具" window. 增加积分 with the typed "1,500" (gold, 500) adds 500 gold; "一键NB"
-    // asks the server stand-in for all heroes, items, techs and 999999 player exp: the city shows the level it reaches.
+    // debug tool, whose "GM" opens the "GM 工具" window. 增加积分 with the typed "1,500@3,5" (gold, 500; stamina, 5) adds
+    // 500 gold and 5 stamina; "一键NB" asks the server stand-in for all heroes, items, techs and 999999 player exp: the
+    // city shows the level it reaches.
     [Fact]
     public void GMToolsTypedCommandAddsGoldAndOneKeyRaisesThePlayerLevel()
     {
         List<string> commands = new List<string> { "gui GM #2", "wait 0.1" }; // test mode and the debug tool are on since the login (LoginGuideOff)
-        commands.AddRange(new[] { "gui 增加积分", "wait 0.1", "guitype 1,500", "gui 确定", "wait 2", "show",
+        commands.AddRange(new[] { "gui 增加积分", "wait 0.1", "guitype 1,500@3,5", "gui 确定", "wait 2", "show",
             "gui 一键NB", "wait 0.1", "gui 确定", "wait 2", "show" });
         string screen = Play("gm", commands.ToArray());
         int last = screen.LastIndexOf("> show");
         string gold = screen.Substring(0, last);
         Assert.Contains("gui [Window] GM 工具", gold);
-        Assert.Contains("gui [TextField] 1,500", gold);
+        Assert.Contains("gui [TextField] 1,500@3,5", gold);
         Assert.Contains("Value \"1,500\"", gold.Substring(gold.LastIndexOf("> show")));
+        Assert.Contains("Value \"65/62\"", gold.Substring(gold.LastIndexOf("> show")));
         Assert.Contains("Level \"30\"", screen.Substring(last));   // the last row of UserLevelExpCfg
     }
 

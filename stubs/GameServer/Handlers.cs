@@ -1353,21 +1353,24 @@ namespace GameServer
 
         // ---- GM ----
 
-        /// <summary>"type,amount": type 1 gold, 2 diamonds, 3 stamina.</summary>
+        /// <summary>"type,amount", several joined by '@': type 1 gold, 2 diamonds, 3 stamina.</summary>
         public static void GM_AddIntegral(Session s, object[] a)
         {
             Player p = s.Player;
-            string[] parts = ((string)a[0]).Split(',');
-            int type, amount;
-            if (parts.Length != 2 || !int.TryParse(parts[0], out type) || !int.TryParse(parts[1], out amount) || type < 1 || type > 3)
+            foreach (string entry in ((string)a[0]).Split('@'))
             {
-                s.Send("RetGMMsg", "格式: 类型(1金币 2钻石 3体力),数量");
-                return;
+                string[] parts = entry.Split(',');
+                int type, amount;
+                if (parts.Length != 2 || !int.TryParse(parts[0], out type) || !int.TryParse(parts[1], out amount) || type < 1 || type > 3)
+                {
+                    s.Send("RetGMMsg", "格式: 类型(1金币 2钻石 3体力),数量");
+                    return;
+                }
+                int total = type == Gold ? (p.Gold += amount) : type == Diamond ? (p.Diamond += amount) : (p.Stamina += amount);
+                Store.Save();
+                s.Send("RetAddIntegral", type, total);
+                s.Send("RetGMMsg", "当前 " + total);
             }
-            int total = type == Gold ? (p.Gold += amount) : type == Diamond ? (p.Diamond += amount) : (p.Stamina += amount);
-            Store.Save();
-            s.Send("RetAddIntegral", type, total);
-            s.Send("RetGMMsg", "当前 " + total);
         }
 
         public static void GM_AddPlayerExp(Session s, object[] a)
