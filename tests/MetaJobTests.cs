@@ -115,13 +115,14 @@ public class MetaJobTests
     {
         List<string> cmds = new List<string> { "click " + City + "/Menu/SalvageBtn", "wait 0.5", "click " + City + "/ShowCardWnd(Clone)/EnterGame", "wait 1.5", "show" };
         cmds.AddRange(Salvage().Skip(4));
-        cmds.AddRange(new[] { "show", "wait 15", "show" });
+        cmds.AddRange(new[] { "show", "wait 2", "show", "wait 13", "show" });
         string screen = Play("salvage", cmds.ToArray());
         int thrown = screen.IndexOf("> show", screen.IndexOf("> show") + 1), raced = screen.LastIndexOf("> show");
         Assert.Contains("Ticket \"1\"", screen.Substring(0, thrown));
         Assert.Contains("Card <item_iron>", screen.Substring(0, thrown));
         Assert.Contains("LifeShadow(Clone)", screen.Substring(thrown, raced - thrown));   // ReturnCardInfo named a winner
         Assert.DoesNotContain("Ticket \"", screen.Substring(thrown));
+        Assert.DoesNotContain("网络连接中", screen.Substring(thrown));                      // the bag update's end closed the wait
         Assert.Contains("HeroShow(Clone)", screen.Substring(raced));                      // the race's winner is shown
     }
 

@@ -1481,7 +1481,7 @@ namespace GameServer
             ChangeItem(s, name, type == 0 ? ItemType(name) : type, count);
         }
 
-        /// <summary>Changes a bag count and pushes the new total of that grid (0 removes it on the client).</summary>
+        /// <summary>Changes a bag count and pushes the new total of that grid (0 removes it on the client), begin to end as every bag update.</summary>
         static void ChangeItem(Session s, string name, int type, int delta)
         {
             Player p = s.Player;
@@ -1490,6 +1490,7 @@ namespace GameServer
                 grid = p.Bag.Count;
             BagItem it = p.AddItem(name, type == 0 ? ItemType(name) : type, delta);
             s.Send("InitPlayerBagBegin", grid, it.Type, name, it.Count);
+            s.Send("InitPlayerBagEnd", "");
         }
 
         static int ItemType(string name)
