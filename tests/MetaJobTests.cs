@@ -126,7 +126,7 @@ public class MetaJobTests
         Assert.Contains("HeroShow(Clone)", screen.Substring(raced));                      // the race's winner is shown
     }
 
-    // J29: a salvage completes 深海捞宝; its memo's receive button gives 打捞券 and 500 gold.
+    // J29: a salvage completes 深海捞宝; its memo's receive button gives 打捞券 and 500 gold, and unlocks the first chest.
     [Fact]
     public void ReceiveDailyTask()
     {
@@ -138,6 +138,7 @@ public class MetaJobTests
         Assert.Contains("Value \"1,500\"", screen);
         Assert.Contains("Ticket \"1\"", screen);
         Assert.Contains("RewardWnd(Clone)", screen);
+        Assert.Contains("Icon <box>", screen);   // the open window's chest row: box 1 (1 task paid) is unlocked
     }
 
     // J32 rule: an empty key is refused by the client itself (SCR_CDKeyMgr.DoCollect), with no request.

@@ -1089,8 +1089,8 @@ namespace GameServer
             p.TasksReceived.Add(name);
             GiveAward(s, "DayTask/DayTaskAwardCfg", "奖励ID", row["奖励"], "物品名", "物品类型", "物品数量");
             Store.Save();
-            // the client's handler redraws the memo from its records: they come first
-            SendDayTasks(s);
+            // the client's handlers redraw the memo and the chests from its records: they come first
+            NeedGetTaskInfo(s, new object[] { true });
             s.Send("RetDayTaskReceive", true, name);
         }
 
