@@ -139,6 +139,7 @@ public class MetaJobTests
         Assert.Contains("Ticket \"1\"", screen);
         Assert.Contains("RewardWnd(Clone)", screen);
         Assert.Contains("Icon <box>", screen);   // the open window's chest row: box 1 (1 task paid) is unlocked
+        Assert.Contains("CompleteNum \"1\"", screen);
     }
 
     // J32 rule: an empty key is refused by the client itself (SCR_CDKeyMgr.DoCollect), with no request.

@@ -219,6 +219,7 @@ public class SCR_DayTaskMgr : MonoBehaviour
     /// </summary>
     public static void RetUpdateTaskInfo()
     {
+        ms_instance.SetCompleteTaskCount();
         ms_instance.ResetTaskItemPanel();
         ms_instance.ResetMemoPanel();
     }
