@@ -27,19 +27,27 @@ public class HotUpdateJobTests
 
     // J1, Release: the update screen shows the progress while UpZipName.txt and the archive it names download; the
     // native 7z stand-in unpacks the bundles and the login screen lists the server of the update's GacServerList
-    // bundle, not the one of the game's own Resources.
+    // bundle, not the one of the game's own Resources; the login click plays the 登录确认 clip of the update's
+    // AudioCfg (the game's own Resources here name another).
     [Fact]
     public void ReleaseStartUpdatesThenShowsTheServerListOfTheUpdate()
     {
         StartWebHost();
         string root = JobHost.RootWith(new Dictionary<string, string> { { "VersionsType", "Release" }, { "GacServerList", "local,127.0.0.1,61000,NotTheUpdate\r\n" } });
+        string tgt = Path.Combine(UnityEngine.Application.dataPath, "Resources", "Cfg", "Tgt"), own = Path.Combine(root, "001_GameLogic", "Resources", "Cfg", "Tgt");
+        Directory.Delete(Path.GetDirectoryName(own));
+        Directory.CreateDirectory(Path.Combine(own, "Audio"));
+        foreach (string e in Directory.GetFileSystemEntries(tgt))
+            if (Path.GetFileName(e) != "Audio") Directory.CreateSymbolicLink(Path.Combine(own, Path.GetFileName(e)), e);
+        File.WriteAllText(Path.Combine(own, "Audio", "AudioCfg.txt"), File.ReadAllText(Path.Combine(tgt, "Audio", "AudioCfg.txt")).Replace("UI/LoginOk", "UI/ClickWrong"));
         string data = JobHost.NewDataDir();
-        string screen = JobHost.PlayIn(root, data, "wait 0.1", "show", "wait 8", "show");
+        string screen = JobHost.PlayIn(root, data, "wait 0.1", "show", "wait 8", "show", "click /LoginUIRoot/ColiderBg/LoginBtn", "wait 0.1", "show");
         int last = screen.LastIndexOf("> show");
         Assert.Contains("UpDateLoading(Clone)\n  Msg \"", screen.Substring(0, last));
         Assert.Contains("%\"", screen.Substring(0, last));
         Assert.Contains("CurrentServer \"当前服：LocalServer\"", screen.Substring(last));
         Assert.DoesNotContain("UpDateLoading", screen.Substring(last));
+        Assert.Contains("\nsound InitGame LoginOk\n", screen.Substring(last));
         Assert.True(File.Exists(Path.Combine(data, "AssetBundle", "Cfg.unity3d")));
         Assert.False(File.Exists(Path.Combine(data, "AssetBundle", File.ReadAllText(Path.Combine(data, "AssetBundle", "UpZipName.txt")).Trim())));
         Assert.DoesNotContain("[Exception]", screen);

@@ -10,6 +10,8 @@ public static class Program
         // The platform the player was built for, e.g. PLAYER_PLATFORM=Android for the sign-in SDK build (GacConfig PlatformSDK 1).
         string platform = Environment.GetEnvironmentVariable("PLAYER_PLATFORM");
         if (platform != null) UnityEngine.Application.platform = (UnityEngine.RuntimePlatform)Enum.Parse(typeof(UnityEngine.RuntimePlatform), platform);
+        // A built player's data folder, beside it, without the loose Resources files (those are packed into the build).
+        UnityEngine.Application.SetDataPath(Path.Combine(AppContext.BaseDirectory, "Player_Data"));
         PlayerHost.Boot(Environment.GetEnvironmentVariable("PLAYER_DATA"));
         TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
         string line;

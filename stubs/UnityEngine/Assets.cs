@@ -53,7 +53,7 @@ namespace UnityEngine
         static readonly string[] s_textExts = { ".txt", ".xml", ".bytes" };
         static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
-        static string Folder { get { return Path.Combine(Application.dataPath, "Resources"); } }
+        static string Folder { get { return Path.Combine(Application.RootPath, "001_GameLogic", "Resources"); } }
 
         internal static void ClearCache() { s_cache.Clear(); }
 

@@ -21,7 +21,7 @@ namespace UnityEngine
         internal static LogCallback s_logCallback;
         internal static string s_loadedLevelName = "";
         internal static int s_loadedLevel;
-        static string s_root, s_persistent;
+        static string s_root, s_persistent, s_data;
 
         /// <summary>The repo root: the first folder holding 001_GameLogic above the current directory, else above the program.</summary>
         public static string RootPath
@@ -35,7 +35,14 @@ namespace UnityEngine
                 return s_root = Directory.GetCurrentDirectory();
             }
         }
-        public static string dataPath { get { return Path.Combine(RootPath, "001_GameLogic").Replace('\\', '/'); } }
+        /// <summary>The editor's project folder (001_GameLogic, as Assets) unless the Player has set its own.</summary>
+        public static string dataPath { get { return s_data ?? Path.Combine(RootPath, "001_GameLogic").Replace('\\', '/'); } }
+        /// <summary>Not Unity: the Player sets the data folder of a built player, which holds no loose Resources files.</summary>
+        public static void SetDataPath(string path)
+        {
+            Directory.CreateDirectory(path);
+            s_data = Path.GetFullPath(path).Replace('\\', '/');
+        }
         public static string persistentDataPath
         {
             get
