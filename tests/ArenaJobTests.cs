@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using GameServer;
 using Xunit;
 
@@ -37,16 +38,23 @@ public class ArenaJobTests
     }
 
     // J25: a new player has played none of the 3 placement matches (PVPValue 定级赛场数): the server stand-in's
-    // EnterPVP reply opens the ladder in its placement form, naming the first award (PVPAwardCfg 青铜 200).
+    // EnterPVP reply opens the ladder in its placement form, naming the first award (PVPAwardCfg 青铜 200). With one
+    // counsellor (fewer than the counsellor pick's three) 开始匹配 opens the team select at once.
     [Fact]
-    public void PVPLadderOpensInPlacementForm()
+    public void PVPLadderOpensInPlacementFormAndMatchesWithOneCounsellor()
     {
-        string screen = Play("pvp", "click " + City + "/Menu/PVPBtn", "wait 1.5", "show");
-        string panel = screen.Substring(screen.LastIndexOf("PVP3DUI(Clone)"));
+        string user = JobHost.Seed("pvp", p => { p.Counsellors.Remove("青岚"); p.Counsellors.Remove("玄机"); });
+        Task<string> run = Task.Run(() => JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(new[] {
+            "click " + City + "/Menu/PVPBtn", "wait 1.5", "show", "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5", "show" }).ToArray()));
+        Assert.True(run.Wait(TimeSpan.FromMinutes(5)), "开始匹配 did not return");
+        string[] shows = run.Result.Split("> show").Select(s => s.Split("\n> ")[0]).ToArray();
+        string panel = shows[1].Substring(shows[1].LastIndexOf("PVP3DUI(Clone)"));
         Assert.Contains("Guide \"完成定级赛后进入天梯\"", panel);
         Assert.Contains("NextAward \"青铜组200名\"", panel);
         Assert.Contains("FightBtn <开始匹配>", panel);
-        Assert.Contains("PVPPanelBg <pvpBg>", screen);
+        Assert.Contains("PVPPanelBg <pvpBg>", shows[1]);
+        Assert.Contains("SelectHero(Clone)", shows[2]);
+        Assert.DoesNotContain("SelectCounsellor", shows[2]);
     }
 
     // J27: the timed-kill activity opens its panel with the ActivitiesInfoPanel text; at level 1 only its first

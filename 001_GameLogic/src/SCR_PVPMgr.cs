@@ -129,18 +129,27 @@ public class SCR_PVPMgr : MonoBehaviour
 
         GameLogic.Scene.CSSceneMgr.ShowMainCity(true);
 
-        // A counsellor is picked first (SCR_SelectCounsellorMgr destroys its window once picked, so each entry builds
-        // one); its OK button then opens the team select.
-        if (_scrPVPBtn._SelectCounsellorMgr == null)
+        // With three counsellors to draw from, one is picked first (SCR_SelectCounsellorMgr destroys its window once
+        // picked, so each entry builds one); its OK button then opens the team select.
+        if (GameLogic.Item.Counsellor.CSCounsellor.OwneredCounsellorList.Count >= 3)
         {
-            GameObject goSelect = GameLogic.Common.CSPrefabMgr.CreateGameObject("SelectCounsellor");
-            goSelect.transform.parent = SCR_MainLineRoot.f_instance.f_transfrom;
-            goSelect.transform.localPosition = Vector3.zero;
-            goSelect.transform.localScale = Vector3.one;
-            _scrPVPBtn._SelectCounsellorMgr = goSelect.GetComponent<SCR_SelectCounsellorMgr>();
-            _scrPVPBtn._SelectCounsellorMgr._scrPVPBtn = _scrPVPBtn;
+            if (_scrPVPBtn._SelectCounsellorMgr == null)
+            {
+                GameObject goSelect = GameLogic.Common.CSPrefabMgr.CreateGameObject("SelectCounsellor");
+                goSelect.transform.parent = SCR_MainLineRoot.f_instance.f_transfrom;
+                goSelect.transform.localPosition = Vector3.zero;
+                goSelect.transform.localScale = Vector3.one;
+                _scrPVPBtn._SelectCounsellorMgr = goSelect.GetComponent<SCR_SelectCounsellorMgr>();
+                _scrPVPBtn._SelectCounsellorMgr._scrPVPBtn = _scrPVPBtn;
+            }
+            _scrPVPBtn._SelectCounsellorMgr.CreateSelectCounsellor();
         }
-        _scrPVPBtn._SelectCounsellorMgr.CreateSelectCounsellor();
+        else
+        {
+            _scrPVPBtn.CreatePVPSelectHero();
+
+            _scrPVPBtn._PVPPanelBg.SetActive(false);
+        }
 
         //新手引导
         if (SCR_GuideMgr.m_sCurGuide == "进入PVP")
