@@ -20,21 +20,29 @@ public class ArenaJobTests
     }
 
     // J26: a new player owns 墨言 (friendliness 3 of 10) of the two CounsellorCfg counsellors; the view shows its card,
-    // its bonuses and the owned count; closing it brings the main city back.
+    // its bonuses and the owned count; closing it brings the main city back. Opened again (the day's sparring count
+    // known), its 切磋 opens the team select for the field pvc; the fight (won by the GM tools' KO) ends in the win panel
+    // with the server's award (UserLevelExpCfg level 1: 100 gold).
     [Fact]
-    public void CounsellorViewShowsOwnedCounsellorAndCloses()
+    public void CounsellorViewShowsOwnedCounsellorClosesAndSpars()
     {
-        string screen = Play("cns", "click " + City + "/Menu/CounsellerBtn", "wait 1", "show",
-            "click /ShowCounsellor(Clone)/CloseBtn", "wait 0.5", "show");
-        int close = screen.LastIndexOf("> show");
-        string open = screen.Substring(0, close);
-        Assert.Contains("CounsellorCard(Clone) <墨言_选中>", open);
-        Assert.Contains("Friendly \"3/10\"", open);
-        Assert.Contains("UnlockNum \"3/3\"", open);
-        Assert.Contains("Add1 \"英雄攻击+10%\"", open);
-        Assert.Contains("Add2 \"人类生命+20%\"", open);
-        Assert.DoesNotContain("ShowCounsellor", screen.Substring(close));
-        Assert.Contains("mainCity(Clone)", screen.Substring(close));
+        string user = "cns" + Guid.NewGuid().ToString("N").Substring(0, 10), hero = "/UIRoot/SelectHero(Clone)";
+        string output = JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(new[] {
+            "click " + City + "/Menu/CounsellerBtn", "wait 1", "show", "click /ShowCounsellor(Clone)/CloseBtn", "wait 0.5", "show",
+            "click " + City + "/Menu/CounsellerBtn", "wait 1", "click /ShowCounsellor(Clone)/FightBtn", "wait 1",
+            "click " + hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1", "click " + hero + "/FightBtn", "wait 8",
+            "gui GM #2", "wait 0.1", "gui KO", "wait 0.1", "gui 确定", "wait 8", "show" }).ToArray());
+        string[] shows = output.Split("> show").Select(s => s.Split("\n> ")[0]).ToArray();
+        Assert.Contains("CounsellorCard(Clone) <墨言_选中>", shows[1]);
+        Assert.Contains("Friendly \"3/10\"", shows[1]);
+        Assert.Contains("UnlockNum \"3/3\"", shows[1]);
+        Assert.Contains("Add1 \"英雄攻击+10%\"", shows[1]);
+        Assert.Contains("Add2 \"人类生命+20%\"", shows[1]);
+        Assert.DoesNotContain("ShowCounsellor", shows[2]);
+        Assert.Contains("mainCity(Clone)", shows[2]);
+        Assert.DoesNotContain("Exception", output);
+        Assert.Matches("AccountWnd(.|\n)*AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", shows[3]);
+        Assert.Equal(Store.Template.Gold + 100, JobHost.State(user).Gold);
     }
 
     // J25: a new player has played none of the 3 placement matches (PVPValue 定级赛场数): the server stand-in's
