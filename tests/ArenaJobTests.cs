@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using GameServer;
 using Xunit;
 
@@ -19,34 +20,49 @@ public class ArenaJobTests
     }
 
     // J26: a new player owns 墨言 (friendliness 3 of 10) of the two CounsellorCfg counsellors; the view shows its card,
-    // its bonuses and the owned count; closing it brings the main city back.
+    // its bonuses and the owned count; closing it brings the main city back. Opened again (the day's sparring count
+    // known), its 切磋 opens the team select for the field pvc; the fight (won by the GM tools' KO) ends in the win panel
+    // with the server's award (UserLevelExpCfg level 1: 100 gold).
     [Fact]
-    public void CounsellorViewShowsOwnedCounsellorAndCloses()
+    public void CounsellorViewShowsOwnedCounsellorClosesAndSpars()
     {
-        string screen = Play("cns", "click " + City + "/Menu/CounsellerBtn", "wait 1", "show",
-            "click /ShowCounsellor(Clone)/CloseBtn", "wait 0.5", "show");
-        int close = screen.LastIndexOf("> show");
-        string open = screen.Substring(0, close);
-        Assert.Contains("CounsellorCard(Clone) <墨言_选中>", open);
-        Assert.Contains("Friendly \"3/10\"", open);
-        Assert.Contains("UnlockNum \"3/3\"", open);
-        Assert.Contains("Add1 \"英雄攻击+10%\"", open);
-        Assert.Contains("Add2 \"人类生命+20%\"", open);
-        Assert.DoesNotContain("ShowCounsellor", screen.Substring(close));
-        Assert.Contains("mainCity(Clone)", screen.Substring(close));
+        string user = "cns" + Guid.NewGuid().ToString("N").Substring(0, 10), hero = "/UIRoot/SelectHero(Clone)";
+        string output = JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(new[] {
+            "click " + City + "/Menu/CounsellerBtn", "wait 1", "show", "click /ShowCounsellor(Clone)/CloseBtn", "wait 0.5", "show",
+            "click " + City + "/Menu/CounsellerBtn", "wait 1", "click /ShowCounsellor(Clone)/FightBtn", "wait 1",
+            "click " + hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1", "click " + hero + "/FightBtn", "wait 8",
+            "gui GM #2", "wait 0.1", "gui KO", "wait 0.1", "gui 确定", "wait 8", "show" }).ToArray());
+        string[] shows = output.Split("> show").Select(s => s.Split("\n> ")[0]).ToArray();
+        Assert.Contains("CounsellorCard(Clone) <墨言_选中>", shows[1]);
+        Assert.Contains("Friendly \"3/10\"", shows[1]);
+        Assert.Contains("UnlockNum \"3/3\"", shows[1]);
+        Assert.Contains("Add1 \"英雄攻击+10%\"", shows[1]);
+        Assert.Contains("Add2 \"人类生命+20%\"", shows[1]);
+        Assert.DoesNotContain("ShowCounsellor", shows[2]);
+        Assert.Contains("mainCity(Clone)", shows[2]);
+        Assert.DoesNotContain("Exception", output);
+        Assert.Matches("AccountWnd(.|\n)*AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", shows[3]);
+        Assert.Equal(Store.Template.Gold + 100, JobHost.State(user).Gold);
     }
 
     // J25: a new player has played none of the 3 placement matches (PVPValue 定级赛场数): the server stand-in's
-    // EnterPVP reply opens the ladder in its placement form, naming the first award (PVPAwardCfg 青铜 200).
+    // EnterPVP reply opens the ladder in its placement form, naming the first award (PVPAwardCfg 青铜 200). With one
+    // counsellor (fewer than the counsellor pick's three) 开始匹配 opens the team select at once.
     [Fact]
-    public void PVPLadderOpensInPlacementForm()
+    public void PVPLadderOpensInPlacementFormAndMatchesWithOneCounsellor()
     {
-        string screen = Play("pvp", "click " + City + "/Menu/PVPBtn", "wait 1.5", "show");
-        string panel = screen.Substring(screen.LastIndexOf("PVP3DUI(Clone)"));
+        string user = JobHost.Seed("pvp", p => { p.Counsellors.Remove("青岚"); p.Counsellors.Remove("玄机"); });
+        Task<string> run = Task.Run(() => JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(new[] {
+            "click " + City + "/Menu/PVPBtn", "wait 1.5", "show", "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5", "show" }).ToArray()));
+        Assert.True(run.Wait(TimeSpan.FromMinutes(5)), "开始匹配 did not return");
+        string[] shows = run.Result.Split("> show").Select(s => s.Split("\n> ")[0]).ToArray();
+        string panel = shows[1].Substring(shows[1].LastIndexOf("PVP3DUI(Clone)"));
         Assert.Contains("Guide \"完成定级赛后进入天梯\"", panel);
         Assert.Contains("NextAward \"青铜组200名\"", panel);
         Assert.Contains("FightBtn <开始匹配>", panel);
-        Assert.Contains("PVPPanelBg <pvpBg>", screen);
+        Assert.Contains("PVPPanelBg <pvpBg>", shows[1]);
+        Assert.Contains("SelectHero(Clone)", shows[2]);
+        Assert.DoesNotContain("SelectCounsellor", shows[2]);
     }
 
     // J27: the timed-kill activity opens its panel with the ActivitiesInfoPanel text; at level 1 only its first
