@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using GameServer;
 using Xunit;
 
@@ -21,14 +20,15 @@ public class ArenaJobTests
 
     // J26: a new player owns 墨言 (friendliness 3 of 10) of the two CounsellorCfg counsellors; the view shows its card,
     // its bonuses and the owned count; closing it brings the main city back. Opened again (the day's sparring count
-    // known), its 切磋 opens the team select for the field pvc; the fight (won by the GM tools' KO) ends in the win panel
-    // with the server's award (UserLevelExpCfg level 1: 100 gold).
+    // known), its 切磋 opens the team select for the field pvc, whose return button closes it; again, the fight (won by
+    // the GM tools' KO) ends in the win panel with the server's award (UserLevelExpCfg level 1: 100 gold).
     [Fact]
     public void CounsellorViewShowsOwnedCounsellorClosesAndSpars()
     {
         string user = "cns" + Guid.NewGuid().ToString("N").Substring(0, 10), hero = "/UIRoot/SelectHero(Clone)";
         string output = JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(new[] {
             "click " + City + "/Menu/CounsellerBtn", "wait 1", "show", "click /ShowCounsellor(Clone)/CloseBtn", "wait 0.5", "show",
+            "click " + City + "/Menu/CounsellerBtn", "wait 1", "click /ShowCounsellor(Clone)/FightBtn", "wait 1", "click " + hero + "/ReturnBtn", "wait 1", "show",
             "click " + City + "/Menu/CounsellerBtn", "wait 1", "click /ShowCounsellor(Clone)/FightBtn", "wait 1",
             "click " + hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1", "click " + hero + "/FightBtn", "wait 8",
             "gui GM #2", "wait 0.1", "gui KO", "wait 0.1", "gui 确定", "wait 8", "show" }).ToArray());
@@ -41,7 +41,9 @@ public class ArenaJobTests
         Assert.DoesNotContain("ShowCounsellor", shows[2]);
         Assert.Contains("mainCity(Clone)", shows[2]);
         Assert.DoesNotContain("Exception", output);
-        Assert.Matches("AccountWnd(.|\n)*AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", shows[3]);
+        Assert.DoesNotContain("SelectHero", shows[3]);   // 切磋's team select: its return button closes it
+        Assert.Contains("CounsellerBtn", shows[3]);
+        Assert.Matches("AccountWnd(.|\n)*AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", shows[4]);
         Assert.Equal(Store.Template.Gold + 100, JobHost.State(user).Gold);
     }
 
@@ -52,10 +54,9 @@ public class ArenaJobTests
     public void PVPLadderOpensInPlacementFormAndMatchesWithOneCounsellor()
     {
         string user = JobHost.Seed("pvp", p => { p.Counsellors.Remove("青岚"); p.Counsellors.Remove("玄机"); });
-        Task<string> run = Task.Run(() => JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(new[] {
-            "click " + City + "/Menu/PVPBtn", "wait 1.5", "show", "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5", "show" }).ToArray()));
-        Assert.True(run.Wait(TimeSpan.FromMinutes(5)), "开始匹配 did not return");
-        string[] shows = run.Result.Split("> show").Select(s => s.Split("\n> ")[0]).ToArray();
+        string output = JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(new[] {
+            "click " + City + "/Menu/PVPBtn", "wait 1.5", "show", "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5", "show" }).ToArray());
+        string[] shows = output.Split("> show").Select(s => s.Split("\n> ")[0]).ToArray();
         string panel = shows[1].Substring(shows[1].LastIndexOf("PVP3DUI(Clone)"));
         Assert.Contains("Guide \"完成定级赛后进入天梯\"", panel);
         Assert.Contains("NextAward \"青铜组200名\"", panel);

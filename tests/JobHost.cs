@@ -139,9 +139,9 @@ public static class JobHost
         using (Process p = Process.Start(psi))
         {
             var err = p.StandardError.ReadToEndAsync();
-            string output = p.StandardOutput.ReadToEnd();
-            if (!p.WaitForExit(300000)) p.Kill();
-            return output + err.Result;
+            var output = p.StandardOutput.ReadToEndAsync();
+            if (!p.WaitForExit(300000)) p.Kill(true);
+            return output.Result + err.Result;
         }
     }
 }

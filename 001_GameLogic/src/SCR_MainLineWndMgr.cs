@@ -57,8 +57,8 @@ public class SCR_MainLineWndMgr  : MonoBehaviour
 
     public void CloseActivitiesSelectHero()
     {
-        // Calling this without an open selection throws on the null reference.
-        Destroy(m_scrSelectHeroMgr.gameObject);
+        // The counsellor's sparring (PVC) opens its own selection, which its return button destroys.
+        if (m_scrSelectHeroMgr != null) Destroy(m_scrSelectHeroMgr.gameObject);
         m_scrSelectHeroMgr = null;
         _playInfo.SetActive(true);
         _BtnMenu.SetActive(true);
