@@ -390,11 +390,12 @@ public class SCR_SelectLevelMgr : MonoBehaviour
     {
         m_uCurShowChapter = uChapter;
 
-        // With a single unlocked chapter, the next arrow stays visible.
+        // With a single unlocked chapter there is nothing to page to: InitLevelWnd builds only the
+        // reached chapters, so both arrows hide.
         if (m_uInitChapterCount == 1)
         {
             _preObj.SetActive(false);
-            _nextObj.SetActive(true);
+            _nextObj.SetActive(false);
         }
         else if(uChapter<m_uInitChapterCount)
         {
