@@ -45,10 +45,11 @@ public class ChapterJobTests
         Assert.Contains("ChapterName \"32强\"", screens[2]);      // the normal levels of the current chapter, 2
     }
 
-    // J7: the city's 精英 button opens the older chapter map (ChapterCfg: 旧图1-1 open, 旧图1-2 locked) with the anti
-    // chapters (AntiChapterCfg), handed the finished levels: 普通1_1 won with three stars shows cleared there, 普通1_2
-    // open; its button opens the level's window and 确定 the team window. With one chapter reached the next arrow
-    // hides (a tap threw past the built chapters).
+    // J7: the city's 精英 button opens the older chapter map (ChapterCfg: 旧图1-1 open, 旧图1-2 locked, 旧图1-3 the 困难
+    // level) with the anti chapters (AntiChapterCfg), handed the finished levels: 普通1_1 won with three stars shows
+    // cleared there, 普通1_2 open; its button opens the level's window and 确定 the team window. With one chapter
+    // reached the next arrow hides (a tap threw past the built chapters); the map-type switch shows the hard level
+    // only, then all levels again.
     [Fact]
     public void AntiChapterOfTheOlderMap()
     {
@@ -56,16 +57,18 @@ public class ChapterJobTests
         const string Map = Root + "/NormalLevelWnd";
         string output = JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(new[] {
             "click /UIRoot/mainline/mainlineScene/Menu/EliteMapBtn", "wait 2", "click " + Root + "/Page/NextChap", "wait 1",
+            "click " + Map + "/MapTypeBtn", "wait 1", "show", "click " + Map + "/MapTypeBtn", "wait 1",
             "click " + Map + "/AntiChapGrid/Chapter1/L2/Me", "wait 1", "show", "click " + Root + "/LevelDesc/OKBtn", "wait 1", "show" }).ToArray());
         Assert.DoesNotContain("Exception", output);
         string[] screens = output.Split("> show").Skip(1).ToArray();
-        Assert.Matches("旧图1-1 <levelBtn>\\s+Label \"旧图1-1\"\\s+UnLock <unlock>", screens[0]);
-        Assert.Matches("旧图1-2 <levelBtn>\\s+Lock <lock>", screens[0]);
-        Assert.Matches("Page\\s+ExitBtn", screens[0]);
-        Assert.Matches("L1\\s+Me <主线me>\\s+Stars\\s+Star <star>\\s+Star <star>\\s+Star <star>\\s+L2\\s+Me <主线me>\\s+ClickTip", screens[0]);
-        Assert.Matches("L3\\s+Me <主线me_un>", screens[0]);
-        Assert.Matches("LevelDesc\\s+Money \"100\"\\s+Exp \"20\"", screens[0]);     // 普通1_2's exp
-        Assert.Contains("SelectHero(Clone)", screens[1]);
+        Assert.Matches("NormalChapGrid\\s+Chapter1\\s+旧图1-3 <diffLevelBtn>\\s+Lock <lock>\\s+AntiChapGrid", screens[0]);
+        Assert.Matches("旧图1-1 <levelBtn>\\s+Label \"旧图1-1\"\\s+UnLock <unlock>", screens[1]);
+        Assert.Matches("旧图1-2 <levelBtn>\\s+Lock <lock>\\s+旧图1-3 <diffLevelBtn>", screens[1]);
+        Assert.Matches("Page\\s+ExitBtn", screens[1]);
+        Assert.Matches("L1\\s+Me <主线me>\\s+Stars\\s+Star <star>\\s+Star <star>\\s+Star <star>\\s+L2\\s+Me <主线me>\\s+ClickTip", screens[1]);
+        Assert.Matches("L3\\s+Me <主线me_un>", screens[1]);
+        Assert.Matches("LevelDesc\\s+Money \"100\"\\s+Exp \"20\"", screens[1]);     // 普通1_2's exp
+        Assert.Contains("SelectHero(Clone)", screens[2]);
     }
 
     // J12: 普通1_1 won with three stars and 解锁扫荡 owned: the fight button sweeps; the sweep panel shows the

@@ -11,7 +11,7 @@ public class SCR_MapTypeBtn : MonoBehaviour
 
     void Start()
     {
-        // The button starts disabled; something else must enable it before OnClick can run.
+        // The button starts disabled; SCR_SelectLevelMgr enables it once the map is built.
         GetComponent<UIButton>().isEnabled = false;
 
         for (int i = 0; i < transform.childCount; i++)

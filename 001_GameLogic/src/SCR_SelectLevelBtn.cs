@@ -53,9 +53,9 @@ public class SCR_SelectLevelBtn:MonoBehaviour
         // An empty id falls back to the inspector value, so a prefab placed by hand keeps working
         // without the manager assigning an id.
         m_sLevelBtnID = m_sLevelBtnID.Length == 0 ? _levelBtnID : m_sLevelBtnID;
-        // Passes an empty field id rather than this button's id, so the type stored here does not
-        // depend on which level the button shows.
-        m_sFiledType = CSBattleMgr.f_instance.FieldType("");
+        // The type of the level this button shows: 困难 buttons show stars and stay on the map-type
+        // switch's hard view.
+        m_sFiledType = CSBattleMgr.f_instance.FieldType(m_sLevelBtnID);
 
         m_labelLevelID.text = I_Unity2Dll.RetFieldShowName(m_sLevelBtnID);
 

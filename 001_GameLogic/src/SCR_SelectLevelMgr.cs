@@ -216,6 +216,7 @@ public class SCR_SelectLevelMgr : MonoBehaviour
 
         UICenterOnChild scrUICenterOnChild = _goNormalChapGrid.GetComponent<UICenterOnChild>();
         scrUICenterOnChild.onFinished = SwitchChapter;
+        _mapTypeObj.GetComponent<UIButton>().isEnabled = true;
 
         
         // Only chapters up to the current one are built, each 1280 units to the right of the
