@@ -216,6 +216,7 @@ public class SCR_SelectLevelMgr : MonoBehaviour
 
         UICenterOnChild scrUICenterOnChild = _goNormalChapGrid.GetComponent<UICenterOnChild>();
         scrUICenterOnChild.onFinished = SwitchChapter;
+        _mapTypeObj.GetComponent<UIButton>().isEnabled = true;
 
         
         // Only chapters up to the current one are built, each 1280 units to the right of the
@@ -390,11 +391,12 @@ public class SCR_SelectLevelMgr : MonoBehaviour
     {
         m_uCurShowChapter = uChapter;
 
-        // With a single unlocked chapter, the next arrow stays visible.
+        // With a single unlocked chapter there is nothing to page to: InitLevelWnd builds only the
+        // reached chapters, so both arrows hide.
         if (m_uInitChapterCount == 1)
         {
             _preObj.SetActive(false);
-            _nextObj.SetActive(true);
+            _nextObj.SetActive(false);
         }
         else if(uChapter<m_uInitChapterCount)
         {
