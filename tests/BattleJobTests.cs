@@ -74,13 +74,15 @@ public class BattleJobTests
         Assert.True(before.Except(Soldiers(shows[1])).Any(), "no soldier fell");
     }
 
-    // J10e: quitting the battle goes back to the chapter's levels, nothing won (普通1_2 still locked);
-    // the level's fight button (team kept) starts it again.
+    // J10e: quitting the battle goes back to the chapter's levels, nothing won (普通1_2 still locked), with no
+    // exception on the way out; the level's fight button (team kept) starts it again.
     [Fact]
     public void QuitBattleAndFightAgain()
     {
-        string[] shows = Shows(Play("quit", ToBattle.Concat(new[] { "wait 3", "click /battleScene/CloseGameBtn", "wait 10", "show",
-            "click " + Field + "/Fight", "wait 1", "click " + Hero + "/FightBtn", "wait 11", "show" }).ToArray()));
+        string output = Play("quit", ToBattle.Concat(new[] { "wait 3", "click /battleScene/CloseGameBtn", "wait 10", "show",
+            "click " + Field + "/Fight", "wait 1", "click " + Hero + "/FightBtn", "wait 11", "show" }).ToArray());
+        string[] shows = Shows(output);
+        Assert.DoesNotContain("Exception", output.Substring(output.IndexOf("> click /battleScene/CloseGameBtn")));
         Assert.DoesNotContain("battleScene", shows[0]);
         Assert.Matches("1_2\\s+Child\\s+FieldBtn <大圆灰>", shows[0]);
         Assert.Matches("A0\\s+Self <>", shows[1]);
