@@ -19,23 +19,27 @@ public class CityJobTests
     // J5: a tap on the game hall (ActivesOne, open at level 1) opens its group and names it; a tap on the fourth
     // building (ActivesFour, also a game hall) turns to its own group; the research building (科研所) is closed below
     // ActionOpenCfg's level; the head opens the player info. The city shows the fort and the heroes, with the
-    // bubble over a hero that can equip (its 铁剑 in the bag).
+    // bubble over a hero that can equip (its 铁剑 in the bag); the heroes and the bubble stay in the city when the
+    // stage button leaves it.
     [Fact]
     public void J5_BuildingTap()
     {
         string user = JobHost.Seed("city", p => p.AddItem("铁剑", 2, 1));
         string[] s = Play(JobHost.NewDataDir(), user, "click /mainCity(Clone)/Z_02", "wait 0.5", "show",
             "click /mainCity(Clone)/Z_04", "wait 0.5", "show", "click /mainCity(Clone)/Z_01", "wait 0.2", "show",
-            "click " + City + "/PlayerInfo/Head", "wait 0.5", "show");
+            "click " + City + "/PlayerInfo/Head", "wait 0.5", "show", "click " + City + "/Menu/MainlineBtn", "wait 2", "show");
         Assert.Contains("Name \"游戏厅\"", s[0]);
         Assert.Contains("ZhuchengFX(Clone)", s[0]);
         Assert.DoesNotContain("MainlineBtn", s[0]);                   // the main buttons make way
         Assert.Contains("\nBase(Clone)\n", s[0]);
-        Assert.Contains("\nSwordsman(Clone)\n  Title\n  Chest\n  Head\n  MainCityBubble(Clone) \"\"\n    Bubble <bubble>\n      Img <剑士_选兵>", s[0]);
+        Assert.Contains("\n  Swordsman(Clone)\n    Title\n    Chest\n    Head\n    MainCityBubble(Clone) \"\"\n      Bubble <bubble>\n        Img <剑士_选兵>", s[0]);
         Assert.Contains("Z_04\n    Title\n    ZhuchengFX(Clone)", s[1]);
         Assert.Contains("Name \"游戏厅\"", s[1]);
         Assert.Contains("此功能需要2级开启", s[2]);
         Assert.Contains("Exp \"0/100\"", s[3]);
+        Assert.Contains("SelectChapGrid", s[4]);
+        Assert.DoesNotContain("Swordsman(Clone)", s[4]);
+        Assert.DoesNotContain("MainCityBubble(Clone)", s[4]);
         Assert.DoesNotContain("Exception", string.Concat(s));
     }
 

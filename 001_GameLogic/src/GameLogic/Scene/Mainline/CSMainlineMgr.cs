@@ -60,6 +60,7 @@ namespace GameLogic.Scene.Mainline
                 // GetData is not checked for null, so every unlocked name needs a soldier config
                 // row.
                 GameObject go = CSPrefabMgr.CreateCharacterModelObj(soliderCfg.prefabName, true);
+                go.transform.parent = CSSceneMgr.f_MainCity.transform;
                 SCR_MainCitySolider scr = go.AddComponent<SCR_MainCitySolider>();
                 scr.Init(sHeroName, soliderCfg);
                 AddBubble(sHeroName, go);
@@ -98,6 +99,7 @@ namespace GameLogic.Scene.Mainline
             if (m_scrBubble == null)
             {
                 GameObject goBubbles = CSPrefabMgr.CreateGameObject("MainCityBubble");
+                goBubbles.transform.parent = CSSceneMgr.f_MainCity.transform;
                 m_scrBubble = goBubbles.GetComponent<SCR_MainCityBubble>();
             }
 
