@@ -118,10 +118,13 @@ public class BattleJobTests
             commands.AddRange(new[] { "wait 2", "click " + Arms });
         string tour = "/UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament";
         commands.AddRange(new[] { "wait 8", "click /battleScene/GameOverWin/AccountWnd/OKBtn", "wait 12", "show",
-            "click /UIRoot/PlayerUpLevel/ClickBg", "wait 0.5", "show", "click " + tour + "/Field/FieldExit", "wait 1",
-            "click " + tour + "/Chapter/ChapterExit", "wait 5", "click " + City + "/Menu/AchievementBtn", "wait 1",
+            "click /UIRoot/PlayerUpLevel/ClickBg", "wait 0.5", "show", "click " + tour + "/Field/FieldExit", "wait 5",
+            "click " + City + "/Menu/AchievementBtn", "wait 1",
             "click " + City + "/AchievementWnd(Clone)/ItemPanel/Grid/Guide_AchieveItem0/Guide_AchieveItemGetBtn0", "wait 1.5", "show" });
-        string[] shows = Shows(JobHost.Play(JobHost.NewDataDir(), commands.ToArray()));
+        string output = JobHost.Play(JobHost.NewDataDir(), commands.ToArray());
+        string[] shows = Shows(output);
+        // each tap after the win finds what the screen shows
+        Assert.DoesNotContain("no active object", output.Substring(output.IndexOf("> click /battleScene/GameOverWin")));
         Assert.Matches("PlayerUpLevel\\s+ClickBg <bg>\\s+Title \"等级提升\"\\s+Level\\s+Name \"等级\"\\s+Old \"1\"\\s+New \"2\"", shows[0]);
         Assert.DoesNotContain("PlayerUpLevel", shows[1]);
         Assert.Contains("Level \"2\"", shows[2]);
