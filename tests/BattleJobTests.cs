@@ -74,13 +74,15 @@ public class BattleJobTests
         Assert.True(before.Except(Soldiers(shows[1])).Any(), "no soldier fell");
     }
 
-    // J10e: quitting the battle goes back to the chapter's levels, nothing won (普通1_2 still locked);
-    // the level's fight button (team kept) starts it again.
+    // J10e: quitting the battle goes back to the chapter's levels, nothing won (普通1_2 still locked), with no
+    // exception on the way out; the level's fight button (team kept) starts it again.
     [Fact]
     public void QuitBattleAndFightAgain()
     {
-        string[] shows = Shows(Play("quit", ToBattle.Concat(new[] { "wait 3", "click /battleScene/CloseGameBtn", "wait 10", "show",
-            "click " + Field + "/Fight", "wait 1", "click " + Hero + "/FightBtn", "wait 11", "show" }).ToArray()));
+        string output = Play("quit", ToBattle.Concat(new[] { "wait 3", "click /battleScene/CloseGameBtn", "wait 10", "show",
+            "click " + Field + "/Fight", "wait 1", "click " + Hero + "/FightBtn", "wait 11", "show" }).ToArray());
+        string[] shows = Shows(output);
+        Assert.DoesNotContain("Exception", output.Substring(output.IndexOf("> click /battleScene/CloseGameBtn")));
         Assert.DoesNotContain("battleScene", shows[0]);
         Assert.Matches("1_2\\s+Child\\s+FieldBtn <大圆灰>", shows[0]);
         Assert.Matches("A0\\s+Self <>", shows[1]);
@@ -116,10 +118,13 @@ public class BattleJobTests
             commands.AddRange(new[] { "wait 2", "click " + Arms });
         string tour = "/UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament";
         commands.AddRange(new[] { "wait 8", "click /battleScene/GameOverWin/AccountWnd/OKBtn", "wait 12", "show",
-            "click /UIRoot/PlayerUpLevel/ClickBg", "wait 0.5", "show", "click " + tour + "/Field/FieldExit", "wait 1",
-            "click " + tour + "/Chapter/ChapterExit", "wait 5", "click " + City + "/Menu/AchievementBtn", "wait 1",
+            "click /UIRoot/PlayerUpLevel/ClickBg", "wait 0.5", "show", "click " + tour + "/Field/FieldExit", "wait 5",
+            "click " + City + "/Menu/AchievementBtn", "wait 1",
             "click " + City + "/AchievementWnd(Clone)/ItemPanel/Grid/Guide_AchieveItem0/Guide_AchieveItemGetBtn0", "wait 1.5", "show" });
-        string[] shows = Shows(JobHost.Play(JobHost.NewDataDir(), commands.ToArray()));
+        string output = JobHost.Play(JobHost.NewDataDir(), commands.ToArray());
+        string[] shows = Shows(output);
+        // each tap after the win finds what the screen shows
+        Assert.DoesNotContain("no active object", output.Substring(output.IndexOf("> click /battleScene/GameOverWin")));
         Assert.Matches("PlayerUpLevel\\s+ClickBg <bg>\\s+Title \"等级提升\"\\s+Level\\s+Name \"等级\"\\s+Old \"1\"\\s+New \"2\"", shows[0]);
         Assert.DoesNotContain("PlayerUpLevel", shows[1]);
         Assert.Contains("Level \"2\"", shows[2]);
