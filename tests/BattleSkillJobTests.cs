@@ -62,15 +62,20 @@ public class BattleSkillJobTests
     }
 
     // J10d: with 开启自动战斗 owned the battle shows the auto button; a tap turns auto fight on (its tip
-    // shown) and the soldier tree deploys soldiers with no other tap, until the level is won.
+    // shown) and the soldier tree deploys soldiers with no other tap, until the level is won. The owned
+    // 人口上限三 and 突破上限1 make the cap 50; the GM's 加速 0.4 slows the player's soldiers, so the
+    // population passes 30 (the population tiers cover it) before the win.
     [Fact]
     public void AutoFightPlaysTheLevel()
     {
-        string[] shows = Play("auto", new[] { "show", "click /battleScene/AutoFight/AutoFightBtn", "wait 20", "show", "wait 30", "show" }, true);
+        string[] shows = Play("auto", new[] { "show", "click /battleScene/AutoFight/AutoFightBtn", "wait 0.5",
+            "gui 加速", "wait 0.1", "guitype 0.4", "wait 0.1", "gui 确定", "wait 20", "show", "wait 25", "show", "wait 15", "show" }, true);
         Assert.Contains("AutoFightBtn <自动战斗_正常>", shows[0]);
         Assert.Contains("AutoFightBtn <托管_正常>\n      Label \"已开启自动战斗\"", shows[1].Replace("\r", ""));
         Assert.True(shows[1].Split('\n').Count(l => l.StartsWith("Swordsman_")) > shows[0].Split('\n').Count(l => l.StartsWith("Swordsman_")), shows[1]);
-        Assert.Contains("GameOverWin", shows[2]);
+        Assert.Matches("Player \"(3[1-9]|4[0-9]|50)/50\"", shows[2]);
+        Assert.Contains("GameOverWin", shows[3]);
+        Assert.DoesNotContain("KeyNotFoundException", string.Concat(shows));
     }
 
     // J10c: the owned 冲击波 tech puts its skill button in the battle with the player's 冲击波卷轴 (the GM gave 100);
