@@ -53,6 +53,24 @@ public class ArenaActivityJobTests
         Assert.Equal(1, JobHost.State(user).ActivityPlays["threeMinutes"]);
     }
 
+    // J27: the BOSS field (NewGamingType1, ActivitiesValueCfg 120 s, its base 岩浆三头蛇基地1 3000 HP) is won by a player
+    // who keeps deploying 剑士, with no GM help; each fallen soldier leaves its cross (shizijia). The win's OK goes back to the city.
+    [Fact]
+    public void BossFieldIsWonByDeploying()
+    {
+        List<string> c = new List<string> { "click " + City + "/Activities/NewGamingType", "wait 1", "click " + City + "/ActiviesPanel(Clone)/Levels/Level1",
+            "wait 1", "click " + City + "/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 0.5", "click " + City + "/SelectHero(Clone)/FightBtn", "wait 8" };
+        for (int i = 0; i < 50; i++)
+            c.AddRange(new[] { "click /battleScene/Down/PlayerArms/A0/Self", "wait 1" });
+        c.AddRange(new[] { "wait 10", "show", "click /battleScene/GameOverWin/AccountWnd/OKBtn", "wait 10", "show" });
+        string output = Play(NewUser("boss"), c.ToArray());
+        string[] shows = output.Split("> show");
+        Assert.Contains("AniWin \"胜利\"", shows[1]);
+        Assert.Contains("shizijia(Clone)", shows[1]);
+        Assert.Contains("NewGamingType <三头龙>", shows[2]);
+        Assert.DoesNotContain("Exception", output);
+    }
+
     // J28: each of the five coins is a drop that wins a prize; with none left the board shows the coin countdown and
     // a sixth drop waits for it (no ball, no prize).
     [Fact]
