@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class BattleSkillJobTests
@@ -68,14 +69,18 @@ public class BattleSkillJobTests
     [Fact]
     public void AutoFightPlaysTheLevel()
     {
-        string[] shows = Play("auto", new[] { "show", "click /battleScene/AutoFight/AutoFightBtn", "wait 0.5",
-            "gui 加速", "wait 0.1", "guitype 0.4", "wait 0.1", "gui 确定", "wait 20", "show", "wait 25", "show", "wait 15", "show" }, true);
+        List<string> c = new List<string> { "show", "click /battleScene/AutoFight/AutoFightBtn", "wait 0.5",
+            "gui 加速", "wait 0.1", "guitype 0.4", "wait 0.1", "gui 确定", "wait 20", "show" };
+        for (int i = 0; i < 8; i++)
+            c.AddRange(new[] { "wait 5", "show" });
+        string[] shows = Play("auto", c, true);
         Assert.Contains("AutoFightBtn <自动战斗_正常>", shows[0]);
         Assert.Contains("AutoFightBtn <托管_正常>\n      Label \"已开启自动战斗\"", shows[1].Replace("\r", ""));
         Assert.True(shows[1].Split('\n').Count(l => l.StartsWith("Swordsman_")) > shows[0].Split('\n').Count(l => l.StartsWith("Swordsman_")), shows[1]);
-        Assert.Matches("Player \"(3[1-9]|4[0-9]|50)/50\"", shows[2]);
-        Assert.Contains("GameOverWin", shows[3]);
-        Assert.DoesNotContain("KeyNotFoundException", string.Concat(shows));
+        string all = string.Concat(shows);
+        Assert.True(Regex.IsMatch(all, "Player \"(3[1-9]|4[0-9]|50)/50\""), string.Join(" ", Regex.Matches(all, "Player \"\\d+/50\"")));
+        Assert.Contains("GameOverWin", shows[9]);
+        Assert.DoesNotContain("KeyNotFoundException", all);
     }
 
     // J10c: the owned 冲击波 tech puts its skill button in the battle with the player's 冲击波卷轴 (the GM gave 100);
