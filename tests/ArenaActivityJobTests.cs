@@ -27,11 +27,12 @@ public class ArenaActivityJobTests
     public void PlacementFightEndsWithItsScore()
     {
         string user = NewUser("pvpf");
-        string[] shows = Play(user, "click " + City + "/Menu/PVPBtn", "wait 2", "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5",
+        string output = Play(user, "click " + City + "/Menu/PVPBtn", "wait 2", "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5",
             "click " + City + "/SelectCounsellor(Clone)/Bg/Counsellor(Clone)/Photo", "wait 0.2", "click " + City + "/SelectCounsellor(Clone)/OKBtn", "wait 1",
             "click " + City + "/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 0.5", "click " + City + "/SelectHero(Clone)/FightBtn",
-            "wait 45", "show").Split("> show");
-        Assert.DoesNotContain("Exception", shows[0]);
+            "wait 45", "show");
+        string[] shows = output.Split("> show");
+        Assert.DoesNotContain("Exception", output);   // stderr, where exceptions go, comes last
         Assert.Contains("GameOverWin(Clone)", shows[1]);
         Assert.Contains("ScoreChangeValue \"+20\"", shows[1]);
         Assert.Equal(1, JobHost.State(user).PVPGuideNum);
@@ -44,10 +45,11 @@ public class ArenaActivityJobTests
     public void TimedKillBattlePlaysToItsAward()
     {
         string user = NewUser("actk");
-        string[] shows = Play(user, "click " + City + "/Activities/threeMinutes", "wait 1", "click " + City + "/ActiviesPanel(Clone)/Levels/Level1",
+        string output = Play(user, "click " + City + "/Activities/threeMinutes", "wait 1", "click " + City + "/ActiviesPanel(Clone)/Levels/Level1",
             "wait 1", "click " + City + "/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 0.5", "click " + City + "/SelectHero(Clone)/FightBtn",
-            "wait 25", "show").Split("> show");
-        Assert.DoesNotContain("Exception", shows[0]);
+            "wait 25", "show");
+        string[] shows = output.Split("> show");
+        Assert.DoesNotContain("Exception", output);   // stderr, where exceptions go, comes last
         Assert.Matches("AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", shows[1]);
         Assert.Equal(Store.Template.Gold + 100, JobHost.State(user).Gold);
         Assert.Equal(1, JobHost.State(user).ActivityPlays["threeMinutes"]);
@@ -81,8 +83,9 @@ public class ArenaActivityJobTests
         for (int i = 0; i < 5; i++)
             commands.AddRange(new[] { "click " + City + "/BallGameBg(Clone)/StartBtn", "wait 5", "click /UIRoot/BallGameAward(Clone)/OkBtn", "wait 1" });
         commands.AddRange(new[] { "show", "click " + City + "/BallGameBg(Clone)/StartBtn", "wait 5", "show" });
-        string[] shows = Play(user, commands.ToArray()).Split("> show");
-        Assert.DoesNotContain("Exception", shows[0]);
+        string output = Play(user, commands.ToArray());
+        string[] shows = output.Split("> show");
+        Assert.DoesNotContain("Exception", output);   // stderr, where exceptions go, comes last
         Assert.DoesNotContain("no active object", shows[0]);
         Assert.Contains("GoldTime \"金币", shows[1]);
         Assert.DoesNotContain("Gold0", shows[1]);

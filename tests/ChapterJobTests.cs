@@ -21,7 +21,7 @@ public class ChapterJobTests
     {
         string[] open = { "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 2" };
         string output = JobHost.Play(dataDir, JobHost.LoginGuideOff(user).Concat(open).Concat(commands).ToArray());
-        Assert.DoesNotContain("Exception", output.Substring(0, output.LastIndexOf("> quit")));
+        Assert.DoesNotContain("Exception", output);
         return output.Split("> show").Skip(1).ToArray();
     }
 
