@@ -33,13 +33,9 @@ public class HotUpdateJobTests
     public void ReleaseStartUpdatesThenShowsTheServerListOfTheUpdate()
     {
         StartWebHost();
-        string root = JobHost.RootWith(new Dictionary<string, string> { { "VersionsType", "Release" }, { "GacServerList", "local,127.0.0.1,61000,NotTheUpdate\r\n" } });
-        string tgt = Path.Combine(UnityEngine.Application.dataPath, "Resources", "Cfg", "Tgt"), own = Path.Combine(root, "001_GameLogic", "Resources", "Cfg", "Tgt");
-        Directory.Delete(Path.GetDirectoryName(own));
-        Directory.CreateDirectory(Path.Combine(own, "Audio"));
-        foreach (string e in Directory.GetFileSystemEntries(tgt))
-            if (Path.GetFileName(e) != "Audio") Directory.CreateSymbolicLink(Path.Combine(own, Path.GetFileName(e)), e);
-        File.WriteAllText(Path.Combine(own, "Audio", "AudioCfg.txt"), File.ReadAllText(Path.Combine(tgt, "Audio", "AudioCfg.txt")).Replace("UI/LoginOk", "UI/ClickWrong"));
+        string audio = File.ReadAllText(Path.Combine(UnityEngine.Application.dataPath, "Resources", "Cfg", "Tgt", "Audio", "AudioCfg.txt"));
+        string root = JobHost.RootWith(new Dictionary<string, string> { { "etc/VersionsType", "Release" }, { "etc/GacServerList", "local,127.0.0.1,61000,NotTheUpdate\r\n" },
+            { "Cfg/Tgt/Audio/AudioCfg", audio.Replace("UI/LoginOk", "UI/ClickWrong") } });
         string data = JobHost.NewDataDir();
         string screen = JobHost.PlayIn(root, data, "wait 0.1", "show", "wait 8", "show", "click /LoginUIRoot/ColiderBg/LoginBtn", "wait 0.1", "show");
         int last = screen.LastIndexOf("> show");

@@ -90,18 +90,28 @@ public static class JobHost
     }
 
     /// <summary>A game root beside the repo (a build with other settings) whose Resources are the repo's (linked) but
-    /// for the given etc files (name without .txt, text).</summary>
-    public static string RootWith(Dictionary<string, string> etc)
+    /// for the given files (path under Resources without .txt, e.g. "etc/VersionsType", text).</summary>
+    public static string RootWith(Dictionary<string, string> files)
     {
-        string res = Path.Combine(UnityEngine.Application.dataPath, "Resources");
         string root = NewDataDir(), copy = Path.Combine(root, "001_GameLogic", "Resources");
-        Directory.CreateDirectory(Path.Combine(copy, "etc"));
-        foreach (string d in Directory.GetDirectories(res))
-            if (Path.GetFileName(d) != "etc") Directory.CreateSymbolicLink(Path.Combine(copy, Path.GetFileName(d)), d);
-        foreach (string f in Directory.GetFiles(Path.Combine(res, "etc")))
-            File.Copy(f, Path.Combine(copy, "etc", Path.GetFileName(f)));
-        foreach (var e in etc) File.WriteAllText(Path.Combine(copy, "etc", e.Key + ".txt"), e.Value);
+        Mirror(Path.Combine(UnityEngine.Application.dataPath, "Resources"), copy, new List<string>(files.Keys));
+        foreach (var f in files) File.WriteAllText(Path.Combine(copy, f.Key + ".txt"), f.Value);
         return root;
+    }
+
+    /// <summary>A folder of its own at to, holding from's folders linked and its files copied, but for the folders on the
+    /// given paths, which are mirrored the same way, and the files the paths name, which are left out.</summary>
+    static void Mirror(string from, string to, List<string> paths)
+    {
+        Directory.CreateDirectory(to);
+        foreach (string e in Directory.GetFileSystemEntries(from))
+        {
+            string name = Path.GetFileName(e);
+            List<string> inner = paths.FindAll(k => k.StartsWith(name + "/")).ConvertAll(k => k.Substring(name.Length + 1));
+            if (inner.Count > 0) Mirror(e, Path.Combine(to, name), inner);
+            else if (Directory.Exists(e)) Directory.CreateSymbolicLink(Path.Combine(to, name), e);
+            else if (!paths.Contains(Path.GetFileNameWithoutExtension(name))) File.Copy(e, Path.Combine(to, name));
+        }
     }
 
     /// <summary>Login, with the guide (on for every account) switched off on the login screen first: the key held for test

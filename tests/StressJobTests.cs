@@ -22,7 +22,7 @@ public class StressJobTests
             listener.Start();
             new Thread(() => GameServer.Program.Serve(listener, port == 52520)) { IsBackground = true }.Start();
         }
-        string root = JobHost.RootWith(new Dictionary<string, string> { { "GacConfig", "TestClient,true\r\nStressTest,true\r\nGamePlatformID,0\r\nPlatformSDK,0\r\n" } });
+        string root = JobHost.RootWith(new Dictionary<string, string> { { "etc/GacConfig", "TestClient,true\r\nStressTest,true\r\nGamePlatformID,0\r\nPlatformSDK,0\r\n" } });
         string output;
         Environment.SetEnvironmentVariable("PLAYER_LOG", "1");
         try
