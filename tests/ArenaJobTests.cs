@@ -13,7 +13,12 @@ public class ArenaJobTests
 
     static string Play(string job, params string[] commands)
     {
-        List<string> all = new List<string>(JobHost.LoginGuideOff(job + Guid.NewGuid().ToString("N").Substring(0, 10)));
+        return PlayAs(job + Guid.NewGuid().ToString("N").Substring(0, 10), commands);
+    }
+
+    static string PlayAs(string user, params string[] commands)
+    {
+        List<string> all = new List<string>(JobHost.LoginGuideOff(user));
         all.AddRange(commands);
         return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
     }
@@ -26,12 +31,12 @@ public class ArenaJobTests
     public void CounsellorViewShowsOwnedCounsellorClosesAndSpars()
     {
         string user = "cns" + Guid.NewGuid().ToString("N").Substring(0, 10), hero = "/UIRoot/SelectHero(Clone)";
-        string output = JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(new[] {
+        string output = PlayAs(user,
             "click " + City + "/Menu/CounsellerBtn", "wait 1", "show", "click /ShowCounsellor(Clone)/CloseBtn", "wait 0.5", "show",
             "click " + City + "/Menu/CounsellerBtn", "wait 1", "click /ShowCounsellor(Clone)/FightBtn", "wait 1", "click " + hero + "/ReturnBtn", "wait 1", "show",
             "click " + City + "/Menu/CounsellerBtn", "wait 1", "click /ShowCounsellor(Clone)/FightBtn", "wait 1",
             "click " + hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1", "click " + hero + "/FightBtn", "wait 8",
-            "gui GM #2", "wait 0.1", "gui KO", "wait 0.1", "gui 确定", "wait 8", "show" }).ToArray());
+            "gui GM #2", "wait 0.1", "gui KO", "wait 0.1", "gui 确定", "wait 8", "show");
         string[] shows = output.Split("> show").Select(s => s.Split("\n> ")[0]).ToArray();
         Assert.Contains("CounsellorCard(Clone) <墨言_选中>", shows[1]);
         Assert.Contains("Friendly \"3/10\"", shows[1]);
@@ -54,8 +59,8 @@ public class ArenaJobTests
     public void PVPLadderOpensInPlacementFormAndMatchesWithOneCounsellor()
     {
         string user = JobHost.Seed("pvp", p => { p.Counsellors.Remove("青岚"); p.Counsellors.Remove("玄机"); });
-        string output = JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(new[] {
-            "click " + City + "/Menu/PVPBtn", "wait 1.5", "show", "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5", "show" }).ToArray());
+        string output = PlayAs(user,
+            "click " + City + "/Menu/PVPBtn", "wait 1.5", "show", "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5", "show");
         string[] shows = output.Split("> show").Select(s => s.Split("\n> ")[0]).ToArray();
         string panel = shows[1].Substring(shows[1].LastIndexOf("PVP3DUI(Clone)"));
         Assert.Contains("Guide \"完成定级赛后进入天梯\"", panel);
@@ -130,8 +135,7 @@ public class ArenaJobTests
         string best = JobHost.Seed("pvpb", p => { placed(p); p.PVPScore = 300; });
         string user = JobHost.Seed("pvpa", p => { placed(p); p.PVPScore = 120; });
         string panel = "/PVP3DUI(Clone)/PVPPanel";
-        string screen = JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(new[] { "click " + City + "/Menu/PVPBtn", "wait 2.5", "show",
-            "click " + panel + "/MemberBtn", "wait 0.5", "show" }).ToArray());
+        string screen = PlayAs(user, "click " + City + "/Menu/PVPBtn", "wait 2.5", "show", "click " + panel + "/MemberBtn", "wait 0.5", "show");
         int members = screen.LastIndexOf("> show");
         string ladder = screen.Substring(0, members);
         Assert.Contains("Score \"120\"", ladder);
