@@ -58,27 +58,32 @@ public class HeroScreenJobTests
         Assert.Contains("HeroDetailWnd", shows[2]);
     }
 
-    // J18: crafting 铁剑 lacks 铁块: its "where to get" lists the level that drops it; tapping the level leaves the
-    // hero screens for the select-level screen with that level marked and the item wanted shown.
+    // J18: the advance's 皮靴 and 护符, made by no recipe, list the levels that drop them (FbItemAwardCfg). Crafting
+    // 铁剑 lacks 铁块: its "where to get" lists the level that drops it; tapping the level leaves the hero screens for
+    // the select-level screen with that level marked and the item wanted shown.
     [Fact]
     public void J18_WhereToGetJumpsToLevel()
     {
         string user = JobHost.Seed("way", p => { });
-        string complex = "/UIRoot/EquipWnd(Clone)/ComplexWnd(Clone)";
+        string complex = "/UIRoot/EquipWnd(Clone)/ComplexWnd(Clone)", obtain = "click \"/UIRoot/EquipWnd(Clone)/Chip/ObtainBtn\"";
         string output = Play(user, out string[] shows, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
-            "click \"" + Main + "/Equips/Equip1\"", "wait 1", "click \"/UIRoot/EquipWnd(Clone)/Chip/ObtainBtn\"", "wait 2",
+            "click \"" + Main + "/Equips/Equip3\"", "wait 1", obtain, "wait 2", "show", "click \"" + complex + "/ReturnBtn\"", "wait 1",
+            "click \"" + Main + "/Equips/Equip4\"", "wait 1", obtain, "wait 2", "show", "click \"" + complex + "/ReturnBtn\"", "wait 1",
+            "click \"" + Main + "/Equips/Equip1\"", "wait 1", obtain, "wait 2",
             "click \"" + complex + "/ComplexMidWnd(Clone)/Chips/ComplexItem(Clone)\"", "wait 2", "show",
             "click \"" + complex + "/ComplexWayWnd(Clone)/Ways/ComplexWayItem(Clone)\"", "wait 6", "show");
 
         Assert.DoesNotContain("Exception", output);
-        string way = shows[0].Substring(shows[0].IndexOf("ComplexWayWnd"));
+        Assert.Matches("Name \"皮靴\"(.|\n)*FbName \"海选赛\"", shows[0].Substring(shows[0].IndexOf("ComplexWayWnd")));
+        Assert.Matches("Name \"护符\"(.|\n)*FbName \"64强赛\"", shows[1].Substring(shows[1].IndexOf("ComplexWayWnd")));
+        string way = shows[2].Substring(shows[2].IndexOf("ComplexWayWnd"));
         Assert.Contains("Name \"铁块\"", way);
         Assert.Contains("FbName \"海选赛\"", way);
         Assert.Contains("ChapControl \"\"", way);
-        Assert.DoesNotContain("HeroMainWnd", shows[1]);
-        string level = shows[1].Substring(shows[1].IndexOf("1_1"));
+        Assert.DoesNotContain("HeroMainWnd", shows[3]);
+        string level = shows[3].Substring(shows[3].IndexOf("1_1"));
         Assert.Contains("SkipGuideMark(Clone)", level.Substring(0, level.IndexOf("1_2")));
-        Assert.Contains("CountLabel \"0/3\"", shows[1]);
+        Assert.Contains("CountLabel \"0/3\"", shows[3]);
     }
 
     // J19: the enchant levels the server sends at login show as stars on each equipped piece of the chosen hero.
