@@ -25,8 +25,9 @@ public class ArenaJobTests
 
     // J26: a new player owns 墨言 (friendliness 3 of 10) of the two CounsellorCfg counsellors; the view shows its card,
     // its bonuses and the owned count; closing it brings the main city back. Opened again (the day's sparring count
-    // known), its 切磋 opens the team select for the field pvc, whose return button closes it; again, the fight (won by
-    // the GM tools' KO) ends in the win panel with the server's award (UserLevelExpCfg level 1: 100 gold).
+    // known), its 切磋 opens the team select for the field pvc, whose return button closes it and shows the city again;
+    // again, the fight (won by the GM tools' KO) ends in the win panel with the server's award (UserLevelExpCfg level 1:
+    // 100 gold).
     [Fact]
     public void CounsellorViewShowsOwnedCounsellorClosesAndSpars()
     {
@@ -48,6 +49,7 @@ public class ArenaJobTests
         Assert.DoesNotContain("Exception", output);
         Assert.DoesNotContain("SelectHero", shows[3]);   // 切磋's team select: its return button closes it
         Assert.Contains("CounsellerBtn", shows[3]);
+        Assert.Contains("mainCity(Clone)", shows[3]);       // the city the counsellor view hid comes back
         Assert.Matches("AccountWnd(.|\n)*AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", shows[4]);
         Assert.Equal(Store.Template.Gold + 100, JobHost.State(user).Gold);
     }

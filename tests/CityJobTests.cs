@@ -19,8 +19,8 @@ public class CityJobTests
     // J5: a tap on the game hall (ActivesOne, open at level 1) opens its group and names it; a tap on the fourth
     // building (ActivesFour, also a game hall) turns to its own group; the research building (科研所) is closed below
     // ActionOpenCfg's level; the head opens the player info. The city shows the fort and the heroes, with the
-    // bubble over a hero that can equip (its 铁剑 in the bag); the heroes and the bubble stay in the city when the
-    // stage button leaves it.
+    // bubble over a hero that can equip (its 铁剑 in the bag) reading 可装备; the heroes and the bubble stay in the city
+    // when the stage button leaves it.
     [Fact]
     public void J5_BuildingTap()
     {
@@ -32,7 +32,8 @@ public class CityJobTests
         Assert.Contains("ZhuchengFX(Clone)", s[0]);
         Assert.DoesNotContain("MainlineBtn", s[0]);                   // the main buttons make way
         Assert.Contains("\nBase(Clone)\n", s[0]);
-        Assert.Contains("\n  Swordsman(Clone)\n    Title\n    Chest\n    Head\n    MainCityBubble(Clone) \"\"\n      Bubble <bubble>\n        Img <剑士_选兵>", s[0]);
+        Assert.Contains("\n  Swordsman(Clone)\n    Title\n    Chest\n    Head\n    MainCityBubble(Clone) \"\"\n      Bubble <bubble>\n        Img <剑士_选兵>\n        Label \"可装备\"", s[0]);
+        Assert.Contains("MainCityBubble(Clone) \"可装备\"", s[0]);   // the walking hero's own bubble (SCR_MainCitySolider)
         Assert.Contains("Z_04\n    Title\n    ZhuchengFX(Clone)", s[1]);
         Assert.Contains("Name \"游戏厅\"", s[1]);
         Assert.Contains("此功能需要2级开启", s[2]);

@@ -62,6 +62,7 @@ public class SCR_MainLineWndMgr  : MonoBehaviour
         m_scrSelectHeroMgr = null;
         _playInfo.SetActive(true);
         _BtnMenu.SetActive(true);
+        GameLogic.Scene.CSSceneMgr.ShowMainCity(true);
     }
 
     public void OpenBallGame()
