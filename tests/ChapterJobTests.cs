@@ -46,18 +46,19 @@ public class ChapterJobTests
     }
 
     // J7: the city's 精英 button opens the older chapter map (ChapterCfg: 旧图1-1 open, 旧图1-2 locked, 旧图1-3 the 困难
-    // level) with the anti chapters (AntiChapterCfg), handed the finished levels: 普通1_1 won with three stars shows
-    // cleared there, 普通1_2 open; its button opens the level's window and 确定 the team window. With one chapter
-    // reached the next arrow hides (a tap threw past the built chapters); the map-type switch shows the hard level
-    // only, then all levels again.
+    // level) with the anti chapters (AntiChapterCfg), handed the finished levels: with both chapters won (普通1_1 with
+    // three stars) each shows its own 2 levels, 1 cleared and 2 open, the rest locked (a tap on 普通1_3 threw);
+    // 普通1_2's button opens the level's window and 确定 the team window. With one chapter reached the next arrow hides
+    // (a tap threw past the built chapters); the map-type switch shows the hard level only, then all levels again.
     [Fact]
     public void AntiChapterOfTheOlderMap()
     {
-        string user = JobHost.Seed("chap", p => { p.FinishedLevels.Add("1"); p.LevelStars["1"] = 3; });
+        string user = JobHost.Seed("chap", p => { p.FinishedLevels.AddRange(new[] { "1", "2", "3", "4" }); p.LevelStars["1"] = 3; });
         const string Map = Root + "/NormalLevelWnd";
         string output = JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user).Concat(new[] {
             "click /UIRoot/mainline/mainlineScene/Menu/EliteMapBtn", "wait 2", "click " + Root + "/Page/NextChap", "wait 1",
             "click " + Map + "/MapTypeBtn", "wait 1", "show", "click " + Map + "/MapTypeBtn", "wait 1",
+            "click " + Map + "/AntiChapGrid/Chapter1/L3/Me", "click " + Map + "/AntiChapGrid/Chapter2/L3/Me", "wait 1",
             "click " + Map + "/AntiChapGrid/Chapter1/L2/Me", "wait 1", "show", "click " + Root + "/LevelDesc/OKBtn", "wait 1", "show" }).ToArray());
         Assert.DoesNotContain("Exception", output);
         string[] screens = output.Split("> show").Skip(1).ToArray();
@@ -67,6 +68,7 @@ public class ChapterJobTests
         Assert.Matches("Page\\s+ExitBtn", screens[1]);
         Assert.Matches("L1\\s+Me <主线me>\\s+Stars\\s+Star <star>\\s+Star <star>\\s+Star <star>\\s+L2\\s+Me <主线me>\\s+ClickTip", screens[1]);
         Assert.Matches("L3\\s+Me <主线me_un>", screens[1]);
+        Assert.Matches("Chapter2\\s+L1\\s+Me <主线me>\\s+Stars\\s+L2\\s+Me <主线me>\\s+ClickTip\\(Clone\\) <clickTip>\\s+Stars\\s+L3\\s+Me <主线me_un>", screens[1]);
         Assert.Matches("LevelDesc\\s+Money \"100\"\\s+Exp \"20\"", screens[1]);     // 普通1_2's exp
         Assert.Contains("SelectHero(Clone)", screens[2]);
     }

@@ -68,7 +68,9 @@ public class HotUpdateJobTests
         Assert.Single(info);
         string guid = Path.GetFileNameWithoutExtension(info[0]);
 
-        JobHost.Play(data, "wait 3");
+        // The upload's completion callback deletes the files; on a busy machine a run may end before it: start again.
+        for (int run = 0; run < 10 && Directory.GetFiles(data, "gac_err_*").Length > 0; run++)
+            JobHost.Play(data, "wait 3");
         Assert.Contains("stored uploads/" + guid + ".info", WebLog());
         Assert.Contains("stored uploads/" + guid + ".comm", WebLog());
         Assert.Contains("IndexOutOfRangeException", File.ReadAllText(Path.Combine(s_webFolder, "uploads", guid + ".info")));

@@ -115,15 +115,15 @@ public class SCR_SelectAntiLevelMgr : MonoBehaviour
 
 
 
-			// Only the current chapter gets the real stage count; earlier chapters use the default
-			// 7.
+			// Only the current chapter gets the real stage count; earlier chapters are full: their
+			// AntiChapterCfg level count less one.
 			if (i ==  m_uCurShowChapter )//当前区域
 			{
 				SetAntiLevelBtnState(goChap,i,uLevelCount,true);
 			}
             else
 		    {
-				SetAntiLevelBtnState(goChap,i);
+				SetAntiLevelBtnState(goChap,i,CSAntiChapterCfg.GetData(i).f_uChapterLevelCount - 1);
 			}
 
 		}

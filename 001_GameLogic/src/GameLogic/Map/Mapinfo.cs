@@ -318,7 +318,7 @@ namespace GameLogic.Map
             if (ms_lstAntiLevel.Count > 0 && uAntiLevelCount == 0)
             {
                 if (uAntiChapter == CSAntiChapterCfg.RetChapterSum())
-                    uAntiLevelCount = CSAntiChapterCfg.GetData(uAntiChapter).f_uChapterLevelCount;
+                    uAntiLevelCount = CSAntiChapterCfg.GetData(uAntiChapter).f_uChapterLevelCount - 1;
                 else
                     uAntiChapter += 1;
             }
