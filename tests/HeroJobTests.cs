@@ -66,20 +66,25 @@ public class HeroJobTests
     }
 
     // J15: with the soul stones for the next star the rising-star button raises the hero a star; the result
-    // window shows the properties before and after, and the hero window then shows two stars.
+    // window shows the properties before and after, and the hero window then shows two stars. Each further star
+    // up to five is paid the same way (40, 80, 160 stones).
     [Fact]
     public void J15_RisingStar_SpendsSoulStonesForTheNextStar()
     {
-        string user = Seed("star", ("剑士灵魂石", 3, 25));
-        string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
+        string user = Seed("star", ("剑士灵魂石", 3, 305));
+        string[] rise = { "click \"/UIRoot/HeroMainWnd(Clone)/RisingStarBtn\"", "wait 4",
+            "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "wait 1" };
+        string[] screens = Play(user, new[] { HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
             "click \"/UIRoot/HeroMainWnd(Clone)/RisingStarBtn\"", "wait 4", "show",
-            "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "wait 1", "show");
+            "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "wait 1", "show" }
+            .Concat(rise).Concat(rise).Concat(rise).Append("show").ToArray());
 
         Assert.Contains("Pre \"200.0\"", screens[0]);
         Assert.Contains("End \"220.0\"", screens[0]);
-        Assert.DoesNotContain("UpgradeWnd", screens[1]);
+        Assert.DoesNotContain("UpgradeWnd(Clone)\n", screens[1]);
         Assert.Contains("Gold2 <", screens[1]);
-        Assert.Equal(2, JobHost.State(user).FindHero("剑士").Star);
+        Assert.Contains("Gold5 <", screens[2]);
+        Assert.Equal(5, JobHost.State(user).FindHero("剑士").Star);
         Assert.Equal(5, JobHost.State(user).ItemCount("剑士灵魂石"));
     }
 

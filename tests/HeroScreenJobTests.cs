@@ -81,14 +81,16 @@ public class HeroScreenJobTests
         Assert.Contains("CountLabel \"0/3\"", shows[1]);
     }
 
-    // J19: the enchant levels the server sends at login show as stars on each equipped piece of the chosen hero.
+    // J19: the enchant levels the server sends at login show as stars on each equipped piece of the chosen hero,
+    // at any stage a hero reaches (3 and 5 here).
     [Fact]
     public void J19_EnchantStarsShown()
     {
         string user = JobHost.Seed("enchant", p =>
         {
             p.Heroes[0].Equips[1] = "铁剑"; p.Heroes[0].Equips[2] = "皮甲";
-            p.Heroes[0].Enchants["铁剑"] = 2;
+            p.Heroes[0].Enchants["铁剑"] = 2; p.Heroes[0].Stage = 3;
+            p.Heroes.Add(new Hero { Name = "弓箭手", Stage = 5, Enchants = { ["皮甲"] = 1 } });
         });
         string w = City + "/EnchantWnd";
         string output = Play(user, out string[] shows, "click " + City + "/Menu/EnchantBtn", "wait 0.5", "click " + w + "/ChooseBtn", "wait 1",
