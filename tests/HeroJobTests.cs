@@ -106,22 +106,27 @@ public class HeroJobTests
         Assert.Equal(990, JobHost.State(user).Gold);
     }
 
-    // advance window then raises the hero to stage 2 (green), with its second skill, and uses the equipment up.
+    // J16: the four equipment of the hero's stage, taken from the bag by the equip-all button, fill its slots; the
+    // advance window then raises the hero a stage and uses the equipment up: from stage 5 to 6, whose rows the advance
+    // window reads before the advance, and again to 7, with its fourth skill.
     [Fact]
     public void J16_EquipInlayAndAdvance()
     {
-        string user = Seed("advance", ("铁剑", 2, 1), ("皮甲", 2, 1), ("皮靴", 2, 1), ("护符", 2, 1));
+        string user = Seed("advance", p => p.Heroes[0].Stage = 5, ("铁剑", 2, 2), ("皮甲", 2, 2), ("皮靴", 2, 2), ("护符", 2, 2));
         const string Wnd = "/UIRoot/HeroMainWnd(Clone)";
-        string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
-            "click \"" + Wnd + "/EquipAllBtn\"", "wait 2", "show",
+        string[] advance = { "click \"" + Wnd + "/EquipAllBtn\"", "wait 2", "show",
             "click \"" + Wnd + "/AdvanceBtn\"", "wait 1", "click \"" + Wnd + "/AdvancedWnd/AdvanceBtn\"", "wait 3",
-            "click \"" + Wnd + "/AdvanceSucceed/Bg\"", "wait 1", "click \"" + Wnd + "/AdvanceSucceed/Bg\"", "wait 2", "show");
+            "click \"" + Wnd + "/AdvanceSucceed/Bg\"", "wait 1", "click \"" + Wnd + "/AdvanceSucceed/Bg\"", "wait 2", "show" };
+        string[] screens = Play(user, new[] { HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2" }
+            .Concat(advance).Concat(advance).ToArray());
 
         Assert.Contains("Icon <铁剑>", screens[0]);
         Assert.DoesNotContain("<铁剑_灰>", screens[0]);
-        Assert.Contains("StageDesc \"2阶绿色品质+1\"", screens[1]);
-        Assert.Contains("Name \"剑士技能2 LV 1\"", screens[1]);
-        Assert.Equal(2, JobHost.State(user).FindHero("剑士").Stage);
+        Assert.Contains("StageDesc \"6阶紫色品质+0\"", screens[1]);
+        Assert.Contains("StageDesc \"7阶紫色品质+1\"", screens[3]);
+        Assert.Contains("Name \"剑士技能4 LV 1\"", screens[3]);
+        Assert.DoesNotContain("Exception", screens[3]);   // stderr, where exceptions go, comes last
+        Assert.Equal(7, JobHost.State(user).FindHero("剑士").Stage);
         Assert.Empty(JobHost.State(user).FindHero("剑士").Equips);
         Assert.Equal(0, JobHost.State(user).ItemCount("护符"));
     }
