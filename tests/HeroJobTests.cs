@@ -66,20 +66,25 @@ public class HeroJobTests
     }
 
     // J15: with the soul stones for the next star the rising-star button raises the hero a star; the result
-    // window shows the properties before and after, and the hero window then shows two stars.
+    // window shows the properties before and after, and the hero window then shows two stars. Each further star
+    // up to five is paid the same way (40, 80, 160 stones).
     [Fact]
     public void J15_RisingStar_SpendsSoulStonesForTheNextStar()
     {
-        string user = Seed("star", ("剑士灵魂石", 3, 25));
-        string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
+        string user = Seed("star", ("剑士灵魂石", 3, 305));
+        string[] rise = { "click \"/UIRoot/HeroMainWnd(Clone)/RisingStarBtn\"", "wait 4",
+            "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "wait 1" };
+        string[] screens = Play(user, new[] { HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
             "click \"/UIRoot/HeroMainWnd(Clone)/RisingStarBtn\"", "wait 4", "show",
-            "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "wait 1", "show");
+            "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "wait 1", "show" }
+            .Concat(rise).Concat(rise).Concat(rise).Append("show").ToArray());
 
         Assert.Contains("Pre \"200.0\"", screens[0]);
         Assert.Contains("End \"220.0\"", screens[0]);
-        Assert.DoesNotContain("UpgradeWnd", screens[1]);
+        Assert.DoesNotContain("UpgradeWnd(Clone)\n", screens[1]);
         Assert.Contains("Gold2 <", screens[1]);
-        Assert.Equal(2, JobHost.State(user).FindHero("剑士").Star);
+        Assert.Contains("Gold5 <", screens[2]);
+        Assert.Equal(5, JobHost.State(user).FindHero("剑士").Star);
         Assert.Equal(5, JobHost.State(user).ItemCount("剑士灵魂石"));
     }
 
@@ -101,22 +106,27 @@ public class HeroJobTests
         Assert.Equal(990, JobHost.State(user).Gold);
     }
 
-    // advance window then raises the hero to stage 2 (green), with its second skill, and uses the equipment up.
+    // J16: the four equipment of the hero's stage, taken from the bag by the equip-all button, fill its slots; the
+    // advance window then raises the hero a stage and uses the equipment up: from stage 5 to 6, whose rows the advance
+    // window reads before the advance, and again to 7, with its fourth skill.
     [Fact]
     public void J16_EquipInlayAndAdvance()
     {
-        string user = Seed("advance", ("铁剑", 2, 1), ("皮甲", 2, 1), ("皮靴", 2, 1), ("护符", 2, 1));
+        string user = Seed("advance", p => p.Heroes[0].Stage = 5, ("铁剑", 2, 2), ("皮甲", 2, 2), ("皮靴", 2, 2), ("护符", 2, 2));
         const string Wnd = "/UIRoot/HeroMainWnd(Clone)";
-        string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
-            "click \"" + Wnd + "/EquipAllBtn\"", "wait 2", "show",
+        string[] advance = { "click \"" + Wnd + "/EquipAllBtn\"", "wait 2", "show",
             "click \"" + Wnd + "/AdvanceBtn\"", "wait 1", "click \"" + Wnd + "/AdvancedWnd/AdvanceBtn\"", "wait 3",
-            "click \"" + Wnd + "/AdvanceSucceed/Bg\"", "wait 1", "click \"" + Wnd + "/AdvanceSucceed/Bg\"", "wait 2", "show");
+            "click \"" + Wnd + "/AdvanceSucceed/Bg\"", "wait 1", "click \"" + Wnd + "/AdvanceSucceed/Bg\"", "wait 2", "show" };
+        string[] screens = Play(user, new[] { HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2" }
+            .Concat(advance).Concat(advance).ToArray());
 
         Assert.Contains("Icon <铁剑>", screens[0]);
         Assert.DoesNotContain("<铁剑_灰>", screens[0]);
-        Assert.Contains("StageDesc \"2阶绿色品质+1\"", screens[1]);
-        Assert.Contains("Name \"剑士技能2 LV 1\"", screens[1]);
-        Assert.Equal(2, JobHost.State(user).FindHero("剑士").Stage);
+        Assert.Contains("StageDesc \"6阶紫色品质+0\"", screens[1]);
+        Assert.Contains("StageDesc \"7阶紫色品质+1\"", screens[3]);
+        Assert.Contains("Name \"剑士技能4 LV 1\"", screens[3]);
+        Assert.DoesNotContain("Exception", screens[3]);   // stderr, where exceptions go, comes last
+        Assert.Equal(7, JobHost.State(user).FindHero("剑士").Stage);
         Assert.Empty(JobHost.State(user).FindHero("剑士").Equips);
         Assert.Equal(0, JobHost.State(user).ItemCount("护符"));
     }
