@@ -1,5 +1,5 @@
 // Jobs J10c, J10d and J11 (lost): skills, auto fight and the lost battle, each played from the
-// Player's start (login, level 普通1_1 of chapter 1 with 剑士) against the game server stand-in.
+// Player's start (login, level 普通1_1 of chapter 1 with 剑士, or the next level with 弓箭手) against the game server stand-in.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,12 +36,12 @@ public class BattleSkillJobTests
         return Play(job + Guid.NewGuid().ToString("N").Substring(0, 10), commands, allTech, 0);
     }
 
-    static string[] Play(string user, IEnumerable<string> commands, bool allTech, int _)
+    static string[] Play(string user, IEnumerable<string> commands, bool allTech, int _, string root = null)
     {
         List<string> all = new List<string>(allTech ? JobHost.LoginGuideOff(user) : JobHost.Login(user));
         all.AddRange(allTech ? AllTech() : ToBattle);
         all.AddRange(commands);
-        return JobHost.Play(JobHost.NewDataDir(), all.ToArray()).Split(new[] { "> show" }, StringSplitOptions.None).Skip(1).ToArray();
+        return JobHost.PlayIn(root ?? UnityEngine.Application.RootPath, JobHost.NewDataDir(), all.ToArray()).Split(new[] { "> show" }, StringSplitOptions.None).Skip(1).ToArray();
     }
 
     // J11: with no soldier deployed the enemy breaks the wall (a star lost), the fort's HP falls to
@@ -81,6 +81,25 @@ public class BattleSkillJobTests
         Assert.True(Regex.IsMatch(all, "Player \"(3[1-9]|4[0-9]|50)/50\""), string.Join(" ", Regex.Matches(all, "Player \"\\d+/50\"")));
         Assert.Contains("GameOverWin", shows[9]);
         Assert.DoesNotContain("KeyNotFoundException", all);
+    }
+
+    // J10: the morale skill 百人斩 (SkillCfg) fires when BattleValueCfg's 士气杀怪数量 soldiers of a side have fallen
+    // (20; 3 in a root of its own, which a short battle reaches): its picture in picture, then the other side's
+    // speed-up. Auto fight with 弓箭手 alone, whose soldiers hit (their AniEventEffectCfg row), wins 普通1_2.
+    [Fact]
+    public void MoraleSkillFiresAndArchersWinTheNextLevel()
+    {
+        string user = JobHost.Seed("arch", p => { p.Heroes[0].Name = "弓箭手"; p.FinishedLevels.Add("1"); });
+        const string Values = "Cfg/Tgt/Scene/BattleValueCfg";
+        string root = JobHost.RootWith(new Dictionary<string, string> { { Values, System.IO.File.ReadAllText(System.IO.Path.Combine(
+            UnityEngine.Application.dataPath, "Resources", Values + ".txt")).Replace("士气杀怪数量\t20", "士气杀怪数量\t3") } });
+        List<string> c = new List<string> { "show", "click /battleScene/AutoFight/AutoFightBtn" };
+        for (int i = 0; i < 8; i++)
+            c.AddRange(new[] { "wait 5", "show" });
+        string[] shows = Play(user, c, true, 0, root);
+        Assert.Contains(shows, s => s.Contains("picture <PIP_Bairenzhan>"));
+        Assert.Contains("GameOverWin", shows[8]);
+        Assert.DoesNotContain("Exception", string.Concat(shows));
     }
 
     // J10c: the owned 冲击波 tech puts its skill button in the battle with the player's 冲击波卷轴 (the GM gave 100);
