@@ -39,18 +39,30 @@ public class ArenaActivityJobTests
         Assert.Equal(20, JobHost.State(user).PVPScore);
     }
 
-    // J27: the timed-kill level (threeMinutes1, ActivitiesValueCfg 10 s) ends as a win when its time runs out; the
-    // server pays the win panel's money (UserLevelExpCfg level 1: 100) and counts the day's play.
+    // J27: the timed-kill level (threeMinutes1, ActivitiesValueCfg 180 s) sends its enemies in MatchMpRefreshSoliderCfg's
+    // waves of 剑士; the player's 剑士 kill them and the clock counts the kills. Ended by the GM tools' KO, the win panel
+    // tallies each kill and the server, given the count, pays the level's money (UserLevelExpCfg level 1: 100) and an
+    // equipment per 10 kills; the two OK taps show the award, then go back to the city.
     [Fact]
     public void TimedKillBattlePlaysToItsAward()
     {
         string user = NewUser("actk");
-        string output = Play(user, "click " + City + "/Activities/threeMinutes", "wait 1", "click " + City + "/ActiviesPanel(Clone)/Levels/Level1",
-            "wait 1", "click " + City + "/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 0.5", "click " + City + "/SelectHero(Clone)/FightBtn",
-            "wait 25", "show");
+        List<string> c = new List<string> { "click " + City + "/Activities/threeMinutes", "wait 1", "click " + City + "/ActiviesPanel(Clone)/Levels/Level1",
+            "wait 1", "click " + City + "/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 0.5", "click " + City + "/SelectHero(Clone)/FightBtn", "wait 8" };
+        for (int i = 0; i < 40; i++)
+            c.AddRange(new[] { "click /battleScene/Down/PlayerArms/A0/Self", "wait 1" });
+        c.AddRange(new[] { "show", "gui GM #2", "wait 0.1", "gui KO", "wait 0.1", "gui 确定", "wait 0.1", "gui 关闭", "wait 8",
+            "click /battleScene/GameOverWin/ClickBg", "wait 0.5", "show", "click /battleScene/GameOverWin/AccountWnd/OKBtn", "wait 2", "show",
+            "click /battleScene/GameOverWin/AccountWnd/OKBtn", "wait 10", "show" });
+        string output = Play(user, c.ToArray());
         string[] shows = output.Split("> show");
         Assert.DoesNotContain("Exception", output);   // stderr, where exceptions go, comes last
-        Assert.Matches("AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", shows[1]);
+        Assert.Matches("Duration \"02:\\d\\d\"\\s+EnemyCount \"[1-9]", shows[1]);
+        int kills = shows[2].Split("DeathEnemy(Clone)").Length - 1, equips = 0;
+        JobHost.State(user).Bag.FindAll(b => b.Type == 2).ForEach(b => equips += b.Count);
+        Assert.InRange(equips, 1, kills / 10);
+        Assert.Matches("AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", shows[3]);
+        Assert.Contains("mainlineScene", shows[4]);
         Assert.Equal(Store.Template.Gold + 100, JobHost.State(user).Gold);
         Assert.Equal(1, JobHost.State(user).ActivityPlays["threeMinutes"]);
     }
