@@ -105,14 +105,20 @@ public class BattleSkillJobTests
     // J10c: the owned 冲击波 tech puts its skill button in the battle with the player's 冲击波卷轴 (the GM gave 100);
     // a tap shows the fight prompt and the picture in picture, then the shock waves fly and burst; the count falls
     // by one. A deployed 剑士 brings its hero passive's button; a tap doubles the attack (its effect shown) and
-    // starts its CD. Quitting the battle settles the item use (UseSkillFort): the server takes the item.
+    // starts its CD. 集火 (集火令) takes the troops through a black hole to the enemy's front and back (HuiChengUp,
+    // HuiChengDown); 英雄纵向冲击波 (奔牛号角) strikes the densest enemies and plays LightMove (the game paused until
+    // it shows their number); 核武器 (核弹) lobs the 核弹 bullet from the fort at the enemies, where it bursts.
+    // Quitting the battle settles the item use (UseSkillFort): the server takes each item.
     [Fact]
     public void ItemSkillIsUsedAndSettled()
     {
         string user = "skill" + Guid.NewGuid().ToString("N").Substring(0, 10);
-        string b = "/battleScene/Down/SkillBtnWnd/S0英雄横向冲击波";
+        string b = "/battleScene/Down/SkillBtnWnd/S0英雄横向冲击波", w = "/battleScene/Down/SkillBtnWnd/S";
         string[] shows = Play(user, new[] { "show", "click " + b, "wait 1", "show", "wait 2", "show",
             "click /battleScene/Down/PlayerArms/A0/Self", "wait 3", "click /battleScene/PassiveSkills/Slot1/PassiveSkillBtn(Clone)/Skill", "wait 1", "show",
+            "click " + w + "1集火", "wait 2.5", "show", "wait 2", "show",
+            "click " + w + "3英雄纵向冲击波", "wait 3", "show", "wait 12", "show", "wait 8",
+            "click " + w + "2核武器", "wait 2.8", "show", "wait 3.2", "show",
             "click /battleScene/CloseGameBtn", "wait 5" }, true, 0);
         Assert.Matches("S0英雄横向冲击波 <>\\s+Hide\\s+Base <魔法底盘01>\\s+Icon <冲击波>\\s+Prop <冲击波道具>\\s+Count \"100\"", shows[0]);
         Assert.Contains("Content \"横向冲击波！\"", shows[1]);
@@ -121,6 +127,15 @@ public class BattleSkillJobTests
         Assert.Contains("Count \"99\"", shows[2]);
         Assert.Contains("Skill <强化攻击灰>", shows[3]);     // 剑士's passive (its skill 剑士1): used, in its CD
         Assert.Contains("PressiveSkillFx(Clone)", shows[3]);
-        Assert.Equal(99, JobHost.State(user).ItemCount("冲击波卷轴"));
+        Assert.Contains("BlackHole", shows[4]);
+        Assert.Contains("HuiChengUp", shows[4]);
+        Assert.Contains("HuiChengDown", shows[5]);
+        Assert.Contains("LightMove(Clone)", shows[6]);
+        Assert.Matches("Num \"[1-9]\"", shows[7]);
+        Assert.Contains("Hewuqi(Clone)", shows[8]);          // the 核弹 in flight
+        Assert.Contains("HewuqiBaozhaEffect", shows[9]);
+        Assert.DoesNotMatch("at \\S*(MagicOp|BulletAI|LightMove)", string.Concat(shows));
+        foreach (string item in new[] { "冲击波卷轴", "集火令", "奔牛号角", "核弹" })
+            Assert.Equal(99, JobHost.State(user).ItemCount(item));
     }
 }
