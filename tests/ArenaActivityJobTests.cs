@@ -21,22 +21,28 @@ public class ArenaActivityJobTests
         return job + Guid.NewGuid().ToString("N").Substring(0, 10);
     }
 
-    // J25: a new player's first placement match (pvp1) is fought out by both sides' soldier trees; the result window
-    // shows the score won (PVPValue 胜利积分 20) and the server counts the match and the score.
+    // J25: a player's last placement match (pvp1, 3 of PVPValue 定级赛场数) is fought out by both sides' soldier trees; the
+    // result window shows the score won (PVPValue 胜利积分 20) and the server counts the match and the score. Back on the
+    // ladder, the group notice (PVPValue 1FormerGroup, 1NextGroup, 1NextGroupIcon) tells of the tier given; closing it
+    // asks for the PVP award.
     [Fact]
     public void PlacementFightEndsWithItsScore()
     {
-        string user = NewUser("pvpf");
+        string user = JobHost.Seed("pvpf", p => p.PVPGuideNum = 2);
         string output = Play(user, "click " + City + "/Menu/PVPBtn", "wait 2", "click /PVP3DUI(Clone)/PVPPanel/FightBtn", "wait 1.5",
             "click " + City + "/SelectCounsellor(Clone)/Bg/Counsellor(Clone)/Photo", "wait 0.2", "click " + City + "/SelectCounsellor(Clone)/OKBtn", "wait 1",
             "click " + City + "/SelectHero(Clone)/Unlocked/Grid/Row1/Grid/U0", "wait 0.5", "click " + City + "/SelectHero(Clone)/FightBtn",
-            "wait 45", "show");
+            "wait 45", "show", "click /battleScene/GameOverWin(Clone)/AccountWnd/OKBtn", "wait 8", "show",
+            "click /PVP3DUI(Clone)/PVPStatePanel(Clone)/CloseBtn", "wait 1", "show");
         string[] shows = output.Split("> show");
         Assert.DoesNotContain("Exception", output);   // stderr, where exceptions go, comes last
         Assert.Contains("GameOverWin(Clone)", shows[1]);
         Assert.Contains("ScoreChangeValue \"+20\"", shows[1]);
-        Assert.Equal(1, JobHost.State(user).PVPGuideNum);
+        Assert.Equal(3, JobHost.State(user).PVPGuideNum);
         Assert.Equal(20, JobHost.State(user).PVPScore);
+        Assert.Matches("PVPStatePanel\\(Clone\\)\\s+GroupIcon <青铜级>\\s+Desc \"你已成功通过定级赛,分配到青铜组。\"", shows[2]);
+        Assert.DoesNotContain("RewardWnd", shows[2]);
+        Assert.Contains("RewardWnd(Clone)", shows[3]);
     }
 
     // J27: the timed-kill level (threeMinutes1, ActivitiesValueCfg 180 s) sends its enemies in MatchMpRefreshSoliderCfg's

@@ -1259,7 +1259,8 @@ namespace GameServer
         /// <summary>
         /// A PVP battle's result: a challenge is used, the score moves by 胜利积分 / 失败积分 (PVPValue); the
         /// placement matches count up and the last of them places the player in tier 1 (青铜), awards
-        /// counted from below its position 200. Tiers do not change after that (no promotion here).
+        /// counted from below its position 200, and sends that tier as the state (else -1) for the client's group
+        /// notice. Tiers do not change after that (no promotion here).
         /// </summary>
         public static void SetPVPGuideTime(Session s, object[] a)
         {
@@ -1272,14 +1273,15 @@ namespace GameServer
             p.PVPCount++;
             p.PVPLastFight = Now();
             TaskDone(s, "对战王者");
+            int state = -1;
             if (p.PVPLevel == 0 && ++p.PVPGuideNum >= (int)PVPValue("定级赛场数"))
             {
-                p.PVPLevel = 1;
+                p.PVPLevel = state = 1;
                 p.PVPAwardLevel = 1;
                 p.PVPAwardPos = 201;
             }
             Store.Save();
-            s.Send("ReturnPVPEvent", win, Math.Abs(p.PVPScore - before), p.PVPEnemy, p.PVPLevel, PVPPos(s.User, p), before, -1);
+            s.Send("ReturnPVPEvent", win, Math.Abs(p.PVPScore - before), p.PVPEnemy, p.PVPLevel, PVPPos(s.User, p), before, state);
         }
 
         /// <summary>The ladder awards the client counted ("青铜200,青铜100"), each PVPAwardCfg row once, given and listed by key.</summary>
