@@ -89,21 +89,22 @@ public class HeroJobTests
     }
 
     // J20: without skill points the upgrade tap offers points for diamonds; bought, a tap raises the hero's first
-    // skill a level for its gold.
+    // skill a level for its gold: from LV 6, UpgradeHeroSkillMoneyCfg's row 6 (60).
     [Fact]
     public void J20_SkillUpgrade_AfterBuyingSkillPoints()
     {
-        string user = Seed("skill", p => { p.SkillPoints = 0; p.Heroes[0].Level = 3; });
+        string user = Seed("skill", p => { p.SkillPoints = 0; p.Heroes[0].Level = 7; p.SkillLevels["剑士1"] = 6; });
         const string Upgrade = "click \"/UIRoot/HeroMainWnd(Clone)/Skill/Skill1/Upgrade\"";
         string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2", Upgrade, "wait 1", "show",
             "click \"/UIRoot/HeroMainWnd(Clone)/BuySkillPointWnd(Clone)/OKBtn\"", "wait 1", Upgrade, "wait 1", "show");
 
         Assert.Contains("Des \"确定使用20钻石兑换10技能点\"", screens[0]);
-        Assert.Contains("Name \"剑士技能1 LV 2\"", screens[1]);
+        Assert.Contains("Money \"60\"", screens[0]);
+        Assert.Contains("Name \"剑士技能1 LV 7\"", screens[1]);
         Assert.Contains("Con \"剩余技能点:9", screens[1]);
-        Assert.Equal(2, JobHost.State(user).SkillLevels["剑士1"]);
+        Assert.Equal(7, JobHost.State(user).SkillLevels["剑士1"]);
         Assert.Equal(80, JobHost.State(user).Diamond);
-        Assert.Equal(990, JobHost.State(user).Gold);
+        Assert.Equal(940, JobHost.State(user).Gold);
     }
 
     // J16: the four equipment of the hero's stage, taken from the bag by the equip-all button, fill its slots; the
