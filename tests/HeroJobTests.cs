@@ -67,7 +67,8 @@ public class HeroJobTests
 
     // J15: with the soul stones for the next star the rising-star button raises the hero a star; the result
     // window shows the properties before and after, and the hero window then shows two stars. Each further star
-    // up to five is paid the same way (40, 80, 160 stones).
+    // up to five is paid the same way (40, 80, 160 stones). Back in the city, the hero at five stars, with no star
+    // left to rise to, gets no 可升星 bubble.
     [Fact]
     public void J15_RisingStar_SpendsSoulStonesForTheNextStar()
     {
@@ -77,13 +78,15 @@ public class HeroJobTests
         string[] screens = Play(user, new[] { HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
             "click \"/UIRoot/HeroMainWnd(Clone)/RisingStarBtn\"", "wait 4", "show",
             "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "wait 1", "show" }
-            .Concat(rise).Concat(rise).Concat(rise).Append("show").ToArray());
+            .Concat(rise).Concat(rise).Concat(rise).Concat(new[] { "show", "click /UIRoot/HeroMainWnd(Clone)/CloseBtn", "wait 1", "click /UIRoot/HeroListWnd(Clone)/ReturnBtn", "wait 1", "show" }).ToArray());
 
         Assert.Contains("Pre \"200.0\"", screens[0]);
         Assert.Contains("End \"220.0\"", screens[0]);
         Assert.DoesNotContain("UpgradeWnd(Clone)\n", screens[1]);
         Assert.Contains("Gold2 <", screens[1]);
         Assert.Contains("Gold5 <", screens[2]);
+        Assert.Contains("Swordsman(Clone)", screens[3]);
+        Assert.DoesNotContain("可升星", screens[3]);
         Assert.Equal(5, JobHost.State(user).FindHero("剑士").Star);
         Assert.Equal(5, JobHost.State(user).ItemCount("剑士灵魂石"));
     }

@@ -240,8 +240,8 @@ namespace GameLogic.Scene.Mainline
             CSHeroSoulStoneCfg sConsume = CSHeroSoulStoneCfg.GetData(m_sSoliderName, star);
             int count = sConsume != null ? CSBagItemData.GetItemCount(sConsume.f_sRisingStarNeedStoneName) : 0;
             int needNum = sConsume != null ? sConsume.f_sRisingStarNeedStoneNum : 0;
-            // With no soul stone config row, needNum is 0, so the star-rise hint is always added.
-            if (needNum <= count)
+            // A hero at the top star (5) has no star left to rise to and gets no star-rise hint.
+            if (needNum <= count && star < 5)
             {
                 m_lstBubbleDes.Add(CSMainLineStrValueCfg.GetData("升星气泡").SContent);
             }
