@@ -25,17 +25,17 @@ public class ArenaJobTests
 
     // J26: a new player owns 墨言 (friendliness 3 of 10) of the two CounsellorCfg counsellors; the view shows its card,
     // its bonuses and the owned count; closing it brings the main city back. Opened again (the day's sparring count
-    // known), its 切磋 opens the team select for the field pvc, whose return button closes it and shows the city again;
-    // again, the fight (won by the GM tools' KO) ends in the win panel with the server's award (UserLevelExpCfg level 1:
-    // 100 gold).
+    // known: the last day's spars were used up, the new day gave them back), its 切磋 opens the team select for the
+    // field pvc, whose return button closes it and shows the city again; again, the fight (won by the GM tools' KO)
+    // ends in the win panel with the server's award (UserLevelExpCfg level 1: 100 gold) and uses one of the day's spars.
     [Fact]
     public void CounsellorViewShowsOwnedCounsellorClosesAndSpars()
     {
-        string user = "cns" + Guid.NewGuid().ToString("N").Substring(0, 10), hero = "/UIRoot/SelectHero(Clone)";
+        string user = JobHost.Seed("cns", p => p.CounsellorFightTimes = 0), hero = "/UIRoot/SelectHero(Clone)";
         string output = PlayAs(user,
             "click " + City + "/Menu/CounsellerBtn", "wait 1", "show", "click /ShowCounsellor(Clone)/CloseBtn", "wait 0.5", "show",
             "click " + City + "/Menu/CounsellerBtn", "wait 1", "click /ShowCounsellor(Clone)/FightBtn", "wait 1", "click " + hero + "/ReturnBtn", "wait 1", "show",
-            "click " + City + "/Menu/CounsellerBtn", "wait 1", "click /ShowCounsellor(Clone)/FightBtn", "wait 1",
+            "click " + City + "/Menu/CounsellerBtn", "wait 1", "show", "click /ShowCounsellor(Clone)/FightBtn", "wait 1",
             "click " + hero + "/Unlocked/Grid/Row1/Grid/U0", "wait 1", "click " + hero + "/FightBtn", "wait 8",
             "gui GM #2", "wait 0.1", "gui KO", "wait 0.1", "gui 确定", "wait 8", "show");
         string[] shows = output.Split("> show").Select(s => s.Split("\n> ")[0]).ToArray();
@@ -50,8 +50,10 @@ public class ArenaJobTests
         Assert.DoesNotContain("SelectHero", shows[3]);   // 切磋's team select: its return button closes it
         Assert.Contains("CounsellerBtn", shows[3]);
         Assert.Contains("mainCity(Clone)", shows[3]);       // the city the counsellor view hid comes back
-        Assert.Matches("AccountWnd(.|\n)*AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", shows[4]);
+        Assert.Contains("FightBtn <通用按钮01_正常>\n    Label \"切磋\"", shows[4]);
+        Assert.Matches("AccountWnd(.|\n)*AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", shows[5]);
         Assert.Equal(Store.Template.Gold + 100, JobHost.State(user).Gold);
+        Assert.Equal(Store.Template.CounsellorFightTimes - 1, JobHost.State(user).CounsellorFightTimes);
     }
 
     // J25: a new player has played none of the 3 placement matches (PVPValue 定级赛场数): the server stand-in's

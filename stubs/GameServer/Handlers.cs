@@ -642,6 +642,9 @@ namespace GameServer
                 s.Player.ActivityPlays[mode] = plays + 1;
                 Store.Save();
             }
+            // a counsellor's spar (切磋) uses one of the day's spars; the client gets the count its counsellor view reads
+            if (level == "pvc")
+                s.Send("GetCounsellorFightTimes", --s.Player.CounsellorFightTimes);
             s.Send("ReturnEnterLevelScene", level, s.Player.AwardRecordId);
         }
 
@@ -1649,7 +1652,7 @@ namespace GameServer
             return DateTime.Now.ToString("yyyy-MM-dd");
         }
 
-        /// <summary>Daily tasks, the buy counts and the activity plays start again each day.</summary>
+        /// <summary>Daily tasks, the buy counts, the activity plays and the counsellor spars start again each day.</summary>
         static void NewDay(Player p)
         {
             if (p.Day == Today())
@@ -1664,6 +1667,7 @@ namespace GameServer
             p.TasksReceived.Clear();
             p.TaskAwardsReceived.Clear();
             p.ActivityPlays.Clear();
+            p.CounsellorFightTimes = Store.Template.CounsellorFightTimes;
             Store.Save();
         }
     }
