@@ -67,7 +67,8 @@ public class HeroJobTests
 
     // J15: with the soul stones for the next star the rising-star button raises the hero a star; the result
     // window shows the properties before and after, and the hero window then shows two stars. Each further star
-    // up to five is paid the same way (40, 80, 160 stones).
+    // up to five is paid the same way (40, 80, 160 stones). Back in the city, the hero at five stars, with no star
+    // left to rise to, gets no 可升星 bubble.
     [Fact]
     public void J15_RisingStar_SpendsSoulStonesForTheNextStar()
     {
@@ -77,33 +78,36 @@ public class HeroJobTests
         string[] screens = Play(user, new[] { HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
             "click \"/UIRoot/HeroMainWnd(Clone)/RisingStarBtn\"", "wait 4", "show",
             "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "click \"/UIRoot/UpgradeWnd(Clone)/Background\"", "wait 1", "show" }
-            .Concat(rise).Concat(rise).Concat(rise).Append("show").ToArray());
+            .Concat(rise).Concat(rise).Concat(rise).Concat(new[] { "show", "click /UIRoot/HeroMainWnd(Clone)/CloseBtn", "wait 1", "click /UIRoot/HeroListWnd(Clone)/ReturnBtn", "wait 1", "show" }).ToArray());
 
         Assert.Contains("Pre \"200.0\"", screens[0]);
         Assert.Contains("End \"220.0\"", screens[0]);
         Assert.DoesNotContain("UpgradeWnd(Clone)\n", screens[1]);
         Assert.Contains("Gold2 <", screens[1]);
         Assert.Contains("Gold5 <", screens[2]);
+        Assert.Contains("Swordsman(Clone)", screens[3]);
+        Assert.DoesNotContain("可升星", screens[3]);
         Assert.Equal(5, JobHost.State(user).FindHero("剑士").Star);
         Assert.Equal(5, JobHost.State(user).ItemCount("剑士灵魂石"));
     }
 
     // J20: without skill points the upgrade tap offers points for diamonds; bought, a tap raises the hero's first
-    // skill a level for its gold.
+    // skill a level for its gold: from LV 6, UpgradeHeroSkillMoneyCfg's row 6 (60).
     [Fact]
     public void J20_SkillUpgrade_AfterBuyingSkillPoints()
     {
-        string user = Seed("skill", p => { p.SkillPoints = 0; p.Heroes[0].Level = 3; });
+        string user = Seed("skill", p => { p.SkillPoints = 0; p.Heroes[0].Level = 7; p.SkillLevels["剑士1"] = 6; });
         const string Upgrade = "click \"/UIRoot/HeroMainWnd(Clone)/Skill/Skill1/Upgrade\"";
         string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2", Upgrade, "wait 1", "show",
             "click \"/UIRoot/HeroMainWnd(Clone)/BuySkillPointWnd(Clone)/OKBtn\"", "wait 1", Upgrade, "wait 1", "show");
 
         Assert.Contains("Des \"确定使用20钻石兑换10技能点\"", screens[0]);
-        Assert.Contains("Name \"剑士技能1 LV 2\"", screens[1]);
+        Assert.Contains("Money \"60\"", screens[0]);
+        Assert.Contains("Name \"剑士技能1 LV 7\"", screens[1]);
         Assert.Contains("Con \"剩余技能点:9", screens[1]);
-        Assert.Equal(2, JobHost.State(user).SkillLevels["剑士1"]);
+        Assert.Equal(7, JobHost.State(user).SkillLevels["剑士1"]);
         Assert.Equal(80, JobHost.State(user).Diamond);
-        Assert.Equal(990, JobHost.State(user).Gold);
+        Assert.Equal(940, JobHost.State(user).Gold);
     }
 
     // J16: the four equipment of the hero's stage, taken from the bag by the equip-all button, fill its slots; the
