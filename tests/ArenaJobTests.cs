@@ -44,6 +44,7 @@ public class ArenaJobTests
         Assert.Contains("UnlockNum \"3/3\"", shows[1]);
         Assert.Contains("Add1 \"英雄攻击+10%\"", shows[1]);
         Assert.Contains("Add2 \"人类生命+20%\"", shows[1]);
+        Assert.Contains("FightBtn <通用按钮01_正常>\n    Label \"切磋\"", shows[1]);   // the day's spars known at the first opening
         Assert.DoesNotContain("ShowCounsellor", shows[2]);
         Assert.Contains("mainCity(Clone)", shows[2]);
         Assert.DoesNotContain("Exception", output);

@@ -152,6 +152,7 @@ namespace GameServer
             foreach (KeyValuePair<string, int> c in p.Counsellors)
                 s.Send("InitCounsellorBegin", c.Key, c.Value);
             s.Send("GetRandomCounsellorNames", p.RandomCounsellorNames);
+            s.Send("GetCounsellorFightTimes", p.CounsellorFightTimes);   // the day's spars, known before the counsellor view first opens
             for (int i = 0; i < p.Bag.Count; i++)
                 if (p.Bag[i].Count > 0)
                     s.Send("InitPlayerBagBegin", i, p.Bag[i].Type, p.Bag[i].Name, p.Bag[i].Count);
