@@ -64,14 +64,17 @@ public class BattleJobTests
         Assert.DoesNotContain("SelectHero(Clone)", shows[1]);
     }
 
-    // J10, J10a: soldiers deployed with the card meet the enemy's wave; some fall.
+    // J10, J10a: soldiers deployed with the card meet the enemy's wave; some fall. A tap on the card in its cooldown
+    // shows the bubble 冷却中.. on it.
     [Fact]
     public void DeployedSoldiersFight()
     {
-        string[] shows = Shows(Play("fight", ToBattle.Concat(new[] { "wait 3", "click " + Arms, "wait 1", "click " + Arms, "wait 3", "show", "wait 12", "show" }).ToArray()));
-        string[] before = Soldiers(shows[0]);
+        string[] shows = Shows(Play("fight", ToBattle.Concat(new[] { "wait 3", "click " + Arms, "wait 1", "click " + Arms, "click " + Arms + "/CD", "show",
+            "wait 3", "show", "wait 12", "show" }).ToArray()));
+        Assert.Matches("CD <>\\s+Bubble\\(Clone\\) <>\\s+Label \"冷却中\\.\\.\"", shows[0]);
+        string[] before = Soldiers(shows[1]);
         Assert.True(before.Length >= 3, string.Join(",", before));   // two deployed, the enemy's first
-        Assert.True(before.Except(Soldiers(shows[1])).Any(), "no soldier fell");
+        Assert.True(before.Except(Soldiers(shows[2])).Any(), "no soldier fell");
     }
 
     // J10e: quitting the battle goes back to the chapter's levels, nothing won (普通1_2 still locked), with no

@@ -74,19 +74,23 @@ public class ChapterJobTests
     }
 
     // J12: 普通1_1 won with three stars and 解锁扫荡 owned: the fight button sweeps; the sweep panel shows the
-    // level's money, exp and drops, its 再扫一次 sweeps again (paid twice), 确定 closes it.
+    // level's money, exp and drops (a tap on a drop's icon shows its tips on the press, removes them on the release),
+    // its 再扫一次 sweeps again (paid twice), 确定 closes it.
     [Fact]
     public void SweepAThreeStarLevelTwice()
     {
         string user = JobHost.Seed("chap", p => { p.FinishedLevels.Add("1"); p.LevelStars["1"] = 3; p.OwnedTech["0_3"] = "解锁扫荡"; });
         int gold = JobHost.State(user).Gold;
         string[] screens = Play(user, "click " + Root + "/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 1",
-            "click " + Field + "/FieldsScrollView/LevelGrid/1_1/Child/FieldBtn", "wait 1", "click " + Field + "/Fight", "wait 2", "show",
+            "click " + Field + "/FieldsScrollView/LevelGrid/1_1/Child/FieldBtn", "wait 1", "click " + Field + "/Fight", "wait 2",
+            "click " + Root + "/SelectLevel/SweepPanel(Clone)/Items/AwardItem(Clone)/Item/Icon/CommonBaseItem(Clone)/Icon", "show",
             "click " + Root + "/SelectLevel/SweepPanel(Clone)/ContinueBtn", "wait 2", "show",
             "click " + Root + "/SelectLevel/SweepPanel(Clone)/OKBtn", "wait 1", "show");
         Assert.Matches("SweepPanel\\(Clone\\)\\s+Background <black>\\s+LevelName \"海选赛\"", screens[0]);
         Assert.Matches("AwardToken\\(Clone\\) <金币>\\s+Count \"100\"", screens[0]);
         Assert.Matches("Name \"剑士灵魂石\"\\s+Num \"2\"", screens[0]);     // FbItemAwardCfg's sure drop
+        Assert.Matches("ItemTips\\(Clone\\)\\s+Name \"剑士灵魂石\"\\s+Desc \"剑士升星所需的灵魂石\"", screens[0]);   // shown until the frame's end
+        Assert.DoesNotContain("ItemTips", screens[1]);
         Assert.Matches("AwardToken\\(Clone\\) <EXP>\\s+Count \"20\"", screens[1]);
         Assert.DoesNotContain("SweepPanel", screens[2]);
         Assert.Equal(gold + 200, JobHost.State(user).Gold);
