@@ -75,11 +75,19 @@ public class BattleJobTests
     }
 
     // J10e: quitting the battle goes back to the chapter's levels, nothing won (普通1_2 still locked), with no
-    // exception on the way out; the level's fight button (team kept) starts it again.
+    // exception on the way out; the level's fight button (team kept) starts it again. The quit comes while a deployed
+    // soldier walks, in a root where the exit's loading starts at once (MainLineValueCfg loading时间长度 0: the battle
+    // is cleared the frame after the tap) and soldiers look at the battle's grid once a second (ActionLimitCfg
+    // 限制视野检测 1: a walk of more than a cell): the soldier's third look falls in the frame its grid was released.
     [Fact]
     public void QuitBattleAndFightAgain()
     {
-        string output = Play("quit", ToBattle.Concat(new[] { "wait 3", "click /battleScene/CloseGameBtn", "wait 10", "show",
+        const string Values = "Cfg/Tgt/Scene/MainLineValueCfg", Limits = "Cfg/Tgt/Fight/ActionLimitCfg";
+        Func<string, string> read = t => System.IO.File.ReadAllText(System.IO.Path.Combine(UnityEngine.Application.dataPath, "Resources", t + ".txt"));
+        string root = JobHost.RootWith(new Dictionary<string, string> { { Values, read(Values).Replace("loading时间长度\t2", "loading时间长度\t0") },
+            { Limits, read(Limits).Replace("限制视野检测\t间隔\t0\t0.5", "限制视野检测\t间隔\t0\t1") } });
+        string output = JobHost.PlayIn(root, JobHost.NewDataDir(), JobHost.Login("quit" + Guid.NewGuid().ToString("N").Substring(0, 10))
+            .Concat(ToBattle).Concat(new[] { "wait 3", "click " + Arms, "wait 2.5667" /* 77 frames */, "click /battleScene/CloseGameBtn", "wait 10", "show",
             "click " + Field + "/Fight", "wait 1", "click " + Hero + "/FightBtn", "wait 11", "show" }).ToArray());
         string[] shows = Shows(output);
         Assert.DoesNotContain("Exception", output.Substring(output.IndexOf("> click /battleScene/CloseGameBtn")));

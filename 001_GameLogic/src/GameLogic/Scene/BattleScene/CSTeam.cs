@@ -102,8 +102,8 @@ namespace GameLogic.Scene.BattleScene
 
         public void ClearTeam()
         {
-            // Grids are released once and the fields set to null, so code using them after this
-            // must handle null.
+            // Grids are released once and the fields set to null. The characters, which run until the
+            // next scene is shown, keep their layers: a released layer ignores their AddMember.
             if(m_skyMeshGridList != null)
             {
                 m_skyMeshGridList.ClearMeshGrids();

@@ -155,6 +155,11 @@ namespace GameLogic.Scene.BattleScene.Team
         /// </summary>
         public void AddMember(CSBaseEntity member, bool bIsNew = false, bool bChangeRange = false)
         {
+            // Released by ClearMeshGrids (CSTeam.ClearTeam) while the battle's characters still run.
+            if (m_arrMembers == null)
+            {
+                return;
+            }
             Vector3 v3Pos = member.f_position;
             CSPosition lastPos = member.f_lastGridPos;
             // Maps world x to a column with the grid centred on the origin. Width 10, cell 2, x =
