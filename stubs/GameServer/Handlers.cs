@@ -152,6 +152,7 @@ namespace GameServer
             foreach (KeyValuePair<string, int> c in p.Counsellors)
                 s.Send("InitCounsellorBegin", c.Key, c.Value);
             s.Send("GetRandomCounsellorNames", p.RandomCounsellorNames);
+            s.Send("GetCounsellorFightTimes", p.CounsellorFightTimes);   // the day's spars, known before the counsellor view first opens
             for (int i = 0; i < p.Bag.Count; i++)
                 if (p.Bag[i].Count > 0)
                     s.Send("InitPlayerBagBegin", i, p.Bag[i].Type, p.Bag[i].Name, p.Bag[i].Count);
@@ -642,6 +643,9 @@ namespace GameServer
                 s.Player.ActivityPlays[mode] = plays + 1;
                 Store.Save();
             }
+            // a counsellor's spar (切磋) uses one of the day's spars; the client gets the count its counsellor view reads
+            if (level == "pvc")
+                s.Send("GetCounsellorFightTimes", --s.Player.CounsellorFightTimes);
             s.Send("ReturnEnterLevelScene", level, s.Player.AwardRecordId);
         }
 
@@ -1259,7 +1263,8 @@ namespace GameServer
         /// <summary>
         /// A PVP battle's result: a challenge is used, the score moves by 胜利积分 / 失败积分 (PVPValue); the
         /// placement matches count up and the last of them places the player in tier 1 (青铜), awards
-        /// counted from below its position 200. Tiers do not change after that (no promotion here).
+        /// counted from below its position 200, and sends that tier as the state (else -1) for the client's group
+        /// notice. Tiers do not change after that (no promotion here).
         /// </summary>
         public static void SetPVPGuideTime(Session s, object[] a)
         {
@@ -1272,14 +1277,15 @@ namespace GameServer
             p.PVPCount++;
             p.PVPLastFight = Now();
             TaskDone(s, "对战王者");
+            int state = -1;
             if (p.PVPLevel == 0 && ++p.PVPGuideNum >= (int)PVPValue("定级赛场数"))
             {
-                p.PVPLevel = 1;
+                p.PVPLevel = state = 1;
                 p.PVPAwardLevel = 1;
                 p.PVPAwardPos = 201;
             }
             Store.Save();
-            s.Send("ReturnPVPEvent", win, Math.Abs(p.PVPScore - before), p.PVPEnemy, p.PVPLevel, PVPPos(s.User, p), before, -1);
+            s.Send("ReturnPVPEvent", win, Math.Abs(p.PVPScore - before), p.PVPEnemy, p.PVPLevel, PVPPos(s.User, p), before, state);
         }
 
         /// <summary>The ladder awards the client counted ("青铜200,青铜100"), each PVPAwardCfg row once, given and listed by key.</summary>
@@ -1649,7 +1655,7 @@ namespace GameServer
             return DateTime.Now.ToString("yyyy-MM-dd");
         }
 
-        /// <summary>Daily tasks, the buy counts and the activity plays start again each day.</summary>
+        /// <summary>Daily tasks, the buy counts, the activity plays and the counsellor spars start again each day.</summary>
         static void NewDay(Player p)
         {
             if (p.Day == Today())
@@ -1664,6 +1670,7 @@ namespace GameServer
             p.TasksReceived.Clear();
             p.TaskAwardsReceived.Clear();
             p.ActivityPlays.Clear();
+            p.CounsellorFightTimes = Store.Template.CounsellorFightTimes;
             Store.Save();
         }
     }
