@@ -134,7 +134,7 @@ public class BattleSkillJobTests
         Assert.Matches("Num \"[1-9]\"", shows[7]);
         Assert.Contains("Hewuqi(Clone)", shows[8]);          // the 核弹 in flight
         Assert.Contains("HewuqiBaozhaEffect", shows[9]);
-        Assert.DoesNotMatch("at \\S*(MagicOp|BulletAI|LightMove)", string.Concat(shows));
+        Assert.DoesNotContain("Exception", string.Concat(shows));
         foreach (string item in new[] { "冲击波卷轴", "集火令", "奔牛号角", "核弹" })
             Assert.Equal(99, JobHost.State(user).ItemCount(item));
     }

@@ -4,12 +4,12 @@ namespace GameEngine.TimeMgr
 {
     /// <summary>
     /// 时间检查点: remembers the game time (Time.time, in seconds) of the last SetCheckPoint;
-    /// GetElapse gives the seconds passed since then. Before the first check point the last time
-    /// is 0.
+    /// GetElapse gives the seconds passed since then. A new check point starts at its creation:
+    /// its users read GetElapse from their first update without a SetCheckPoint.
     /// </summary>
     public class CSTimeCheckPoint
     {
-        private float m_fLastTime = 0f;
+        private float m_fLastTime = Time.time;
 
         public void SetCheckPoint()
         {

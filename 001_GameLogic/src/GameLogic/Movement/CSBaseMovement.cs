@@ -14,7 +14,6 @@ namespace GameLogic.Movement
         {
             m_moveableEntiy = moveableEntiy;
             m_timeCheckPoint = new CSTimeCheckPoint();
-            m_timeCheckPoint.SetCheckPoint();
         }
 
         public abstract void Move();

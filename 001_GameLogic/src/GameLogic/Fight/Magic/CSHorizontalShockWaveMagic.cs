@@ -70,7 +70,6 @@ namespace GameLogic.Fight.Magic
             CSUpdateMgr.RegisterUpdate(this);
 
             m_timeCheckPoint = new CSTimeCheckPoint();
-            m_timeCheckPoint.SetCheckPoint();
             // Zeroed so the bullet moves from the first update with no delay.
             m_fLightMove = 0;
             m_fTimes = 0;
