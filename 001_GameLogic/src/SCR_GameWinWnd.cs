@@ -597,6 +597,11 @@ public class SCR_GameWinWnd : MonoBehaviour
 
 	public void ShowNextDeathEnemy()
 	{
+		// A drop shown before a background click (DeathFinalState) asks for the next card after the tally has ended.
+		if (!m_bDeath)
+		{
+			return;
+		}
 		m_uDeathIndex++;
 		// The delay shrinks by 0.005 s per card, from 0.05 s down to a floor of 0.025 s reached
 		// after five cards.
