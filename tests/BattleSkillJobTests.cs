@@ -103,8 +103,9 @@ public class BattleSkillJobTests
     }
 
     // J10c: the owned 冲击波 tech puts its skill button in the battle with the player's 冲击波卷轴 (the GM gave 100);
-    // a tap shows the fight prompt and the picture in picture, then the shock waves fly and burst; the count falls
-    // by one. A deployed 剑士 brings its hero passive's button; a tap doubles the attack (its effect shown) and
+    // the switch (SCR_ShiftPanel) swaps the soldier panel for the skill panel and back. A tap shows the fight prompt
+    // and the picture in picture, then the shock waves fly and burst; the count falls by one; a tap on its CD while
+    // it cools shows the bubble 冷却中... A deployed 剑士 brings its hero passive's button; a tap doubles the attack (its effect shown) and
     // starts its CD. 集火 (集火令) takes the troops through a black hole to the enemy's front and back (HuiChengUp,
     // HuiChengDown); 英雄纵向冲击波 (奔牛号角) strikes the densest enemies and plays LightMove (the game paused until
     // it shows their number); 核武器 (核弹) lobs the 核弹 bullet from the fort at the enemies, where it bursts.
@@ -113,16 +114,17 @@ public class BattleSkillJobTests
     public void ItemSkillIsUsedAndSettled()
     {
         string user = "skill" + Guid.NewGuid().ToString("N").Substring(0, 10);
-        string b = "/battleScene/Down/SkillBtnWnd/S0英雄横向冲击波", w = "/battleScene/Down/SkillBtnWnd/S";
-        string[] shows = Play(user, new[] { "show", "click " + b, "wait 1", "show", "wait 2", "show",
+        string b = "/battleScene/Down/SkillBtnWnd/S0英雄横向冲击波", w = "/battleScene/Down/SkillBtnWnd/S", sw = "click /battleScene/Down/Switch";
+        string[] shows = Play(user, new[] { sw, "show", "click " + b, "click " + b + "/Hide/CD", "wait 1", "show", "wait 2", "show", sw,
             "click /battleScene/Down/PlayerArms/A0/Self", "wait 3", "click /battleScene/PassiveSkills/Slot1/PassiveSkillBtn(Clone)/Skill", "wait 1", "show",
-            "click " + w + "1集火", "wait 2.5", "show", "wait 2", "show",
+            sw, "click " + w + "1集火", "wait 2.5", "show", "wait 2", "show",
             "click " + w + "3英雄纵向冲击波", "wait 3", "show", "wait 12", "show", "wait 8",
             "click " + w + "2核武器", "wait 2.8", "show", "wait 3.2", "show",
             "click /battleScene/CloseGameBtn", "wait 5" }, true, 0);
         Assert.Matches("S0英雄横向冲击波 <>\\s+Hide\\s+Base <魔法底盘01>\\s+Icon <冲击波>\\s+Prop <冲击波道具>\\s+Count \"100\"", shows[0]);
         Assert.Contains("Content \"横向冲击波！\"", shows[1]);
         Assert.Contains("picture <PIP_Chongjibo>", shows[1]);
+        Assert.Matches("Bubble\\(Clone\\) <>\\s+Label \"冷却中..\"", shows[1]);   // a tap on its CD while it cools
         Assert.Contains("Chongjibo(Clone)", shows[2]);
         Assert.Contains("Count \"99\"", shows[2]);
         Assert.Contains("Skill <强化攻击灰>", shows[3]);     // 剑士's passive (its skill 剑士1): used, in its CD
