@@ -86,9 +86,8 @@ public class BattleJobTests
     public void QuitBattleAndFightAgain()
     {
         const string Values = "Cfg/Tgt/Scene/MainLineValueCfg", Limits = "Cfg/Tgt/Fight/ActionLimitCfg";
-        Func<string, string> read = t => System.IO.File.ReadAllText(System.IO.Path.Combine(UnityEngine.Application.dataPath, "Resources", t + ".txt"));
-        string root = JobHost.RootWith(new Dictionary<string, string> { { Values, read(Values).Replace("loading时间长度\t2", "loading时间长度\t0") },
-            { Limits, read(Limits).Replace("限制视野检测\t间隔\t0\t0.5", "限制视野检测\t间隔\t0\t1") } });
+        string root = JobHost.RootWith(new Dictionary<string, string> { { Values, JobHost.Resource(Values).Replace("loading时间长度\t2", "loading时间长度\t0") },
+            { Limits, JobHost.Resource(Limits).Replace("限制视野检测\t间隔\t0\t0.5", "限制视野检测\t间隔\t0\t1") } });
         string output = JobHost.PlayIn(root, JobHost.NewDataDir(), JobHost.Login("quit" + Guid.NewGuid().ToString("N").Substring(0, 10))
             .Concat(ToBattle).Concat(new[] { "wait 3", "click " + Arms, "wait 2.5667" /* 77 frames */, "click /battleScene/CloseGameBtn", "wait 10", "show",
             "click " + Field + "/Fight", "wait 1", "click " + Hero + "/FightBtn", "wait 11", "show" }).ToArray());

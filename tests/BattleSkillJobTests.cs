@@ -91,8 +91,7 @@ public class BattleSkillJobTests
     {
         string user = JobHost.Seed("arch", p => { p.Heroes[0].Name = "弓箭手"; p.FinishedLevels.Add("1"); });
         const string Values = "Cfg/Tgt/Scene/BattleValueCfg";
-        string root = JobHost.RootWith(new Dictionary<string, string> { { Values, System.IO.File.ReadAllText(System.IO.Path.Combine(
-            UnityEngine.Application.dataPath, "Resources", Values + ".txt")).Replace("士气杀怪数量\t20", "士气杀怪数量\t3") } });
+        string root = JobHost.RootWith(new Dictionary<string, string> { { Values, JobHost.Resource(Values).Replace("士气杀怪数量\t20", "士气杀怪数量\t3") } });
         List<string> c = new List<string> { "show", "click /battleScene/AutoFight/AutoFightBtn" };
         for (int i = 0; i < 8; i++)
             c.AddRange(new[] { "wait 5", "show" });

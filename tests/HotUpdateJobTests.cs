@@ -33,7 +33,7 @@ public class HotUpdateJobTests
     public void ReleaseStartUpdatesThenShowsTheServerListOfTheUpdate()
     {
         StartWebHost();
-        string audio = File.ReadAllText(Path.Combine(UnityEngine.Application.dataPath, "Resources", "Cfg", "Tgt", "Audio", "AudioCfg.txt"));
+        string audio = JobHost.Resource("Cfg/Tgt/Audio/AudioCfg");
         string root = JobHost.RootWith(new Dictionary<string, string> { { "etc/VersionsType", "Release" }, { "etc/GacServerList", "local,127.0.0.1,61000,NotTheUpdate\r\n" },
             { "Cfg/Tgt/Audio/AudioCfg", audio.Replace("UI/LoginOk", "UI/ClickWrong") } });
         string data = JobHost.NewDataDir();

@@ -99,6 +99,12 @@ public static class JobHost
         return root;
     }
 
+    /// <summary>The repo's text of a game file (path under Resources without .txt, as RootWith takes it).</summary>
+    public static string Resource(string path)
+    {
+        return File.ReadAllText(Path.Combine(UnityEngine.Application.dataPath, "Resources", path + ".txt"));
+    }
+
     /// <summary>A folder of its own at to, holding from's folders linked and its files copied, but for the folders on the
     /// given paths, which are mirrored the same way, and the files the paths name, which are left out.</summary>
     static void Mirror(string from, string to, List<string> paths)
