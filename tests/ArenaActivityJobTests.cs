@@ -74,7 +74,8 @@ public class ArenaActivityJobTests
     }
 
     // J27: the BOSS field (NewGamingType1, ActivitiesValueCfg 120 s, its base 岩浆三头蛇基地1 3000 HP) is won by a player
-    // who keeps deploying 剑士, with no GM help; each fallen soldier leaves its cross (shizijia). The win's OK goes back to the city.
+    // who keeps deploying 剑士, with no GM help; each fallen soldier leaves its cross (shizijia), from which an enemy 岩浆龙龟
+    // rises 3 s later (its birth effect Hero32_birth). The win's OK goes back to the city.
     [Fact]
     public void BossFieldIsWonByDeploying()
     {
@@ -86,7 +87,7 @@ public class ArenaActivityJobTests
         string output = Play(NewUser("boss"), c.ToArray());
         string[] shows = output.Split("> show");
         Assert.Contains("AniWin \"胜利\"", shows[1]);
-        Assert.Contains("shizijia(Clone)", shows[1]);
+        Assert.Contains("Hero32_birth(Clone)", shows[1]);
         Assert.Contains("NewGamingType <三头龙>", shows[2]);
         Assert.DoesNotContain("Exception", output);
     }
