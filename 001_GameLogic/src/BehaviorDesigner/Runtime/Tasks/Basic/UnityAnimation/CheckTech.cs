@@ -7,11 +7,10 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityAnimation
     [TaskDescription("Returns failure.")]
     public class CheckTech : Conditional
     {
-        public TaskTechStudyType studyType;
+        public TaskTechStudyType studyType = TaskTechStudyType.出农民;
 
         public override void OnAwake()
         {
-            studyType = TaskTechStudyType.出农民;
         } 
         public override TaskStatus OnUpdate()
         {                      
