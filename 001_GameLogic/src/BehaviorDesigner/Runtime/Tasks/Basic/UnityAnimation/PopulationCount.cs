@@ -20,11 +20,11 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityAnimation
         {
             int count = 0;
 
-            // The two branches select the same team, so if bEnemy is set and PlayerTask is true,
-            // the player team is counted.
+            // If bEnemy is set and PlayerTask is true,
+            // the enemy team is counted.
             if (bEnemy && PlayerTask)
             {
-                count = PlayerTask ? CSBattleMgr.f_instance.f_playerTeam.f_uCurPopulation : CSBattleMgr.f_instance.f_enemyTeam.f_uCurPopulation;
+                count = PlayerTask ? CSBattleMgr.f_instance.f_enemyTeam.f_uCurPopulation : CSBattleMgr.f_instance.f_playerTeam.f_uCurPopulation;
             }
             else
             {
