@@ -43,8 +43,11 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityAnimation
             {
                 fNeedLevel = SCR_AutoFishFightBtn.f_instance.f_fFortTechLevel;
                 // As a side effect, this writes the player's required level into the fort's max
-                // level on every check.
-                CSBattleMgr.f_instance.f_playerTeam.f_fort.f_fFortMaxLevel = fNeedLevel;
+                // level on every check where the fort exists.
+                if (team != null && team.f_fort != null)
+                {
+                    team.f_fort.f_fFortMaxLevel = fNeedLevel;
+                }
             }
 
             // If the team or fort is missing, the current level stays 0, so any required level
