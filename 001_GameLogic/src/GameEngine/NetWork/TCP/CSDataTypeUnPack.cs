@@ -91,6 +91,12 @@ namespace GameEngine.NetWork.TCP
             // held and the format expects parameters.
             m_uParamID = 0;
 
+            if (m_readStream != null)
+            {
+                CSReadStream.Push(m_readStream);
+                m_readStream = null;
+            }
+
             if (m_Format != "" &&
                 m_readStream == null &&
                 data != null)
@@ -328,7 +334,7 @@ namespace GameEngine.NetWork.TCP
         void CheckEndRead()
         {
             // Releases only on an exact match with the format length; a handler that reads fewer
-            // parameters keeps the stream, and the next BeginRead reuses it unchanged.
+            // parameters keeps the stream until the next BeginRead returns it to the pool.
             if (m_Format != "" &&
                 m_uParamID == m_Format.Length)
             {
