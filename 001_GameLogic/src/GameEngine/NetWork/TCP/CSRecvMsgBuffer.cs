@@ -158,6 +158,10 @@ namespace GameEngine.NetWork.TCP
         {
             // Moves the unprocessed tail to the front, leaving Position just after it so the next
             // Import appends there.
+            if (m_uLeftSize > m_LeftBuffer.Length)
+            {
+                m_LeftBuffer = new byte[m_uLeftSize];
+            }
             m_stream.Read(m_LeftBuffer, 0, m_uLeftSize);
             m_stream.Seek(0, SeekOrigin.Begin);
             m_stream.Write(m_LeftBuffer, 0, m_uLeftSize);
