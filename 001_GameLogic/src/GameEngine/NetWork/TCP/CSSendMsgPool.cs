@@ -68,9 +68,12 @@ namespace GameEngine.NetWork.TCP
                 }
             }
 
-            // Allocate runs outside the lock. Another thread may take the new item first, which is
+            // Allocate runs under the lock, but another thread may still take the new item first, which is
             // why Pop retries through recursion instead of returning directly.
-            Allocate(m_AllocBlock);
+            lock (this)
+            {
+                Allocate(m_AllocBlock);
+            }
 
             return Pop();
         }
