@@ -219,15 +219,17 @@ namespace GameEngine.NetWork.TCP
         public bool IsConnected()
         {
             bool result = false;
+            if (m_bClientDoShutDown)
+                return false;
             // The blocking mode is saved and restored in finally, so this probe does not change
             // how later Send calls behave.
             bool blockingState = m_socket.Blocking;
             try
             {
                 m_socket.Blocking = false;
-                // A one-byte non-blocking send is used as the probe. On success the byte really is
-                // sent to the peer.
-                m_socket.Send(new byte[1]);
+                // A zero-length non-blocking send is used as the probe, so no data reaches the
+                // peer.
+                m_socket.Send(new byte[1], 0, SocketFlags.None);
                UnityEngine.Debug.Log("connected");
                 result = true;
             }
