@@ -145,8 +145,8 @@ namespace GameEngine.NetWork.UDP
         }
 
         /// <summary>
-        /// Re-arms the receive unless stopping was requested; nothing in the shown code calls it
-        /// after a datagram.
+        /// Re-arms the receive unless stopping was requested; OnDataReceived calls it after each
+        /// datagram.
         /// </summary>
         public void CheckRecv(UdpState s)
         {
@@ -182,6 +182,8 @@ namespace GameEngine.NetWork.UDP
             // A datagram with no '&' throws IndexOutOfRangeException here, and a non-numeric port
             // throws FormatException.
             int port = int.Parse(str.Split('&')[1]);
+
+            CheckRecv((UdpState)(ar.AsyncState));
         }
     }
 }
