@@ -179,10 +179,13 @@ namespace GameEngine.Pool
 
         public void Push(GameObject go)
         {
-            // Once the stack is full, the object is dropped rather than stored, and the spawn
-            // count is not decremented.
+            // Once the stack is full, the object is destroyed rather than stored, and the spawn
+            // and total counts are decremented.
             if (m_bHardLimit && m_stackPool.Count >= m_uLimit)
             {
+                m_uSpawnCount = Mathf.Max(m_uSpawnCount - 1, 0);
+                m_uGoCount = Mathf.Max(m_uGoCount - 1, 0);
+                GameObject.Destroy(go);
                 return;
             }
             m_uSpawnCount = Mathf.Max(m_uSpawnCount - 1, 0);
@@ -225,6 +228,11 @@ namespace GameEngine.Pool
             if (poolObj == null || poolObj.f_sPrefabName != m_sPrefabName)
             {
                 Debug.LogError("f_sPrefabName不一致或没有SCR_PoolObject:" + m_sPrefabName);
+                return;
+            }
+
+            if (m_stackPool.Contains(go))
+            {
                 return;
             }
 
