@@ -75,8 +75,9 @@ namespace GameEngine.Pool
             {
                 render = m_lstRendererCache[i];
                 // Renderers are enabled or disabled together with their objects; a destroyed
-                // child's renderer is not null-checked here.
-                render.enabled = bActive;
+                // child's renderer is skipped here.
+                if (render != null)
+                    render.enabled = bActive;
             }
             this.gameObject.SetActive(bActive);
         }
