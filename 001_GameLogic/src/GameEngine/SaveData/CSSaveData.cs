@@ -23,6 +23,7 @@ namespace GameEngine.SaveData
         /// </summary>
         public static void SetFileName(string sServerAndUserName)
         {
+            m_AllData.Clear();
             if (sServerAndUserName != null)
             {
                 ms_sLogicalDataFileName = "ClientData_" + sServerAndUserName + ".xml";
