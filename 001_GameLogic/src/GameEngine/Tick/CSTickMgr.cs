@@ -105,7 +105,7 @@ namespace GameEngine.Tick
                             {
                                 break;
                             }
-                            uTimer += uInterVal;
+                            uTimer += uInterVal > 0 ? uInterVal : m_uInterval;
                         }
                         if (uTimer < m_uInterval)
                         {
@@ -140,15 +140,15 @@ namespace GameEngine.Tick
                         uNextPos = m_uCurPos + uPosInter;       //计算下一个触发位置
                     }
 
-                    tickImp.slotPos = uNextPos % SLOT_SIZE;
                     // Ticks destroyed during their callback are dropped. A tick moved back into a
                     // slot during this pass is not freshly created, so isNewTick is false and it
                     // passes.
-                    tickImp.ring = uNextPos / SLOT_SIZE + m_uCurRing;//计算炮数
 
                     //没有被销毁，并且调用了addtick表示还要继续执行
                     if (!tickImp.invalid && !tickImp.isNewTick)
                     {
+                        tickImp.slotPos = uNextPos % SLOT_SIZE;
+                        tickImp.ring = uNextPos / SLOT_SIZE + m_uCurRing;//计算炮数
                         m_arrTickSlot[tickImp.slotPos].AddTick(tickImp);
                     }
                 }
