@@ -45,20 +45,30 @@ namespace GameEngine.UploadingLog
         {
             try
             {
-                // Public IP is read from a web page; on any failure the local IP is used. The call
-                // blocks the logging thread.
+                // Public IP is read from a web page in the background; until it arrives, or on any
+                // failure, the local IP is used.
+                ms_sIP = UnityEngine.Network.player.ipAddress;
                 string URL_PHPipInfo = "http://www.ip138.com/ip2city.asp";
                 Uri url = new Uri(URL_PHPipInfo);
                 System.Net.WebRequest webRequ = System.Net.WebRequest.Create(url);
-                System.IO.Stream s = webRequ.GetResponse().GetResponseStream();
-                System.IO.StreamReader sr = new System.IO.StreamReader(s, System.Text.Encoding.Default);
-                string all = sr.ReadToEnd(); //读取网站的数据  
-                // Takes up to 15 characters after the first '[' and strips trailing markup; a
-                // short page makes Substring throw and falls back.
-                int start = all.IndexOf("[") + 1;
-                string ipStr = all.Substring(start, 15);
-                string temp = ipStr.Replace("]", "").Replace(" ", "").Replace("<", "");
-                ms_sIP = temp;
+                webRequ.BeginGetResponse(ar =>
+                {
+                    try
+                    {
+                        System.IO.Stream s = webRequ.EndGetResponse(ar).GetResponseStream();
+                        System.IO.StreamReader sr = new System.IO.StreamReader(s, System.Text.Encoding.Default);
+                        string all = sr.ReadToEnd(); //读取网站的数据  
+                        // Takes up to 15 characters after the first '[' and strips trailing markup; a
+                        // short page makes Substring throw and keeps the local IP.
+                        int start = all.IndexOf("[") + 1;
+                        string ipStr = all.Substring(start, 15);
+                        string temp = ipStr.Replace("]", "").Replace(" ", "").Replace("<", "");
+                        ms_sIP = temp;
+                    }
+                    catch
+                    {
+                    }
+                }, null);
             }
             catch
             {
@@ -195,6 +205,10 @@ namespace GameEngine.UploadingLog
             uNeedUploadNum = filelist.Length;
             for (int k = 0; k < filelist.Length; k++)
             {
+                if (filelist[k].Contains(m_sGUID))
+                {
+                    continue;
+                }
                 File.Delete(filelist[k]);
                 File.Delete(filelist1[k]);
             }
