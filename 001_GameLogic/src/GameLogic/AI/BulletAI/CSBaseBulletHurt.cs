@@ -176,7 +176,7 @@ namespace GameLogic.AI.BulletAI
             // characters, free-standing otherwise.
             if (this.m_bullet.f_sBulletName == "水球")
             {
-                if (this.m_bullet.target.f_suffererType == "敌人" && cscharacter != null)
+                if (suffer.f_suffererType == "敌人" && cscharacter != null)
                 {
                     Vector3 position = suffer.f_position;
                     CSEffectControler.CreateParticleEffect("Hanqi", position, 2f, 1f, true, (suffer as CSCharacter).f_gModel, default(Quaternion), false, false, true, true);
@@ -226,7 +226,7 @@ namespace GameLogic.AI.BulletAI
             if (this.m_bullet.target != null && !this.m_bullet.target.f_bIsDie)
             {
                 Vector3 vector = this.m_bullet.target.f_position - this.m_bullet.f_position;
-                this.m_bullet.target.Hurt(this.m_bullet.owner, vector.normalized, Vector3.zero, 0f, true, fHurtDamage, false, " ", this.m_bullet.f_sDebuff, this.m_bullet.f_fDebuffTime);
+                this.m_bullet.target.Hurt(this.m_bullet.owner, vector.normalized, Vector3.zero, 0f, fHurtDamage != 0f, fHurtDamage, false, " ", this.m_bullet.f_sDebuff, this.m_bullet.f_fDebuffTime);
             }
             if (this.m_bullet.target != null)
             {
@@ -321,7 +321,7 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
             if (bIsDoStopMove)
             {
                 // "嘲讽脸" units keep their current pose instead of returning to stand.
-                if (this.m_character.f_sAIType != "嘲讽脸")
+                if (this.m_character == null || this.m_character.f_sAIType != "嘲讽脸")
                 {
                     this.m_attacker.DoActionState(EActionState.eAS_Stand01, false);
                 }
@@ -334,7 +334,7 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
                 this.m_attackTime = 0f;
                 this.m_bIsAttack = false;
                 this.m_fAttackTargetTime = 0f;
-                if (this.m_character.f_sAIType != "嘲讽脸")
+                if (this.m_character == null || this.m_character.f_sAIType != "嘲讽脸")
                 {
                     this.m_attacker.DoActionState(EActionState.eAS_Stand01, false);
                 }
