@@ -473,16 +473,15 @@ namespace GameLogic.AI
             if (curTime >= fDebuff)
                 return;
 
+            // During a typhoon no new stun is applied and the running stun tick is kept.
+            if (m_bTyphoon || m_bTyphoonDown)
+                return;
+
             if (m_tickVertigo != null)
             {
                 CSBattleMgr.f_instance.UnRegisterTick(m_tickVertigo);
                 m_tickVertigo = null;
             }
-
-            // The running stun tick is already removed before this check, so during a typhoon an
-            // accepted stun leaves m_bVertigo set with no tick to clear it.
-            if (m_bTyphoon || m_bTyphoonDown)
-                return;
 
             m_fVertigoTime = fDebuff;
             m_fLastVertigoTime = UnityEngine.Time.time;
@@ -701,13 +700,13 @@ namespace GameLogic.AI
             m_fSpeedX = m_ownCharacter.f_fMoveSpeed * m_FlyDir.x * 5f;
             m_fSpeedZ = m_ownCharacter.f_fMoveSpeed * m_FlyDir.z * 5f;
 
-            m_fTopX = (start.x + end.x) / 2;
+            m_fTopX = Vector3.Dot(start + end, m_FlyDir) / 2;
             m_fTopY = 2;	//为了美观，高度设置统一
 
-            // The curve is y = k(x - topX)^2 + topY, with the top fixed at height 2. For example,
-            // start (0, 0) and end x of 4 give topX 2 and k -0.5. If start.x equals topX, the
-            // division is by zero.
-            m_fK = (start.y - m_fTopY) / Mathf.Pow(start.x - m_fTopX, 2);
+            // The curve is y = k(s - topX)^2 + topY, where s is the position measured along the
+            // flying direction, with the top fixed at height 2. For example, start s 0 at height 0
+            // and end s of 4 give topX 2 and k -0.5.
+            m_fK = (start.y - m_fTopY) / Mathf.Pow(Vector3.Dot(start, m_FlyDir) - m_fTopX, 2);
         }
 
         //设置击飞落点
@@ -744,9 +743,8 @@ namespace GameLogic.AI
         {
             float x = m_ownCharacter.f_position.x + m_fSpeedX * m_timeCheckPoint.GetElapse();
             float z = m_ownCharacter.f_position.z + m_fSpeedZ * m_timeCheckPoint.GetElapse();
-            // Height depends only on x, so a flight along z alone keeps the start height and never
-            // rises.
-            float y = m_fK * Mathf.Pow(x - m_fTopX, 2) + m_fTopY;
+            // Height depends on the position measured along the flying direction.
+            float y = m_fK * Mathf.Pow(x * m_FlyDir.x + z * m_FlyDir.z - m_fTopX, 2) + m_fTopY;
 
             Vector3 pos = new Vector3(x, y, z);
             m_ownCharacter.f_position = pos;
