@@ -38,6 +38,7 @@ namespace GameLogic.AI
         Vector3 m_JumpDir;
         bool m_bJump;
         bool m_bDown;
+        bool m_bUseZ;
 
         public CSBombAI(CSBaseAttacker character):base(character)
         {
@@ -47,7 +48,7 @@ namespace GameLogic.AI
             character.f_bDeathWait = true;
             m_fSkillAtk = CSHeroSkillProperty.GetSkillAtk(m_attacker.GetModelName(), m_attacker.f_bIsPlayer, 1);
             m_fJumpDis = CSSkillValueCfg.GetData("自爆鸡跳跃距离").f_fNum;
-            CSCheckTarget.CheckAttackTarget(m_attacker, CheckTarget);
+            CSCheckTarget.CheckAttackTarget(m_attacker, t => { if (m_target == null) m_target = t; });
         }
 
         public override void OnUpdate()
@@ -58,9 +59,9 @@ namespace GameLogic.AI
 
                 float fNewZ = m_character.f_position.z + m_fSpeedZ * Time.deltaTime;
 
-                // The height follows y = fK*(x-fTopX)^2+fTopY in terms of x only, so a purely
-                // z-ward jump keeps x fixed and y stays at fTopY.
-                float fNewY = fK * Mathf.Pow((fNewX - fTopX), 2) + fTopY;
+                // The height follows y = fK*(x-fTopX)^2+fTopY along the axis (x or z) on which
+                // the jump moves most.
+                float fNewY = fK * Mathf.Pow(((m_bUseZ ? fNewZ : fNewX) - fTopX), 2) + fTopY;
 
                 Vector3 newPos = new Vector3(fNewX,fNewY,fNewZ);
 
@@ -118,13 +119,14 @@ namespace GameLogic.AI
 
             m_fSpeedZ = m_JumpDir.z * 6 * moveSpeed;
 
-            fTopX = (startPos.x + endPos.x) / 2;
+            m_bUseZ = Mathf.Abs(m_JumpDir.z) > Mathf.Abs(m_JumpDir.x);
+
+            fTopX = m_bUseZ ? (startPos.z + endPos.z) / 2 : (startPos.x + endPos.x) / 2;
 
             fTopY = 3;
 
-            // The parabola is fitted so it passes through the start point; if startPos.x equals
-            // fTopX this divides by zero.
-            fK = (startPos.y - fTopY) / Mathf.Pow((startPos.x - fTopX), 2);
+            // The parabola is fitted so it passes through the start point along the chosen axis.
+            fK = (startPos.y - fTopY) / Mathf.Pow(((m_bUseZ ? startPos.z : startPos.x) - fTopX), 2);
         }
 
         Vector3 SetJumpEndPos()
