@@ -132,14 +132,15 @@ namespace GameLogic.AI
                 if (m_bRepair && m_character.f_Property.m_fCurHP < m_character.f_Property.m_fMaxHP && percent < m_fRepaireMaxLimit && CSHeroSkillMgr.CheckPlaySkill(m_sSkillName, m_character, m_character.f_target))
                 {   
                     // The heal per frame is computed once from max HP (e.g. 5% of 2000 = 100) and
-                    // then reused; it is only trimmed by the cap below.
+                    // then reused; each frame's add is trimmed by the cap below.
                     if (m_fAddHp == 0) { m_fAddHp = (m_fRepaireValue * m_character.maxHP) / 100; }
+                    float addHp = m_fAddHp;
                     float maxcanrepsfire = (m_fRepaireMaxLimit * maxhp) / 100;
                     // Clamp so HP never passes the repair cap: with a cap of 80% of 2000 = 1600
                     // and 1550 current, the add becomes 50.
-                    if (m_fAddHp + curhp >= maxcanrepsfire) { m_fAddHp = maxcanrepsfire - curhp; }
+                    if (addHp + curhp >= maxcanrepsfire) { addHp = maxcanrepsfire - curhp; }
 
-                    m_character.f_Property.m_fCurHP = Mathf.Min(m_character.f_Property.m_fCurHP + m_fAddHp, m_character.f_Property.m_fMaxHP);
+                    m_character.f_Property.m_fCurHP = Mathf.Min(m_character.f_Property.m_fCurHP + addHp, m_character.f_Property.m_fMaxHP);
                     m_Repair.gameObject.SetActive(true);
                     m_character.SufferShowHpBar();
                     m_character.RefreshHP(m_character.curHP, m_character.maxHP);
@@ -181,6 +182,18 @@ namespace GameLogic.AI
             // Pooled objects are returned and the references cleared so a later OnDie or OnRest
             // won't touch them.
             base.OnDie();
+            if (m_tickMove != null)
+            {
+                CSBattleMgr.f_instance.UnRegisterTick(m_tickMove);
+                m_tickMove = null;
+            }
+            if (m_tickAttack != null)
+            {
+                CSBattleMgr.f_instance.UnRegisterTick(m_tickAttack);
+                m_tickAttack = null;
+            }
+            m_bReadyMove = false;
+            m_bReadyAttack = false;
             if (m_LineI != null)
             {
                 // Line endpoints are zeroed before despawn so a reused pooled line does not show
@@ -226,8 +239,9 @@ namespace GameLogic.AI
             }
             if (m_LineBD != null)
             {
-                CSPoolManager.Despawn(m_LineBD);
                 m_LineBD.SetActive(false);
+                CSPoolManager.Despawn(m_LineBD);
+                m_LineBD = null;
             }
             if (m_FHZ != null)
             {
