@@ -978,12 +978,12 @@ namespace GameLogic.AI.CheckTarget
         /// </summary>
         public static void CheckSectorHurtTarget(CSBaseAttacker attacker, OnChecktargetDelegate callback , bool checkPhy = true)
         {
-            // Every public sector entry takes its range from the attacker's f_fhurtRange.
+            // The attacker sector entries take their range from the attacker's f_fhurtRange.
             CheckSectorHurtTarget(attacker, null, false, checkPhy, attacker.f_fhurtRange, false, callback);
         }
         public static void CheckSectorHurtTarget(CSBullet bullet, bool bBullet, OnChecktargetDelegate callback, bool checkPhy = true)
         {
-            CheckNormalHurtTarget(bullet.owner, bullet, true, bullet.f_fHurtRange, false, callback);
+            CheckSectorHurtTarget(bullet.owner, bullet, bBullet, checkPhy, bullet.f_fHurtRange, false, callback);
         }
         public static void CheckSectorHurtTarget(CSBaseAttacker attacker, OnChecktargetDelegate callback, bool bOnlySameType , bool checkPhy = true ,bool bTargetIsPlayer = false , bool bIsFort = false , Vector3 vecHurtPos = new Vector3() , string sHurtType = "")
         {
@@ -1063,20 +1063,21 @@ namespace GameLogic.AI.CheckTarget
                     Vector3 MemberPoint = member.f_position - attackPoint;
                     if (MemberPoint.magnitude <= Range + member.f_fRadius + attacker.f_fRadius)
                     {
-                        // A member is inside the sector only when the dot product of TargetDir and
-                        // its raw offset is above the SetAngle threshold. A negative threshold,
+                        // A member is inside the sector only when the dot product of the normalized
+                        // TargetDir and offset is above the SetAngle threshold. A negative threshold,
                         // from an angle over 180, also admits members behind the attack point.
-                        if (Vector3.Dot(TargetDir, MemberPoint) > fAngle)
+                        if (Vector3.Dot(TargetDir.normalized, MemberPoint.normalized) > fAngle)
                         {
                             // Ray length is the gap between the two edges less 0.2. At distance 3
                             // with radii 1 and 0.5 the ray is 1.3 long. A zero or negative gap
                             // means the two are touching, so the ray test is switched off.
                             float fMagnitude = MemberPoint.magnitude - member.f_fRadius - attacker.f_fRadius - 0.2f;
+                            bool bCheckPhy = checkPhy;
                             if (fMagnitude <= 0)
-                                checkPhy = false;
+                                bCheckPhy = false;
                             // Any collider on ms_layer along the ray blocks the hit. When checkPhy
                             // is false the member is hit without any ray.
-                            if (!checkPhy || !(Physics.Raycast(attackPoint, MemberPoint, fMagnitude, ms_layer)))
+                            if (!bCheckPhy || !(Physics.Raycast(attackPoint, MemberPoint, fMagnitude, ms_layer)))
                             {
                                 callback(member);
                             }
@@ -1092,12 +1093,13 @@ namespace GameLogic.AI.CheckTarget
                     Vector3 MemberPoint = member.f_position - attackPoint;
                     if (MemberPoint.magnitude <= Range + member.f_fRadius + attacker.f_fRadius)
                     {
-                        if (Vector3.Dot(TargetDir, MemberPoint) > fAngle)
+                        if (Vector3.Dot(TargetDir.normalized, MemberPoint.normalized) > fAngle)
                         {
                             float fMagnitude = MemberPoint.magnitude - member.f_fRadius - attacker.f_fRadius - 0.2f;
+                            bool bCheckPhy = checkPhy;
                             if (fMagnitude <= 0)
-                                checkPhy = false;
-                            if (!checkPhy || !(Physics.Raycast(attackPoint, MemberPoint, fMagnitude, ms_layer)))
+                                bCheckPhy = false;
+                            if (!bCheckPhy || !(Physics.Raycast(attackPoint, MemberPoint, fMagnitude, ms_layer)))
                             {
                                 callback(member);
                             }
@@ -1114,12 +1116,13 @@ namespace GameLogic.AI.CheckTarget
                     if (MemberPoint.magnitude <= Range + member.f_fRadius + attacker.f_fRadius)
                     {
                         
-                        if (Vector3.Dot(TargetDir, MemberPoint) > fAngle)
+                        if (Vector3.Dot(TargetDir.normalized, MemberPoint.normalized) > fAngle)
                         {
                             float fMagnitude = MemberPoint.magnitude - member.f_fRadius - attacker.f_fRadius - 0.2f;
+                            bool bCheckPhy = checkPhy;
                             if (fMagnitude <= 0)
-                                checkPhy = false;
-                            if (!checkPhy || !(Physics.Raycast(attackPoint, MemberPoint, fMagnitude, ms_layer)))
+                                bCheckPhy = false;
+                            if (!bCheckPhy || !(Physics.Raycast(attackPoint, MemberPoint, fMagnitude, ms_layer)))
                             {
                                 callback(member);
                             }
@@ -1132,12 +1135,13 @@ namespace GameLogic.AI.CheckTarget
                 Vector3 MemberPoint = attacker.f_enemyTeam.f_wall.GetNearestPos(attackPoint) - attackPoint;
                 if (MemberPoint.magnitude <= Range + attacker.f_enemyTeam.f_wall.f_fRadius + attacker.f_fRadius)
                 {
-                    if (Vector3.Dot(TargetDir, MemberPoint) > fAngle)
+                    if (Vector3.Dot(TargetDir.normalized, MemberPoint.normalized) > fAngle)
                     {
                         float fMagnitude = MemberPoint.magnitude - attacker.f_enemyTeam.f_wall.f_fRadius - attacker.f_fRadius - 0.2f;
+                        bool bCheckPhy = checkPhy;
                         if (fMagnitude <= 0)
-                            checkPhy = false;
-                        if (!checkPhy || !(Physics.Raycast(attacker.f_position, MemberPoint, fMagnitude, ms_layer)))
+                            bCheckPhy = false;
+                        if (!bCheckPhy || !(Physics.Raycast(attacker.f_position, MemberPoint, fMagnitude, ms_layer)))
                         {
                             callback(attacker.f_enemyTeam.f_wall);
                         }
@@ -1149,12 +1153,13 @@ namespace GameLogic.AI.CheckTarget
                 Vector3 MemberPoint = attacker.f_enemyTeam.f_Boss.GetNearestPos(attackPoint) - attackPoint;
                 if (MemberPoint.magnitude <= Range + attacker.f_enemyTeam.f_Boss.f_fRadius + attacker.f_fRadius)
                 {
-                    if (Vector3.Dot(TargetDir, MemberPoint) > fAngle)
+                    if (Vector3.Dot(TargetDir.normalized, MemberPoint.normalized) > fAngle)
                     {
                         float fMagnitude = MemberPoint.magnitude - attacker.f_enemyTeam.f_Boss.f_fRadius - attacker.f_fRadius - 0.2f;
+                        bool bCheckPhy = checkPhy;
                         if (fMagnitude <= 0)
-                            checkPhy = false;
-                        if (!checkPhy || !(Physics.Raycast(attacker.f_position, MemberPoint, fMagnitude, ms_layer)))
+                            bCheckPhy = false;
+                        if (!bCheckPhy || !(Physics.Raycast(attacker.f_position, MemberPoint, fMagnitude, ms_layer)))
                         {
                             callback(attacker.f_enemyTeam.f_Boss);
                         }
@@ -1168,12 +1173,13 @@ namespace GameLogic.AI.CheckTarget
                 Vector3 MemberPoint = attacker.f_enemyTeam.f_fort.f_position - attackPoint;
                 if (MemberPoint.magnitude <= Range + attacker.f_enemyTeam.f_fort.f_fRadius + attacker.f_fRadius)
                 {
-                    if (Vector3.Dot(TargetDir, MemberPoint) > fAngle)
+                    if (Vector3.Dot(TargetDir.normalized, MemberPoint.normalized) > fAngle)
                     {
                         float fMagnitude = MemberPoint.magnitude - attacker.f_enemyTeam.f_fort.f_fRadius - attacker.f_fRadius - 0.2f;
+                        bool bCheckPhy = checkPhy;
                         if (fMagnitude <= 0)
-                            checkPhy = false;
-                        if (!checkPhy || !(Physics.Raycast(attacker.f_position, MemberPoint, fMagnitude, ms_layer)))
+                            bCheckPhy = false;
+                        if (!bCheckPhy || !(Physics.Raycast(attacker.f_position, MemberPoint, fMagnitude, ms_layer)))
                         {
                             callback(attacker.f_enemyTeam.f_fort);
                         }
