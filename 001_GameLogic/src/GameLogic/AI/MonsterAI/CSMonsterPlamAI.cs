@@ -34,10 +34,10 @@ namespace GameLogic.AI.MonsterAI
 
         private void PlayPlamDie()
         {
-            m_goPlamDie = CSPrefabMgr.CreateGameObject("BuddhaPalmBroken");
-            m_goPlamDie.transform.position = m_Monster.f_position;
+            GameObject goPlamDie = CSPrefabMgr.CreateGameObject("BuddhaPalmBroken");
+            goPlamDie.transform.position = m_Monster.f_position;
 
-            Animation plamDieAni = m_goPlamDie.GetComponent<Animation>();
+            Animation plamDieAni = goPlamDie.GetComponent<Animation>();
             float fPlamDiePlayTime = 1f;
             if (plamDieAni != null && plamDieAni.GetClipCount() > 0)
             {
@@ -53,11 +53,12 @@ namespace GameLogic.AI.MonsterAI
             // of starting another timer.
             if (m_tick != null)
             {
-                CSPoolManager.Despawn(m_goPlamDie);
+                CSPoolManager.Despawn(goPlamDie);
                 m_Monster.RemoveParentObserver();
                 return;
             }
 
+            m_goPlamDie = goPlamDie;
             // The tick interval is in milliseconds, so a 1.5 s clip gives 1500.
             m_tick = CSBattleMgr.f_instance.RegisterTick(OnTick, (int)(fPlamDiePlayTime * 1000.0f));
         }
