@@ -228,10 +228,10 @@ namespace GameLogic.CallSoldier
             m_bCameraMove = false;
             m_bCameraPause = false;
 
-            // These calls clear the team's own member lists when GoBack has run, because the
-            // fields alias them.
-            floorMembers.Clear();
-            skyMembers.Clear();
+            // These assignments drop the references to the team's own member lists without
+            // clearing them.
+            floorMembers = new List<CSBaseSufferer>();
+            skyMembers = new List<CSBaseSufferer>();
 
             m_bCameraMoveLeft = false;
             m_bCameraMoveRight = false;
