@@ -59,7 +59,8 @@ namespace GameLogic.ConcretEntity.Building.Building
             m_sSoliderType = "地面";
             m_sAttackSolidersType = "地面";
             bf = bg.f_bIsPlayer;
-            // Passes the m_uState field, not the uState argument, which is never stored.
+            // Stores the state argument so Reset and f_uState both see it.
+            m_uState = uState;
             m_building.Reset(sBuildingName, m_uState);
             m_ai = CSAIFactory.CreateAI(this);
             m_ai.StartAI();
