@@ -545,6 +545,7 @@ namespace GameLogic.ConcretEntity.Building.Fort
             }
             if (m_lstTarget.Count == 0)
             {
+                base.f_lstTarget = null;
                 return false;
             }
             //子弹的生成加在攻击里面
