@@ -216,9 +216,13 @@ namespace GameLogic.ConcretEntity.Building.Fort
             // curMP is read before the add, so the checks below test the value from before this
             // tick.
             float curMP = (this.m_StrategyMp.f_fMp + this.m_ProsperousMp.f_fMp) + this.m_UpFortMp.f_fMp;
-            this.m_StrategyMp.AddMp(this.m_fStrategyScale * 1f);
-            this.m_ProsperousMp.AddMp(this.m_fProsperousScale * 1f);
-            this.m_UpFortMp.AddMp(this.m_fUpFortScal * 1f);
+            float step = Mathf.Min(1f, this.m_fMaxMP - curMP);
+            if (step > 0f)
+            {
+                this.m_StrategyMp.AddMp(this.m_fStrategyScale * step);
+                this.m_ProsperousMp.AddMp(this.m_fProsperousScale * step);
+                this.m_UpFortMp.AddMp(this.m_fUpFortScal * step);
+            }
             if ((this.m_fMaxMP - curMP) > 1f)
             {
                 SCR_SetCurMagicValue.f_instance.MagicValueBounce((int) curMP, (int) this.m_fMaxMP);
@@ -367,7 +371,7 @@ namespace GameLogic.ConcretEntity.Building.Fort
             // Config holds seconds; ticks use milliseconds.
             this.m_uRecoverMpTime = I_Unity2Dll.RetBattleValueCfgNum("恢复魔法值间隔") * 1000;
             this.m_fRecoverMpValue = I_Unity2Dll.RetBattleValueCfgNum("恢复魔法值");
-            if (this.m_uRecoverMpTime > 0)
+            if ((this.m_uRecoverMpTime > 0) && (this.m_testRecoverMpTick == null))
             {
                 this.m_testRecoverMpTick = CSBattleMgr.f_instance.RegisterTick(new TickDelegate(this.OnTickRecoverMpTest), this.m_uRecoverMpTime);
             }
@@ -382,6 +386,11 @@ namespace GameLogic.ConcretEntity.Building.Fort
             if (this.m_GearTick != null)
             {
                 CSBattleMgr.f_instance.UnRegisterTick(this.m_GearTick);
+            }
+            if (this.m_testRecoverMpTick != null)
+            {
+                CSBattleMgr.f_instance.UnRegisterTick(this.m_testRecoverMpTick);
+                this.m_testRecoverMpTick = null;
             }
             // Clears a pending bounce so no MP is added after stopping.
             this.UnRegisterBounceTick();
