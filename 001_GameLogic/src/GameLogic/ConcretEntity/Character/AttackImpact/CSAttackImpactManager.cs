@@ -23,6 +23,7 @@ namespace GameLogic.ConcretEntity.Character.AttackImpact
         /// <param name="impatcs"></param>
         private void InitImpact(string impatcs)
         {
+            m_arrImpacts = null;
             if (impatcs == null || impatcs.Length == 0)
                 return;
 
