@@ -124,9 +124,11 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
                 }
                 if (m_timer <= 0)
                 {
-                    // CSSuperMan.ms_Instance is used here without the null check that Attack
-                    // makes.
-                    CSSuperMan.ms_Instance.SetSuperManState();
+                    // CSSuperMan.ms_Instance is checked for null here, as in Attack.
+                    if (CSSuperMan.ms_Instance != null)
+                    {
+                        CSSuperMan.ms_Instance.SetSuperManState();
+                    }
                     CSCharacter recCharacter = CSBattleMgr.f_instance.RecruitDiggerSoldiers("大仙人掌", 1, bi.f_position, bi.f_bIsPlayer);
                     CSEffectControler.CreateParticleEffect("24ABirth", bi.f_position, 2, 1, false);
                     if (CSSceneMgr.f_sCurFieldId == "battleShow")
