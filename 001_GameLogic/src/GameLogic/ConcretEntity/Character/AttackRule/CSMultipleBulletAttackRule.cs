@@ -30,9 +30,9 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
 
             CSCheckTarget.CheckSectorHurtTarget(bh, callBack);
 
-            // If a target list is already assigned, this attack does nothing; only a null list
-            // takes the fresh set.
-            if (bh.f_lstTarget == null)
+            // If a different target list is already assigned, this attack does nothing; a null list
+            // or this rule's own list takes the fresh set.
+            if (bh.f_lstTarget == null || bh.f_lstTarget == m_lstTarget)
             {
                 bh.f_lstTarget = m_lstTarget;
             }
