@@ -41,9 +41,8 @@ namespace GameLogic.ConcretEntity.Monster
 
         void ChangeHP()
         {
-            // Advances at most one stage per call, so a single hit that crosses two stage
-            // thresholds leaves the level one stage behind until the next damage.
-            if (m_fMinLevelHP[m_uCurHpLevel] > m_fCurHP)
+            // Advances through every stage whose threshold the current HP has fallen below.
+            while (m_fMinLevelHP[m_uCurHpLevel] > m_fCurHP)
             {
                 m_uCurHpLevel++;
 
