@@ -120,8 +120,10 @@ namespace GameLogic.ConcretEntity.Monster.Skill
 
         public override bool CheckFinishSkill()
         {
-            // Reports not finished while the palm exists and the boss's push flag is still set;
-            // the flag is cleared by ObserverDie.
+            // Reports not finished before the palm spawns, and while the palm exists and the boss's
+            // push flag is still set; the flag is cleared by ObserverDie.
+            if (!m_bFinishSkill)
+                return false;
             if (m_PlamMonster!=null && m_Monster.f_bPlayPushOver)
             return false;
             return true;
