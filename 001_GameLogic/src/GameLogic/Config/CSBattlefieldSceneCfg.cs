@@ -84,8 +84,8 @@ namespace GameLogic.Config
                 data.m_sSoliders = lstKeyWords[i]["电脑刷兵"];
                 data.m_sOpenStyle = lstKeyWords[i]["开场镜头方式"];
 
-                // The refresh list keeps its trailing delimiter. For example, "[a,b]" becomes the
-                // entries "a" and "b]".
+                // The refresh list has its wrapping brackets stripped. For example, "[a,b]" becomes
+                // the entries "a" and "b".
                 data.GetRefrshSoliders(lstKeyWords[i]["刷兵类型"]);
 
                 data.GetSceneModels(lstKeyWords[i]["场景模型"]);
@@ -117,7 +117,7 @@ namespace GameLogic.Config
             // An empty field leaves the array null, so callers must check it for null.
             if (soliders.Length > 0)
             {
-                soliders = soliders.Substring(1, soliders.Length - 1);
+                soliders = soliders.Substring(1, Math.Max(0, soliders.Length - 2));
                 m_arrRefrshSoliders = soliders.Split(new char[] { ',' });
             }
         }
