@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using GameEngine.Loader;
 
@@ -45,7 +46,7 @@ namespace GameLogic.Config
                 cfg.m_sSelectUnSprite = vec[i]["选兵不可用贴图"];
                 cfg.m_sDeathSprite = vec[i]["伤亡贴图"];
                 // The only numeric column: a bad value aborts the whole load.
-                cfg.m_uCardScale = float.Parse(vec[i]["伤亡贴图缩放"]);
+                cfg.m_uCardScale = float.Parse(vec[i]["伤亡贴图缩放"], CultureInfo.InvariantCulture);
 
                 // Duplicate names keep the last row.
                 m_dictTextData[cfg.m_sName] = cfg;
