@@ -83,6 +83,10 @@ namespace GameLogic.Config
                     postCount = 1;
                 }
             }
+            while (storeStack.Count > 0)
+            {
+                storeQueue.Enqueue(storeStack.Pop());
+            }
             float res = 0;
             Stack<float> calStack = new Stack<float>();
             while (storeQueue.Count > 0)
