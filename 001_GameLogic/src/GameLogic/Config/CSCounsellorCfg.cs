@@ -150,6 +150,15 @@ namespace GameLogic.Config
                     // closed.
                     nameTmp = data.m_sName;
                     csCounsellorCfg = data;
+                    if (i == out_dictTextData.Count - 1)
+                    {
+                        csCounsellorCfg.m_sAddTar = tmpTarget.Split(',');
+                        csCounsellorCfg.m_sAddProp = tmpProp.Split(',');
+                        csCounsellorCfg.m_sAddValue = tmpValue.Split(',');
+                        csCounsellorCfg.addInfoNum = csCounsellorCfg.m_sAddTar.Length - 1;
+                        m_dictTextData[csCounsellorCfg.m_sName] = csCounsellorCfg;
+                        m_dictNameData.Add(csCounsellorCfg.m_sUnlockPos, csCounsellorCfg.m_sName);
+                    }
 
                 }
                 else
