@@ -129,6 +129,16 @@ namespace GameLogic.Config
 					probaTmp = probaTmp + out_dictTextData[i]["Probability"] + "/";
 				}
 			}
+			if (waveTypeTmp != "")
+			{
+				awardCfgTmp.m_sWaveType = waveTypeTmp;
+				awardCfgTmp.m_sMoney = moneyTmp;
+				awardCfgTmp.m_sEXP = expTmp;
+				awardCfgTmp.m_sItemType = itemTypeTmp.Remove(itemTypeTmp.Length - 1,1);
+				awardCfgTmp.m_sMaxNum = itemNumTmp.Remove(itemNumTmp.Length - 1,1);
+				awardCfgTmp.m_sProbability = probaTmp.Remove(probaTmp.Length - 1,1);
+				m_dictTextData[waveTypeTmp] = awardCfgTmp;
+			}
 		}
     }
 }
