@@ -106,6 +106,15 @@ namespace GameLogic.Config
                     pSoldierNum += iResult[i]["SoldierNum"] + "/";
                     pCreateDelayTime += iResult[i]["CreateDelayTime"] + "/";
 
+                    if (i == iResult.Count - 1)
+                    {
+                        pTempfightSoldierfg.m_sSoldierType = pSoldierType.Remove(pSoldierType.Length - 1, 1);
+                        pTempfightSoldierfg.m_uSoldierGrade = pSoldierGrade.Remove(pSoldierGrade.Length - 1, 1);
+                        pTempfightSoldierfg.m_uSoldierNum = pSoldierNum.Remove(pSoldierNum.Length - 1, 1);
+                        pTempfightSoldierfg.m_uCreateDelayTime = pCreateDelayTime.Remove(pCreateDelayTime.Length - 1, 1);
+
+                        m_dictTextData[pTempfightSoldierfg.m_sFleidType] = pTempfightSoldierfg;
+                    }
                 }
                 else if (i == iResult.Count-1)
                 {
