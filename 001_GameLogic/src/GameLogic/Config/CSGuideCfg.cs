@@ -149,6 +149,11 @@ namespace GameLogic.Config
                         else if(j == (nLength - 1) && nextGuideNameArray[j] == "X")
                         {
                             string nextGuideTemp = "";
+                            if(i + 1  <= (val.Count - 1))
+                            {
+                                string nextGuideNameTmp = val[i + 1]["指引名称"];
+                                nextGuideTemp = DynamicGetGuide(nextGuideNameTmp, true);
+                            }
 
                             guideTmp.m_sPreGuideName = preGuideNameArray[j];
                             guideTmp.m_sNextGuideName = nextGuideTemp;
