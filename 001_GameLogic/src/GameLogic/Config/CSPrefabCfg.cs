@@ -276,8 +276,8 @@ namespace GameLogic.Config
                     }
                 }
             }
-            // This block and the switch run even when the field id is null. The switch would then
-            // throw on Contains in the default branch.
+            // This block and the switch run even when the field id is null. The default branch then
+            // skips its Contains checks.
             List<CSBattleStartRefreshSoldierCfg> lstBattlestartRefreshSoldier = CSBattleStartRefreshSoldierCfg.GetData(CSSceneMgr.f_sCurFieldId);
             if (lstBattlestartRefreshSoldier != null)
             {
@@ -340,6 +340,10 @@ namespace GameLogic.Config
                     }
                     break;
                 default:
+                    if (CSSceneMgr.f_sCurFieldId == null)
+                    {
+                        break;
+                    }
                     if (CSSceneMgr.f_sCurFieldId.Contains("threeMinutes"))
                     {
                         List<string> lstSolNames = CSThreeMinutes._sHeroNames;
@@ -392,7 +396,11 @@ namespace GameLogic.Config
                             // Poll runs before RemovePrefabPool because FindPrefabPool must still
                             // find the pool. A name that was marked loaded but has no pool makes
                             // FindPrefabPool's result null here.
-                            CSPoolManager.f_instance.FindPrefabPool(sName).Poll();
+                            var pool = CSPoolManager.f_instance.FindPrefabPool(sName);
+                            if (pool != null)
+                            {
+                                pool.Poll();
+                            }
                             CSPoolManager.f_instance.RemovePrefabPool(sName);
                         }
                     }
@@ -488,16 +496,15 @@ namespace GameLogic.Config
                         Debug.Log("如果报错可能是:" + ms_LoadPath + "预设不存在，或者预设本身是出了什么问题");
                     }
                     // The cast fails for a non-null object that is not a GameObject. A null object
-                    // returns early, but it has already been counted toward completion.
+                    // skips registration, but it is still counted toward completion.
                     GameObject Pre = (GameObject)objPre;
                     if (Pre == null)
                     {
                         Debug.Log("找不到预设资源：" + sResPath);
-                        return;
                     }
                     // Guards against registering the same name twice when the table lists it in
                     // more rows.
-                    if (!m_lstAlreadlyLoadFile.Contains(sName))
+                    if (Pre != null && !m_lstAlreadlyLoadFile.Contains(sName))
                     {
                         m_lstAlreadlyLoadFile.Add(sName);
                         switch (sType)
