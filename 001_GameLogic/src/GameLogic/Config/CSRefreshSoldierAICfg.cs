@@ -169,6 +169,10 @@ namespace GameLogic.Config
                 for (int i = 0; i < list.Count; ++i)
                 {
                     string refreshSoldiers = list[i].m_uRefreshSoldiers;
+                    if (string.IsNullOrEmpty(refreshSoldiers))
+                    {
+                        continue;
+                    }
                     // Expects the soldiers cell wrapped like "[a=2,b=3]". Each entry contributes
                     // the text before '='. Example: that cell gives a and b.
                     refreshSoldiers = refreshSoldiers.Substring(1, refreshSoldiers.Length - 2);
@@ -179,8 +183,8 @@ namespace GameLogic.Config
                     {
                         Soliders = soliders.Split(new string[] { "=" }, StringSplitOptions.RemoveEmptyEntries);
                         solider = Soliders[0];
-                        // The list is created only when at least one entry exists. If every row's
-                        // soldier list is empty, the return below throws KeyNotFoundException.
+                        // The list is created when the first entry is found. If every row's
+                        // soldier list is empty, an empty list is created before the return below.
                         if (!m_dicSoldierName.ContainsKey(sFieldId))
                         {
                             m_dicSoldierName[sFieldId] = new List<string>();
@@ -191,6 +195,10 @@ namespace GameLogic.Config
                             m_dicSoldierName[sFieldId].Add(solider);
                         }
                     }
+                }
+                if (!m_dicSoldierName.ContainsKey(sFieldId))
+                {
+                    m_dicSoldierName[sFieldId] = new List<string>();
                 }
                 // The cached list itself is returned, so changes made by a caller persist for
                 // later calls.
