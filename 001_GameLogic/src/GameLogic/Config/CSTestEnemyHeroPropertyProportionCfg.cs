@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using GameEngine.Loader;
 using UnityEngine;
 
@@ -33,9 +34,9 @@ namespace GameLogic.Config
                 CSTestEnemyHeroPropertyProportionCfg oTextData = new CSTestEnemyHeroPropertyProportionCfg();
 
                 oTextData.m_sName = list[i]["英雄名"];
-                oTextData.m_fAtkRadio = float.Parse(list[i]["攻击系数"]);
-                oTextData.m_fHpRadio = float.Parse(list[i]["生命系数"]);
-                oTextData.m_fAvdioRadio = float.Parse(list[i]["防御系数"]);
+                oTextData.m_fAtkRadio = float.Parse(list[i]["攻击系数"], CultureInfo.InvariantCulture);
+                oTextData.m_fHpRadio = float.Parse(list[i]["生命系数"], CultureInfo.InvariantCulture);
+                oTextData.m_fAvdioRadio = float.Parse(list[i]["防御系数"], CultureInfo.InvariantCulture);
                 oTextData.m_uLevel = int.Parse(list[i]["等级"]);
                 oTextData.m_uStarLevel = int.Parse(list[i]["星级"]);
                 oTextData.m_uStage = int.Parse(list[i]["阶级"]);
