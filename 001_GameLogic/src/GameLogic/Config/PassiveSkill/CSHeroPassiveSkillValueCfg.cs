@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using GameEngine.Loader;
 using UnityEngine;
 
@@ -31,13 +32,13 @@ namespace GameLogic.Config.PassiveSkill
             {
                 CSHeroPassiveSKillValueCfg data = new CSHeroPassiveSKillValueCfg();
                 data.m_sPassiveSkillName = listCondition[index]["技能名"];
-                // float.Parse uses the current culture, and every one of these columns must hold a
+                // float.Parse uses the invariant culture, and every one of these columns must hold a
                 // number or the static constructor throws.
-                data.m_fHurtRange = float.Parse(listCondition[index]["伤害范围"]);
-                data.m_fSpeed = float.Parse(listCondition[index]["速度"]);
-                data.m_fAttackRange = float.Parse(listCondition[index]["射程"]);
-                data.m_fHurtScale = float.Parse(listCondition[index]["伤害比"]);
-                data.m_fHurtAngle = float.Parse(listCondition[index]["伤害角度"]);
+                data.m_fHurtRange = float.Parse(listCondition[index]["伤害范围"], CultureInfo.InvariantCulture);
+                data.m_fSpeed = float.Parse(listCondition[index]["速度"], CultureInfo.InvariantCulture);
+                data.m_fAttackRange = float.Parse(listCondition[index]["射程"], CultureInfo.InvariantCulture);
+                data.m_fHurtScale = float.Parse(listCondition[index]["伤害比"], CultureInfo.InvariantCulture);
+                data.m_fHurtAngle = float.Parse(listCondition[index]["伤害角度"], CultureInfo.InvariantCulture);
 
                 // If a skill name repeats, the last row wins.
                 m_dicPassiveSkillValue[data.m_sPassiveSkillName] = data;
