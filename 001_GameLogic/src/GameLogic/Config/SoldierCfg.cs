@@ -443,9 +443,8 @@ namespace GameLogic.Config
                 data.m_sCameraMoveIgnore = dataArray[i]["CameraMoveIgnore"];
                 data.m_uForce = int.Parse(dataArray[i]["uForce"]);
                 data.m_uWeight = int.Parse(dataArray[i]["uWeight"]);
-                // SufferBright is parsed as an integer and then widened to float, so a fractional
-                // value in the table throws instead of loading.
-                data.m_fSufferBright = Int32.Parse(dataArray[i]["SufferBright"]);
+                // SufferBright is parsed as a float, so a fractional value in the table loads as is.
+                data.m_fSufferBright = float.Parse(dataArray[i]["SufferBright"]);
                 data.m_sPropertyFollowSolider = dataArray[i]["PropertyFollowSolider"];
                 data.m_uLockNeedLevel = int.Parse(dataArray[i]["LockNeedLevel"]);
                 data.m_uLockConsume = int.Parse(dataArray[i]["LockConsume"]);
