@@ -125,23 +125,25 @@ namespace GameLogic.Entity
         }
 
         /// <summary>
-        /// Uses the same wall test as AddViewRange, so a member that walked into a wall after being
-        /// added stays in the list.
+        /// A listed member is removed wherever it stands; otherwise the same wall test as
+        /// AddViewRange decides whether the removal hook is called.
         /// </summary>
         public void RemoveViewRange(CSBaseEntity member)
         {
             CSFort fort = (!member.bf) ? CSBattleMgr.f_instance.f_enemyTeam.f_fort : CSBattleMgr.f_instance.f_playerTeam.f_fort;
-            if ((fort == null) || !fort.CheckInWall(member.f_position))
+            bool removed = false;
+            for (int i = 0; i < this.m_lstViewRange.Count; i++)
             {
-                for (int i = 0; i < this.m_lstViewRange.Count; i++)
+                if (this.m_lstViewRange[i] == member)
                 {
-                    if (this.m_lstViewRange[i] == member)
-                    {
-                        this.m_lstViewRange.RemoveAt(i);
-                        // Removes only the first match, pairing with one add.
-                        break;
-                    }
+                    this.m_lstViewRange.RemoveAt(i);
+                    removed = true;
+                    // Removes only the first match, pairing with one add.
+                    break;
                 }
+            }
+            if (removed || (fort == null) || !fort.CheckInWall(member.f_position))
+            {
                 this.OnRemoveViewRange(member);
             }
         }
