@@ -167,15 +167,16 @@ namespace GameLogic.Fight.Attacker
         }
 
         /// <summary>
-        /// Removing while indexing forward skips every other bullet, because the list shifts after
-        /// each removal.
+        /// Bullets are walked from the end, so removing one does not shift those still to be
+        /// visited.
         /// </summary>
         public void ClearBullet()
         {
-            for (int i = 0; i < m_arrBullet.Count; i++)
+            for (int i = m_arrBullet.Count - 1; i >= 0; i--)
             {
-                m_arrBullet[i].DestroyBullet(true);
-                RemoveBullet(m_arrBullet[i]);
+                CSBullet bullet = m_arrBullet[i];
+                bullet.DestroyBullet(true);
+                RemoveBullet(bullet);
             }
         }
 
