@@ -77,8 +77,8 @@ namespace GameLogic.Fight.Magic
 
             // Flight time t = range / speed; speed must be nonzero.
             float t = m_fRange / m_fSpeed;
-            // Vertical acceleration chosen so y rises at m_fSpeed and arcs back over time t.
-            m_fAccelerationY = (startPos.y - m_fSpeed * t) * 2 / (t * t);
+            // Vertical acceleration chosen so y rises at m_fSpeed and arcs down to ground height over time t.
+            m_fAccelerationY = (-startPos.y - m_fSpeed * t) * 2 / (t * t);
 
             float fMoveZ = fEndZ;
             // Z speed covers fEndZ in exactly the flight time.
