@@ -46,6 +46,7 @@ namespace GameLogic.Fight.Magic
         {
             // True while the laser runs; set false when the sweep finishes.
             m_bPlayOver = true;
+            m_bFirstToSecond = true;
             m_vecCurPos = firstPos;
             m_vecSecondPos = secondPos;
             m_LaunchDir= (secondPos - firstPos).normalized;
