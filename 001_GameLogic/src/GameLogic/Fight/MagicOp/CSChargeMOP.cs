@@ -47,6 +47,12 @@ namespace GameLogic.Fight.MagicOp
         private void OnTick()
         {
             CSCharacter f_character = this.m_character;
+            if (f_character == null || f_character.f_bIsDie)
+            {
+                CSBattleMgr.f_instance.UnRegisterTick(this.m_tick);
+                this.m_tick = (CSTick)null;
+                return;
+            }
             // Each tick moves a fixed step of distance over clip length times 0.02. For 6 units
             // over a 1.5 clip that is 0.08 per tick, so the move lasts about one attack clip. Once
             // within a step, the hit lands from there without the final step.
