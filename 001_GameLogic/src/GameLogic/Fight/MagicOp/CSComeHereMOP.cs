@@ -134,6 +134,11 @@ namespace GameLogic.Fight.MagicOp
             // Speed so the edge gap closes in m_DragTime, e.g. distance 10, radii 1 and 1, time 2
             // gives (10-1-1)/2 = 4.
             m_fNum = (m_character.GetBattleDistance(m_character.f_DragSufferer.f_position) - m_character.f_fRadius - m_character.f_DragSufferer.f_fRadius) / m_DragTime;
+            // When the radii already overlap, the speed comes from the gap to the head instead.
+            if (m_fNum <= 0)
+            {
+                m_fNum = Vector3.Distance(m_character.f_goHead.transform.position, m_character.f_DragSufferer.f_position) / m_DragTime;
+            }
         }
     }
 }
