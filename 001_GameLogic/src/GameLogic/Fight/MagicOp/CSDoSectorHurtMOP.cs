@@ -36,8 +36,11 @@ namespace GameLogic.Fight.MagicOp
                 for (int i = 0; i < m_lstTargets.Count; i++)
                 {
                     // Every hit target gets the same direction: from the attacker toward its own
-                    // f_target, not toward that hit target.
-                    Vector3 project = character.f_target.GetNearestPos(character.f_position) - character.f_position;
+                    // f_target, not toward that hit target. Without an f_target, each hit target
+                    // gets the direction toward itself.
+                    Vector3 project = character.f_target != null
+                        ? character.f_target.GetNearestPos(character.f_position) - character.f_position
+                        : m_lstTargets[i].f_position - character.f_position;
                     // This is the gap between edges: centre distance minus both radii. For
                     // example, 10 - 1 - 2 = 7.
                     float dis = Vector3.Distance(m_lstTargets[i].f_position, character.f_position) - attacker.f_fRadius - m_lstTargets[i].f_fRadius;
