@@ -107,8 +107,8 @@ namespace GameLogic.Fight.MagicOp.MOP
             {
                 for (int i = 0; i < nx.Length; i++)
                 {
-                    // Windows starting within 1 of the rightmost value are skipped.
-                    if ((nx[nx.Length - 1] - nx[i]) < 1)
+                    // Windows starting after the first one within 1 of the rightmost value are skipped.
+                    if (i > 0 && (nx[nx.Length - 1] - nx[i - 1]) < 1)
                     {
                         break;
                     }
