@@ -69,13 +69,13 @@ namespace GameLogic.Fight.MagicOp.MOP
             {
                 for (int i = 0; i < _farrX.Length; i++)
                 {
-                    // Stops once fewer than one unit is left before the largest x, which keeps i+m
-                    // inside the array because the last element ends the while loop.
-                    if (_farrX[_farrX.Length - 1] - _farrX[i] < 1)
+                    // Stops after the first start within one unit of the largest x; later
+                    // windows hold only members that one already counted.
+                    if (i > 0 && _farrX[_farrX.Length - 1] - _farrX[i - 1] <= 1)
                         break;
                     float temppos = _farrX[i];
                     int m = 0;
-                    while (_farrX[i + m] - temppos <= 1)
+                    while (i + m < _farrX.Length && _farrX[i + m] - temppos <= 1)
                         m++;
                     if (m > n)
                     {
