@@ -136,7 +136,7 @@ namespace GameLogic.Fight.Sufferer
 				{
 					CSDll2Unity.ShakeCamera(this.m_battler.f_position, (float)(uAttackerForce - uSuffererWeight));
 				}
-				if (attacker != null && cscharacter != null)
+				if (attacker as CSCharacter != null && cscharacter != null)
 				{
 					string sSpecificAttack = CSSoldierCfg.GetData((attacker as CSCharacter).f_sModelName).f_sSpecificAttack;
 					string sSpecificDefense = CSSoldierCfg.GetData(cscharacter.f_sModelName).f_sSpecificDefense;
