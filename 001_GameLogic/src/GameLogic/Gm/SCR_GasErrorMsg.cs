@@ -26,8 +26,8 @@ namespace GameLogic.Gm
         /// Rects are computed once from the screen size when the component is created, so a later
         /// resolution change keeps the old layout.
         /// </summary>
-        Rect windowTitleRect = new Rect(Screen.width / 10, 0, Screen.width * 9 / 10, Screen.height);
-        Rect windowMsgRect = new Rect(Screen.width / 10, Screen.height / 10, Screen.width * 4 / 5, Screen.height * 4 / 5);
+        Rect windowTitleRect;
+        Rect windowMsgRect;
 
         private bool m_bIsShowRetMsg = false;
         private bool m_bIsOpenGasErrorMsg = false;
@@ -39,6 +39,8 @@ namespace GameLogic.Gm
         void Awake()
         {
             rectGasMsgTool = new Rect(0, Screen.width/16, Screen.width/8, Screen.width/20);
+            windowTitleRect = new Rect(Screen.width / 10, 0, Screen.width * 9 / 10, Screen.height);
+            windowMsgRect = new Rect(Screen.width / 10, Screen.height / 10, Screen.width * 4 / 5, Screen.height * 4 / 5);
             m_uShowLogLineNumber = _ShowLogLineNumber;
         }
 
@@ -119,6 +121,7 @@ namespace GameLogic.Gm
                         if (GUI.Button(new Rect(0, Screen.height / 2, Screen.width / 10, Screen.height / 2), "清\n理\n信\n息") == true)
                         {
                             ms_dicErrorMsg.Clear();
+                            m_bIsShowRetMsg = false;
                         }
                     }
                 }
@@ -156,11 +159,15 @@ namespace GameLogic.Gm
                 int uTypeIndex = sStrMsg.IndexOf("类型：");
                 int uStIndex = sStrMsg.IndexOf("堆栈：");
                 string sType = "类型：";
-                // A badly formed message is only logged; the Substring that follows still runs and
-                // can throw on negative indexes.
+                // A badly formed message is logged; one whose indexes would be out of range for the
+                // Substring that follows is then skipped.
                 if (uStIndex - uTypeIndex - sType.Length - 1 < uTypeIndex + sType.Length || uTypeIndex + sType.Length <= 0)
                 {
                     Debug.LogError("---" + sMsg + "-----服务端发回报错信息格式不正确");
+                }
+                if (uTypeIndex < 0 || uStIndex - uTypeIndex - sType.Length - 1 < 0)
+                {
+                    return;
                 }
 
                 // Length stops one character short of "堆栈：", dropping the separator before it;
