@@ -346,7 +346,7 @@ namespace GameLogic.Guide
                 var sCurTalkIndex = ms_instance.m_sTalkIndex;
 
                 // During the collect guide the next talk is chained here, except for the two
-                // mining steps. Execution then falls through to the checks below.
+                // mining steps. For the mining steps execution then falls through to the checks below.
                 if (CSGuideTrigger.ms_bCollectGuide)
                 {
                     ms_instance.DoStop();
@@ -357,7 +357,7 @@ namespace GameLogic.Guide
                             break;
                         default:
                             DoNextTalk();
-                            break;
+                            return;
                     }
                 }
 
