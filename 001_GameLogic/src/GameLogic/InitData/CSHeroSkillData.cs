@@ -41,13 +41,20 @@ namespace GameLogic.InitData
             if (ms_bFirst)
             {
                 ms_bFirst = false;
+                InitAchieveNum();
             }
 
+            int uPreSkillLevel = 0;
             if (ms_HeroSkillData.ContainsKey(sSkillName))
             {
-                int uPreSkillLevel = ms_HeroSkillData[sSkillName];
+                uPreSkillLevel = ms_HeroSkillData[sSkillName];
             }
             ms_HeroSkillData[sSkillName] = uSkillLevel;
+
+            if (uPreSkillLevel != uSkillLevel)
+            {
+                ChangeSkill(uPreSkillLevel, uSkillLevel);
+            }
 
             CSHeroSkillProperty.UpdatePlayerHeroSkillInfo(sSkillName, uSkillLevel);
         }
