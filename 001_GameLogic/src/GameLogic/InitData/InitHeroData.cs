@@ -46,8 +46,8 @@ namespace GameLogic.InitData
 
 
         /// <summary>
-        /// InitAchieveData runs once, on the first AddHeroData. ClearData does not reset this flag
-        /// or the two max lists, so the thresholds are kept across clears.
+        /// InitAchieveData runs on the first AddHeroData after start or after ClearData. ClearData
+        /// resets this flag and the two max lists, so the thresholds are rebuilt after clears.
         /// </summary>
         static bool ms_bFirst = true;
 
@@ -600,6 +600,9 @@ namespace GameLogic.InitData
                 ms_dictStarLevelNum.Clear();
             if (ms_dictStageNum != null)
                 ms_dictStageNum.Clear();
+            ms_lstMaxLevel.Clear();
+            ms_lstMaxStage.Clear();
+            ms_bFirst = true;
         }
     }
 
@@ -670,10 +673,17 @@ namespace GameLogic.InitData
 			m_BagGridItemType[uGridID] = uItemType;
 			m_BagGridItemName[uGridID] = uItemName;
 			m_BagGridItemCount[uGridID] = uItemCount;
-			// The per-name total is overwritten by the last grid holding that name, not summed
-			// across grids.
-			m_BagItemCountData[uItemName] = uItemCount;
-			CSBagItemData.AddBagItem(uItemName, uItemType, uItemCount);
+			// The per-name total is summed across all grids holding that name.
+			int uTotalCount = 0;
+			foreach (KeyValuePair<int, string> kvGrid in m_BagGridItemName)
+			{
+				if (kvGrid.Value == uItemName)
+				{
+					uTotalCount += m_BagGridItemCount[kvGrid.Key];
+				}
+			}
+			m_BagItemCountData[uItemName] = uTotalCount;
+			CSBagItemData.AddBagItem(uItemName, uItemType, uTotalCount);
 		}
 
 		/// <summary>
