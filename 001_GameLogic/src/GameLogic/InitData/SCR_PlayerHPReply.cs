@@ -16,8 +16,8 @@ namespace GameLogic.InitData
         {
             if (ms_bIsBeginTime)
             {
-                // On the first tick ms_flastFixedTime is 0, so the whole elapsed fixed time is
-                // subtracted at once.
+                // ms_flastFixedTime is set in Init, so only the fixed time elapsed since then is
+                // subtracted.
                 float deltaTime = Time.fixedTime - ms_flastFixedTime;
                 ms_flastFixedTime = Time.fixedTime;
                 ms_fSurplusTime -= deltaTime;
@@ -30,6 +30,7 @@ namespace GameLogic.InitData
 
         public static void Init()
         {
+            ms_flastFixedTime = Time.fixedTime;
             ms_bIsBeginTime = true;
         }
 
