@@ -178,9 +178,9 @@ namespace GameLogic.Item
                         sRuneDes = item.f_sItemDes;
                     }
                     string sRuneSuitName = "";
-                    // The suit is looked up by the display name, since sInlayRuneName has already
+                    // The suit is looked up by the rune name, since sInlayRuneName has already
                     // been replaced by f_sDisPlayName when the item config exists.
-                    CSRuneSuitCfg cfg = CSRuneSuitCfg.GetDataByRuneName(sInlayRuneName);
+                    CSRuneSuitCfg cfg = CSRuneSuitCfg.GetDataByRuneName(sRuneName);
                     if (cfg != null)
                     {
                         sRuneSuitName = cfg.f_sDisPlayName;
