@@ -16,8 +16,8 @@ namespace GameLogic.Item.Equip
     public class CSHeroAdvance
     {
         /// <summary>
-        /// Shared flag used by HeroAdvance. It is only ever set to false, never back to true, so
-        /// after one failed check every later request is blocked.
+        /// Shared flag used by HeroAdvance. It is reset on each request and set to false when
+        /// the check fails.
         /// </summary>
         public static bool bIsCanAdvance = true;
 
@@ -85,9 +85,10 @@ namespace GameLogic.Item.Equip
             if (uHeroStage != 0)//判断英雄等级是否能达到进阶条件。等级是否到达最高级
             {
                 Dictionary<int, string> dicHeroEquipMsg = GameLogic.InitData.CSInitHeroData.GetHeroEquipInlayMsg(sHeroName);
-                // This loop stops one slot short of the configured count and writes the shared
-                // static flag. The check here does not match IsCanAdvance.
-                for (int i = 1; i < uNeedItemCount; i++)
+                // This loop checks every slot up to the configured count and writes the shared
+                // static flag, matching IsCanAdvance.
+                bIsCanAdvance = dicHeroEquipMsg != null;
+                for (int i = 1; bIsCanAdvance && i <= uNeedItemCount; i++)
                 {
                     if (!dicHeroEquipMsg.ContainsKey(i))
                     {
