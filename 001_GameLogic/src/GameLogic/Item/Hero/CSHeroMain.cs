@@ -161,8 +161,8 @@ namespace GameLogic.Item.Hero
 
             InitData.CSHeroData cs = InitData.CSHeroData.GetHeroData(sHeroName);
             // Heroes below stage 4 always report rune state 0, so runes stay locked until stage 4.
-            // This reads the hero record without a null check, unlike GetHeroMainData.
-            int star = cs.f_uHeroStage;
+            // A hero with no saved data is treated as stage 1, as in GetHeroMainData.
+            int star = cs != null ? cs.f_uHeroStage : 1;
             if (star < 4)
             {
                 return 0;
