@@ -159,6 +159,7 @@ namespace GameLogic.Load
                 return;
             }
             Debug.Log(e.Error);
+            m_bIsLoadComplete = true;
         }
         private static bool IsPlainFileName(string sName)
         {
@@ -188,6 +189,12 @@ namespace GameLogic.Load
                 return;
             }
             Debug.Log(e.Error);
+            m_sNewZipFileName = "";
+            if (File.Exists(m_sFilePath))
+            {
+                File.Delete(m_sFilePath);
+            }
+            m_bIsLoadComplete = true;
         }
         #endregion
         #endregion
