@@ -123,6 +123,16 @@ namespace GameLogic.Load
                     {
                         path = m_sLocalBundlePath + arrPath[i];
                         AssetBundle bu = AssetBundle.CreateFromFile(path);
+                        if (bu == null)
+                        {
+                            lstLoadMsg.RemoveAt(0);
+                            if (Callback != null)
+                            {
+                                Callback(null);
+                            }
+                            LoadAssetBundle();
+                            return;
+                        }
                         dicAlreadyLoadAsset[arrPath[i]] = bu.mainAsset;
                         if (!m_dicRelyOnAsset.ContainsKey(arrPath[i]))
                         {
@@ -150,7 +160,10 @@ namespace GameLogic.Load
             // The head is removed before the callback so a request queued from inside it lands
             // behind the finished one.
             lstLoadMsg.RemoveAt(0);
-            Callback(loadedObject);
+            if (Callback != null)
+            {
+                Callback(loadedObject);
+            }
              LoadAssetBundle();
 
 
