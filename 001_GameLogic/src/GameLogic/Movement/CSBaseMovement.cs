@@ -32,6 +32,7 @@ namespace GameLogic.Movement
         private float fTopX;
         private float fTopY;
         private float fK;
+        private bool m_bUseZ;
 
         /// <summary>
         /// 抛物线
@@ -46,16 +47,17 @@ namespace GameLogic.Movement
             float fDis = (m_moveableEntiy.f_targetPosition - vecTargetPos).magnitude;
             m_fSpeedX = m_moveableEntiy.f_fMoveSpeed * vecMoveDir.x;
             m_fSpeedZ = m_moveableEntiy.f_fMoveSpeed * vecMoveDir.z;
-            fTopX = m_moveableEntiy.f_position.x;
+            m_bUseZ = m_moveableEntiy.f_position.x == m_moveableEntiy.f_targetPosition.x;
+            fTopX = m_bUseZ ? m_moveableEntiy.f_position.z : m_moveableEntiy.f_position.x;
             fTopY = m_moveableEntiy.f_position.y;
-            fK = (m_moveableEntiy.f_position.y - fTopY) / Mathf.Pow(m_moveableEntiy.f_position.x - fTopX, 2);
+            fK = (m_moveableEntiy.f_targetPosition.y - fTopY) / Mathf.Pow((m_bUseZ ? m_moveableEntiy.f_targetPosition.z : m_moveableEntiy.f_targetPosition.x) - fTopX, 2);
         }
 
         public override void Move()
         {
             float fX = m_moveableEntiy.f_position.x + m_fSpeedX * m_timeCheckPoint.GetElapse();
             float fZ = m_moveableEntiy.f_position.z + m_fSpeedZ * m_timeCheckPoint.GetElapse();
-            float fOffset = fK * Mathf.Pow(fX - fTopX, 2) + fTopY;
+            float fOffset = fK * Mathf.Pow((m_bUseZ ? fZ : fX) - fTopX, 2) + fTopY;
             Vector3 vecNextPos = new Vector3(fX, fOffset, fZ);
 
             Vector3 vecDir = vecNextPos - m_moveableEntiy.f_position;
