@@ -13,6 +13,7 @@ namespace GameLogic.Movement
         private float fTopY;
         private float fK;
         private float m_fMoveSpeedScale;
+        private bool m_bUseZ;
 
         public CSParabolicMovement(IMoveableEntity moveableEntiy) : base(moveableEntiy)//抛物线运动
         {
@@ -28,20 +29,21 @@ namespace GameLogic.Movement
             m_fMoveSpeedScale = length > maxLength ? 1f : length / maxLength;
             m_fSpeedX = m_moveableEntiy.f_fMoveSpeed * vecHoriDir.x *m_fMoveSpeedScale;
             m_fSpeedZ = m_moveableEntiy.f_fMoveSpeed * vecHoriDir.z * m_fMoveSpeedScale;
-            fTopX = (m_moveableEntiy.f_position.x + m_moveableEntiy.f_targetPosition.x) / 2f;
+            m_bUseZ = m_moveableEntiy.f_position.x == m_moveableEntiy.f_targetPosition.x;
+            fTopX = m_bUseZ ? (m_moveableEntiy.f_position.z + m_moveableEntiy.f_targetPosition.z) / 2f : (m_moveableEntiy.f_position.x + m_moveableEntiy.f_targetPosition.x) / 2f;
             fTopY = CSBulletCfg.GetData(m_moveableEntiy.f_sName).f_fHeight;
             // Height follows y = k(x - topX)^2 + topY, with the apex at the x midpoint and the
             // configured height, so k makes the curve pass through the start. If start and target
-            // share x, this divides by zero.
-            fK = (m_moveableEntiy.f_position.y - fTopY) / Mathf.Pow(m_moveableEntiy.f_position.x - fTopX, 2.0f);
+            // share x, z is used in place of x.
+            fK = (m_moveableEntiy.f_position.y - fTopY) / Mathf.Pow((m_bUseZ ? m_moveableEntiy.f_position.z : m_moveableEntiy.f_position.x) - fTopX, 2.0f);
         }
 
         public override void Move()
         {
             float fNextPointX = m_moveableEntiy.f_position.x + m_fSpeedX*(m_timeCheckPoint.GetElapse());
             float fNextPointZ = m_moveableEntiy.f_position.z + m_fSpeedZ*(m_timeCheckPoint.GetElapse());
-            // Y is computed from x alone, so the arc is exact only when there is x travel.
-            float fNextPointY = fK * Mathf.Pow(fNextPointX - fTopX, 2.0f) + fTopY;
+            // Y is computed from x alone, or from z when there is no x travel.
+            float fNextPointY = fK * Mathf.Pow((m_bUseZ ? fNextPointZ : fNextPointX) - fTopX, 2.0f) + fTopY;
             Vector3 vecNextPoint=new Vector3(fNextPointX,fNextPointY,fNextPointZ);
             Vector3 vecMoveDir=(vecNextPoint-m_moveableEntiy.f_position).normalized;
             m_moveableEntiy.f_position=vecNextPoint;
