@@ -251,9 +251,11 @@ namespace GameLogic.Rpc
         public void ForcedLogout(string msg)
         {
             Debug.Log(msg);
-            // A second call before the tick fires overwrites m_delayLogoutTick, and the first tick
-            // can then no longer be unregistered here.
-            m_delayLogoutTick = SCR_TickMgr.RegisterTick(DelayLogout, 2000);
+            // A second call before the tick fires keeps the pending tick, so the logout runs once.
+            if (m_delayLogoutTick == null)
+            {
+                m_delayLogoutTick = SCR_TickMgr.RegisterTick(DelayLogout, 2000);
+            }
         }
 
         private void DoOnDisConnIfNotLoginScene(ushort eConnID, SocketAsyncEventArgs saea)
