@@ -896,6 +896,7 @@ namespace GameLogic.Scene.BattleScene
                 {
                     SCR_TickMgr.RemoveTickMgr(m_tickMgr);
                     m_tickMgr.Reset();
+                    m_tickReinforce = null;
                 }
             }
         }
