@@ -23,6 +23,10 @@ namespace GameLogic.Scene.BattleScene
                 return;
             }
             float dt = UnityEngine.Time.deltaTime;
+            if (dt <= 0.0f)
+            {
+                return;
+            }
             float multiple = UnityEngine.Time.timeScale;
             fpsTimeleft -= dt;
             // timeScale/deltaTime gives the frame rate normalized to real time, e.g. 0.5 scale at
