@@ -1525,7 +1525,7 @@ namespace GameLogic.Scene.BattleScene
                 if (m_lstFloorMembers[i] != null && !m_lstFloorMembers[i].f_bIsDie)
                 {
                     CSCharacter member = m_lstFloorMembers[i] as CSCharacter;
-                    if (bResetPos)
+                    if (bResetPos && member != null)
                     {
                         // When bSetSuperHero is false, the player's hero stays where it is instead
                         // of returning to its rest position.
@@ -1538,7 +1538,8 @@ namespace GameLogic.Scene.BattleScene
                             member.f_position = member.f_RestMovePos;
                         }
                     }
-                    member.ResetTarget();
+                    if (member != null)
+                        member.ResetTarget();
                     m_lstFloorMembers[i].ReseumSoliderAI();
                 }
             }
@@ -1729,7 +1730,8 @@ namespace GameLogic.Scene.BattleScene
                 if (m_lstFloorMembers[i] != null && !m_lstFloorMembers[i].f_bIsDie)
                 {
                     CSCharacter member = m_lstFloorMembers[i] as CSCharacter;
-                    member.f_RestMovePos = member.f_position;
+                    if (member != null)
+                        member.f_RestMovePos = member.f_position;
                 }
             }
             for (int i = 0; i < m_lstSkyMembers.Count; i++)
