@@ -323,6 +323,9 @@ namespace GameLogic.Scene.BattleScene.RefreshSoldiers
             // Both trees are returned to the pool even if auto-battle never created them.
             CSPoolManager.Despawn(m_goSoliderTree);
             CSPoolManager.Despawn(m_goPlayerSoliderTree);
+            m_goSoliderTree = null;
+            m_goPlayerSoliderTree = null;
+            m_behaviourPlayer = null;
 			CSMatchMpRefreshSoldiers.StopRefreshSolider();
 			CSMatchMpWaveRefreshSoldiers.StopRefreshSolider();
         }
