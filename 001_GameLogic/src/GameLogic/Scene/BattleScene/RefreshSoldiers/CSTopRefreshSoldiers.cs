@@ -155,8 +155,8 @@ namespace GameLogic.Scene.BattleScene.RefreshSoldiers
                 return;
             }
             m_bCreateSky = false;
-            // The sky path unregisters itself once the queue is empty; the ground path only clears
-            // its flag.
+            // The sky path unregisters itself once the queue is empty; the ground path does the
+            // same.
             Update.CSUpdateMgr.UnRegisterUpdate(this);
         }
 
@@ -171,6 +171,7 @@ namespace GameLogic.Scene.BattleScene.RefreshSoldiers
                 return;
             }
             m_bCreate = false;
+            Update.CSUpdateMgr.UnRegisterUpdate(this);
         }
 
         private void CreateModel(Vector3 vecPos)
