@@ -44,6 +44,10 @@ namespace GameLogic.Scene.BattleScene.RefreshSoldiers.EnemyRefreshSoldiers
         public override void OnStartRefreshSolider()
         {
             base.OnStartRefreshSolider();
+            if (0.0f < m_fShowBtnTime)
+            {
+                m_tickShowBtn = CSBattleMgr.f_instance.RegisterTick(this.OnTickShowBtn, (int)(m_fShowBtnTime * 1000));
+            }
         }
 
         public override void OnStopRefreshSolider()
