@@ -68,7 +68,10 @@ namespace GameLogic.Scene.BattleScene.RefreshSoldiers.EnemyRefreshSoldiers
                
                 Vector3 _vecFortPosition = new Vector3(_CameraPositonX, 3.0f, 9.0f);
 
-                CSParabolicRefreshSoldiers.RecruitSoldiersAndUseMP(_monstersName, _vecFortPosition, false, false ,true, false, 0);
+                for (int j = 0; j < _num * _uRefreshNum; j++)
+                {
+                    CSParabolicRefreshSoldiers.RecruitSoldiersAndUseMP(_monstersName, _vecFortPosition, false, false ,true, false, 0);
+                }
             }
         }
     }
