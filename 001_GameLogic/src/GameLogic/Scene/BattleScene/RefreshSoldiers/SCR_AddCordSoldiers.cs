@@ -83,8 +83,9 @@ namespace GameLogic.Scene.BattleScene.RefreshSoldiers
                 CSBattleMgr.f_instance.RecruitSoldiers(m_sSoldierName, 1, vecPos, m_IsPlayer, false, true, false, false, 0);
 
             }
-            // Destroying the driver stops FixedUpdate from recruiting the same soldiers again on
-            // the next step.
+            // Disabling the driver stops FixedUpdate from recruiting the same soldiers again on
+            // the next step, before the deferred destroy takes effect.
+            this.enabled = false;
             Destroy(this.gameObject);
         }
     }
