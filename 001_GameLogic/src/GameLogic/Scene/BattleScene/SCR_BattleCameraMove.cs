@@ -43,7 +43,7 @@ namespace GameLogic.Scene.BattleScene
             m_fRightSpeed = m_fMoveMaxSpeed;
 
             m_timeCheckPoint = new CSTimeCheckPoint();
-            m_fPlayerWallPosX = (CSBattleMgr.f_instance.f_playerTeam.f_wall == null) ? CSBattleMgr.f_instance.f_vec3EnemyFortPos.x + 3.0f : CSBattleMgr.f_instance.f_playerTeam.f_wall.f_position.x;
+            m_fPlayerWallPosX = (CSBattleMgr.f_instance.f_playerTeam.f_wall == null) ? CSBattleMgr.f_instance.f_vec3PlayerFortPos.x + 3.0f : CSBattleMgr.f_instance.f_playerTeam.f_wall.f_position.x;
             m_fEnemyWallPosX = (CSBattleMgr.f_instance.f_enemyTeam.f_wall == null) ? CSBattleMgr.f_instance.f_vec3EnemyFortPos.x - 3.0f : CSBattleMgr.f_instance.f_enemyTeam.f_wall.f_position.x;
             m_fErrorRange = CSBattleValueCfg.GetData("摄像机移动缓冲模式区间一半的格子数").f_fNum;
         }
