@@ -180,7 +180,7 @@ namespace GameLogic.Scene.BattleScene.Team
             {
                 // Still visible in the same cell: membership and view square are both unchanged,
                 // so nothing needs updating.
-                if (bIsVisible && (lastPos.x == curPos.x) && (lastPos.y == curPos.y))
+                if (!bChangeRange && bIsVisible && (lastPos.x == curPos.x) && (lastPos.y == curPos.y))
                 {
                     return;
                 }
@@ -215,26 +215,26 @@ namespace GameLogic.Scene.BattleScene.Team
 
             if (nOldCrepingUpdateBorder > nCrepingUpdateBorder)
             {
-                AddGridInfo(member, lastPos.x - nOldCrepingUpdateBorder, lastPos.y,
+                AddGridInfo(member, lastPos.x - nOldCrepingUpdateBorder, lastPos.y - nOldCrepingUpdateBorder,
                                                     nOldCrepingUpdateBorder - nCrepingUpdateBorder, nOldCrepingUpdateSide);
-                AddGridInfo(member, lastPos.x + nOldCrepingUpdateBorder + 1, lastPos.y,
+                AddGridInfo(member, lastPos.x + nCrepingUpdateBorder + 1, lastPos.y - nOldCrepingUpdateBorder,
                                                     nOldCrepingUpdateBorder - nCrepingUpdateBorder, nOldCrepingUpdateSide);
 
-                AddGridInfo(member, lastPos.x, lastPos.y - nOldCrepingUpdateBorder,
-                                                    nOldCrepingUpdateSide, nOldCrepingUpdateBorder - nCrepingUpdateBorder);
-                AddGridInfo(member, lastPos.x, lastPos.y + nOldCrepingUpdateBorder + 1,
-                                                    nOldCrepingUpdateSide, nOldCrepingUpdateBorder - nCrepingUpdateBorder);
+                AddGridInfo(member, lastPos.x - nCrepingUpdateBorder, lastPos.y - nOldCrepingUpdateBorder,
+                                                    nCrepingUpdateSide, nOldCrepingUpdateBorder - nCrepingUpdateBorder);
+                AddGridInfo(member, lastPos.x - nCrepingUpdateBorder, lastPos.y + nCrepingUpdateBorder + 1,
+                                                    nCrepingUpdateSide, nOldCrepingUpdateBorder - nCrepingUpdateBorder);
             }
             else if (nOldCrepingUpdateBorder < nCrepingUpdateBorder)
             {
-                RemoveGridInfo(member, lastPos.x - nOldCrepingUpdateBorder, lastPos.y,
-                                                        nOldCrepingUpdateBorder - nCrepingUpdateBorder, nCrepingUpdateSide);
-                RemoveGridInfo(member, lastPos.x + nOldCrepingUpdateBorder + 1, lastPos.y,
-                                                        nOldCrepingUpdateBorder - nCrepingUpdateBorder, nCrepingUpdateSide);
-                RemoveGridInfo(member, lastPos.x, lastPos.y - nOldCrepingUpdateBorder,
-                                                        nCrepingUpdateSide, nOldCrepingUpdateBorder - nCrepingUpdateBorder);
-                RemoveGridInfo(member, lastPos.x, lastPos.y + nOldCrepingUpdateBorder + 1,
-                                                        nCrepingUpdateSide, nOldCrepingUpdateBorder - nCrepingUpdateBorder);
+                RemoveGridInfo(member, lastPos.x - nCrepingUpdateBorder, lastPos.y - nCrepingUpdateBorder,
+                                                        nCrepingUpdateBorder - nOldCrepingUpdateBorder, nCrepingUpdateSide);
+                RemoveGridInfo(member, lastPos.x + nOldCrepingUpdateBorder + 1, lastPos.y - nCrepingUpdateBorder,
+                                                        nCrepingUpdateBorder - nOldCrepingUpdateBorder, nCrepingUpdateSide);
+                RemoveGridInfo(member, lastPos.x - nOldCrepingUpdateBorder, lastPos.y - nCrepingUpdateBorder,
+                                                        nOldCrepingUpdateSide, nCrepingUpdateBorder - nOldCrepingUpdateBorder);
+                RemoveGridInfo(member, lastPos.x - nOldCrepingUpdateBorder, lastPos.y + nOldCrepingUpdateBorder + 1,
+                                                        nOldCrepingUpdateSide, nCrepingUpdateBorder - nOldCrepingUpdateBorder);
             }
         }
 
@@ -274,7 +274,7 @@ namespace GameLogic.Scene.BattleScene.Team
             if (lastPos.x > curPos.x)
             {
                 RemoveGridInfo(member, curPos.x + nCrepingUpdateBorder + 1, nLastStartY, nLenX, nCrepingUpdateSide);
-                AddGridInfo(member, curPos.x - nCrepingUpdateBorder, nCurStartY, nLenX, nCrepingUpdateSide);
+                AddGridInfo(member, curPos.x - nCrepingUpdateBorder, nCurStartY, Mathf.Min(nLenX, nCrepingUpdateSide), nCrepingUpdateSide);
 
             }
             else if (lastPos.x < curPos.x)
@@ -282,7 +282,7 @@ namespace GameLogic.Scene.BattleScene.Team
                 // When moving right, the y strip starts at the new square's left edge.
                 nStartX = curPos.x - nCrepingUpdateBorder;
                 RemoveGridInfo(member, lastPos.x - nCrepingUpdateBorder, nLastStartY, nLenX, nCrepingUpdateSide);
-                AddGridInfo(member, lastPos.x + nCrepingUpdateBorder + 1, nCurStartY, nLenX, nCrepingUpdateSide);
+                AddGridInfo(member, curPos.x + nCrepingUpdateBorder + 1 - Mathf.Min(nLenX, nCrepingUpdateSide), nCurStartY, Mathf.Min(nLenX, nCrepingUpdateSide), nCrepingUpdateSide);
             }
 
             if (lastPos.y > curPos.y)
