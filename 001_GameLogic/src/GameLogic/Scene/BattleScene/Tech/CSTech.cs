@@ -51,6 +51,7 @@ namespace GameLogic.Scene.BattleScene.Tech
         private bool DoStudy()
         {
             m_techState = EFortTechState.efts_Study;
+            this.OnTick();
             return true;
         }
 
