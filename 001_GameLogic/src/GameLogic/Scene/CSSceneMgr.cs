@@ -41,8 +41,8 @@ namespace GameLogic.Scene
         {
             string[] sceneArray = GameLogic.Config.CSBattlefieldSceneCfg.GetData(ms_sCurFieldId).f_arrSceneModel;
             int sceneArrayCount = sceneArray.Length;
-            // Random.Range with float bounds returns a value in [0, 1]. A roll of 1.0 fails every
-            // `<` test and leaves the path names empty.
+            // Random.Range with float bounds returns a value in [0, 1]. A roll of 1.0 falls to the
+            // last scene model.
             float fValueTemp = UnityEngine.Random.Range(0, 1.0f);
             float fPartestVlue = 1.0f / sceneArrayCount;
             
@@ -52,7 +52,7 @@ namespace GameLogic.Scene
             List<string> lstLightMapFar = new List<string>();
             for (int i = 0; i < sceneArrayCount; ++i)
             {
-                if (fValueTemp < (i + 1) * fPartestVlue)
+                if (fValueTemp < (i + 1) * fPartestVlue || i == sceneArrayCount - 1)
                 {
                     CSSceneCfg sceneTemp = GameLogic.Config.CSSceneCfg.GetData(sceneArray[i]);
                     sPathName = sceneTemp.f_sScenePathName;
