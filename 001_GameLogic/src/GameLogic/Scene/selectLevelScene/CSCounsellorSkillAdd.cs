@@ -30,9 +30,9 @@ namespace GameLogic.Scene.selectLevelScene
   
             if(CSCounsellor._sOnBattleCounsellorName != null)
             {
-                // Empty entries from the split are not skipped here, unlike in InitHeroProperty.
+                // Empty entries from the split are dropped here, as they are skipped in InitHeroProperty.
                 string heroNames = I_Unity2Dll.RetClientDataInfo("上阵英雄");
-                string[] heroNameArry = heroNames.Split(',');
+                string[] heroNameArry = heroNames.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 CSCounsellorCfg data = CSCounsellorCfg.GetData(CSCounsellor._sOnBattleCounsellorName);
                 for (int i = 0; i < data.addInfoNum; ++i)
                 {
