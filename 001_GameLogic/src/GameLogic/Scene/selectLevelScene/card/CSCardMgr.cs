@@ -91,15 +91,24 @@ namespace GameLogic.Scene.selectLevelScene.card
             int num = 0;
             int progNum = 0;
             List<int> aList = new List<int>();
+            int longest = 1;
             // Assumes the stage-7 keys run from 1 to Count with no gaps; a missing key throws.
             for (int i = 1; i <= CSDrawCardMoveCfg.f_dictSeven.Count; ++i)
             {
+                if (CSDrawCardMoveCfg.f_dictSeven[i] > CSDrawCardMoveCfg.f_dictSeven[longest])
+                {
+                    longest = i;
+                }
                 if (CSDrawCardMoveCfg.f_dictSeven[i] > needTime)
                 { 
                     aList.Add(i);
                 }
             }
-            // If no project is longer, aList is empty and reading aList[0] throws.
+            // If no project is longer, fall back to the project with the longest stage-7 time.
+            if (aList.Count == 0)
+            {
+                aList.Add(longest);
+            }
             progNum = UnityEngine.Random.Range(0, aList.Count);
             num = aList[progNum];
             return num;
