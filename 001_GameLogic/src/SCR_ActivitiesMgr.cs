@@ -114,9 +114,8 @@ public class SCR_ActivitiesMgr : MonoBehaviour
 
 
                 // The guide checks run after the raycast whether or not it hit. On a miss,
-                // hit.collider is null, so a guide step running here expects the tap to land on a
-                // building.
-                if (SCR_GuideMgr.m_sCurGuide != null)
+                // hit.collider is null, so the guide checks are skipped.
+                if (SCR_GuideMgr.m_sCurGuide != null && hit.collider != null)
                 {
                     switch (SCR_GuideMgr.m_sCurGuide)
                     {
