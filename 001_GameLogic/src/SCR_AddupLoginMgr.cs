@@ -195,7 +195,7 @@ public class SCR_AddupLoginMgr : MonoBehaviour
 
             if (bIsIn)
             {
-                sPreIndex = sCurIndex;
+                sPreIndex = m_lstAllItemOrder[i];
                 sCurIndex = m_lstAllItemOrder[i];
             }
             else
