@@ -355,6 +355,8 @@ public class SCR_AutoFightBtn : MonoBehaviour//自动战斗
         _goCloseBtn.SetActive(false);
         _goAutofightResetBtn.SetActive(false);
         _goAutofightResetScene.SetActive(false);
+        m_bForwardBar1 = false;
+        m_bForwardBar2 = false;
         m_bBackBar2 = true;
         m_bFightBtn = true;
     }
@@ -368,7 +370,7 @@ public class SCR_AutoFightBtn : MonoBehaviour//自动战斗
         {
             // m_buildlevel is 1-based. Level 1 reads index 0. After InitFishFortLevel, the level
             // equals the list count and so reads the last entry.
-            int buildlv = (int)(m_buildlevel - 1f);
+            int buildlv = Mathf.Clamp((int)(m_buildlevel - 1f), 0, CSFortLevelCfg.f_lstAllFortLevel.Count - 1);
             return CSFortLevelCfg.f_lstAllFortLevel[buildlv];
         }
     }
