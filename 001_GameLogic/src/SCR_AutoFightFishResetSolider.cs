@@ -5,6 +5,7 @@ using GameLogic.Scene;
 using GameLogic.Scene.BattleScene.RefreshSoldiers;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -59,9 +60,9 @@ public class SCR_AutoFightFishResetSolider : MonoBehaviour
     {
         m_arrSolider = arrSolider;
         m_SoliderCount = arrSolider.Length;
-        // Default layout splits the full length evenly; the weight length then drops one spacing
+        // Default layout splits the weight length evenly; the weight length drops one spacing
         // per gap between handles.
-        float fFishPart = m_fFishLenth / m_SoliderCount;
+        float fFishPart = (m_fFishLenth - m_fDisSolider * (m_SoliderCount - 1)) / m_SoliderCount;
         // Runs once per call; calling this again without Start would shrink the length further.
         m_fFishLenth = m_fFishLenth - m_fDisSolider*(m_SoliderCount-1);
         bool bUseRecodeSolider = false;
@@ -84,7 +85,7 @@ public class SCR_AutoFightFishResetSolider : MonoBehaviour
                 goFishParents = CSPrefabMgr.CreateGameObject("AutoArmsHeroDown");
                 goFishSolider = CSPrefabMgr.CreateGameObject("AutoArmsLCreatableNext");
             }
-            float fPosx = m_fStartPosX + fFishPart*(i+1);
+            float fPosx = m_fStartPosX + fFishPart*(i+1) + m_fDisSolider*i;
             float fsoliderWeidth;
             if (bUseRecodeSolider)
             {
@@ -265,7 +266,7 @@ public class SCR_AutoFightFishResetSolider : MonoBehaviour
             for (int i = 0; i < sReadWeightStr.Length; i++)
             {
                 // float.Parse throws on a malformed entry.
-                ms_lstWeight.Add(float.Parse(sReadWeightStr[i]));
+                ms_lstWeight.Add(float.Parse(sReadWeightStr[i], CultureInfo.InvariantCulture));
 
             }
         }
@@ -300,11 +301,11 @@ public class SCR_AutoFightFishResetSolider : MonoBehaviour
                 // The count decreases so no comma follows the last value.
                 if (count > 1)
                 {
-                    sMsg += soliderweight.Value + ",";
+                    sMsg += soliderweight.Value.ToString(CultureInfo.InvariantCulture) + ",";
                 }
                 else
                 {
-                    sMsg += soliderweight.Value;
+                    sMsg += soliderweight.Value.ToString(CultureInfo.InvariantCulture);
                 }
                 count--;
             }
