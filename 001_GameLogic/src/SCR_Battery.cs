@@ -127,8 +127,8 @@ public class SCR_Battery : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets state and reloads all config values. Each call adds the event and drag handlers
-    /// again, so repeated calls stack duplicate subscriptions.
+    /// Resets state and reloads all config values. Each call removes the event and drag handlers
+    /// before adding them again, so repeated calls keep a single subscription.
     /// </summary>
     public void Init()
     {
@@ -145,8 +145,11 @@ public class SCR_Battery : MonoBehaviour
         m_lstArmsBtn = m_scrArmsBtnMgr.f_lstArmsBtn;
         m_uiSlider = this.gameObject.GetComponent<UISlider>();
         m_uiSlider.value = 0;
+        SCR_Dll2Unity.SetBatteryActiveEvent -= SetBatteryActive;
         SCR_Dll2Unity.SetBatteryActiveEvent += SetBatteryActive;
 
+        UIEventListener.Get(_goFill).onDrag -= OnBtnDrag;
+        UIEventListener.Get(_goFill).onPress -= OnBtnDragEnd;
         UIEventListener.Get(_goFill).onDrag += OnBtnDrag;
         UIEventListener.Get(_goFill).onPress += OnBtnDragEnd;
 
@@ -197,6 +200,7 @@ public class SCR_Battery : MonoBehaviour
         {
             m_fCurBatteryPower += m_fRecoverPower * Time.deltaTime;
             RefreshPower(m_fCurBatteryPower, m_fMaxBatteryPower);
+        }
             
             m_fBatteryCD -= 0.02f;
             // The battery becomes draggable only when the cooldown is over, a use is left, it is
@@ -224,7 +228,6 @@ public class SCR_Battery : MonoBehaviour
             // The cooldown sprite drains from 1 toward 0 and can go below 0 once the cooldown
             // ends.
             _CD.GetComponent<UISprite>().fillAmount = m_fBatteryCD / m_fCDTip;
-        }
     }
 
     void Update()
@@ -373,7 +376,7 @@ public class SCR_Battery : MonoBehaviour
 	private void UseBatteryOverRotation()
 	{
 		// Snaps to 0 degrees once within half a degree. A cancel clears m_bIsResetBattery, and
-		// nothing shown sets it back to true.
+		// the snap sets it back to true.
 		if (Mathf.Abs (transform.localEulerAngles.z - 0) < 0.5f) 
 		{
 			transform.localEulerAngles = new Vector3 (0, 0, 0);
@@ -381,8 +384,8 @@ public class SCR_Battery : MonoBehaviour
             if (m_bIsResetBattery)
             {
                 I_Unity2Dll.ResetBattery();
-                m_bIsResetBattery = true;
             }
+            m_bIsResetBattery = true;
 		}
 		transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, new Vector3(0, 0, 0), 20 * Time.deltaTime);
 	}
@@ -456,7 +459,10 @@ public class SCR_Battery : MonoBehaviour
             m_uCardIndex = CheckBtn();
             // m_maskObj is created only during a drag, so a release with no prior drag event finds
             // it null here.
-            m_maskObj.SetActive(false);
+            if (m_maskObj != null)
+            {
+                m_maskObj.SetActive(false);
+            }
             if (m_uCardIndex == -1)
             {
                 for (int i = 0; i < m_lstArmsBtn.Count; i++)
