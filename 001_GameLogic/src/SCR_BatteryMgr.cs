@@ -26,8 +26,8 @@ public class SCR_BatteryMgr : MonoBehaviour
 	{
 		GameObject root = GameObject.FindGameObjectWithTag("UIRoot");
 
-		// Duplicate ids are logged and ignored, so the existing bar is kept.
-		if(ms_dicBattery.ContainsKey(uEntityId) == true)
+		// Duplicate ids of a live bar are logged and ignored, so the existing bar is kept.
+		if(ms_dicBattery.ContainsKey(uEntityId) == true && ms_dicBattery[uEntityId] != null)
 		{
 			Debug.LogError("该uEntityId已被使用：" + uEntityId);
 			return;
@@ -53,7 +53,7 @@ public class SCR_BatteryMgr : MonoBehaviour
 	 * */
     private void UpdateCountDownIconPos(int uEntityId, Vector3 pos)
     {
-        if(ms_dicBattery.ContainsKey(uEntityId) == true)
+        if(ms_dicBattery.ContainsKey(uEntityId) == true && ms_dicBattery[uEntityId] != null)
         {
             ms_dicBattery[uEntityId].SetIconPos(pos);
         }
