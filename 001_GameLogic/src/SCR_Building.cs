@@ -90,12 +90,12 @@ class SCR_Building : MonoBehaviour, IBuilding
                 m_wall[1] = null;
                 break;
         }
-        // Only walls whose GameObject exists are shown and given the birth animation. Every slot
-        // is still appended to the neutral list, including null slots and walls kept from earlier
-        // calls.
+        // Only walls whose GameObject and wall object exist are shown and given the birth animation.
+        // Every slot is still appended to the neutral list, including null slots and walls kept
+        // from earlier calls.
         for (int i = 0; i < m_arrWall.Length;++i )
         {
-            if (m_arrWall[i] != null)
+            if (m_arrWall[i] != null && m_wall[i] != null)
             {
                 m_arrWall[i].SetActive(true);
                 m_wall[i].PlayAni(EActionState.eAS_Birth);
