@@ -48,9 +48,12 @@ public class SCR_CardFly : MonoBehaviour
         {
             float delScal = m_fEndScal - m_fStartScal;
             Vector3 delDis = m_vecEndPos - gameObject.transform.position;
-            // Arrival is within 0.1 units; the button is shown again and the effect stopped.
-            if(delDis.magnitude < 0.1f)
+            // Arrival is within 0.1 units or one frame's step; the card is placed on the target,
+            // the button is shown again and the effect stopped.
+            if(delDis.magnitude < 0.1f || delDis.magnitude <= 5 * Time.deltaTime)
             {
+                gameObject.transform.position = m_vecEndPos;
+                delDis = Vector3.zero;
                 if(m_goChooseBtn != null)
                 {
                     m_goChooseBtn.SetActive(true);
