@@ -677,8 +677,6 @@ class SCR_Character : MonoBehaviour, ICharacter
                             m_lstCharRenderers[i].material = m_DataMaterial[strOldName];
                         }
                     }
-                    m_bSuffered = false;
-                    m_fPassTime = 0f;
                 }
             }
             if (m_fPassTime >= 0.2f)
@@ -836,7 +834,7 @@ class SCR_Character : MonoBehaviour, ICharacter
             return;
         }
         // The step sound stops on any change unless the run-to-stand clip is still playing.
-        if (m_DataPrefabAniNum.ContainsKey((int)EActionState.eAS_RunToStand) && !m_animation.IsPlaying(
+        if (!m_DataPrefabAniNum.ContainsKey((int)EActionState.eAS_RunToStand) || !m_animation.IsPlaying(
                                                  m_aniName
                                                      [
                                                          m_DataPrefabAniNum[(int)EActionState.eAS_RunToStand]]))
@@ -950,8 +948,7 @@ class SCR_Character : MonoBehaviour, ICharacter
     }
     /// <summary>
     /// A simpler player with no death lock and no step audio. A state missing from the map falls
-    /// back to clip 0, but the IsPlaying check below still looks the state up and throws if it is
-    /// absent.
+    /// back to clip 0.
     /// </summary>
     public void PlayAnimation(EActionState eActionState, bool bClampForever = false)
     {
@@ -978,7 +975,7 @@ class SCR_Character : MonoBehaviour, ICharacter
         {
             m_characterMove.Setlocked(eActionState);
         }
-        if (m_animation.IsPlaying(m_aniName[m_DataPrefabAniNum[(int)eActionState]]))
+        if (m_animation.IsPlaying(sAniName))
         {
             return;
         }
@@ -1127,6 +1124,7 @@ class SCR_Character : MonoBehaviour, ICharacter
     {
         var animBlowUp = m_animation.GetClip(m_aniName[m_DataPrefabAniNum[(int)EActionState.eAS_Dead01]]);
         m_vecMoveDir = vecDir;
+        m_fMoveDistance = 0;
         if (animBlowUp != null)
         {
             m_fMoveAllDis = UnityEngine.Random.value + 1f;
