@@ -29,12 +29,13 @@ public class SCR_CharacterDieSink : MonoBehaviour
 		m_fSinkSpeed = CSBattleValueCfg.GetData("大象死亡尸体下沉速度").f_fNum;
 
         m_timeCheckPoint = new CSTimeCheckPoint();
+		GetDieAnimationTime();
 	}
 
 	void Update () 
 	{
-		// Sinking happens only after m_fDieAnimationTime is set; Init sets it to 0, which keeps
-		// the corpse still.
+		// Sinking happens only after m_fDieAnimationTime is set; Init sets it from the length
+		// of the death clip.
 		if(m_fDieAnimationTime != 0)
 		{
             m_fTimer += m_timeCheckPoint.GetElapse();
