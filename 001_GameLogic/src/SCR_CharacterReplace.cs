@@ -217,6 +217,11 @@ internal class SCR_CharacterReplace : MonoBehaviour
         GameEngine.Pool.CSPoolManager.Despawn(gameObject);
         CSBattleMgr.f_instance.UnRegisterTick(m_tickSkill);
         m_tickSkill = null;
+        if (m_tickSkillHurt != null)
+        {
+            CSBattleMgr.f_instance.UnRegisterTick(m_tickSkillHurt);
+            m_tickSkillHurt = null;
+        }
         m_realityCharacter.f_gModel.SetActive(true);
     }
 
