@@ -138,8 +138,8 @@ public class SCR_CommunicationMgr : MonoBehaviour
         m_sTalkIndex = sTalkIndex;
         InitVariable();
 
-        m_bBirthSerial = bBirthSerial;
-        m_bDieSerial = bDieSerial;
+        m_bBirthSerial = bBirthSerial || sPeopleImgStyle.Length == 0;
+        m_bDieSerial = bDieSerial || sPeopleImgStyle.Length == 0;
         m_fShowTime = fShowTime;
         m_bShowWireFrame = bShowWireFrame;
         m_bPlayDieAni = bPlayDieAni;
@@ -188,6 +188,15 @@ public class SCR_CommunicationMgr : MonoBehaviour
             m_aniPeopele = temp.GetComponentInChildren<Animation>();
 
             DoBirth();
+        }
+        else if (sDialogStyle.Length != 0)
+        {
+            DoBirth();
+        }
+
+        if (bShowCard)
+        {
+            ShowGuideCard(sTalkIndex);
         }
 
         // In wire-frame mode the panel stays hidden until SetDialogPos places it next to the
@@ -277,7 +286,10 @@ public class SCR_CommunicationMgr : MonoBehaviour
         {
             // In serial mode only the dialog clip plays; the portrait's death clip is rewound but
             // never sampled.
-            m_aniPeopele["Die"].time = 0f; 
+            if (m_aniPeopele != null)
+            {
+                m_aniPeopele["Die"].time = 0f;
+            }
 
             m_bDieDelay = false;
             m_bDialogDie = true;
