@@ -253,7 +253,7 @@ public class SCR_ComplexEquip : MonoBehaviour
         }
 
         m_scrComplexDesc = goEquipWnd.GetComponent<SCR_ComplexDescWnd>();
-        m_scrComplexDesc.SetBtnLabel(m_sHeroName, _uID, m_sItemName, m_uEquipState, goEquipWnd.transform);
+        m_scrComplexDesc.SetBtnLabel(m_sHeroName, m_uID, m_sItemName, m_uEquipState, goEquipWnd.transform);
         SCR_HeroMainMgr.f_instance.f_uEquipIndex = m_uID;
 
         SCR_ComplexDescWnd scrComplexDescWnd = goEquipWnd.GetComponent<SCR_ComplexDescWnd>();
