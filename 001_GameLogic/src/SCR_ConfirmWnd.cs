@@ -52,8 +52,7 @@ public class SCR_ConfirmWnd : MonoBehaviour
     // 点击ok处理
     private void DoOK(GameObject go)
     {
-        // With no callback for a button, clicking it does nothing and the window stays open.
-        if(m_OKFunc != null)
+        // With no callback for a button, clicking it just closes the window.
         {
             _animation.Play("Die");
 
@@ -67,14 +66,14 @@ public class SCR_ConfirmWnd : MonoBehaviour
 
     private void InvokeDoOK()
     {
-        m_OKFunc.Invoke();
+        if (m_OKFunc != null)
+            m_OKFunc.Invoke();
         Destroy(gameObject);
     }
 
     // 点击cancel处理
     private void DoCancel(GameObject go)
     {
-        if(m_CanaleFunc != null)
         {
             _animation.Play("Die");
 
@@ -86,7 +85,8 @@ public class SCR_ConfirmWnd : MonoBehaviour
 
     private void InvokeDoCancle()
     {
-        m_CanaleFunc.Invoke();
+        if (m_CanaleFunc != null)
+            m_CanaleFunc.Invoke();
         Destroy(gameObject);
     }
 
