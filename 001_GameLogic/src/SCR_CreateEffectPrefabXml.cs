@@ -103,10 +103,10 @@ public class SCR_CreateEffectPrefabXml : MonoBehaviour {
 				string sCurElement = lstMlvlPrefabs[i];		//截取出特效编号{_01}形式
 
 				xmlLvlMNodeParicalFX[i] = xmlPrefab.CreateElement(sCurElement);
-				// The last three characters must parse as an int, e.g. "Fire_M_05" gives "_05"
-				// which int.Parse reads as -5 and stores "Num" as "-5"; a name ending in letters
-				// throws FormatException.
-				int nNum = int.Parse(sCurElement.Substring(sCurElement.Length-3));
+				// The last three characters, less a leading underscore, must parse as an int, e.g.
+				// "Fire_M_05" gives "_05", stored as "Num" 5; a name ending in letters throws
+				// FormatException.
+				int nNum = int.Parse(sCurElement.Substring(sCurElement.Length-3).TrimStart('_'));
 				xmlLvlMNodeParicalFX[i].SetAttribute("Num", nNum.ToString());
 				levelmNode.AppendChild(xmlLvlMNodeParicalFX[i]);
 			}
@@ -125,7 +125,7 @@ public class SCR_CreateEffectPrefabXml : MonoBehaviour {
 				string sCurElement = lstHlvlPrefabs1[i];		//截取出特效编号{_01}形式
 
 				xmlLvlHNodeParicalFX[i] = xmlPrefab.CreateElement(sCurElement);
-				int nNum = int.Parse(sCurElement.Substring(sCurElement.Length-3));
+				int nNum = int.Parse(sCurElement.Substring(sCurElement.Length-3).TrimStart('_'));
 				xmlLvlHNodeParicalFX[i].SetAttribute("Num", nNum.ToString());
 				levelHNode.AppendChild(xmlLvlHNodeParicalFX[i]);
 			}
@@ -153,8 +153,8 @@ public class SCR_CreateEffectPrefabXml : MonoBehaviour {
 
 
 	/// <summary>
-	/// Starts at 20 and adds each variant's trailing number, e.g. suffixes "_01" and "_02" parse to
-	/// -1 and -2, giving 17; an empty list gives 20.
+	/// Starts at 20 and adds each variant's trailing number, e.g. suffixes "_01" and "_02" add 1
+	/// and 2, giving 23; an empty list gives 20.
 	/// </summary>
 	int GetParticleNumByName(string sMainName, bool bLevelM = false) {
 		int nMinNum = 20;
@@ -171,7 +171,7 @@ public class SCR_CreateEffectPrefabXml : MonoBehaviour {
 
 			string sCurPrefabNum = sCurPrefab.Substring(sCurPrefab.Length-3);
 
-			nMinNum += int.Parse(sCurPrefabNum);
+			nMinNum += int.Parse(sCurPrefabNum.TrimStart('_'));
 		}
 
 		return nMinNum;
