@@ -368,9 +368,8 @@ public class SCR_DayTaskMgr : MonoBehaviour
     /// </summary>
     private void DoMemoFlyIn()
     {
-        // Hides the first 8 memos so they can fly in one by one; fewer than 8 memos would index
-        // out of range here.
-        for (int i = 0; i < 8; ++i)
+        // Hides the first 8 memos (or all of them, if fewer) so they can fly in one by one.
+        for (int i = 0; i < Mathf.Min(8, m_lstMemo.Count); ++i)
         {
             m_lstMemo[i].gameObject.SetActive(false);
         }
@@ -386,7 +385,7 @@ public class SCR_DayTaskMgr : MonoBehaviour
 
         // Only the first page of 8 is animated; CancelInvoke stops any pending calls on this
         // component.
-        if (++m_uMemoIndex >= 8)
+        if (++m_uMemoIndex >= Mathf.Min(8, m_lstMemo.Count))
         {
             CancelInvoke();
             return;
