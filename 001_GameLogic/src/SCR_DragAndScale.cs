@@ -151,6 +151,7 @@ public class SCR_DragAndScale : MonoBehaviour
         // Sine of the pitch, used by GetWorldPos to turn camera height into distance along the
         // view ray; a pitch of 0 gives zero and an infinite distance.
         m_fMathSinX = Mathf.Sin(transform.localEulerAngles.x * Mathf.PI / 180);
+        m_bNewPivot = true;
 
         GlowEffect glow = GetComponent<GlowEffect>();
         if (glow != null)
@@ -448,8 +449,8 @@ public class SCR_DragAndScale : MonoBehaviour
 
     private Vector3 GetWorldPos(Vector2 screenPos)
     {
-        // The depth is computed once from the first height and sine and then reused, so later zoom
-        // changes do not update it.
+        // The depth is computed from the current height and sine and then reused until the next
+        // pitch reset recomputes it.
         if (m_bNewPivot)
         {
             m_fPosZ = m_transCamera.position.y / m_fMathSinX;
