@@ -75,7 +75,7 @@ public class SCR_Exposure : MonoBehaviour
         if (!material)
             return;
 
-        if (m_mainCamera && m_gameobjectLightCamera && m_effectCamera)
+        if (m_mainCamera && m_gameobjectLightCamera && m_effectCamera && material.GetColor("_Delta").a - m_deltaAlpha > 1e-7f)
         {
             GameObjectTurnLight();
         }
