@@ -114,9 +114,8 @@ internal class SCR_Fort : MonoBehaviour, IFort, IBaseSufferer
             m_wall.layer = LayerMask.NameToLayer(sLayerName);
             m_wall.tag = team.f_bIsPlayer ? "PlayerWall" : "EnemyWall";
 
-            // m_bPlayer is only assigned further down in Init, so on a first Init this check reads
-            // its default of false and every wall gets the collider.
-            if (!m_bPlayer)
+            // Only the enemy's wall gets the collider.
+            if (!team.f_bIsPlayer)
             {
                 BoxCollider collider = m_wall.GetComponent<BoxCollider>();
                 if (collider == null)
@@ -273,7 +272,8 @@ internal class SCR_Fort : MonoBehaviour, IFort, IBaseSufferer
     /// </summary>
     private void InitSuffererMove()
     {
-        if (GetComponent<RVOController>() == null)
+        rvoController = GetComponent<RVOController>();
+        if (rvoController == null)
         {
             rvoController = gameObject.AddComponent<RVOController>();
         }
@@ -444,28 +444,29 @@ internal class SCR_Fort : MonoBehaviour, IFort, IBaseSufferer
     }
 
     /// <summary>
-    /// Checks all three member layers. Any ally with a greater x blocks movement, whichever way the
-    /// team faces.
+    /// Checks all three member layers. Any ally ahead of the base in its direction of travel blocks
+    /// movement.
     /// </summary>
     bool CanMove()
     {
+        float fDir = m_team.f_bIsPlayer ? 1f : -1f;
         for (int i = 0; i < m_team.f_lstFloorMembers.Count; i++)
         {
-            if (m_team.f_lstFloorMembers[i].f_position.x > m_position.x)
+            if ((m_team.f_lstFloorMembers[i].f_position.x - m_position.x) * fDir > 0)
             {
                 return false;
             }
         }
         for (int i = 0; i < m_team.f_lstSkyMembers.Count; i++)
         {
-            if (m_team.f_lstSkyMembers[i].f_position.x > m_position.x)
+            if ((m_team.f_lstSkyMembers[i].f_position.x - m_position.x) * fDir > 0)
             {
                 return false;
             }
         }
         for (int i = 0; i < m_team.f_lstUnderMembers.Count; i++)
         {
-            if (m_team.f_lstUnderMembers[i].f_position.x > m_position.x)
+            if ((m_team.f_lstUnderMembers[i].f_position.x - m_position.x) * fDir > 0)
             {
                 return false;
             }
