@@ -47,9 +47,15 @@ public class SCR_FortIconMgr : MonoBehaviour
 	
 	void Awake() 
 	{
-		// These handlers are never removed from the static events.
+		// These handlers are removed from the static events in OnDestroy.
 		SCR_Dll2Unity.RefreshFortLevelEvent += RefreshFortLevel;
 		SCR_Dll2Unity.SetUpConsumeValueEvent += SetUpConsumeValue;
+	}
+	
+	void OnDestroy()
+	{
+		SCR_Dll2Unity.RefreshFortLevelEvent -= RefreshFortLevel;
+		SCR_Dll2Unity.SetUpConsumeValueEvent -= SetUpConsumeValue;
 	}
 	
 	#region 响应dll事件
