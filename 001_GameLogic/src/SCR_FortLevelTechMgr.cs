@@ -316,6 +316,10 @@ public class SCR_FortLevelTechMgr : MonoBehaviour
         for (int i = 0; i < m_arrgoFortLittleMagic.Length; i++)
         {
 
+            if (m_arrgoFortLittleMagic[i] == null)
+            {
+                continue;
+            }
             UISprite uilittle = m_arrgoFortLittleMagic[i].GetComponent<UISprite>();
             // Every marker is deactivated here, and only the sprite names follow the new level.
             m_arrgoFortLittleMagic[i].SetActive(false);
