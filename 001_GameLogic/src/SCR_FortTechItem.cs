@@ -324,6 +324,8 @@ public class SCR_FortTechItem : MonoBehaviour
                 if (specialEconomyTechLevel + 1 < specialMaxEconomyTechLevel)
                 {
                     I_Unity2Dll.TechUpgrade(); //升级农民的等级
+                    m_bIsStuding = false;
+                    CancelInvoke("Countdown");
                     
                     LockedStateNotStudy();
                     m_uConsumeMP = I_Unity2Dll.GetEconomyTechConsume (specialEconomyTechLevel + 2);
