@@ -276,6 +276,10 @@ public class SCR_HeroAddExp : MonoBehaviour {
             _Label1.text = ""+data["生命值"];
             _Label2.text = ""+data["攻击"];
 
+            if ( m_goUpgrade != null ) 
+            {
+                Destroy( m_goUpgrade );
+            }
             m_goUpgrade = UpGrade;
 
             m_bTrans    = true;
