@@ -96,7 +96,8 @@ public class SCR_Init : MonoBehaviour {
 		// Entry 0 is taken as the recent server string and entry 1 as the recent user name.
 		if (m_arrRecentUser != null && m_arrRecentUser.Count >= 1) {
 			m_sRecentServerStr = m_arrRecentUser[0].ToString();
-			m_sRecentUserName = m_arrRecentUser[1].ToString();
+			if (m_arrRecentUser.Count >= 2)
+				m_sRecentUserName = m_arrRecentUser[1].ToString();
 		}
 
 
