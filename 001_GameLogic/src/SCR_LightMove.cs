@@ -53,9 +53,9 @@ public class SCR_LightMove : MonoBehaviour {
 	{
         if (m_bMoveCamera)
         {
-            // Time.fixedDeltaTime does not depend on the frame rate. The Lerp reaches its end at
+            // Time.unscaledDeltaTime follows real time regardless of frame rate. The Lerp reaches its end at
             // 1, but the pan phase lasts until the time reaches 5.
-            m_fMoveTime += Time.fixedDeltaTime;
+            m_fMoveTime += Time.unscaledDeltaTime;
             Camera.main.transform.position = Vector3.Lerp(m_vecCameraStart,m_vecCameraEnd,m_fMoveTime);
             if (m_fMoveTime >= 5)
             {
@@ -71,8 +71,8 @@ public class SCR_LightMove : MonoBehaviour {
 
         if (m_bMoveSprite)
         {
-            _Left.transform.Translate(Vector3.right * Time.fixedDeltaTime);
-            _Right.transform.Translate(Vector3.left * Time.fixedDeltaTime);
+            _Left.transform.Translate(Vector3.right * Time.unscaledDeltaTime);
+            _Right.transform.Translate(Vector3.left * Time.unscaledDeltaTime);
 
             // Only the left panel's position ends the closing phase.
             if (_Left.transform.localPosition.x > -Screen.width*m_uiRoot.pixelSizeAdjustment + vecLeftEndPos.x*m_uiRoot.pixelSizeAdjustment)
@@ -89,7 +89,7 @@ public class SCR_LightMove : MonoBehaviour {
             // These calls repeat every frame during the countdown.
             _Num.gameObject.SetActive(true);
             _Num.text = m_uEnemyNum.ToString();
-            m_fMoveTime -= Time.fixedDeltaTime;
+            m_fMoveTime -= Time.unscaledDeltaTime;
             if (m_fMoveTime < 0)
             {
                 // Restores normal time speed and gives camera control back to the player.
