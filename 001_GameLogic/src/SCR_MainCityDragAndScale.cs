@@ -459,6 +459,10 @@ public class SCR_MainCityDragAndScale : MonoBehaviour
         {
             m_sGears = "2-3";
         }
+        else
+        {
+            m_bIsToChange = false;
+        }
     }
 
     /// <summary>
