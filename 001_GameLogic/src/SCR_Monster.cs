@@ -250,8 +250,7 @@ class SCR_Monster : MonoBehaviour, IMonster
 
         int index = 0;
 
-        // An unmapped state falls back to clip 0, but the IsPlaying check below still indexes the
-        // map and throws on a missing key.
+        // An unmapped state falls back to clip 0.
         if (m_DataPrefabAniNum.ContainsKey((int)eActionState))
             index = m_DataPrefabAniNum[(int)eActionState];
 
@@ -264,7 +263,7 @@ class SCR_Monster : MonoBehaviour, IMonster
         string strName = m_aniName[index];
 
 
-        if (m_animation.IsPlaying(m_aniName[m_DataPrefabAniNum[(int)eActionState]])) return;
+        if (m_animation.IsPlaying(strName)) return;
         // Once push-over or the dead loop has begun, every later request is ignored.
         if (m_bPlayPushOver || m_bPlayDead) return;
 
@@ -339,13 +338,13 @@ class SCR_Monster : MonoBehaviour, IMonster
 
     /// <summary>
     /// The state switch is skipped when the monster died during the wait, so the death animation is
-    /// not replaced.
+    /// not replaced; only the switch to the dead pose still happens.
     /// </summary>
     IEnumerator ChangeAction(float fSeconds, EActionState state, WrapMode warpState)
     {
         yield return new WaitForSeconds(fSeconds);
 
-        if (!m_Monster.f_bIsDie)
+        if (!m_Monster.f_bIsDie || state == EActionState.eAS_Dead01)
         {
             m_animation.Play(m_aniName[m_DataPrefabAniNum[(int)state]]);
             m_animation.wrapMode = warpState;
@@ -357,6 +356,10 @@ class SCR_Monster : MonoBehaviour, IMonster
             else if (state == EActionState.eAS_Stand01)
             {
                 m_bPlayAttack = false;
+            }
+            else if (state == EActionState.eAS_Dead01)
+            {
+                m_bPlayDead = true;
             }
         }
     }
