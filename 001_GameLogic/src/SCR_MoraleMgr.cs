@@ -40,7 +40,7 @@ public class SCR_MoraleMgr : MonoBehaviour
 	void Start()
 	{
 		m_dicUserFinalOwn = SCR_AccountDataMgr.f_dicUserFinalOwn;
-		if( !m_dicUserFinalOwn.ContainsKey( "加速" ) || m_dicUserFinalOwn.ContainsKey( "加速" ) )
+		if( !m_dicUserFinalOwn.ContainsKey( "加速" ) )
 			gameObject.SetActive( false );
 	}
 	
