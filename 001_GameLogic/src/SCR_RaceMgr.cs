@@ -647,6 +647,7 @@ public class SCR_RaceMgr : MonoBehaviour
         {
             m_bIsClickSkipBtn = false;
             m_bToMove = false;
+            m_bIsStart = false;
 
             Clear();
             if (_parentObj != null)
