@@ -522,7 +522,7 @@ public class SCR_SelectHeroMgr : MonoBehaviour
         _HeroGridTwo.repositionNow = true;
         _HeroGridThree.repositionNow = true;
         // 判断英雄士兵个数
-        if (m_uHeroCount == m_uFightHeroNum || m_uBuddyCount == m_uFightHeroNum)
+        if ((m_uSelectType == (int)EBattleType.Hero && m_uHeroCount == m_uFightHeroNum) || (m_uSelectType == (int)EBattleType.Buddy && m_uBuddyCount == m_uFightHeroNum))
         {
             ButtonUnable();
         }
