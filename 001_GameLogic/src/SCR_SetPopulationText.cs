@@ -216,7 +216,7 @@ public class SCR_SetPopulationText : MonoBehaviour
             // A prompt appears only when the tier rises, never when it falls.
             if (m_fGloabRate < m_fRate)
             {
-                SCR_FightPromptMgr.f_instance.CreateFightPrompt(true, dicPopulation[m_fRate], strGuide);
+                SCR_FightPromptMgr.f_instance.CreateFightPrompt(true, dicPopulation[Mathf.Min(m_fRate, 3.0f)], strGuide);
             }
             m_fGloabRate = m_fRate;
         }
