@@ -57,7 +57,8 @@ public class SCR_ShakeCamera : MonoBehaviour
 		m_fForce = fForce;
 		m_fParameter = _Parameter * fForce;
 		
-		// Zeroing here without subtracting leaves the previous offset baked into the camera.
+		// Removes any offset still applied before zeroing it.
+		cam.transform.position -= m_vecDeltaPos;
 		m_vecDeltaPos = Vector3.zero;
 		m_vecBombPos = vecBombPos;
 	}
