@@ -225,10 +225,10 @@ public class SCR_ShopMgr : MonoBehaviour {
 			itemObj = m_itemList[i];
 			if (itemObj.name == sName)
 			{
-				break;
+				return itemObj;
 			}
 		}
-		return itemObj;
+		return null;
 	}
 	
 	//取消按钮
