@@ -66,7 +66,7 @@ public class SCR_ShowCardWnd : MonoBehaviour {
     private void OnClickEnterGame(GameObject go)
     {
         // 防止连续点击
-        if (m_fOldStartTime != 0 &&
+        if (IsInvoking("HideWnd") || m_fOldStartTime != 0 &&
         Time.realtimeSinceStartup - m_fOldStartTime < m_fClickInterval)
         {
             return;
