@@ -114,6 +114,7 @@ public class SCR_ShowModelHeroDetialWnd : MonoBehaviour {
     void InvokeSecondTime()
     {
         m_uOrder++;
+        if (m_uOrder >= m_sAniNameArr.Length) return;
         string sOnClickName = m_sAniNameArr[m_uOrder];
         if (m_animation[sOnClickName] && m_uOrder == 1)
         {
@@ -129,6 +130,7 @@ public class SCR_ShowModelHeroDetialWnd : MonoBehaviour {
     void InvokeThirdtime()
     {
         m_uOrder++;
+        if (m_uOrder >= m_sAniNameArr.Length) return;
         string sOnClickName = m_sAniNameArr[m_uOrder];
         if (m_animation[sOnClickName] && m_uOrder == 2)
         {
