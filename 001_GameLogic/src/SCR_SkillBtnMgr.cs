@@ -312,6 +312,8 @@ public class SCR_SkillBtnMgr : MonoBehaviour
                 if (m_fTimeCount > m_fAniTime)                       //动画播放完毕，清理掉画中画
                 {
                     m_bIsShowPicture = false;                        //关闭画中画
+                    Time.timeScale = 1;
+                    HideMask();
                     m_fTimeCount = 0.0f;
                     Destroy(m_pictureObj);                              //清理掉上一次飞舞画中画
                     m_pictureObj = null;
