@@ -661,6 +661,7 @@ public class SCR_TournamentEliteChapMgr : MonoBehaviour
         // field that SetFieldInfo set.
         m_bFieldIsEnable = bEnable;
         m_sFieldName = sFieldName;
+        _spriteEnemyIcon.spriteName = sEnemyIcon;
         _labelEnemyName.text = sEnemyName;
         _labelEnemySKill.text = sEnemySkillDesc;
         _spritePlayerIcon.spriteName = sPlayerIcon;
