@@ -142,7 +142,7 @@ public class SCR_UpgradeHeroMgr : MonoBehaviour {
 
             int uHeroLevelOver = GameLogic.InitData.CSHeroData.GetHeroData(sFinalHeroName).f_uCurHeroLevel;
             int uHeroExpLevelOver = GameLogic.InitData.CSHeroData.GetHeroData(sFinalHeroName).f_uCurHeroLevelExp;
-            if (sHeroLevelInfo != "")
+            if (sHeroLevelInfo != "" && sTempBattleSystemSladerInfo.Length == 1)
             {
                 sHeroLevelInfo += "@" + sFinalHeroName + "," + uHeroLevelOver + "," + uHeroExpLevelOver;
             }
