@@ -35,13 +35,13 @@ public class SCR_LifeRing : MonoBehaviour {
         m_cardWndMgr = GameObject.Find("CardWndMgr");
         m_csCardWndMgr = m_cardWndMgr.GetComponent<SCR_CardWndMgr>();
                 
-        // Distances are absolute values, so movement always runs toward +x and +y from the source.
-        float fDistanceX = Mathf.Abs(m_gameObjTargetPos.x - m_sourcePos.x);
+        // Distances keep their sign, so movement runs from the source toward the target.
+        float fDistanceX = m_gameObjTargetPos.x - m_sourcePos.x;
         // The acceleration is picked so the path covers the distance in exactly m_fTime. Example:
         // d=300, v0=20, t=1.5 gives a = 2*(300-30)/2.25 = 240.
         m_fAccelerationX = GetAcceleration(fDistanceX, m_fInitialSpeedX, m_fTime);
 
-        float fDistanceY = Mathf.Abs(m_gameObjTargetPos.y - m_sourcePos.y);
+        float fDistanceY = m_gameObjTargetPos.y - m_sourcePos.y;
         m_fAccelerationY = GetAcceleration(fDistanceY, m_fInitialSpeedY, m_fTime);
 
         m_uStageLen = I_Unity2Dll.RetMainLineValueCfgNum("救人范围的单位格子数");
