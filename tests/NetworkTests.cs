@@ -62,4 +62,20 @@ public class NetworkTests
             Assert.Equal(0, read);
         }
     }
+
+    // A frame longer than two reads (the receive buffer holds 4096 bytes) keeps more than 4096 bytes waiting for its
+    // end: the connection stays open.
+    [Fact]
+    public void AFrameOverTwoReadsKeepsTheConnection()
+    {
+        using (Socket server = Connect())
+        {
+            server.Send(Frame(7, new CGas2GacGC_Tell_Error { strError = new string('x', 9000) }));
+
+            server.ReceiveTimeout = 2000;
+            byte[] buf = new byte[4096];
+            SocketException timeout = Assert.Throws<SocketException>(() => { while (server.Receive(buf) > 0) { } });
+            Assert.Equal(SocketError.TimedOut, timeout.SocketErrorCode);
+        }
+    }
 }
