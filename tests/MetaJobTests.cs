@@ -63,6 +63,16 @@ public class MetaJobTests
         Assert.Contains("RewardWnd(Clone)", screen.Substring(claim));
     }
 
+    // J30: a hero skill at level 10 (sent at login) meets 兵种技能10级 (兵种技能等级 [10,1]), which can then be claimed.
+    [Fact]
+    public void SkillLevelAchievementCanBeClaimed()
+    {
+        string user = JobHost.Seed("achskill", p => p.SkillLevels["剑士1"] = 10);
+        string screen = JobHost.Play(JobHost.NewDataDir(), JobHost.LoginGuideOff(user)
+            .Concat(new[] { "click " + City + "/Menu/AchievementBtn", "wait 1", "show" }).ToArray());
+        Assert.Contains("Name \"兵种技能10级\"", screen);
+    }
+
     // J33: the settings window opens from the menu with its selections (read from the local saves) and closes.
     [Fact]
     public void SettingsWindowOpensAndCloses()
