@@ -50,6 +50,17 @@ public class HotUpdateJobTests
         Assert.Contains("GET /Android/update_", WebLog());
     }
 
+    // J1, Release, with no web host where etc/AssetBundleURL points: the update list fails to download and the start
+    // goes on to the login screen with the game's own tables.
+    [Fact]
+    public void ReleaseStartWithoutUpdateHostGoesOnToLogin()
+    {
+        string root = JobHost.RootWith(new Dictionary<string, string> { { "etc/VersionsType", "Release" }, { "etc/AssetBundleURL", "http://127.0.0.1:61002/" } });
+        string screen = JobHost.PlayIn(root, JobHost.NewDataDir(), "wait 8", "show");
+        Assert.Contains("CurrentServer \"当前服：", screen);
+        Assert.DoesNotContain("UpDateLoading", screen.Substring(screen.LastIndexOf("> show")));
+    }
+
     // T2: a GM command without its argument throws; the capture lists it in the client log list (客户端报错) and
     // writes gac_err_*.info/.comm, which the next start posts to the web host stand-in.
     [Fact]
