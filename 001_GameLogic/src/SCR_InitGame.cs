@@ -2,6 +2,8 @@ using UnityEngine;
 using GameLogic.Load;
 using GameLogic.InitData;
 using GameLogic.Config;
+using System.Globalization;
+using System.Threading;
 
 /// <summary>
 /// Startup locks the screen to landscape and fetches the config. After that it either adds the game
@@ -19,6 +21,10 @@ public class SCR_InitGame : MonoBehaviour
         Screen.autorotateToLandscapeRight = true;
         Screen.autorotateToPortrait = false;
         Screen.autorotateToPortraitUpsideDown = false;
+        // The tables and saves write decimals with a dot: numbers are read and written so on every device.
+        CultureInfo culture = (CultureInfo)CultureInfo.CurrentCulture.Clone();
+        culture.NumberFormat = CultureInfo.InvariantCulture.NumberFormat;
+        CultureInfo.DefaultThreadCurrentCulture = Thread.CurrentThread.CurrentCulture = culture;
         // The rest of startup runs in the callback once the config arrives.
         CSGacConfig.f_Inst.GetConfigInfo(OnGetConfigCallBack);
     }
