@@ -61,7 +61,7 @@ public class SCR_ModelShow : MonoBehaviour
     {
         m_uOrder++;
      
-        // An array holding fewer than two names throws here; InvokeThirdtime needs three.
+        if (m_uOrder >= m_sAniNameArr.Length) return;
         string AniName = m_sAniNameArr[m_uOrder];
         if (m_animation[AniName] && m_uOrder == 1)
         {
@@ -75,6 +75,7 @@ public class SCR_ModelShow : MonoBehaviour
     {
         m_uOrder++;
 
+        if (m_uOrder >= m_sAniNameArr.Length) return;
         string AniName = m_sAniNameArr[m_uOrder];
         if (m_animation[AniName] && m_uOrder == 2)
         {
