@@ -69,7 +69,7 @@ namespace GameLogic.Fight.Magic
             if(bLightMove)
             {
                 // Freezes game time for the light-move effect; the 15-unit counter in OnUpdate
-                // counts down by fixedDeltaTime and so is not affected by the time scale.
+                // counts down by unscaledDeltaTime and so is not affected by the time scale.
                 Time.timeScale = 0;
                 CSPrefabMgr.CreateGameObject("LightMove");
                 CSDll2Unity.SetLightMove(new Vector3(startPos.x, startPos.y, -7.0f), uCount);
@@ -86,7 +86,7 @@ namespace GameLogic.Fight.Magic
         {
             // Movement holds off until the light-move countdown drops below zero; without light
             // move the counter starts at 0, so movement begins on the first update.
-            m_fLightMove-= Time.fixedDeltaTime;
+            m_fLightMove-= Time.unscaledDeltaTime;
             if (m_fLightMove < 0)
             {
                 if (m_fTimes >= m_fRange/m_fSpeed)
