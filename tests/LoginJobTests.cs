@@ -59,6 +59,17 @@ public class LoginJobTests
         Assert.Contains("mainlineScene", LastScreen(output));
     }
 
+    // A recent-user record holding only its server line (no user name after it): the login screen still logs in.
+    [Fact]
+    public void RecentUserRecordWithoutAName_StillLogsIn()
+    {
+        string dir = JobHost.NewDataDir();
+        File.WriteAllText(Path.Combine(dir, "RecentUserInfo.txt"), "local,127.0.0.1,61000,LocalServer\r\n");
+        string output = JobHost.Play(dir, Then(JobHost.Login(NewUser("lg")), "show"));
+        Assert.DoesNotContain("Exception", output);
+        Assert.Contains("mainlineScene", LastScreen(output));
+    }
+
     [Fact]
     public void AccountNameWithASpace_IsRefusedByTheClientsOwnMessage()
     {
