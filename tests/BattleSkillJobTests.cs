@@ -101,6 +101,19 @@ public class BattleSkillJobTests
         Assert.DoesNotContain("Exception", string.Concat(shows));
     }
 
+    // A picture in picture whose mask time (BattleValueCfg's 画中画蒙板消失时间, 2 in a root of its own) is past its clip
+    // (PIP_Chongjibo, 1.5 s): when the clip ends the mask goes and the battle runs on (the shock waves fly).
+    [Fact]
+    public void SkillPictureMaskPastItsClip_GoesWhenTheClipEnds()
+    {
+        const string Values = "Cfg/Tgt/Scene/BattleValueCfg";
+        string root = JobHost.RootWith(new Dictionary<string, string> { { Values, JobHost.Resource(Values).Replace("画中画蒙板消失时间\t1", "画中画蒙板消失时间\t2") } });
+        string[] shows = Play("pip" + Guid.NewGuid().ToString("N").Substring(0, 10), new[] { "click /battleScene/Down/Switch",
+            "click /battleScene/Down/SkillBtnWnd/S0英雄横向冲击波", "wait 3", "show" }, true, 0, root);
+        Assert.DoesNotContain("Mask <mask>", shows[0]);
+        Assert.Contains("Chongjibo(Clone)", shows[0]);
+    }
+
     // J10c: the owned 冲击波 tech puts its skill button in the battle with the player's 冲击波卷轴 (the GM gave 100);
     // the switch (SCR_ShiftPanel) swaps the soldier panel for the skill panel and back. A tap shows the fight prompt
     // and the picture in picture, then the shock waves fly and burst; the count falls by one; a tap on its CD while
@@ -117,7 +130,7 @@ public class BattleSkillJobTests
         string[] shows = Play(user, new[] { sw, "show", "click " + b, "click " + b + "/Hide/CD", "wait 1", "show", "wait 2", "show", sw,
             "click /battleScene/Down/PlayerArms/A0/Self", "wait 3", "click /battleScene/PassiveSkills/Slot1/PassiveSkillBtn(Clone)/Skill", "wait 1", "show",
             sw, "click " + w + "1集火", "wait 2.5", "show", "wait 2", "show",
-            "click " + w + "3英雄纵向冲击波", "wait 3", "show", "wait 12", "show", "wait 8",
+            "click " + w + "3英雄纵向冲击波", "wait 3", "show", "wait 8", "show", "wait 12",
             "click " + w + "2核武器", "wait 2.8", "show", "wait 3.2", "show",
             "click /battleScene/CloseGameBtn", "wait 5" }, true, 0);
         Assert.Matches("S0英雄横向冲击波 <>\\s+Hide\\s+Base <魔法底盘01>\\s+Icon <冲击波>\\s+Prop <冲击波道具>\\s+Count \"100\"", shows[0]);
