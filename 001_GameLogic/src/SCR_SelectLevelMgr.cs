@@ -279,18 +279,18 @@ public class SCR_SelectLevelMgr : MonoBehaviour
             int uChapter = I_Unity2Dll.RetChapter(sFbName);
             int uChapterSum = CSChapterCfg.GetData(uChapter).f_uChapterLevelCount;
 
-            List<string> lstСhapterPass = new List<string>();
+            List<string> lstChapterPass = new List<string>();
             int uChapterLevelPass = 0;
             for (int j = 0; j < uChapterSum; j++)
             {
                 if ((i+j) < m_uCompleteLevelCount)
                 {
-                    lstСhapterPass.Add(m_CompleteLevelName[i + j]);
+                    lstChapterPass.Add(m_CompleteLevelName[i + j]);
                     uChapterLevelPass++;
                 }
             }
             i += uChapterLevelPass;
-            m_dicCompleteLevel[uChapter] = lstСhapterPass;
+            m_dicCompleteLevel[uChapter] = lstChapterPass;
         }
     }
 
