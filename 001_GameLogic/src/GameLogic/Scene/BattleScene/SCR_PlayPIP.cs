@@ -96,9 +96,9 @@ namespace GameLogic.Scene.BattleScene
                     {
                         if (mchild2.name == "Particle1" || mchild2.name == "Particle2" || mchild2.name == "Particle3")
                         {
-                            // Only these named particles under "boat" are moved to layer 13; other
+                            // Only these named particles under "boat" are moved to the NGUI-culled layer; other
                             // children keep their layers.
-                            mchild2.gameObject.layer = 13;
+                            mchild2.gameObject.layer = (int)LayerDef.eLayer_RemoveFightUIShowEffect;
                         }
                     }
                 }
