@@ -1,4 +1,4 @@
-// The battles and drops of the PVP ladder, the activities and the ball game (J25, J27, J28): each run from the
+// The battles and drops of the PVP ladder, the activities and the ball game: each run from the
 // program's start (the Player in a child process) against the server stand-in, from the main city, as a user would.
 using System;
 using System.Collections.Generic;
@@ -21,7 +21,7 @@ public class ArenaActivityJobTests
         return job + Guid.NewGuid().ToString("N").Substring(0, 10);
     }
 
-    // J25: a player's last placement match (pvp1, 3 of PVPValue 定级赛场数) is fought out by both sides' soldier trees; the
+    // A player's last placement match (pvp1, 3 of PVPValue 定级赛场数) is fought out by both sides' soldier trees; the
     // result window shows the score won (PVPValue 胜利积分 20) and the server counts the match and the score. Back on the
     // ladder, the group notice (PVPValue 1FormerGroup, 1NextGroup, 1NextGroupIcon) tells of the tier given; closing it
     // asks for the PVP award.
@@ -45,7 +45,7 @@ public class ArenaActivityJobTests
         Assert.Contains("RewardWnd(Clone)", shows[3]);
     }
 
-    // J27: the timed-kill level (threeMinutes1, ActivitiesValueCfg 180 s) sends its enemies in MatchMpRefreshSoliderCfg's
+    // The timed-kill level (threeMinutes1, ActivitiesValueCfg 180 s) sends its enemies in MatchMpRefreshSoliderCfg's
     // waves of 剑士; the player's 剑士 kill them and the clock counts the kills. Ended by the GM tools' KO, the win panel
     // tallies each kill and the server, given the count, pays the level's money (UserLevelExpCfg level 1: 100) and an
     // equipment per 10 kills; the two OK taps show the award, then go back to the city.
@@ -73,7 +73,7 @@ public class ArenaActivityJobTests
         Assert.Equal(1, JobHost.State(user).ActivityPlays["threeMinutes"]);
     }
 
-    // J27: the BOSS field (NewGamingType1, ActivitiesValueCfg 120 s, its base 岩浆三头蛇基地1 3000 HP) is won by a player
+    // The BOSS field (NewGamingType1, ActivitiesValueCfg 120 s, its base 岩浆三头蛇基地1 3000 HP) is won by a player
     // who keeps deploying 剑士, with no GM help; each fallen soldier leaves its cross (shizijia), from which an enemy 岩浆龙龟
     // rises 3 s later (its birth effect Hero32_birth). The win's OK goes back to the city.
     [Fact]
@@ -92,7 +92,7 @@ public class ArenaActivityJobTests
         Assert.DoesNotContain("Exception", output);
     }
 
-    // J28: each of the five coins is a drop that wins a prize; with none left the board shows the coin countdown and
+    // Each of the five coins is a drop that wins a prize; with none left the board shows the coin countdown and
     // a sixth drop waits for it (no ball, no prize).
     [Fact]
     public void BallDropsUntilTheCoinsRunOut()

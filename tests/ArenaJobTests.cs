@@ -23,7 +23,7 @@ public class ArenaJobTests
         return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
     }
 
-    // J26: a new player owns 墨言 (friendliness 3 of 10) of the two CounsellorCfg counsellors; the view shows its card,
+    // A new player owns 墨言 (friendliness 3 of 10) of the two CounsellorCfg counsellors; the view shows its card,
     // its bonuses and the owned count; closing it brings the main city back. Opened again (the day's sparring count
     // known: the last day's spars were used up, the new day gave them back), its 切磋 opens the team select for the
     // field pvc, whose return button closes it and shows the city again; again, the fight (won by the GM tools' KO)
@@ -57,7 +57,7 @@ public class ArenaJobTests
         Assert.Equal(Store.Template.CounsellorFightTimes - 1, JobHost.State(user).CounsellorFightTimes);
     }
 
-    // J25: a new player has played none of the 3 placement matches (PVPValue 定级赛场数): the server stand-in's
+    // A new player has played none of the 3 placement matches (PVPValue 定级赛场数): the server stand-in's
     // EnterPVP reply opens the ladder in its placement form, naming the first award (PVPAwardCfg 青铜 200). With one
     // counsellor (fewer than the counsellor pick's three) 开始匹配 opens the team select at once.
     [Fact]
@@ -76,7 +76,7 @@ public class ArenaJobTests
         Assert.DoesNotContain("SelectCounsellor", shows[2]);
     }
 
-    // J27: the timed-kill activity opens its panel with the ActivitiesInfoPanel text; at level 1 only its first
+    // The timed-kill activity opens its panel with the ActivitiesInfoPanel text; at level 1 only its first
     // level (threeMinutes1, BattlefieldSceneCfg 开启等级限制 0) is open; that level has plays left today, so
     // picking it leaves the main city menu for the activity's team select.
     [Fact]
@@ -94,7 +94,7 @@ public class ArenaJobTests
         Assert.DoesNotContain("MainlineBtn", screen.Substring(pick));
     }
 
-    // T1 GM tools (test client, GacConfig TestClient): a key held over 4 s shows the debug button; its "GM" opens the
+    // The GM tools (test client, GacConfig TestClient): a key held over 4 s shows the debug button; its "GM" opens the
     // debug tool, whose "GM" opens the "GM 工具" window. 增加积分 with the typed "1,500@3,5" (gold, 500; stamina, 5) adds
     // 500 gold and 5 stamina; "一键NB" asks the server stand-in for all heroes, items, techs and 999999 player exp: the
     // city shows the level it reaches.
@@ -114,7 +114,7 @@ public class ArenaJobTests
         Assert.Contains("Level \"30\"", screen.Substring(last));   // the last row of UserLevelExpCfg
     }
 
-    // J37: in a test client (GacConfig TestClient) the level select shows the test button; its window's "test" level
+    // In a test client (GacConfig TestClient) the level select shows the test button; its window's "test" level
     // fills the level description (money of UserLevelExpCfg level 1, the field's exp), whose OK opens the team select.
     [Fact]
     public void TestLevelOpensItsDescriptionAndTeamSelect()
@@ -130,7 +130,7 @@ public class ArenaJobTests
         Assert.DoesNotContain("LevelDesc", screen.Substring(ok));
     }
 
-    // J25: a placed player (青铜, 120 points) behind a better one is 2nd of the tier; the ladder shows score, challenges
+    // A placed player (青铜, 120 points) behind a better one is 2nd of the tier; the ladder shows score, challenges
     // and position, pays the tier awards passed since position 201 (PVPAwardCfg 青铜 200/100/10: 1500 gold, 70
     // diamonds) in their award windows, and the member list names both players.
     [Fact]

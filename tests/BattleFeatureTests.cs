@@ -1,4 +1,4 @@
-// Jobs J10b..J10d: the in-battle features on top of the normal battle (level 普通1_1 of chapter 1), played
+// The in-battle features on top of the normal battle (level 普通1_1 of chapter 1), played
 // from the login through the level select and team select, against the game server stand-in.
 using System;
 using System.Collections.Generic;
@@ -28,7 +28,7 @@ public class BattleFeatureTests
 
     static string LastShow(string screen) { return screen.Substring(screen.LastIndexOf("> show")); }
 
-    // J10b: the fort's level comes from the star-shop tech (突破上限1 → level 4): a tap on the fort's title, once the
+    // The fort's level comes from the star-shop tech (突破上限1 → level 4): a tap on the fort's title, once the
     // battle has run a while, shows its mana recovery rate, 6/s (2/s with no tech).
     [Fact]
     public void FortTechRaisesTheFortsManaRecovery()

@@ -40,7 +40,7 @@ public class BattleJobTests
         return Regex.Matches(screen, @"^Swordsman_\d+", RegexOptions.Multiline).Cast<Match>().Select(m => m.Value).ToArray();
     }
 
-    // J7: the stage button opens the chapters; chapter 1 lists its levels, the first open, the next locked.
+    // The stage button opens the chapters; chapter 1 lists its levels, the first open, the next locked.
     [Fact]
     public void ChapterListsItsLevels()
     {
@@ -51,7 +51,7 @@ public class BattleJobTests
         Assert.Contains("EnemyName \"对手甲\"", screen);
     }
 
-    // J9: the level's fight button opens the team window; the chosen hero goes to battle after the
+    // The level's fight button opens the team window; the chosen hero goes to battle after the
     // server's ReturnEnterLevelScene, and the battle shows its card.
     [Fact]
     public void TeamEntersTheLevel()
@@ -64,7 +64,7 @@ public class BattleJobTests
         Assert.DoesNotContain("SelectHero(Clone)", shows[1]);
     }
 
-    // J10, J10a: soldiers deployed with the card meet the enemy's wave; some fall. A tap on the card in its cooldown
+    // Soldiers deployed with the card meet the enemy's wave; some fall. A tap on the card in its cooldown
     // shows the bubble 冷却中.. on it.
     [Fact]
     public void DeployedSoldiersFight()
@@ -77,7 +77,7 @@ public class BattleJobTests
         Assert.True(before.Except(Soldiers(shows[2])).Any(), "no soldier fell");
     }
 
-    // J10e: quitting the battle goes back to the chapter's levels, nothing won (普通1_2 still locked), with no
+    // Quitting the battle goes back to the chapter's levels, nothing won (普通1_2 still locked), with no
     // exception on the way out; the level's fight button (team kept) starts it again. The quit comes while a deployed
     // soldier walks, in a root where the exit's loading starts at once (MainLineValueCfg loading时间长度 0: the battle
     // is cleared the frame after the tap) and soldiers look at the battle's grid once a second (ActionLimitCfg
@@ -98,7 +98,7 @@ public class BattleJobTests
         Assert.Matches("A0\\s+Self <>", shows[1]);
     }
 
-    // J11: the won level's window shows its stars and award (UserLevelExpCfg money, the level's exp);
+    // The won level's window shows its stars and award (UserLevelExpCfg money, the level's exp);
     // back in the chapter the server counts it finished: 普通1_1 complete, 普通1_2 open.
     [Fact]
     public void WonLevelGivesItsAward()
@@ -115,7 +115,7 @@ public class BattleJobTests
         Assert.Matches("1_2\\s+Child\\s+FieldBtn <大圆亮>", shows[1]);
     }
 
-    // J11, J6: an account 10 exp short of level 2 wins 普通1_1 (20 exp): back at the chapter the level-up panel shows
+    // An account 10 exp short of level 2 wins 普通1_1 (20 exp): back at the chapter the level-up panel shows
     // the old and new level; a tap (all its rows shown) closes it. A reward window then works as before the level-up:
     // the achievement 初出茅庐's 20 diamonds show in the reward window, with no level-up panel in front.
     [Fact]

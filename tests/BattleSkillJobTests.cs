@@ -1,4 +1,4 @@
-// Jobs J10c, J10d and J11 (lost): skills, auto fight and the lost battle, each played from the
+// Skills, auto fight and the lost battle, each played from the
 // Player's start (login, level 普通1_1 of chapter 1 with 剑士, or the next level with 弓箭手) against the game server stand-in.
 using System;
 using System.Collections.Generic;
@@ -44,7 +44,7 @@ public class BattleSkillJobTests
         return JobHost.PlayIn(root ?? UnityEngine.Application.RootPath, JobHost.NewDataDir(), all.ToArray()).Split(new[] { "> show" }, StringSplitOptions.None).Skip(1).ToArray();
     }
 
-    // J11: with no soldier deployed the enemy breaks the wall (a star lost), the fort's HP falls to
+    // With no soldier deployed the enemy breaks the wall (a star lost), the fort's HP falls to
     // 基地血量百分比 (the warning pauses the battle, then goes), the fort falls: the lost panel; its OK
     // goes back to the chapter, 普通1_2 still locked.
     [Fact]
@@ -62,7 +62,7 @@ public class BattleSkillJobTests
         Assert.Matches("1_2\\s+Child\\s+FieldBtn <大圆灰>", shows[12]);
     }
 
-    // J10d: with 开启自动战斗 owned the battle shows the auto button; a tap turns auto fight on (its tip
+    // With 开启自动战斗 owned the battle shows the auto button; a tap turns auto fight on (its tip
     // shown) and the soldier tree deploys soldiers with no other tap, until the level is won. The owned
     // 人口上限三 and 突破上限1 make the cap 50; the GM's 加速 0.4 slows the player's soldiers, so the
     // population passes 30 (the population tiers cover it) before the win.
@@ -83,7 +83,7 @@ public class BattleSkillJobTests
         Assert.DoesNotContain("KeyNotFoundException", all);
     }
 
-    // J10: the morale skill 百人斩 (SkillCfg) fires when BattleValueCfg's 士气杀怪数量 soldiers of a side have fallen
+    // The morale skill 百人斩 (SkillCfg) fires when BattleValueCfg's 士气杀怪数量 soldiers of a side have fallen
     // (20; 3 in a root of its own, which a short battle reaches): its picture in picture, then the other side's
     // speed-up. Auto fight with 弓箭手 alone, whose soldiers hit (their AniEventEffectCfg row), wins 普通1_2.
     [Fact]
@@ -114,7 +114,7 @@ public class BattleSkillJobTests
         Assert.Contains("Chongjibo(Clone)", shows[0]);
     }
 
-    // J10c: the owned 冲击波 tech puts its skill button in the battle with the player's 冲击波卷轴 (the GM gave 100);
+    // The owned 冲击波 tech puts its skill button in the battle with the player's 冲击波卷轴 (the GM gave 100);
     // the switch (SCR_ShiftPanel) swaps the soldier panel for the skill panel and back. A tap shows the fight prompt
     // and the picture in picture, then the shock waves fly and burst; the count falls by one; a tap on its CD while
     // it cools shows the bubble 冷却中... A deployed 剑士 brings its hero passive's button; a tap doubles the attack (its effect shown) and

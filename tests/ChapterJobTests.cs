@@ -1,5 +1,5 @@
-// Jobs of the chapter and level select, the team select, the sweep and the test levels (jobs.md J7, J9, J12,
-// J37) from the program's start: log in, open the select-level view from the main city's stage button, do the
+// Jobs of the chapter and level select, the team select, the sweep and the test levels
+// from the program's start: log in, open the select-level view from the main city's stage button, do the
 // job, and check the screen the Player prints and the server stand-in's state.
 using System;
 using System.Linq;
@@ -25,7 +25,7 @@ public class ChapterJobTests
         return output.Split("> show").Skip(1).ToArray();
     }
 
-    // J7: with chapter 1 cleared, 精英 shows the elite chapter (TournamentElite tables): 竞技精英1_1 open, 竞技精英1_2
+    // With chapter 1 cleared, 精英 shows the elite chapter (TournamentElite tables): 竞技精英1_1 open, 竞技精英1_2
     // locked; its fight button opens the team window at the elite level's stamina; 普通 brings the normal levels back.
     [Fact]
     public void EliteChapterAndBack()
@@ -45,7 +45,7 @@ public class ChapterJobTests
         Assert.Contains("ChapterName \"32强\"", screens[2]);      // the normal levels of the current chapter, 2
     }
 
-    // J7: the city's 精英 button opens the older chapter map (ChapterCfg: 旧图1-1 open, 旧图1-2 locked, 旧图1-3 the 困难
+    // The city's 精英 button opens the older chapter map (ChapterCfg: 旧图1-1 open, 旧图1-2 locked, 旧图1-3 the 困难
     // level) with the anti chapters (AntiChapterCfg), handed the finished levels: with both chapters won (普通1_1 with
     // three stars) each shows its own 2 levels, 1 cleared and 2 open, the rest locked (a tap on 普通1_3 threw);
     // 普通1_2's button opens the level's window and 确定 the team window. With one chapter reached the next arrow hides
@@ -73,7 +73,7 @@ public class ChapterJobTests
         Assert.Contains("SelectHero(Clone)", screens[2]);
     }
 
-    // J12: 普通1_1 won with three stars and 解锁扫荡 owned: the fight button sweeps; the sweep panel shows the
+    // 普通1_1 won with three stars and 解锁扫荡 owned: the fight button sweeps; the sweep panel shows the
     // level's money, exp and drops (a tap on a drop's icon shows its tips on the press, removes them on the release),
     // its 再扫一次 sweeps again (paid twice), 确定 closes it.
     [Fact]
@@ -96,7 +96,7 @@ public class ChapterJobTests
         Assert.Equal(gold + 200, JobHost.State(user).Gold);
     }
 
-    // J9: in the team window 剑士 goes to the first hero slot and 弓箭手, after 伙伴, to the first buddy slot:
+    // In the team window 剑士 goes to the first hero slot and 弓箭手, after 伙伴, to the first buddy slot:
     // two heroes of the race 人族 show its bond (RaceYokePropertyCfg); the fight button takes both to the
     // level, the buddy saved as 上阵伙伴.
     [Fact]
@@ -116,7 +116,7 @@ public class ChapterJobTests
         Assert.Matches("<上阵伙伴>\\s+<sDataType [^>]*>\\s+<sMsg sMsg=\"弓箭手\"", save);
     }
 
-    // J37: the select view's 测试 opens the test levels; 测试关卡 and 确定 lead to the team window and the test
+    // The select view's 测试 opens the test levels; 测试关卡 and 确定 lead to the team window and the test
     // battle; its camp switch sends the next soldier to the enemy's side (the enemy's population counts it).
     [Fact]
     public void TestBattleWithTheCampSwitch()
@@ -128,6 +128,6 @@ public class ChapterJobTests
             "click /battleScene/Down/PlayerArms/A0/Self", "wait 3", "show", "click /battleScene/ResetGameBtn", "wait 12", "show");
         Assert.Contains("Label \"敌方阵营\"", screens[0]);
         Assert.Matches("Population\\s+Player \"0/\\d+\"\\s+Enemy \"1/\\d+\"", screens[0]);
-        Assert.Matches("Population\\s+Player \"0/\\d+\"\\s+Enemy \"0/\\d+\"", screens[1]);   // the retry (SCR_ResetGameBtn, J10e) restarts the field
+        Assert.Matches("Population\\s+Player \"0/\\d+\"\\s+Enemy \"0/\\d+\"", screens[1]);   // the retry (SCR_ResetGameBtn) restarts the field
     }
 }

@@ -1,4 +1,4 @@
-// The main-city jobs of issue 21 (J5, J6, J22, J24, J29, J33) from the program's start: log in, do the job as a
+// The main-city jobs from the program's start: log in, do the job as a
 // user would, and check the screen the Player prints and the server stand-in's state.
 using System;
 using System.IO;
@@ -16,13 +16,13 @@ public class CityJobTests
         return JobHost.Play(dataDir, JobHost.LoginGuideOff(user).Concat(commands).ToArray()).Split("> show").Skip(1).ToArray();
     }
 
-    // J5: a tap on the game hall (ActivesOne, open at level 1) opens its group and names it; a tap on the fourth
+    // A tap on the game hall (ActivesOne, open at level 1) opens its group and names it; a tap on the fourth
     // building (ActivesFour, also a game hall) turns to its own group; the research building (科研所) is closed below
     // ActionOpenCfg's level; the head opens the player info. The city shows the fort and the heroes, with the
     // bubble over a hero that can equip (its 铁剑 in the bag) reading 可装备; the heroes and the bubble stay in the city
     // when the stage button leaves it.
     [Fact]
-    public void J5_BuildingTap()
+    public void BuildingTap()
     {
         string user = JobHost.Seed("city", p => p.AddItem("铁剑", 2, 1));
         string[] s = Play(JobHost.NewDataDir(), user, "click /mainCity(Clone)/Z_02", "wait 0.5", "show",
@@ -44,10 +44,10 @@ public class CityJobTests
         Assert.DoesNotContain("Exception", string.Concat(s));
     }
 
-    // J6: stamina comes back while the player does nothing, pushed when 每次恢复体力时间 (UserValueCfg) has passed
+    // Stamina comes back while the player does nothing, pushed when 每次恢复体力时间 (UserValueCfg) has passed
     // since the last restore (the account's last restore lies that long ago, less 25 s).
     [Fact]
-    public void J6_StaminaBackWhileIdle()
+    public void StaminaBackWhileIdle()
     {
         string row = File.ReadAllLines(Path.Combine(UnityEngine.Application.RootPath, "001_GameLogic/Resources/Cfg/Tgt/user/UserValueCfg.txt"))
             .First(l => l.StartsWith("每次恢复体力时间\t"));
@@ -58,9 +58,9 @@ public class CityJobTests
         Assert.Contains("Value \"61/62\"", s[1]);
     }
 
-    // J22: selling 2 of the 5 ore sends 2; the price follows the typed count.
+    // Selling 2 of the 5 ore sends 2; the price follows the typed count.
     [Fact]
-    public void J22_SellPartOfAStack()
+    public void SellPartOfAStack()
     {
         string user = JobHost.Seed("sell", p => { });
         string b = City + "/BagWnd(Clone)";
@@ -72,9 +72,9 @@ public class CityJobTests
         Assert.Equal(3, JobHost.State(user).ItemCount("铁矿石"));
     }
 
-    // J24: after ten draws the cage's hero (DrawCardCfg 卡牌 row) is given once, by a tap on the cage.
+    // After ten draws the cage's hero (DrawCardCfg 卡牌 row) is given once, by a tap on the cage.
     [Fact]
-    public void J24_FreeHeroAfterTenDraws()
+    public void FreeHeroAfterTenDraws()
     {
         string user = JobHost.Seed("cage", p => { p.DrawCount = 10; p.DrawGiftGiven = false; });
         string c = City + "/DrawCardWnd(Clone)/CardWnd";
@@ -85,9 +85,9 @@ public class CityJobTests
         Assert.True(JobHost.State(user).DrawGiftGiven);
     }
 
-    // J29: a skill upgrade counts 技能升级 (DayTaskCfg); its memo then offers the task's award.
+    // A skill upgrade counts 技能升级 (DayTaskCfg); its memo then offers the task's award.
     [Fact]
-    public void J29_TaskCountedFromPlay()
+    public void TaskCountedFromPlay()
     {
         string user = JobHost.Seed("task", p => p.Heroes[0].Level = 3);
         string[] s = Play(JobHost.NewDataDir(), user, "click " + City + "/Menu/HeroBtn", "wait 2",
@@ -98,9 +98,9 @@ public class CityJobTests
         Assert.Contains("Content \"升级1次技能\"", s[0]);
     }
 
-    // J33: each setting chosen in the settings window (two popup lists, four sliders) is still there after a restart.
+    // Each setting chosen in the settings window (two popup lists, four sliders) is still there after a restart.
     [Fact]
-    public void J33_SettingKeptAcrossRestart()
+    public void SettingKeptAcrossRestart()
     {
         string user = JobHost.Seed("set", p => { });
         string dir = JobHost.NewDataDir(), w = "/UIRoot/SetWnd(Clone)";

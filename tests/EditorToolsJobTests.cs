@@ -1,4 +1,4 @@
-// The editor tools (issue 20, T4), run as the Unity editor ran them: the editor's stand-in (stubs/Editor, in a child
+// The editor tools, run as the Unity editor ran them: the editor's stand-in (stubs/Editor, in a child
 // process) saves a clip's keyframe with CSAniKeyframeXML.UpdateActionXML in a temporary copy of the project and opens
 // the object carrying SCR_CreateEffectPrefabXml and SCR_InspectAniKeyXml.
 using System;

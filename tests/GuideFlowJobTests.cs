@@ -1,4 +1,4 @@
-// Job of the guide (J34): the guide is on for every account (SCR_GuideController in the boot scene), so a new player is led
+// Job of the guide: the guide is on for every account (SCR_GuideController in the boot scene), so a new player is led
 // from the intro comic through the prologue battle 0_0 to the first normal level.
 using System;
 using System.Collections.Generic;

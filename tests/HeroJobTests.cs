@@ -1,4 +1,4 @@
-// The hero jobs (jobs.md J13..J21) from the program's start: log in, open the hero list from the main city's
+// The hero jobs from the program's start: log in, open the hero list from the main city's
 // hero button, do the job, and check the screen the Player prints and the server stand-in's state.
 using System;
 using System.Linq;
@@ -33,10 +33,10 @@ public class HeroJobTests
         return output.Split("> show").Skip(1).ToArray();
     }
 
-    // J13: the hero list offers the hero whose soul stones suffice; a tap summons it, the new hero is shown
+    // The hero list offers the hero whose soul stones suffice; a tap summons it, the new hero is shown
     // and the list then has it among the summoned heroes.
     [Fact]
-    public void J13_HeroList_SummonHeroFromSoulStones()
+    public void HeroList_SummonHeroFromSoulStones()
     {
         string user = Seed("summon", ("弓箭手灵魂石", 3, 12));
         string[] screens = Play(user, HeroBtn, "wait 2", "show",
@@ -50,10 +50,10 @@ public class HeroJobTests
         Assert.Equal(2, JobHost.State(user).ItemCount("弓箭手灵魂石"));
     }
 
-    // J14: a summoned hero's entry opens the hero window: name, stage and quality, fighting power, stars and
+    // A summoned hero's entry opens the hero window: name, stage and quality, fighting power, stars and
     // the 3-D model on the show spot.
     [Fact]
-    public void J14_HeroDetail_ShowsPropertiesAndModel()
+    public void HeroDetail_ShowsPropertiesAndModel()
     {
         string user = Seed("detail");
         string[] screens = Play(user, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2", "show");
@@ -65,12 +65,12 @@ public class HeroJobTests
         Assert.Contains("SwordsmanShow(Clone)", wnd);
     }
 
-    // J15: with the soul stones for the next star the rising-star button raises the hero a star; the result
+    // With the soul stones for the next star the rising-star button raises the hero a star; the result
     // window shows the properties before and after, and the hero window then shows two stars. Each further star
     // up to five is paid the same way (40, 80, 160 stones). Back in the city, the hero at five stars, with no star
     // left to rise to, gets no 可升星 bubble.
     [Fact]
-    public void J15_RisingStar_SpendsSoulStonesForTheNextStar()
+    public void RisingStar_SpendsSoulStonesForTheNextStar()
     {
         string user = Seed("star", ("剑士灵魂石", 3, 305));
         string[] rise = { "click \"/UIRoot/HeroMainWnd(Clone)/RisingStarBtn\"", "wait 4",
@@ -91,10 +91,10 @@ public class HeroJobTests
         Assert.Equal(5, JobHost.State(user).ItemCount("剑士灵魂石"));
     }
 
-    // J20: without skill points the upgrade tap offers points for diamonds; bought, a tap raises the hero's first
+    // Without skill points the upgrade tap offers points for diamonds; bought, a tap raises the hero's first
     // skill a level for its gold: from LV 6, UpgradeHeroSkillMoneyCfg's row 6 (60).
     [Fact]
-    public void J20_SkillUpgrade_AfterBuyingSkillPoints()
+    public void SkillUpgrade_AfterBuyingSkillPoints()
     {
         string user = Seed("skill", p => { p.SkillPoints = 0; p.Heroes[0].Level = 7; p.SkillLevels["剑士1"] = 6; });
         const string Upgrade = "click \"/UIRoot/HeroMainWnd(Clone)/Skill/Skill1/Upgrade\"";
@@ -110,11 +110,11 @@ public class HeroJobTests
         Assert.Equal(940, JobHost.State(user).Gold);
     }
 
-    // J16: the four equipment of the hero's stage, taken from the bag by the equip-all button, fill its slots; the
+    // The four equipment of the hero's stage, taken from the bag by the equip-all button, fill its slots; the
     // advance window then raises the hero a stage and uses the equipment up: from stage 5 to 6, whose rows the advance
     // window reads before the advance, and again to 7, with its fourth skill.
     [Fact]
-    public void J16_EquipInlayAndAdvance()
+    public void EquipInlayAndAdvance()
     {
         string user = Seed("advance", p => p.Heroes[0].Stage = 5, ("铁剑", 2, 2), ("皮甲", 2, 2), ("皮靴", 2, 2), ("护符", 2, 2));
         const string Wnd = "/UIRoot/HeroMainWnd(Clone)";
@@ -135,10 +135,10 @@ public class HeroJobTests
         Assert.Equal(0, JobHost.State(user).ItemCount("护符"));
     }
 
-    // J18: a slot whose equipment is not in the bag but can be made opens the equipment window with "obtain"; the
+    // A slot whose equipment is not in the bag but can be made opens the equipment window with "obtain"; the
     // craft window lists the materials, crafting uses them up and offers "equip", which inlays the new equipment.
     [Fact]
-    public void J18_EquipmentCrafting()
+    public void EquipmentCrafting()
     {
         string user = Seed("craft", ("铁块", 6, 3), ("木柄", 6, 1));
         const string Wnd = "/UIRoot/EquipWnd(Clone)";
@@ -155,10 +155,10 @@ public class HeroJobTests
         Assert.Equal("铁剑", JobHost.State(user).FindHero("剑士").Equips[1]);
     }
 
-    // J17: on a stage-4 hero's inlaid equipment the equipment window offers a rune; the bag's rune of that part,
+    // On a stage-4 hero's inlaid equipment the equipment window offers a rune; the bag's rune of that part,
     // chosen from the list, is inlaid and shown with its suit.
     [Fact]
-    public void J17_RuneInlay()
+    public void RuneInlay()
     {
         string user = Seed("rune", p => { p.Heroes[0].Stage = 4; p.Heroes[0].Equips[1] = "铁剑"; }, ("力量符文", 4, 1));
         const string Wnd = "/UIRoot/EquipWnd(Clone)";

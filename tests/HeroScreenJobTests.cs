@@ -1,4 +1,4 @@
-// The hero screens of issue 17 (jobs.md J13, J14, J18, J19, J21) from the program's start: log in, open the
+// The hero screens from the program's start: log in, open the
 // screen, tap its buttons, and check the screen the Player prints and the server stand-in's state.
 using System;
 using System.Linq;
@@ -20,10 +20,10 @@ public class HeroScreenJobTests
         return output;
     }
 
-    // J13: tapping a hero without enough soul stones opens the stone's "where to get" window: the stone, the count
+    // Tapping a hero without enough soul stones opens the stone's "where to get" window: the stone, the count
     // held and needed, and the level that drops it (still locked); its back button closes it.
     [Fact]
-    public void J13_WhereToGetSoulStones()
+    public void WhereToGetSoulStones()
     {
         string user = JobHost.Seed("stone", p => { });
         string way = "/UIRoot/HeroListWnd(Clone)/HeroStoneWay(Clone)";
@@ -38,10 +38,10 @@ public class HeroScreenJobTests
         Assert.DoesNotContain("HeroStoneWay", shows[1]);
     }
 
-    // J14: the hero window's detail button opens the detail window (properties and radar); tapping the 3-D model
+    // The hero window's detail button opens the detail window (properties and radar); tapping the 3-D model
     // plays its click animations; the detail window closes and opens again.
     [Fact]
-    public void J14_HeroDetail()
+    public void HeroDetail()
     {
         string user = JobHost.Seed("detail", p => { });
         string output = Play(user, out string[] shows, HeroBtn, "wait 2", "click \"" + ListItem + "/Summon\"", "wait 2",
@@ -58,11 +58,11 @@ public class HeroScreenJobTests
         Assert.Contains("HeroDetailWnd", shows[2]);
     }
 
-    // J18: the advance's 皮靴 and 护符, made by no recipe, list the levels that drop them (FbItemAwardCfg). Crafting
+    // The advance's 皮靴 and 护符, made by no recipe, list the levels that drop them (FbItemAwardCfg). Crafting
     // 铁剑 lacks 铁块: its "where to get" lists the level that drops it; tapping the level leaves the hero screens for
     // the select-level screen with that level marked and the item wanted shown.
     [Fact]
-    public void J18_WhereToGetJumpsToLevel()
+    public void WhereToGetJumpsToLevel()
     {
         string user = JobHost.Seed("way", p => { });
         string complex = "/UIRoot/EquipWnd(Clone)/ComplexWnd(Clone)", obtain = "click \"/UIRoot/EquipWnd(Clone)/Chip/ObtainBtn\"";
@@ -86,10 +86,10 @@ public class HeroScreenJobTests
         Assert.Contains("CountLabel \"0/3\"", shows[3]);
     }
 
-    // J19: the enchant levels the server sends at login show as stars on each equipped piece of the chosen hero,
+    // The enchant levels the server sends at login show as stars on each equipped piece of the chosen hero,
     // at any stage a hero reaches (3 and 5 here).
     [Fact]
-    public void J19_EnchantStarsShown()
+    public void EnchantStarsShown()
     {
         string user = JobHost.Seed("enchant", p =>
         {
@@ -112,11 +112,11 @@ public class HeroScreenJobTests
         Assert.DoesNotContain("<star>", slot2.Substring(0, slot2.IndexOf("Slot3") < 0 ? slot2.Length : slot2.IndexOf("Slot3")));
     }
 
-    // J21: the exp window offers the bag's consumables, the first (a stamina potion) chosen: fed to the hero it gives
+    // The exp window offers the bag's consumables, the first (a stamina potion) chosen: fed to the hero it gives
     // no exp. The second and third of the same-named item cells (the Player's click <path> <n>) are exp potions:
     // each fed gives its own exp (60, then 120: level 1 -> 3).
     [Fact]
-    public void J21_TwoExpItems()
+    public void TwoExpItems()
     {
         string user = JobHost.Seed("exp2", p => { p.Level = 10; p.AddItem("经验药水", 1, 2); p.AddItem("中经验药水", 1, 2); });
         const string Wnd = "/UIRoot/HeroAddExpWnd(Clone)";

@@ -1,4 +1,4 @@
-// J1 with a hot update (etc/VersionsType not "Develop") and T2, the error-log capture and upload, from the
+// The start with a hot update (etc/VersionsType not "Develop") and the error-log capture and upload, from the
 // Player's start against the web host stand-in (stubs/WebHost) serving in this test process on 127.0.0.1:61001,
 // the port that etc/AssetBundleURL and etc/UploadLogHost name.
 using System;
@@ -25,7 +25,7 @@ public class HotUpdateJobTests
 
     static string WebLog() { lock (s_webLog) return s_webText.ToString(); }
 
-    // J1, Release: the update screen shows the progress while UpZipName.txt and the archive it names download; the
+    // Release: the update screen shows the progress while UpZipName.txt and the archive it names download; the
     // native 7z stand-in unpacks the bundles and the login screen lists the server of the update's GacServerList
     // bundle, not the one of the game's own Resources; the login click plays the 登录确认 clip of the update's
     // AudioCfg (the game's own Resources here name another).
@@ -50,7 +50,7 @@ public class HotUpdateJobTests
         Assert.Contains("GET /Android/update_", WebLog());
     }
 
-    // J1, Release, with no web host where etc/AssetBundleURL points: the update list fails to download and the start
+    // Release, with no web host where etc/AssetBundleURL points: the update list fails to download and the start
     // goes on to the login screen with the game's own tables.
     [Fact]
     public void ReleaseStartWithoutUpdateHostGoesOnToLogin()
@@ -61,7 +61,7 @@ public class HotUpdateJobTests
         Assert.DoesNotContain("UpDateLoading", screen.Substring(screen.LastIndexOf("> show")));
     }
 
-    // T2: a GM command without its argument throws; the capture lists it in the client log list (客户端报错) and
+    // A GM command without its argument throws; the capture lists it in the client log list (客户端报错) and
     // writes gac_err_*.info/.comm, which the next start posts to the web host stand-in.
     [Fact]
     public void ExceptionIsListedAndUploadedAtTheNextStart()

@@ -1,4 +1,4 @@
-// J35 (kicked) and J36 (audio): the Player from its start against the game server stand-in.
+// A kicked login and the audio: the Player from its start against the game server stand-in.
 using System;
 using System.Threading.Tasks;
 using Xunit;
@@ -34,7 +34,7 @@ public class LoginAudioJobTests
         Assert.DoesNotContain("Exception", output);
     }
 
-    // J36 in one run: a tap on a level the game keeps locked plays nothing of its own, yet is heard as a touch
+    // Audio, in one run: a tap on a level the game keeps locked plays nothing of its own, yet is heard as a touch
     // (点击界面响应, clip ClickRight); the battle then plays its field's music (BattleBGM) in a loop.
     [Fact]
     public void ClickSoundOnATouch_AndBattleMusic_AreHeard()

@@ -1,4 +1,4 @@
-// J2, login: the Player from its start against the game server stand-in, as a user logs in on the login screen.
+// Login: the Player from its start against the game server stand-in, as a user logs in on the login screen.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -119,7 +119,7 @@ public class LoginJobTests
         return p;
     }
 
-    // J35: the server drops the connection in the main city: the disconnection prompt opens, the client
+    // The server drops the connection in the main city: the disconnection prompt opens, the client
     // retries every 3 s, and once the server is back it logs in again (ResumeGame) and the prompt closes.
     // The client's recent server (RecentUserInfo.txt, as a login writes it) names a server of this test's own,
     // stopped and started again as the Player reaches the commands after each `show`.

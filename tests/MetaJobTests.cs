@@ -22,7 +22,7 @@ public class MetaJobTests
         return JobHost.Play(JobHost.NewDataDir(), all.ToArray());
     }
 
-    // J6: buy gold and stamina with diamonds (UserBuyGoldCfg / UserBuyPowerCfg row 1); recharge shows its toast.
+    // Buy gold and stamina with diamonds (UserBuyGoldCfg / UserBuyPowerCfg row 1); recharge shows its toast.
     [Fact]
     public void BuyGoldAndStaminaAndRechargeToast()
     {
@@ -37,7 +37,7 @@ public class MetaJobTests
         Assert.Contains("现为内测阶段暂不提供充值功能", screen);
     }
 
-    // J32: a CD key from stubs/GameServer/cdkeys.txt (kind 1) gives its CDKeyRewardCfg items, shown in the reward window.
+    // A CD key from stubs/GameServer/cdkeys.txt (kind 1) gives its CDKeyRewardCfg items, shown in the reward window.
     [Fact]
     public void CDKeyGivesItsAward()
     {
@@ -49,7 +49,7 @@ public class MetaJobTests
         Assert.Contains("Value \"200\"", screen);     // 100 + 100 diamonds
     }
 
-    // J30: level 1 meets 初出茅庐 (主角等级 [1]); claiming it gives 20 diamonds and it leaves the list.
+    // Level 1 meets 初出茅庐 (主角等级 [1]); claiming it gives 20 diamonds and it leaves the list.
     [Fact]
     public void ClaimAchievement()
     {
@@ -63,7 +63,7 @@ public class MetaJobTests
         Assert.Contains("RewardWnd(Clone)", screen.Substring(claim));
     }
 
-    // J30: a hero skill at level 10 (sent at login) meets 兵种技能10级 (兵种技能等级 [10,1]), which can then be claimed.
+    // A hero skill at level 10 (sent at login) meets 兵种技能10级 (兵种技能等级 [10,1]), which can then be claimed.
     [Fact]
     public void SkillLevelAchievementCanBeClaimed()
     {
@@ -73,7 +73,7 @@ public class MetaJobTests
         Assert.Contains("Name \"兵种技能10级\"", screen);
     }
 
-    // J33: the settings window opens from the menu with its selections (read from the local saves) and closes.
+    // The settings window opens from the menu with its selections (read from the local saves) and closes.
     [Fact]
     public void SettingsWindowOpensAndCloses()
     {
@@ -84,7 +84,7 @@ public class MetaJobTests
         Assert.DoesNotContain("SetWnd(Clone)", screen.Substring(close));
     }
 
-    // J22: the bag lists the starting items (stubs/GameServer/player.json); a stamina potion is used, the ore sold.
+    // The bag lists the starting items (stubs/GameServer/player.json); a stamina potion is used, the ore sold.
     [Fact]
     public void BagUseAndSell()
     {
@@ -99,7 +99,7 @@ public class MetaJobTests
         Assert.DoesNotContain("Icon <item_iron>", screen);
     }
 
-    // J31: a new account collects the first day's login reward (AddupLoginAwardCfg index 1) and the day turns grey.
+    // A new account collects the first day's login reward (AddupLoginAwardCfg index 1) and the day turns grey.
     [Fact]
     public void CollectAddupLoginReward()
     {
@@ -118,7 +118,7 @@ public class MetaJobTests
                        "click " + c + "/Dialog", "wait 0.5", "click " + c + "/HelpBtn", "wait 0.5", "click " + c + "/PromptBox/OkBtn", "wait 1" };
     }
 
-    // J24: the salvage field floats the DrawCardCfg items; throwing the lifebuoy spends the starting ticket, the server picks
+    // The salvage field floats the DrawCardCfg items; throwing the lifebuoy spends the starting ticket, the server picks
     // the winner, the race runs and the winner is shown.
     [Fact]
     public void SalvageThrowSpendsTicket()
@@ -136,7 +136,7 @@ public class MetaJobTests
         Assert.Contains("HeroShow(Clone)", screen.Substring(raced));                      // the race's winner is shown
     }
 
-    // J29: a salvage completes 深海捞宝; its memo's receive button gives 打捞券 and 500 gold, and unlocks the first chest.
+    // A salvage completes 深海捞宝; its memo's receive button gives 打捞券 and 500 gold, and unlocks the first chest.
     [Fact]
     public void ReceiveDailyTask()
     {
@@ -152,7 +152,7 @@ public class MetaJobTests
         Assert.Contains("CompleteNum \"1\"", screen);
     }
 
-    // J32 rule: an empty key is refused by the client itself (SCR_CDKeyMgr.DoCollect), with no request.
+    // An empty CD key is refused by the client itself (SCR_CDKeyMgr.DoCollect), with no request.
     [Fact]
     public void EmptyCDKeyIsRefused()
     {

@@ -1,4 +1,4 @@
-// The star shop (jobs.md J23) and the chapter completion award (J8) from the program's start: log in, open the
+// The star shop and the chapter completion award from the program's start: log in, open the
 // select-level view from the main city, open the shop from its button, pick a tech, buy it with level stars; win
 // a chapter's last level and take its award; check the screen the Player prints and the server stand-in's state.
 using System;
@@ -41,7 +41,7 @@ public class ShopJobTests
         return System.Text.RegularExpressions.Regex.Match(screen, @"\n {12}" + name + @" <.*?(?=\n {0,12}\S)", System.Text.RegularExpressions.RegexOptions.Singleline).Value;
     }
 
-    // J23: buying 1_2 costs its 3 stars, marks it bought and, by its OpenTerm [0_3,], opens 0_3 of another column.
+    // Buying 1_2 costs its 3 stars, marks it bought and, by its OpenTerm [0_3,], opens 0_3 of another column.
     [Fact]
     public void BuyingATechSpendsStarsAndOpensItsFollower()
     {
@@ -68,7 +68,7 @@ public class ShopJobTests
         Assert.Empty(JobHost.State(user).OwnedTech);
     }
 
-    // J23's reset button: the server clears the level stars and the chapter's star count shows 0 again.
+    // The star shop's reset button: the server clears the level stars and the chapter's star count shows 0 again.
     [Fact]
     public void ResetLevelButtonClearsTheLevelStars()
     {
@@ -80,7 +80,7 @@ public class ShopJobTests
         Assert.Empty(JobHost.State(user).LevelStars);
     }
 
-    // J8: winning 普通1_2, the last level of chapter 1 (won here by the GM tools' KO), brings back the chapter
+    // Winning 普通1_2, the last level of chapter 1 (won here by the GM tools' KO), brings back the chapter
     // award window with ChapterAwardCfg's items; the server gives them once; the window's button closes it.
     // The level's dialogues (DialogTriggerCfg): 1_2 holds the battle's start until tapped, 1_2e follows the award.
     [Fact]

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// J1/J3: the Player boots the game to the login screen while the login-screen demo battle runs behind it.
+// The Player boots the game to the login screen while the login-screen demo battle runs behind it.
 public class StartTests
 {
     [Fact]

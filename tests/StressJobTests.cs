@@ -1,4 +1,4 @@
-// T3, the stress test (etc/GacConfig StressTest true opens the scene StressTest), from the Player's start:
+// The stress test (etc/GacConfig StressTest true opens the scene StressTest), from the Player's start:
 // 开始测试 logs the stress units of CSStressTestApp (200) in against the server stand-in on the port it names
 // (55520); SCR_TestConnStress's connection tests (52520) are answered and reach the client's handlers.
 using System;

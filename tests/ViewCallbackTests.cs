@@ -29,7 +29,7 @@ public class ViewCallbackTests
         Assert.DoesNotContain("EnchantWnd", shows[2]);
     }
 
-    // J25: a placed player (青铜) picks a hero and fights: the check panel shows the opponent; its 换对手
+    // A placed player (青铜) picks a hero and fights: the check panel shows the opponent; its 换对手
     // button asks for another one, its 挑战 button leaves the city for the ladder's battle field.
     [Fact]
     public void PVPCheckButtonsChangeAndChallenge()
