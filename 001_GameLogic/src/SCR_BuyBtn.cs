@@ -193,7 +193,7 @@ public class SCR_BuyBtn : MonoBehaviour {
 		string sType = I_Unity2Dll.GetItemType (sIndex);
 		int uConsume = I_Unity2Dll.GetItemConsume (sIndex);
 		// Compared against the count cached on release, not the live account value.
-		if (uConsume > (int)m_uStarCount)//消耗的星星大于拥有的
+		if (uConsume > m_uStarCount)//消耗的星星大于拥有的
 		{
 			Transform uiRoot = GameObject.FindGameObjectWithTag("UIRoot").transform;
 			GameObject tGameObj = CSPrefabMgr.CreateGameObject("PromptWnd");

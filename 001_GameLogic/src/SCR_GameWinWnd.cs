@@ -478,7 +478,7 @@ public class SCR_GameWinWnd : MonoBehaviour
 		// Rows are laid out downward from half the visible row count. Each new row subtracts m_uV
 		// before it is placed. Example: a limit of 5 and m_uV 60 start at 180, so the first row
 		// sits at 120.
-		int uV = m_uV * Mathf.CeilToInt((float)m_uMoveLimit * 0.5f);
+		int uV = m_uV * Mathf.CeilToInt(m_uMoveLimit * 0.5f);
 		bool bFirst = true;
 		float fX;
 		float fY;

@@ -105,7 +105,7 @@ class SCR_HeroDetailWnd : MonoBehaviour
         int iCount = CSHeroProperyData.GetData(m_sHeroName,true).f_uHurtCount;
         // Damage per second = ATK × hits ÷ attack speed × 1000, so speed is in milliseconds; e.g.
         // 50 ATK, 2 hits, 1000 ms gives 100.0.
-        _hurtSecondValue.text = (herostarpro.f_fATK * ((float)iCount /
+        _hurtSecondValue.text = (herostarpro.f_fATK * (iCount /
                                                        (float)CSHeroProperyData.GetData(m_sHeroName, true).f_uAttackSpeed) * 1000).ToString("#0.0");
         _attackWay.text = CSSoldierCfg.GetData(m_sHeroName).f_sAttackWay;
         _heroDescValue.text = CSSoldierCfg.GetData(m_sHeroName).f_sDescribe;

@@ -249,7 +249,7 @@ public class SCR_MagicEffect : MonoBehaviour
                 }
             }
             string sParameter = clip.name + data.f_sActionName;
-            AddEffect(clip, (int)data.f_uFrame, sParameter, "DoMagicEffect");
+            AddEffect(clip, data.f_uFrame, sParameter, "DoMagicEffect");
         }
 
 
@@ -273,7 +273,7 @@ public class SCR_MagicEffect : MonoBehaviour
 
             int uFrame = data.f_uFrame;
 
-            AddSqlEffect(clip, (int)uFrame, objFxData, "DoSqlEffect");
+            AddSqlEffect(clip, uFrame, objFxData, "DoSqlEffect");
         }
 
         List<CSAniAudioData> lstAudioData = cfg.f_lstAudioData;
@@ -292,7 +292,7 @@ public class SCR_MagicEffect : MonoBehaviour
 
                 string AudioClipName = data.f_sAudioName;
 
-                AddEffect(clip, (int)data.f_uFrame, AudioClipName, "DoShowModelAudio");
+                AddEffect(clip, data.f_uFrame, AudioClipName, "DoShowModelAudio");
             }
             else
             {
@@ -305,7 +305,7 @@ public class SCR_MagicEffect : MonoBehaviour
                 // reads it back.
                 string AudioClipName = data.f_sAudioName + "," + clip.length.ToString(CultureInfo.InvariantCulture);
 
-                AddEffect(clip, (int)data.f_uFrame, AudioClipName, "DoAudio");
+                AddEffect(clip, data.f_uFrame, AudioClipName, "DoAudio");
             }
         }
 

@@ -102,7 +102,7 @@ public class SCR_PVPCheckMgr : MonoBehaviour
         }
 
         // CeilToInt rounds any fraction up, so 12.1 shows as 13.
-        _playerLevel.text = "战力：" + (int)Mathf.CeilToInt(fight);
+        _playerLevel.text = "战力：" + Mathf.CeilToInt(fight);
     }
 
     public void SetPVPEnemyInfo(string enemyName, string sHeroInfo, int enemyLevel, int enemyScore)

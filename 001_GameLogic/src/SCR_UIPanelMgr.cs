@@ -132,7 +132,7 @@ public class SCR_UIPanelMgr : MonoBehaviour
 
             SCR_GameWinWnd scriptWin = goWin.GetComponent<SCR_GameWinWnd>();
             scriptWin._AniWin.SetActive(true);
-            scriptWin.SucceedLabelAni((int)uLifePercent, bIsWin);
+            scriptWin.SucceedLabelAni(uLifePercent, bIsWin);
         }
         else
         {

@@ -108,11 +108,11 @@ namespace TestTools.TestTools
 
 				// Entries with no colour in m_logMessage are drawn red; errors captured while
 				// debug logs are off are stored that way.
-				if (m_logMessage.ContainsKey(pair.Key) && (string)m_logMessage[pair.Key] == "green")
+				if (m_logMessage.ContainsKey(pair.Key) && m_logMessage[pair.Key] == "green")
 				{
 					style.normal.textColor = new Color(0, 1, 0);
 				}
-				else if (m_logMessage.ContainsKey(pair.Key) && (string)m_logMessage[pair.Key] == "yellow")
+				else if (m_logMessage.ContainsKey(pair.Key) && m_logMessage[pair.Key] == "yellow")
 				{
 					style.normal.textColor = new Color(1, 1, 0);
 				}
@@ -160,11 +160,11 @@ namespace TestTools.TestTools
             GUI.skin.button.wordWrap = true;
             GUI.skin.button.alignment = TextAnchor.MiddleLeft;
 
-			if (m_logMessage.ContainsKey(m_sShowMsgKey) && (string)m_logMessage[m_sShowMsgKey] == "green")
+			if (m_logMessage.ContainsKey(m_sShowMsgKey) && m_logMessage[m_sShowMsgKey] == "green")
 			{
 				style.normal.textColor = new Color(0, 1, 0);
 			}
-			else if(m_logMessage.ContainsKey(m_sShowMsgKey) && (string)m_logMessage[m_sShowMsgKey] == "yellow")
+			else if(m_logMessage.ContainsKey(m_sShowMsgKey) && m_logMessage[m_sShowMsgKey] == "yellow")
 			{
 				style.normal.textColor = new Color(1, 1, 0);
 			}

@@ -49,7 +49,7 @@ namespace GameEngine.List
                 m_enumerator.Reset();
             }
 
-            return m_enumerator as IEnumerator;
+            return m_enumerator;
         }
 
         public int Count

@@ -593,7 +593,7 @@ namespace GameLogic.AI
                 return false;
             }
 
-            var wall = m_ownCharacter.f_enemyTeam.f_wall as CSWall;
+            var wall = m_ownCharacter.f_enemyTeam.f_wall;
             // The wall test uses the whole direction vector as the step, not the step scaled by
             // time.
             if (m_ownCharacter.f_bIsPlayer && wall != null && m_ownCharacter.f_position.x + vecMoveDir.x > wall.f_position.x - wall.f_fRadius)
@@ -721,7 +721,7 @@ namespace GameLogic.AI
             if (vecEnd.z > CSTopRefreshSoldiers._GroundWidthMax)
                 vecEnd = new Vector3(vecEnd.x, vecEnd.y, CSTopRefreshSoldiers._GroundWidthMax - 1);
 
-            var wall = m_ownCharacter.f_enemyTeam.f_wall as CSWall;
+            var wall = m_ownCharacter.f_enemyTeam.f_wall;
             if (m_ownCharacter.f_bIsPlayer && wall != null && vecEnd.x > wall.f_position.x - wall.f_fRadius)
                 vecEnd = new Vector3(wall.f_position.x - wall.f_fRadius - 1, vecEnd.y, vecEnd.z);
 

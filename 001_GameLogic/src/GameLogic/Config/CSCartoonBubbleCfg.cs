@@ -69,8 +69,8 @@ namespace GameLogic.Config
                 // never checked.
                 strTmp = strTmp.Substring(1, strTmp.Length - 2);
                 string[] posArray = strTmp.Split(',');
-                m_vec2BubbleSize.x = (float)float.Parse(posArray[0]);
-                m_vec2BubbleSize.y = (float)float.Parse(posArray[1]);
+                m_vec2BubbleSize.x = float.Parse(posArray[0]);
+                m_vec2BubbleSize.y = float.Parse(posArray[1]);
             }
         }
 
@@ -86,9 +86,9 @@ namespace GameLogic.Config
             {
                 strTmp = strTmp.Substring(1, strTmp.Length - 2);
                 string[] posArray = strTmp.Split(',');
-                m_vec3BubblePos.x = (float)float.Parse(posArray[0]);
-                m_vec3BubblePos.y = (float)float.Parse(posArray[1]);
-                m_vec3BubblePos.z = (float)float.Parse(posArray[2]);
+                m_vec3BubblePos.x = float.Parse(posArray[0]);
+                m_vec3BubblePos.y = float.Parse(posArray[1]);
+                m_vec3BubblePos.z = float.Parse(posArray[2]);
             }
         }
 
@@ -103,9 +103,9 @@ namespace GameLogic.Config
             {
                 strTmp = strTmp.Substring(1, strTmp.Length - 2);
                 string[] posArray = strTmp.Split(',');
-                m_vec3BubblePrePos.x = (float)float.Parse(posArray[0]);
-                m_vec3BubblePrePos.y = (float)float.Parse(posArray[1]);
-                m_vec3BubblePrePos.z = (float)float.Parse(posArray[2]);
+                m_vec3BubblePrePos.x = float.Parse(posArray[0]);
+                m_vec3BubblePrePos.y = float.Parse(posArray[1]);
+                m_vec3BubblePrePos.z = float.Parse(posArray[2]);
             }
         }
 

@@ -57,7 +57,7 @@ namespace GameLogic.Fb
             CSFbItemAward._isGiveReward = true;
             // Drops the star-goal tracker before the result is reported.
             if (CSTaskGoalStar.f_instance != null)
-                CSTaskGoalStar.f_instance = (CSTaskGoalStar)null;
+                CSTaskGoalStar.f_instance = null;
             // Order matters here. A pvp field only reports its result through SetPVPGuideTime, win
             // or loss. Other field ids are matched by substring in this order, so an id holding
             // two markers takes the first branch that matches.
@@ -69,7 +69,7 @@ namespace GameLogic.Fb
                     CSGac2GasShellCall.ThreeMinutesAward(CSBattleMgr.f_instance.RetKillEnemyCount(), CSSceneMgr.f_sCurFieldId);
                 else if (CSSceneMgr.f_sCurFieldId.Contains("FightGoldHill"))
                     CSGac2GasShellCall.FightGoldHillAward(SCR_BattleDuration.m_fAmountGold, CSFightGoldHill.ms_uGoldNum, CSSceneMgr.f_sCurFieldId);
-                else if ((UnityEngine.Object)SCR_GameMain.f_instance != (UnityEngine.Object)null)
+                else if (SCR_GameMain.f_instance != null)
                 {
                     CSGac2GasShellCall.FbWinAward(CSSceneMgr.f_sCurFieldId, "", SCR_GameMain.f_instance.f_uAwardRecordID);
                     // The chapter award is sent only when the field id holds the configured marker
@@ -174,7 +174,7 @@ namespace GameLogic.Fb
                     stringList.Add(strArray[index]);
             }
             if (stringList.Count == 0)
-                return (System.Collections.Generic.List<string>)null;
+                return null;
             return stringList;
         }
 

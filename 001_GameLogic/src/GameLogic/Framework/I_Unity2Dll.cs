@@ -1646,7 +1646,7 @@ namespace GameLogic.Framework
 		{
 			if (CSBattleMgr.f_instance.f_playerTeam != null && CSBattleMgr.f_instance.f_playerTeam.f_fort != null)
 			{
-				CSFort csFort = CSBattleMgr.f_instance.f_playerTeam.f_fort as CSFort;
+				CSFort csFort = CSBattleMgr.f_instance.f_playerTeam.f_fort;
 				int uMpRate = csFort.f_uMpNum;
 
 				return uMpRate;

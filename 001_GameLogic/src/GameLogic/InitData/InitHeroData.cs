@@ -364,7 +364,7 @@ namespace GameLogic.InitData
                 if (ms_dictStarLevelNum.ContainsKey(starLevel))
                 {
                     ms_dictStarLevelNum[starLevel] = ms_dictStarLevelNum[starLevel] + 1;
-                    CSAchievementMgr.UpdateAchievementValue("兵种星级", starLevel, (int)ms_dictStarLevelNum[starLevel]);
+                    CSAchievementMgr.UpdateAchievementValue("兵种星级", starLevel, ms_dictStarLevelNum[starLevel]);
                 }
             }
             else
@@ -391,7 +391,7 @@ namespace GameLogic.InitData
             {
                 // -1 is sent once for each max threshold that is reached, so passing two
                 // thresholds sends it twice.
-                if (starLevel >= (int)ms_lstMaxStarLevel[i])
+                if (starLevel >= ms_lstMaxStarLevel[i])
                 {
                     CSAchievementMgr.UpdateAchievementValue("兵种星级", starLevel, -1);
                 }
@@ -409,7 +409,7 @@ namespace GameLogic.InitData
                 if (ms_dictLevelNum.ContainsKey(level))
                 {
                     ms_dictLevelNum[level] = ms_dictLevelNum[level] + 1;
-                    CSAchievementMgr.UpdateAchievementValue("兵种等级", level, (int)ms_dictLevelNum[level]);
+                    CSAchievementMgr.UpdateAchievementValue("兵种等级", level, ms_dictLevelNum[level]);
                 }
             }
             else
@@ -432,7 +432,7 @@ namespace GameLogic.InitData
             //判断是否为最大值时的操作
             for (int i = 0; i < ms_lstMaxLevel.Count; i++)
             {
-                if (level >= (int)ms_lstMaxLevel[i])
+                if (level >= ms_lstMaxLevel[i])
                 {
                     CSAchievementMgr.UpdateAchievementValue("兵种等级", level, -1);
                 }
@@ -449,7 +449,7 @@ namespace GameLogic.InitData
                 if (ms_dictStageNum.ContainsKey(stage))
                 {
                     ms_dictStageNum[stage] = ms_dictStageNum[stage] + 1;
-                    CSAchievementMgr.UpdateAchievementValue("兵种品质", stage, (int)ms_dictStageNum[stage]);
+                    CSAchievementMgr.UpdateAchievementValue("兵种品质", stage, ms_dictStageNum[stage]);
                 }
             }
             else
@@ -471,7 +471,7 @@ namespace GameLogic.InitData
             }
             for (int i = 0; i < ms_lstMaxStage.Count; i++)
             {
-                if (stage >= (int)ms_lstMaxStage[i])
+                if (stage >= ms_lstMaxStage[i])
                 {
                     CSAchievementMgr.UpdateAchievementValue("兵种品质", stage, -1);
                 }

@@ -189,7 +189,7 @@ namespace GameEngine.NetWork.TCP
                 OnUnPackError("rpc解包错误，注册函数不需要出参，待出类型：short。函数名：" + m_funcname + "。");
             }
 
-            Int16 val = (Int16)m_readStream.ReadShort();
+            Int16 val = m_readStream.ReadShort();
             CheckEndRead();
             return val;
         }

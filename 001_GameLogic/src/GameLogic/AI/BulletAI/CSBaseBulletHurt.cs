@@ -90,7 +90,7 @@ namespace GameLogic.AI.BulletAI
             for (int i = 0; i < array.Length; i++)
             {
                 CSBaseSufferer cSBaseSufferer = array[i];
-                if ((cSBaseSufferer.f_position - position).magnitude <= (float)num + cSBaseSufferer.f_fRadius)
+                if ((cSBaseSufferer.f_position - position).magnitude <= num + cSBaseSufferer.f_fRadius)
                 {
                     float fMaxHP = cSBaseSufferer.f_Property.m_fMaxHP;
                     // The directDead flag is true, so every sufferer in range dies outright.
@@ -102,7 +102,7 @@ namespace GameLogic.AI.BulletAI
             for (int j = 0; j < array.Length; j++)
             {
                 CSBaseSufferer cSBaseSufferer2 = array[j];
-                if ((cSBaseSufferer2.f_position - position).magnitude <= (float)num + cSBaseSufferer2.f_fRadius)
+                if ((cSBaseSufferer2.f_position - position).magnitude <= num + cSBaseSufferer2.f_fRadius)
                 {
                     float fMaxHP2 = cSBaseSufferer2.f_Property.m_fMaxHP;
                     cSBaseSufferer2.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);
@@ -113,7 +113,7 @@ namespace GameLogic.AI.BulletAI
             for (int k = 0; k < array.Length; k++)
             {
                 CSBaseSufferer cSBaseSufferer3 = array[k];
-                if ((cSBaseSufferer3.f_position - position).magnitude <= (float)num + cSBaseSufferer3.f_fRadius)
+                if ((cSBaseSufferer3.f_position - position).magnitude <= num + cSBaseSufferer3.f_fRadius)
                 {
                     float fMaxHP3 = cSBaseSufferer3.f_Property.m_fMaxHP;
                     cSBaseSufferer3.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);
@@ -121,17 +121,17 @@ namespace GameLogic.AI.BulletAI
             }
             // Walls, boss and fort use their nearest surface point rather than their centre, so
             // large structures are reached from their edge.
-            if (cSTeam.f_wall != null && (cSTeam.f_wall.GetNearestPos(position) - position).magnitude <= (float)num + cSTeam.f_wall.f_fRadius)
+            if (cSTeam.f_wall != null && (cSTeam.f_wall.GetNearestPos(position) - position).magnitude <= num + cSTeam.f_wall.f_fRadius)
             {
                 float fMaxHP4 = cSTeam.f_wall.f_Property.m_fMaxHP;
                 cSTeam.f_wall.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);
             }
-            if (cSTeam.f_Boss != null && (cSTeam.f_Boss.GetNearestPos(position) - position).magnitude <= (float)num + cSTeam.f_Boss.f_fRadius)
+            if (cSTeam.f_Boss != null && (cSTeam.f_Boss.GetNearestPos(position) - position).magnitude <= num + cSTeam.f_Boss.f_fRadius)
             {
                 float fMaxHP5 = cSTeam.f_Boss.f_Property.m_fMaxHP;
                 cSTeam.f_Boss.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);
             }
-            if (cSTeam.f_fort != null && (cSTeam.f_fort.GetNearestPos(position) - position).magnitude <= (float)num + cSTeam.f_fort.f_fRadius)
+            if (cSTeam.f_fort != null && (cSTeam.f_fort.GetNearestPos(position) - position).magnitude <= num + cSTeam.f_fort.f_fRadius)
             {
                 float fMaxHP6 = cSTeam.f_fort.f_Property.m_fMaxHP;
                 cSTeam.f_fort.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);

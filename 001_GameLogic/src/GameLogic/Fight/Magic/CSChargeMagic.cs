@@ -27,7 +27,7 @@ namespace GameLogic.Fight.Magic
             m_character.SetColliderIsTrigger(true);
             m_character.SetHitBoxActive(true);
 
-            CSUpdateMgr.RegisterUpdate((IUpdateObserver)this);
+            CSUpdateMgr.RegisterUpdate(this);
 
             m_timeCheckPoint = new CSTimeCheckPoint();
 
@@ -45,7 +45,7 @@ namespace GameLogic.Fight.Magic
                 m_character.SetColliderIsTrigger(false);
                 m_character.SetHitBoxActive(false);
 
-                CSUpdateMgr.UnRegisterUpdate((IUpdateObserver)this);
+                CSUpdateMgr.UnRegisterUpdate(this);
 
                 return;
             }

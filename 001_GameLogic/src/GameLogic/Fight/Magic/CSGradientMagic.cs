@@ -40,7 +40,7 @@ namespace GameLogic.Fight.Magic
                 m_particle.startLifetime = cfg.num;
                 m_fCycleTime = m_particle.startLifetime;
 
-                CSUpdateMgr.RegisterUpdate((IUpdateObserver)this);
+                CSUpdateMgr.RegisterUpdate(this);
             }
             // The death position is recorded even when the prefab has no particle system, and in
             // that case no update ever removes it.

@@ -63,7 +63,7 @@ namespace GameLogic.Fight.Magic
             m_uDmg = cfg.dmg;
             m_bFollowAttacker = bFollowAttacker;
 
-            CSUpdateMgr.RegisterUpdate((IUpdateObserver)this);
+            CSUpdateMgr.RegisterUpdate(this);
 
             m_timeCheckPoint = new CSTimeCheckPoint();
             if(bLightMove)

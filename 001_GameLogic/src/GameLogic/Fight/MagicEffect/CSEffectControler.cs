@@ -78,10 +78,10 @@ namespace GameLogic.Fight.MagicEffect
         public static GameObject CreateParticleEffect(string sMainName, Vector3 pos = new Vector3(), float fDestoryTime = 1f, float fScale = 1f, bool bIsBind = false, GameObject goBone = null, Quaternion rotation = new Quaternion(), bool bIsLoop = false, bool bIsFollow = false, bool bFromCfg = true, bool bAutoDestroy = true)
         {
             if (CSSceneMgr.f_sCurFieldId.Contains("pvp") && sMainName.Contains("Base"))
-                return (GameObject)null;
+                return null;
             SCR_Effect effectPrefab = CSPrefabMgr.CreateParticleEffectPrefab(sMainName);
-            if ((UnityEngine.Object)effectPrefab == (UnityEngine.Object)null)
-                return (GameObject)null;
+            if (effectPrefab == null)
+                return null;
             CSEffectControler.ms_lstEffectObjs.Add(effectPrefab);
             effectPrefab.f_bRemove = false;
             effectPrefab.f_bEffectControler = true;
@@ -97,7 +97,7 @@ namespace GameLogic.Fight.MagicEffect
             effectPrefab.ReSetEffect(sMainName, pos, fScale, rotation, bIsBind, goBone, bIsFollow, bFromCfg, CSEffectControler.bShowEffect);
             // For a non-looping root particle system, the prefab's own destroy time replaces the
             // caller's.
-            if ((UnityEngine.Object)gameObject2.particleSystem != (UnityEngine.Object)null)
+            if (gameObject2.particleSystem != null)
             {
                 gameObject2.particleSystem.loop = bIsLoop;
                 if (!bIsLoop)
@@ -117,7 +117,7 @@ namespace GameLogic.Fight.MagicEffect
                 CSEffectControler.ms_uParticleNum = Mathf.Max(CSEffectControler.ms_uParticleNum - effectBind.f_uParticleNum, 0);
                 effectBind.ClearEffectCount();
                 CSEffectControler.ms_lstEffectObjs.Remove(effectBind);
-                if ((UnityEngine.Object)effectBind != (UnityEngine.Object)null)
+                if (effectBind != null)
                     CSPoolManager.Despawn(effectBind.f_MainObj);
             }
             // Particle cap: first strip high-level children across all effects, then medium-level

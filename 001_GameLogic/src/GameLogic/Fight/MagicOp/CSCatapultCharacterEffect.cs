@@ -53,7 +53,7 @@ namespace GameLogic.Fight.MagicOp
             if (f_character == null || f_character.f_target == null || (f_character.f_CharacterBullet != null && !f_character.f_CharacterBullet.f_bIsDie))
                 return;
             this.m_character = f_character;
-            this.m_character.LaunchBullet(1, f_character.f_AimTarget.f_position, true, (CSBaseSufferer)null, false);
+            this.m_character.LaunchBullet(1, f_character.f_AimTarget.f_position, true, null, false);
         }
     }
 }

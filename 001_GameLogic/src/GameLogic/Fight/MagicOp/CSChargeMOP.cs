@@ -50,7 +50,7 @@ namespace GameLogic.Fight.MagicOp
             if (f_character == null || f_character.f_bIsDie)
             {
                 CSBattleMgr.f_instance.UnRegisterTick(this.m_tick);
-                this.m_tick = (CSTick)null;
+                this.m_tick = null;
                 return;
             }
             // Each tick moves a fixed step of distance over clip length times 0.02. For 6 units
@@ -79,11 +79,11 @@ namespace GameLogic.Fight.MagicOp
                 }
                 // The tick is removed before Death so it can't run again on a dead character.
                 CSBattleMgr.f_instance.UnRegisterTick(this.m_tick);
-                this.m_tick = (CSTick)null;
+                this.m_tick = null;
                 f_character.f_bIsImmediately = true;
-                f_character.Death(Vector3.zero, f_character.f_position, false, true, false, (CSBaseAttacker)null);
+                f_character.Death(Vector3.zero, f_character.f_position, false, true, false, null);
                 CSSoldierCfg.GetData(f_character.f_sModelName);
-                CSEffectControler.CreateParticleEffect("wenzibaozhaEffect", f_character.f_position + 0.3f * Vector3.up, 3f, 1f, false, (GameObject)null, new Quaternion(), false, false, true, true);
+                CSEffectControler.CreateParticleEffect("wenzibaozhaEffect", f_character.f_position + 0.3f * Vector3.up, 3f, 1f, false, null, new Quaternion(), false, false, true, true);
             }
         }
 

@@ -84,7 +84,7 @@ namespace GameLogic.Fight.MagicOp
             CSBullet bulletByName = this.m_attacker.GetBulletByName(sBulletName);
             if (bulletByName == null)
                 return;
-            bulletByName.Init(true, (CSBaseSufferer)null, false);
+            bulletByName.Init(true, null, false);
             bulletByName.SetImplacts(this.m_attacker.f_sImpacts);
             this.m_attacker.RemoveBullet(bulletByName);
         }

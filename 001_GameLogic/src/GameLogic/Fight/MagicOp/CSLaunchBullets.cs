@@ -57,8 +57,8 @@ namespace GameLogic.Fight.MagicOp
                 return;
             // After the last bullet, the tick is removed and the stored targets are cleared.
             CSBattleMgr.f_instance.UnRegisterTick(this.m_LaunchTick);
-            this.m_LaunchTick = (CSTick)null;
-            this.m_target = (CSBaseSufferer)null;
+            this.m_LaunchTick = null;
+            this.m_target = null;
             this.m_character.f_lstTarget = (System.Collections.Generic.List<CSBaseSufferer>)null;
         }
 

@@ -228,7 +228,7 @@ namespace GameLogic.Fight.Sufferer
 		/// </summary>
 		private void SetMove(CSCharacter attacker, int uAttackerForce, int uSuffererWeight)
 		{
-			float num = (float)(uAttackerForce - uSuffererWeight) * CSBattleValueCfg.GetData("受击产生位移系数").f_fNum;
+			float num = (uAttackerForce - uSuffererWeight) * CSBattleValueCfg.GetData("受击产生位移系数").f_fNum;
 			Vector3 vector = this.m_battler.f_position - attacker.f_position;
 			vector = vector.normalized;
 			vector.y = 0f;

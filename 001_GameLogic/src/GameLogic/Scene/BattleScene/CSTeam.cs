@@ -859,7 +859,7 @@ namespace GameLogic.Scene.BattleScene
                     // Gold reward for enemy kills in gold hill fields: max HP times the configured
                     // ratio, truncated. Example: HP 500 at 0.1 gives +50.
                     int InCreaseGold = (int)(battler.f_Property.m_fMaxHP * fGoldRPercentage);
-                    SCR_BattleDuration.m_fAmountGold += (int)InCreaseGold;
+                    SCR_BattleDuration.m_fAmountGold += InCreaseGold;
 
                     if (CSTaskGoalStar.f_instance != null)
                     {

@@ -118,7 +118,7 @@ namespace GameLogic.Scene.selectLevelScene
         {
             SetCurProperty(sName);
             m_curPropertyList = new List<float>();
-            m_curPropertyList.Add((float)fCurAttackPower);
+            m_curPropertyList.Add(fCurAttackPower);
             m_curPropertyList.Add(m_fCurAttackRange);
             m_curPropertyList.Add(m_fCurLifeValue);
             m_curPropertyList.Add(m_fCurHurtRange);

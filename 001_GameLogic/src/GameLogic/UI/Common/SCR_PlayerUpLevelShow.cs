@@ -142,7 +142,7 @@ namespace GameLogic.UI.Common
             // and 5 and a current value of 50 shows 30.
             for (int uLastLevel = CSUserData.f_uLastLevel + 1; uLastLevel <= CSUserData.f_uLevel; ++uLastLevel)
             {
-                nOldPhysical -= (int)CSPlayerLevelHPLimitCfg.GetData(uLastLevel).f_uUpLevelAddHP;
+                nOldPhysical -= CSPlayerLevelHPLimitCfg.GetData(uLastLevel).f_uUpLevelAddHP;
             }
             _OldLevelLabel.text = CSUserData.f_uLastLevel.ToString();
             _NewLevelLabel.text = CSUserData.f_uLevel.ToString();

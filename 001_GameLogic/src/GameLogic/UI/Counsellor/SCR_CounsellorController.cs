@@ -66,7 +66,7 @@ namespace GameLogic.UI.Counsellor
                     if (GameLogic.Item.Counsellor.CSCounsellor.OwneredCounsellorList.ContainsKey(currentNikeName))
                     {
                         CSCounsellor runtimeCounsellor = GameLogic.Item.Counsellor.CSCounsellor.OwneredCounsellorList[currentNikeName];
-                        friendlyIndex = (int)runtimeCounsellor.UFriendlyIndex;
+                        friendlyIndex = runtimeCounsellor.UFriendlyIndex;
                     }
                     ControlCounsellorInfo(friendlyIndex);
                     currentShowCounsellorCard = scr_3dchange._lstObj[scr_3dchange.UCenterIndex];
@@ -79,7 +79,7 @@ namespace GameLogic.UI.Counsellor
                     if (GameLogic.Item.Counsellor.CSCounsellor.OwneredCounsellorList.ContainsKey(strNameCounselorCenterInBooth))
                     {
                         CSCounsellor runtimeCounsellor = GameLogic.Item.Counsellor.CSCounsellor.OwneredCounsellorList[strNameCounselorCenterInBooth];
-                        friendlyIndex = (int)runtimeCounsellor.UFriendlyIndex;
+                        friendlyIndex = runtimeCounsellor.UFriendlyIndex;
                     }
                     
                     // The card leaving the centre goes back to its unselected sprite with both

@@ -105,7 +105,7 @@ namespace GameLogic.UI.MainlineScene.PVP
         {
             showSkillProperty[0].PlayForward();
             showDescInfo[0].PlayForward();
-            Invoke("ShowOKBtn", (float)5);
+            Invoke("ShowOKBtn", 5);
         }
 
         void ShowOKBtn()
