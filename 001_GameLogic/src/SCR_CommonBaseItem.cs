@@ -96,10 +96,10 @@ public class SCR_CommonBaseItem : MonoBehaviour {
         int utype = CSBaseItemCfg.GetData(m_sItemName).f_uItemType;
         switch (utype)
         {
-            // Item types 3 and 6 get a badge whose sprite name is built from the item's quality
+            // Fragments and materials get a badge whose sprite name is built from the item's quality
             // image id.
-            case 3:
-            case 6:            
+            case (int)GameLogic.InitData.EBagItemType.e_Fragment:
+            case (int)GameLogic.InitData.EBagItemType.e_Material:
                 _goItemTypeIcon.SetActive(true);
                 m_goItemTypeIcomSp.spriteName = "碎片框_" + CSBaseItemCfg.GetData(m_sItemName).f_sQualityImageId;
                 break;

@@ -144,7 +144,7 @@ public class SCR_HeroAddExpMgr : MonoBehaviour {
 
         for (int i = 0; i < lstItem.Count; i++)
         {
-            if (CSBaseItemCfg.GetData(lstItem[i]).f_uItemType == 1)
+            if (CSBaseItemCfg.GetData(lstItem[i]).f_uItemType == (int)EBagItemType.e_Consumables)
             {
                 m_fInDex++;
                 dicItemOfLevel.Add((int)m_fInDex, lstItem[i]);

@@ -230,7 +230,7 @@ public class SCR_HeroMainMgr : MonoBehaviour
     {
         _goItemFx.SetActive(false);
         UIButton btn = _goEatFoodBtn.GetComponent<UIButton>();
-        Dictionary<string, CSBagItemData> bagItemData = CSBagItemData.GetBagItem(1);
+        Dictionary<string, CSBagItemData> bagItemData = CSBagItemData.GetBagItem((int)EBagItemType.e_Consumables);
         if (bagItemData == null || bagItemData.Count == 0)
         {
             _spriteEatFood.spriteName = "英雄进阶技能_不可用";

@@ -47,7 +47,7 @@ namespace GameLogic.Item
         /// </summary>
         public void ShowRuneList(GameObject goContent,int uRuneType)
         {
-            Dictionary<string, CSBagItemData> Dic = CSBagItemData.GetBagItem(4);
+            Dictionary<string, CSBagItemData> Dic = CSBagItemData.GetBagItem((int)EBagItemType.e_RuneLight);
             if (Dic != null)
             {
                 foreach (var VARIABLE in Dic.Keys)
@@ -87,7 +87,7 @@ namespace GameLogic.Item
         /// </summary>
         void UpdateItemInfo(string sAddRuneName, string sDelRuneName)
         {
-            Dictionary<string, CSBagItemData> Dic = CSBagItemData.GetBagItem(4);
+            Dictionary<string, CSBagItemData> Dic = CSBagItemData.GetBagItem((int)EBagItemType.e_RuneLight);
             if (Dic == null)
             {
                 return;

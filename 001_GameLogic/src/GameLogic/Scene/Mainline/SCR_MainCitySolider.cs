@@ -266,7 +266,7 @@ namespace GameLogic.Scene.Mainline
                 m_lstBubbleDes.Add(CSMainLineStrValueCfg.GetData("品质气泡").SContent);
             }
             bool Isexp = false;
-            Dictionary<string, CSBagItemData> items = CSBagItemData.GetBagItem(1);
+            Dictionary<string, CSBagItemData> items = CSBagItemData.GetBagItem((int)EBagItemType.e_Consumables);
             if (items != null)
             {
                 // One exp item in bag 1 is enough; both loops stop at the first match.
