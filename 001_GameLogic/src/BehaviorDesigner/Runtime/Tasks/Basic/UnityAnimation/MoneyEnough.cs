@@ -15,7 +15,7 @@ namespace BehaviorDesigner.Runtime.Tasks.Basic.UnityAnimation
 
         public override TaskStatus OnUpdate()
         {          
-            if (!bPlayer && (int)moneyType == 1 && CSBattleMgr.f_instance.f_enemyTeam != null && CSBattleMgr.f_instance.f_enemyTeam.f_fort!=null && CSBattleMgr.f_instance.f_enemyTeam.f_fort.IsHaveEnoughMP(uNeedMoney, 1))
+            if (!bPlayer && moneyType == TaskMoneyType.战略资源 && CSBattleMgr.f_instance.f_enemyTeam != null && CSBattleMgr.f_instance.f_enemyTeam.f_fort!=null && CSBattleMgr.f_instance.f_enemyTeam.f_fort.IsHaveEnoughMP(uNeedMoney, 1))
             {
                 return TaskStatus.Success;
             }
