@@ -83,57 +83,57 @@ namespace GameLogic.AI.BulletAI
         private void Attack(bool bPlayer)
         {
             Vector3 position = this.m_bullet.f_position;
-            int num = 7;
+            int uRange = 7;
             CSTeam cSTeam = bPlayer ? CSBattleMgr.f_instance.f_enemyTeam : CSBattleMgr.f_instance.f_playerTeam;
             CSBaseSufferer[] array = new CSBaseSufferer[cSTeam.f_lstSkyMembers.Count];
             cSTeam.f_lstSkyMembers.CopyTo(array);
             for (int i = 0; i < array.Length; i++)
             {
-                CSBaseSufferer cSBaseSufferer = array[i];
-                if ((cSBaseSufferer.f_position - position).magnitude <= num + cSBaseSufferer.f_fRadius)
+                CSBaseSufferer sufferer = array[i];
+                if ((sufferer.f_position - position).magnitude <= uRange + sufferer.f_fRadius)
                 {
-                    float fMaxHP = cSBaseSufferer.f_Property.m_fMaxHP;
+                    float fMaxHP = sufferer.f_Property.m_fMaxHP;
                     // The directDead flag is true, so every sufferer in range dies outright.
-                    cSBaseSufferer.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);
+                    sufferer.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);
                 }
             }
             array = new CSBaseSufferer[cSTeam.f_lstFloorMembers.Count];
             cSTeam.f_lstFloorMembers.CopyTo(array);
             for (int j = 0; j < array.Length; j++)
             {
-                CSBaseSufferer cSBaseSufferer2 = array[j];
-                if ((cSBaseSufferer2.f_position - position).magnitude <= num + cSBaseSufferer2.f_fRadius)
+                CSBaseSufferer sufferer = array[j];
+                if ((sufferer.f_position - position).magnitude <= uRange + sufferer.f_fRadius)
                 {
-                    float fMaxHP2 = cSBaseSufferer2.f_Property.m_fMaxHP;
-                    cSBaseSufferer2.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);
+                    float fMaxHP = sufferer.f_Property.m_fMaxHP;
+                    sufferer.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);
                 }
             }
             array = new CSBaseSufferer[cSTeam.f_lstUnderMembers.Count];
             cSTeam.f_lstUnderMembers.CopyTo(array);
             for (int k = 0; k < array.Length; k++)
             {
-                CSBaseSufferer cSBaseSufferer3 = array[k];
-                if ((cSBaseSufferer3.f_position - position).magnitude <= num + cSBaseSufferer3.f_fRadius)
+                CSBaseSufferer sufferer = array[k];
+                if ((sufferer.f_position - position).magnitude <= uRange + sufferer.f_fRadius)
                 {
-                    float fMaxHP3 = cSBaseSufferer3.f_Property.m_fMaxHP;
-                    cSBaseSufferer3.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);
+                    float fMaxHP = sufferer.f_Property.m_fMaxHP;
+                    sufferer.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);
                 }
             }
             // Walls, boss and fort use their nearest surface point rather than their centre, so
             // large structures are reached from their edge.
-            if (cSTeam.f_wall != null && (cSTeam.f_wall.GetNearestPos(position) - position).magnitude <= num + cSTeam.f_wall.f_fRadius)
+            if (cSTeam.f_wall != null && (cSTeam.f_wall.GetNearestPos(position) - position).magnitude <= uRange + cSTeam.f_wall.f_fRadius)
             {
-                float fMaxHP4 = cSTeam.f_wall.f_Property.m_fMaxHP;
+                float fMaxHP = cSTeam.f_wall.f_Property.m_fMaxHP;
                 cSTeam.f_wall.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);
             }
-            if (cSTeam.f_Boss != null && (cSTeam.f_Boss.GetNearestPos(position) - position).magnitude <= num + cSTeam.f_Boss.f_fRadius)
+            if (cSTeam.f_Boss != null && (cSTeam.f_Boss.GetNearestPos(position) - position).magnitude <= uRange + cSTeam.f_Boss.f_fRadius)
             {
-                float fMaxHP5 = cSTeam.f_Boss.f_Property.m_fMaxHP;
+                float fMaxHP = cSTeam.f_Boss.f_Property.m_fMaxHP;
                 cSTeam.f_Boss.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);
             }
-            if (cSTeam.f_fort != null && (cSTeam.f_fort.GetNearestPos(position) - position).magnitude <= num + cSTeam.f_fort.f_fRadius)
+            if (cSTeam.f_fort != null && (cSTeam.f_fort.GetNearestPos(position) - position).magnitude <= uRange + cSTeam.f_fort.f_fRadius)
             {
-                float fMaxHP6 = cSTeam.f_fort.f_Property.m_fMaxHP;
+                float fMaxHP = cSTeam.f_fort.f_Property.m_fMaxHP;
                 cSTeam.f_fort.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);
             }
         }
@@ -183,8 +183,8 @@ namespace GameLogic.AI.BulletAI
                 }
                 else
                 {
-                    Vector3 position2 = suffer.f_position;
-                    CSEffectControler.CreateParticleEffect("Hanqi", position2, 2f, 1f, false, null, default(Quaternion), false, false, true, true);
+                    Vector3 position = suffer.f_position;
+                    CSEffectControler.CreateParticleEffect("Hanqi", position, 2f, 1f, false, null, default(Quaternion), false, false, true, true);
                 }
             }
             // Only positive preset damage overrides. Zero or negative falls back to the attacker's
@@ -239,8 +239,8 @@ namespace GameLogic.AI.BulletAI
         {
             // Splash damage equals owner ATK times the air ratio times the splash factor. For
             // example, 100, 0.5 and 0.8 give 40. An ownerless bullet deals 0.
-            float num = (this.m_bullet.owner != null) ? (this.m_bullet.owner.ATK * CSSkillValueCfg.GetData("蛋壳对空伤害比例").f_fNum * CSSkillValueCfg.GetData("蛋壳溅射伤害").f_fNum) : 0f;
-            target.Hurt(this.m_bullet.owner, Vector3.zero, this.m_bullet.f_position, 0f, true, num, false, " ", " ", 1f);
+            float fDamage = (this.m_bullet.owner != null) ? (this.m_bullet.owner.ATK * CSSkillValueCfg.GetData("蛋壳对空伤害比例").f_fNum * CSSkillValueCfg.GetData("蛋壳溅射伤害").f_fNum) : 0f;
+            target.Hurt(this.m_bullet.owner, Vector3.zero, this.m_bullet.f_position, 0f, true, fDamage, false, " ", " ", 1f);
             if (target != null && !target.f_bIsDie && this.m_bullet.f_sImplacts != null && this.m_bullet.f_sImplacts.Length > 0 && target.f_implactManager != null)
             {
                 target.f_implactManager.DoImpacts(target, this.m_bullet.f_sImplacts);
@@ -340,13 +340,13 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
                 }
                 return;
             }
-            float num = this.m_attacker.attackCD;
-            if (this.m_fSkillAniLength > num)
+            float fAttackCD = this.m_attacker.attackCD;
+            if (this.m_fSkillAniLength > fAttackCD)
             {
-                num = this.m_fSkillAniLength;
+                fAttackCD = this.m_fSkillAniLength;
             }
             // timeCount is in seconds while the cooldown is in ms.
-            if (this.timeCount * 1000f >= num)
+            if (this.timeCount * 1000f >= fAttackCD)
             {
                 this.m_bIsAttack = false;
                 this.timeCount = 0f;
@@ -374,8 +374,8 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
                 if (this.m_character != null)
                 {
                     this.m_character.f_bWait = true;
-                    bool flag = CSHeroSkillMgr.CheckPlaySkill(this.m_sSkillName, this.m_character, this.m_character.f_target, "攻击");
-                    this.m_bIsDoSkill = flag;
+                    bool bDoSkill = CSHeroSkillMgr.CheckPlaySkill(this.m_sSkillName, this.m_character, this.m_character.f_target, "攻击");
+                    this.m_bIsDoSkill = bDoSkill;
                 }
                 this.Attack();
                 this.PlayAction();
@@ -442,28 +442,28 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
             float curHP = this.m_character.f_target.f_Property.m_fCurHP;
             float aTK = this.m_attacker.ATK;
             string modelName = this.m_character.GetModelName();
-            float num = 1f;
+            float fScale = 1f;
             if (modelName != "")
             {
-                num = CSResSoldierScaleCfg.GetData(modelName).f_fSufferScale;
+                fScale = CSResSoldierScaleCfg.GetData(modelName).f_fSufferScale;
             }
             if (!this.m_bIsDoSkill && data.f_sAttackEffect != "")
             {
                 if (curHP - aTK > 0f)
                 {
-                    this.CreateHitEffect(data.f_sAttackEffect, this.m_character, num, target, bBinding);
+                    this.CreateHitEffect(data.f_sAttackEffect, this.m_character, fScale, target, bBinding);
                 }
             }
             else if (this.m_bIsDoSkill && this.m_SkillCfg != null && this.m_SkillCfg.f_sSkillHuetEffect != "")
             {
                 if (curHP - aTK > 0f)
                 {
-                    this.CreateHitEffect(this.m_SkillCfg.f_sSkillHuetEffect, this.m_character, num, target, bBinding);
+                    this.CreateHitEffect(this.m_SkillCfg.f_sSkillHuetEffect, this.m_character, fScale, target, bBinding);
                 }
             }
             else if (curHP - aTK > 0f)
             {
-                this.CreateHitEffect("Hit", this.m_character, num, target, bBinding);
+                this.CreateHitEffect("Hit", this.m_character, fScale, target, bBinding);
             }
         }
 
