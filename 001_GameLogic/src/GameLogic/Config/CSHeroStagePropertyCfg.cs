@@ -26,29 +26,29 @@ namespace GameLogic.Config
             List<Dictionary<string, string>> list = CSCfgLoad.LoadTxtData(fileName);
             for (int i = 1; i < list.Count; i++)
             {
-                string text = list[i]["类型"];
-                CSHeroStagePropertyCfg cSHeroStagePropertyCfg = new CSHeroStagePropertyCfg();
+                string sType = list[i]["类型"];
+                CSHeroStagePropertyCfg playerCfg = new CSHeroStagePropertyCfg();
                 // Keys 0, 1 and 3 are used as EProperty values for health, attack and defence;
                 // GetProperty returns 0 for any other key.
-                cSHeroStagePropertyCfg.m_dicProperty.Add(0, float.Parse(list[i]["生命"]));
-                cSHeroStagePropertyCfg.m_dicProperty.Add(1, float.Parse(list[i]["攻击"]));
-                cSHeroStagePropertyCfg.m_dicProperty.Add(3, float.Parse(list[i]["防御"]));
-                if (!CSHeroStagePropertyCfg.m_dictTextData.ContainsKey(text))
+                playerCfg.m_dicProperty.Add(0, float.Parse(list[i]["生命"]));
+                playerCfg.m_dicProperty.Add(1, float.Parse(list[i]["攻击"]));
+                playerCfg.m_dicProperty.Add(3, float.Parse(list[i]["防御"]));
+                if (!CSHeroStagePropertyCfg.m_dictTextData.ContainsKey(sType))
                 {
-                    CSHeroStagePropertyCfg.m_dictTextData[text] = new Dictionary<int, CSHeroStagePropertyCfg>();
+                    CSHeroStagePropertyCfg.m_dictTextData[sType] = new Dictionary<int, CSHeroStagePropertyCfg>();
                 }
                 // Stages are stored under the number written in the table, while GetData reads
                 // stage minus one.
-                CSHeroStagePropertyCfg.m_dictTextData[text][int.Parse(list[i]["阶段"])] = cSHeroStagePropertyCfg;
-                CSHeroStagePropertyCfg cSHeroStagePropertyCfg2 = new CSHeroStagePropertyCfg();
-                cSHeroStagePropertyCfg2.m_dicProperty.Add(0, float.Parse(list[i]["敌人生命"]));
-                cSHeroStagePropertyCfg2.m_dicProperty.Add(1, float.Parse(list[i]["敌人攻击"]));
-                cSHeroStagePropertyCfg2.m_dicProperty.Add(3, float.Parse(list[i]["敌人防御"]));
-                if (!CSHeroStagePropertyCfg.m_dictEmenyTextData.ContainsKey(text))
+                CSHeroStagePropertyCfg.m_dictTextData[sType][int.Parse(list[i]["阶段"])] = playerCfg;
+                CSHeroStagePropertyCfg enemyCfg = new CSHeroStagePropertyCfg();
+                enemyCfg.m_dicProperty.Add(0, float.Parse(list[i]["敌人生命"]));
+                enemyCfg.m_dicProperty.Add(1, float.Parse(list[i]["敌人攻击"]));
+                enemyCfg.m_dicProperty.Add(3, float.Parse(list[i]["敌人防御"]));
+                if (!CSHeroStagePropertyCfg.m_dictEmenyTextData.ContainsKey(sType))
                 {
-                    CSHeroStagePropertyCfg.m_dictEmenyTextData[text] = new Dictionary<int, CSHeroStagePropertyCfg>();
+                    CSHeroStagePropertyCfg.m_dictEmenyTextData[sType] = new Dictionary<int, CSHeroStagePropertyCfg>();
                 }
-                CSHeroStagePropertyCfg.m_dictEmenyTextData[text][int.Parse(list[i]["阶段"])] = cSHeroStagePropertyCfg2;
+                CSHeroStagePropertyCfg.m_dictEmenyTextData[sType][int.Parse(list[i]["阶段"])] = enemyCfg;
             }
         }
 
@@ -71,27 +71,27 @@ namespace GameLogic.Config
             CSHeroPropertyProportionCfg data = CSHeroPropertyProportionCfg.GetData(sHeroName);
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
             // A previous stage with no row counts as 0, so the first stage still yields a pair.
-            Dictionary<int, float> dictionary2 = (CSHeroStagePropertyCfg.GetData(sHeroName, uPreStage, true) == null) ? null : CSHeroStagePropertyCfg.GetData(sHeroName, uPreStage, true).m_dicProperty;
+            Dictionary<int, float> dicPreProperty = (CSHeroStagePropertyCfg.GetData(sHeroName, uPreStage, true) == null) ? null : CSHeroStagePropertyCfg.GetData(sHeroName, uPreStage, true).m_dicProperty;
             // Unlike the previous stage, the current stage must exist or this throws
             // NullReferenceException.
-            Dictionary<int, float> dicProperty = CSHeroStagePropertyCfg.GetData(sHeroName, uCurStage, true).m_dicProperty;
-            float num = (dictionary2 == null) ? 0f : dictionary2[0];
-            float num2 = dicProperty[0];
-            num *= (float)data.f_fHpRadio;
-            num2 *= (float)data.f_fHpRadio;
-            value = num + "," + num2;
+            Dictionary<int, float> dicCurProperty = CSHeroStagePropertyCfg.GetData(sHeroName, uCurStage, true).m_dicProperty;
+            float fPre = (dicPreProperty == null) ? 0f : dicPreProperty[0];
+            float fCur = dicCurProperty[0];
+            fPre *= (float)data.f_fHpRadio;
+            fCur *= (float)data.f_fHpRadio;
+            value = fPre + "," + fCur;
             dictionary.Add("生命", value);
-            num = ((dictionary2 == null) ? 0f : dictionary2[1]);
-            num2 = dicProperty[1];
-            num *= (float)data.f_fAtkRadio;
-            num2 *= (float)data.f_fAtkRadio;
-            value = num + "," + num2;
+            fPre = ((dicPreProperty == null) ? 0f : dicPreProperty[1]);
+            fCur = dicCurProperty[1];
+            fPre *= (float)data.f_fAtkRadio;
+            fCur *= (float)data.f_fAtkRadio;
+            value = fPre + "," + fCur;
             dictionary.Add("攻击", value);
-            num = ((dictionary2 == null) ? 0f : dictionary2[3]);
-            num2 = dicProperty[3];
-            num *= (float)data.f_fAvdioRadio;
-            num2 *= (float)data.f_fAvdioRadio;
-            value = num + "," + num2;
+            fPre = ((dicPreProperty == null) ? 0f : dicPreProperty[3]);
+            fCur = dicCurProperty[3];
+            fPre *= (float)data.f_fAvdioRadio;
+            fCur *= (float)data.f_fAvdioRadio;
+            value = fPre + "," + fCur;
             dictionary.Add("防御", value);
             return dictionary;
         }
