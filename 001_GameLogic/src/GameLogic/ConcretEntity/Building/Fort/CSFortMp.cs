@@ -77,8 +77,8 @@ namespace GameLogic.ConcretEntity.Building.Fort
                         {
                             // Advisor bonus is a fraction of the cap; e.g. cap 1000 with 0.2 gives
                             // 1200, truncated to int. Several matching entries compound.
-                            float num2 = this.m_fMaxMP + (this.m_fMaxMP * fSkillAddInfo);
-                            this.m_fMaxMP = (int) num2;
+                            float newMaxMP = this.m_fMaxMP + (this.m_fMaxMP * fSkillAddInfo);
+                            this.m_fMaxMP = (int) newMaxMP;
                         }
                     }
                 }
@@ -176,22 +176,22 @@ namespace GameLogic.ConcretEntity.Building.Fort
             }
             if ((this.m_MpBounceTick == null) && (uAddMP != 0))
             {
-                float num = CSBattleValueCfg.GetData("每阶降低数目").f_fNum;
-                float num2 = SCR_SetPopulationText.f_instance.f_fRate - 1f;
+                float stepReduction = CSBattleValueCfg.GetData("每阶降低数目").f_fNum;
+                float popSteps = SCR_SetPopulationText.f_instance.f_fRate - 1f;
                 // Each population step above rate 1 lowers the rate, e.g. add 50, rate 3.x,
                 // reduction 10 gives 50 - 2*10 = 30.
-                int num3 = uAddMP - (((int) num2) * ((int) num));
-                if (num3 <= 0)
+                int recoverRate = uAddMP - (((int) popSteps) * ((int) stepReduction));
+                if (recoverRate <= 0)
                 {
-                    num3 = 0;
+                    recoverRate = 0;
                 }
-                CurMagicRecover = num3;
-                CurDex = (int) num2;
-                if (num3 > 0)
+                CurMagicRecover = recoverRate;
+                CurDex = (int) popSteps;
+                if (recoverRate > 0)
                 {
-                    // Interval 1000/num3 ms spreads num3 one-point additions over about a second;
-                    // the num3 > 0 guard keeps this from dividing by zero.
-                    this.m_MpBounceTick = CSBattleMgr.f_instance.RegisterTick(new TickDelegate(this.OnTickMpBounce), 1000 / num3);
+                    // Interval 1000/recoverRate ms spreads recoverRate one-point additions over about a second;
+                    // the recoverRate > 0 guard keeps this from dividing by zero.
+                    this.m_MpBounceTick = CSBattleMgr.f_instance.RegisterTick(new TickDelegate(this.OnTickMpBounce), 1000 / recoverRate);
                 }
             }
         }
@@ -260,8 +260,8 @@ namespace GameLogic.ConcretEntity.Building.Fort
             this.m_StrategyMp.AddMp((int) (this.m_fStrategyScale * addMp));
             this.m_ProsperousMp.AddMp(this.m_fProsperousScale * addMp);
             this.m_UpFortMp.AddMp(this.m_fUpFortScal * addMp);
-            float num2 = ((((int) this.m_StrategyMp.f_fMp) + this.m_ProsperousMp.f_fMp) + this.m_UpFortMp.f_fMp);
-            this.RefreshMP(num2, this.m_fMaxMP);
+            float newMP = ((((int) this.m_StrategyMp.f_fMp) + this.m_ProsperousMp.f_fMp) + this.m_UpFortMp.f_fMp);
+            this.RefreshMP(newMP, this.m_fMaxMP);
         }
 
         /// <summary>
@@ -313,8 +313,8 @@ namespace GameLogic.ConcretEntity.Building.Fort
                         cfg.GetASkillAddInfo(i, out strPartName, out strSkillName, out fSkillAddInfo);
                         if (strPartName.Contains("魔法") && strSkillName.Contains("恢复速度"))
                         {
-                            float num5 = uDmg + (uDmg * fSkillAddInfo);
-                            uDmg = (int) num5;
+                            float boostedDmg = uDmg + (uDmg * fSkillAddInfo);
+                            uDmg = (int) boostedDmg;
                         }
                     }
                 }
@@ -334,8 +334,8 @@ namespace GameLogic.ConcretEntity.Building.Fort
                 this.m_StrategyMp.AddMp((int) (this.m_fStrategyScale * addMp));
                 this.m_ProsperousMp.AddMp(this.m_fProsperousScale * addMp);
                 this.m_UpFortMp.AddMp(this.m_fUpFortScal * addMp);
-                float num3 = ((((int) this.m_StrategyMp.f_fMp) + this.m_ProsperousMp.f_fMp) + this.m_UpFortMp.f_fMp);
-                this.RefreshMP(num3, this.m_fMaxMP);
+                float newMP = ((((int) this.m_StrategyMp.f_fMp) + this.m_ProsperousMp.f_fMp) + this.m_UpFortMp.f_fMp);
+                this.RefreshMP(newMP, this.m_fMaxMP);
             }
         }
 
@@ -345,8 +345,8 @@ namespace GameLogic.ConcretEntity.Building.Fort
             this.m_StrategyMp.AddMp((int) (this.m_fStrategyScale * addMp));
             this.m_ProsperousMp.AddMp(this.m_fProsperousScale * addMp);
             this.m_UpFortMp.AddMp(this.m_fUpFortScal * addMp);
-            float num2 = ((((int) this.m_StrategyMp.f_fMp) + this.m_ProsperousMp.f_fMp) + this.m_UpFortMp.f_fMp);
-            this.RefreshMP(num2, this.m_fMaxMP);
+            float newMP = ((((int) this.m_StrategyMp.f_fMp) + this.m_ProsperousMp.f_fMp) + this.m_UpFortMp.f_fMp);
+            this.RefreshMP(newMP, this.m_fMaxMP);
         }
 
         /// <summary>
@@ -503,8 +503,8 @@ namespace GameLogic.ConcretEntity.Building.Fort
                     cfg.GetASkillAddInfo(i, out strPartName, out strSkillName, out fSkillAddInfo);
                     if (strPartName.Contains("魔法") && strSkillName.Contains("上限"))
                     {
-                        float num2 = this.m_fMaxMP + (this.m_fMaxMP * fSkillAddInfo);
-                        this.m_fMaxMP = (int) num2;
+                        float newMaxMP = this.m_fMaxMP + (this.m_fMaxMP * fSkillAddInfo);
+                        this.m_fMaxMP = (int) newMaxMP;
                     }
                 }
             }
