@@ -69,26 +69,26 @@ namespace GameLogic.ConcretEntity.Building.Wall
 		/// </summary>
 		public void InitProperty(CSTeam team)
 		{
-			string text = team.f_bIsPlayer ? "围墙占基地血量" : "敌方围墙占基地血量";
-			float num = CSBattleValueCfg.GetData(text).f_fNum;
-			float num2 = 100f;
+			string sShareKey = team.f_bIsPlayer ? "围墙占基地血量" : "敌方围墙占基地血量";
+			float fHPShare = CSBattleValueCfg.GetData(sShareKey).f_fNum;
+			float fFortHP = 100f;
 			CSBattlefieldSceneCfg data = CSBattlefieldSceneCfg.GetData(CSSceneMgr.f_sCurFieldId);
 			if (this.m_wall.f_bIsPlayer)
 			{
-				num2 = data.f_fPlayerFortHP * (float)CSBuildingLevelPropertyCfg.GetData(CSUserData.f_uLevel).f_fHp;
+				fFortHP = data.f_fPlayerFortHP * (float)CSBuildingLevelPropertyCfg.GetData(CSUserData.f_uLevel).f_fHp;
 			}
 			else
 			{
-				num2 = data.f_fEnemyFortHP * (float)CSBuildingLevelPropertyCfg.GetData(data.f_uMonsterLevel).f_fHp;
+				fFortHP = data.f_fEnemyFortHP * (float)CSBuildingLevelPropertyCfg.GetData(data.f_uMonsterLevel).f_fHp;
 			}
 			// Player walls take the share from the highest consecutive technology entry found,
 			// which replaces the config share.
 			for (int i = 1; SCR_AccountDataMgr.f_dicUserFinalOwn.ContainsKey("围墙血量" + i) && this.m_wall.f_bIsPlayer; i++)
 			{
 				string tecID = SCR_AccountDataMgr.f_dicUserFinalOwn["围墙血量" + i];
-				num = CSTechnologyCfg.GetData(tecID).f_fValue;
+				fHPShare = CSTechnologyCfg.GetData(tecID).f_fValue;
 			}
-			this.m_fMaxHP = num2 * num / 100f;
+			this.m_fMaxHP = fFortHP * fHPShare / 100f;
 			// The "test" field uses the building config HP directly.
 			if (CSSceneMgr.f_sCurFieldId == "test")
 			{
@@ -97,18 +97,18 @@ namespace GameLogic.ConcretEntity.Building.Wall
 			}
 			if (CSCounsellor._sOnBattleCounsellorName != null && this.m_wall.f_bIsPlayer)
 			{
-				CSCounsellorCfg data2 = CSCounsellorCfg.GetData(CSCounsellor._sOnBattleCounsellorName);
+				CSCounsellorCfg counsellorCfg = CSCounsellorCfg.GetData(CSCounsellor._sOnBattleCounsellorName);
 				// Each counsellor bonus naming "围墙" compounds. For example, 200 with 0.1 and then
 				// 0.1 gives 242.
-				for (int j = 0; j < data2.addInfoNum; j++)
+				for (int j = 0; j < counsellorCfg.addInfoNum; j++)
 				{
-					string text2 = null;
-					string text3;
-					float num3;
-					data2.GetASkillAddInfo(j, out text3, out text2, out num3);
-					if (text3.Contains("围墙"))
+					string strSkillName = null;
+					string strPartName;
+					float fSkillAddInfo;
+					counsellorCfg.GetASkillAddInfo(j, out strPartName, out strSkillName, out fSkillAddInfo);
+					if (strPartName.Contains("围墙"))
 					{
-						this.m_fMaxHP += this.m_fMaxHP * num3;
+						this.m_fMaxHP += this.m_fMaxHP * fSkillAddInfo;
 					}
 				}
 			}
