@@ -92,22 +92,22 @@ namespace GameLogic.Fight.MagicEffect
                 fDestoryTime = 1f;
             if ((double)fScale == 0.0)
                 fScale = 1f;
-            GameObject gameObject1 = effectPrefab.f_MainObj;
-            GameObject gameObject2 = ((Component)effectPrefab).gameObject;
+            GameObject goMain = effectPrefab.f_MainObj;
+            GameObject goEffect = ((Component)effectPrefab).gameObject;
             effectPrefab.ReSetEffect(sMainName, pos, fScale, rotation, bIsBind, goBone, bIsFollow, bFromCfg, CSEffectControler.bShowEffect);
             // For a non-looping root particle system, the prefab's own destroy time replaces the
             // caller's.
-            if (gameObject2.particleSystem != null)
+            if (goEffect.particleSystem != null)
             {
-                gameObject2.particleSystem.loop = bIsLoop;
+                goEffect.particleSystem.loop = bIsLoop;
                 if (!bIsLoop)
                     fDestoryTime = effectPrefab.f_fDestoryTime;
             }
             // A negative destroy time keeps the effect alive and skips both cap passes.
             if ((double)fDestoryTime < 0.0)
-                return gameObject1;
+                return goMain;
             if (bAutoDestroy)
-                CSPoolManager.DespawnAfterSeconds(gameObject1, fDestoryTime);
+                CSPoolManager.DespawnAfterSeconds(goMain, fDestoryTime);
             // While over the effect cap, the oldest effects at the front of the list are despawned
             // first. The loop can reach the effect that was just created.
             while (CSEffectControler.ms_uEffectCount > CSEffectControler.ms_uMaxEffectCount && CSEffectControler.ms_lstEffectObjs.Count != 0)
@@ -124,22 +124,22 @@ namespace GameLogic.Fight.MagicEffect
             // ones, and stop once under the cap. The request is the excess, so 1200 live particles
             // against a cap of 1000 asks for 200.
             if (CSEffectControler.ms_uParticleNum < CSEffectControler.ms_uMaxParticleNum)
-                return gameObject1;
+                return goMain;
             for (int index = 0; index < CSEffectControler.ms_lstEffectObjs.Count; ++index)
             {
                 SCR_Effect effectPrefabHigh = CSEffectControler.ms_lstEffectObjs[index];
                 CSEffectControler.ms_uParticleNum -= effectPrefabHigh.RemoveChildH(CSEffectControler.ms_uParticleNum - CSEffectControler.ms_uMaxParticleNum);
                 if (CSEffectControler.ms_uParticleNum < CSEffectControler.ms_uMaxParticleNum)
-                    return gameObject1;
+                    return goMain;
             }
             for (int index = 0; index < CSEffectControler.ms_lstEffectObjs.Count; ++index)
             {
                 SCR_Effect effectPrefabM = CSEffectControler.ms_lstEffectObjs[index];
                 CSEffectControler.ms_uParticleNum -= effectPrefabM.RemoveChildM(CSEffectControler.ms_uParticleNum - CSEffectControler.ms_uMaxParticleNum);
                 if (CSEffectControler.ms_uParticleNum < CSEffectControler.ms_uMaxParticleNum)
-                    return gameObject1;
+                    return goMain;
             }
-            return gameObject1;
+            return goMain;
         }
 
         /// <summary>
