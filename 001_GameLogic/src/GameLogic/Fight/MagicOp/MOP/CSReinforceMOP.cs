@@ -66,34 +66,34 @@ namespace GameLogic.Fight.MagicOp.MOP
         /// </summary>
         private void CreateSoldier()
         {
-            GameObject obj3;
+            GameObject goModel;
             if (m_bSkillAddSolider)
             {
                 m_cfgSoldierCfg = CSSoldierCfg.GetData("小狗");
-                obj3 = CSPrefabMgr.CreateCharacterModelObj(m_cfgSoldierCfg.prefabName, m_bPlayer);
+                goModel = CSPrefabMgr.CreateCharacterModelObj(m_cfgSoldierCfg.prefabName, m_bPlayer);
             }
             else
             {
-                obj3 = m_goModel;
+                goModel = m_goModel;
             }
-            GameObject obj2 = CSPrefabMgr.CreateGameObject("Parachute");
-            obj2.transform.parent = obj3.transform;
-            obj2.transform.localPosition = new Vector3(0.01214247f, 0.4191109f, -0.09670878f);
+            GameObject goParachute = CSPrefabMgr.CreateGameObject("Parachute");
+            goParachute.transform.parent = goModel.transform;
+            goParachute.transform.localPosition = new Vector3(0.01214247f, 0.4191109f, -0.09670878f);
             if (m_bSkillAddSolider)
             {
                 // Position, scale and facing are set only for models built here; models passed in
                 // keep their own.
-                obj3.transform.localPosition = m_vecBirthPos;
+                goModel.transform.localPosition = m_vecBirthPos;
                 m_cfgResSoldierScaleCfg = CSResSoldierScaleCfg.GetData("小狗");
-                obj3.transform.localScale = Vector3.one * m_cfgResSoldierScaleCfg.modelScale;
-                obj3.animation.enabled = false;
-                obj3.transform.forward = Vector3.right;
+                goModel.transform.localScale = Vector3.one * m_cfgResSoldierScaleCfg.modelScale;
+                goModel.animation.enabled = false;
+                goModel.transform.forward = Vector3.right;
             }
             SCR_Reinforce reinforce = CSPrefabMgr.CreateGameObject("CallSoldierObj").AddComponent<SCR_Reinforce>();
             reinforce.Init(m_bSkillAddSolider, m_bPlayer);
-            reinforce.m_Parachute = obj2;
+            reinforce.m_Parachute = goParachute;
             reinforce.sHeroName = "小狗";
-            reinforce.m_Model = obj3;
+            reinforce.m_Model = goModel;
             uCount--;
             if (uCount == 0 && m_tick != null)
             {
