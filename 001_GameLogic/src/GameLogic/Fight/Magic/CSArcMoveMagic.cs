@@ -62,15 +62,15 @@ namespace GameLogic.Fight.Magic
 
             // Moves by the difference of the two closed-form positions, so only the step is added.
             // Example: speed 4, t from 0.5 to 0.6 gives z -= 0.4.
-            float value1 = m_fSpeedZ*m_fCurTime;
-            float value2 = m_fAccelerationY * m_fCurTime * m_fCurTime / 2;
-            float value3 = m_fSpeedZ * m_fLastTime;
-            float value4 = m_fAccelerationY * m_fLastTime * m_fLastTime / 2;
+            float zCur = m_fSpeedZ*m_fCurTime;
+            float yCur = m_fAccelerationY * m_fCurTime * m_fCurTime / 2;
+            float zLast = m_fSpeedZ * m_fLastTime;
+            float yLast = m_fAccelerationY * m_fLastTime * m_fLastTime / 2;
 
 
             // Motion runs toward smaller z; y follows the acceleration sign.
-            m_lstFissionChar[m_nCount].f_position = m_lstFissionChar[m_nCount].f_position + new Vector3(0, value2 - value4,
-                                                                                                        value3 - value1);
+            m_lstFissionChar[m_nCount].f_position = m_lstFissionChar[m_nCount].f_position + new Vector3(0, yCur - yLast,
+                                                                                                        zLast - zCur);
 
 
             m_fLastTime = m_fCurTime;

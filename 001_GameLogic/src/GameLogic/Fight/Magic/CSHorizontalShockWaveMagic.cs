@@ -122,19 +122,19 @@ namespace GameLogic.Fight.Magic
                     float x = m_fSpeed * m_fTimes;
                     float y = m_fSpeed * m_fTimes + m_fAccelerationY * m_fTimes * m_fTimes / 2f;
                     float z = m_fSpeedZ * m_fTimes;
-                    float x2 = m_fSpeed * m_fLastTime;
-                    float y2 = m_fSpeed * m_fLastTime + m_fAccelerationY * m_fLastTime * m_fLastTime / 2f;
-                    float z2 = m_fSpeedZ * m_fLastTime;
+                    float xLast = m_fSpeed * m_fLastTime;
+                    float yLast = m_fSpeed * m_fLastTime + m_fAccelerationY * m_fLastTime * m_fLastTime / 2f;
+                    float zLast = m_fSpeedZ * m_fLastTime;
                     Vector3 oldpos = m_bullet.f_position;
 
                     if (m_bPlayer)
                     {
-                        m_bullet.f_position += new Vector3(x - x2, y - y2, z - z2);
+                        m_bullet.f_position += new Vector3(x - xLast, y - yLast, z - zLast);
                     }
                     else
                     {
                         // Enemy-side waves travel toward negative x.
-                        m_bullet.f_position += new Vector3(-(x - x2), y - y2, z - z2);
+                        m_bullet.f_position += new Vector3(-(x - xLast), y - yLast, z - zLast);
                     }
 
                     Vector3 dir = m_bullet.f_position - oldpos;
