@@ -71,11 +71,11 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
 
             Vector3 nearPos = m_AIContor.f_target.GetNearestPos(temp);
 
-            Vector3 dir3 = (nearPos - temp).normalized;
+            Vector3 dir = (nearPos - temp).normalized;
 
-            float angle = Vector3.Angle(dir3, Vector3.left);
+            float angle = Vector3.Angle(dir, Vector3.left);
 
-            temp = temp + dir3 * m_AIContor.attackRange;
+            temp = temp + dir * m_AIContor.attackRange;
 
             // The pair is spread along world z, not sideways to the heading, so the two columns
             // only straddle the flight line when the unit moves along x.
@@ -85,14 +85,14 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
             m_lstTarPos.Add(bulletNearPos);
             m_lstTarPos.Add(bulletFarPos);
 
-            m_lstTarPos.Add(bulletNearPos + dir3 * 0.5f);
-            m_lstTarPos.Add(bulletFarPos + dir3 * 0.5f);
+            m_lstTarPos.Add(bulletNearPos + dir * 0.5f);
+            m_lstTarPos.Add(bulletFarPos + dir * 0.5f);
 
-            m_lstTarPos.Add(bulletNearPos + dir3 * 1.5f);
-            m_lstTarPos.Add(bulletFarPos + dir3 * 1.5f);
+            m_lstTarPos.Add(bulletNearPos + dir * 1.5f);
+            m_lstTarPos.Add(bulletFarPos + dir * 1.5f);
 
-            m_lstTarPos.Add(bulletNearPos + dir3 * 2.5f);
-            m_lstTarPos.Add(bulletFarPos + dir3 * 2.5f);
+            m_lstTarPos.Add(bulletNearPos + dir * 2.5f);
+            m_lstTarPos.Add(bulletFarPos + dir * 2.5f);
 
         }
 
