@@ -210,12 +210,12 @@ namespace GameLogic.AI.CheckTarget
                 {
                     // If no one needs healing, the healer attacks the nearest living enemy floor
                     // character.
-                    CSTeam teamTarget1 = attacker.f_enemyTeam;
-                    List<CSBaseSufferer> lstFloor1 = teamTarget1.f_lstFloorMembers;
+                    CSTeam teamEnemy = attacker.f_enemyTeam;
+                    List<CSBaseSufferer> lstEnemyFloor = teamEnemy.f_lstFloorMembers;
                     nr = -1;
-                    for (int i = 0; i < lstFloor1.Count; ++i)
+                    for (int i = 0; i < lstEnemyFloor.Count; ++i)
                     {
-                        CSBaseSufferer attack = lstFloor1[i];
+                        CSBaseSufferer attack = lstEnemyFloor[i];
                         if (attack.f_bIsDie)
                             continue;
                         float fDis = attack.GetBattleDistance(attacker.f_position, 0f);
@@ -232,7 +232,7 @@ namespace GameLogic.AI.CheckTarget
                     }
                     if (nr >= 0)
                     {
-                        Target = lstFloor1[nr];
+                        Target = lstEnemyFloor[nr];
                     }
                 }
             }
@@ -329,16 +329,16 @@ namespace GameLogic.AI.CheckTarget
             // false. It then tries the enemy team's buildings in the same order.
             if (attacker.f_sAIType == "治愈" && Target == null)
             {
-                CSTeam teamTarget1 = attacker.f_enemyTeam; //Only Buildings!
-                if (Target == null && null != teamTarget1.f_wall && !bOnlySolider)
-                    Target = teamTarget1.f_wall;
+                CSTeam teamEnemy = attacker.f_enemyTeam; //Only Buildings!
+                if (Target == null && null != teamEnemy.f_wall && !bOnlySolider)
+                    Target = teamEnemy.f_wall;
                 if (Target == null && !bOnlySolider)
                 {
-                    Target = teamTarget1.f_Boss;
+                    Target = teamEnemy.f_Boss;
                 }
                 if (Target == null && !bOnlySolider)
                 {
-                    Target = teamTarget1.f_fort;
+                    Target = teamEnemy.f_fort;
                 }
             }
             callback(Target);
@@ -1306,22 +1306,22 @@ namespace GameLogic.AI.CheckTarget
                 return;
             CSTeam teamTarget = null;
             List<CSBaseSufferer> teamHouse = new List<CSBaseSufferer>();
-			List<CSBaseSufferer> lstFloor = CSBattleMgr.f_instance.f_playerTeam.f_lstFloorMembers;
-            List<CSBaseSufferer> lstFloor1 = CSBattleMgr.f_instance.f_enemyTeam.f_lstFloorMembers;
+			List<CSBaseSufferer> lstPlayerFloor = CSBattleMgr.f_instance.f_playerTeam.f_lstFloorMembers;
+            List<CSBaseSufferer> lstEnemyFloor = CSBattleMgr.f_instance.f_enemyTeam.f_lstFloorMembers;
 			// uState must be 0, 1 or 2. Any other value leaves teamTarget null and the house list
 			// empty, and the building fallback below then dereferences teamTarget.
 			switch(uState)
 			{
 			case 0:
-                    teamHouse = lstFloor;
+                    teamHouse = lstPlayerFloor;
                     teamTarget = CSBattleMgr.f_instance.f_enemyTeam;
 				break;
 			case 1:
-                    teamHouse = lstFloor1;
+                    teamHouse = lstEnemyFloor;
                     teamTarget = CSBattleMgr.f_instance.f_playerTeam;
 				break;
 			case 2:
-                    teamHouse = lstFloor;
+                    teamHouse = lstPlayerFloor;
                     teamTarget = CSBattleMgr.f_instance.f_enemyTeam;
 				break;
 			}
@@ -1351,9 +1351,9 @@ namespace GameLogic.AI.CheckTarget
 			// fMinDis and replace it only when strictly nearer.
 			if (uState == 0)
 			{
-				for (int i = 0; i < lstFloor1.Count; ++i)
+				for (int i = 0; i < lstEnemyFloor.Count; ++i)
 				{
-					CSBaseSufferer attack = lstFloor1[i];
+					CSBaseSufferer attack = lstEnemyFloor[i];
 					if (attack.f_bIsDie)
 						continue;
 					float fDis = attack.GetBattleDistance(attacker.f_position, 0f);
@@ -1367,7 +1367,7 @@ namespace GameLogic.AI.CheckTarget
 				}
 				if (nr >= 0)
 				{
-					Target = lstFloor1[nr];
+					Target = lstEnemyFloor[nr];
 				}
 			}
             // A fort picked as nearest is swapped for the target team's wall when that wall
