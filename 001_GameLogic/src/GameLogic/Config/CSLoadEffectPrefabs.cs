@@ -36,23 +36,23 @@ namespace GameLogic.Config
             foreach (XmlElement xmlElement in childNodes)
             {
                 CSEffectData cSEffectData = new CSEffectData(xmlElement.Name);
-                foreach (XmlElement xmlElement2 in xmlElement)
+                foreach (XmlElement levelElement in xmlElement)
                 {
                     // Only children under LevelH are read; other elements are ignored.
-                    if (xmlElement2.Name.Equals("LevelH"))
+                    if (levelElement.Name.Equals("LevelH"))
                     {
-                        foreach (XmlElement xmlElement4 in xmlElement2)
+                        foreach (XmlElement prefabElement in levelElement)
                         {
                             EEffectLevel levelType = EEffectLevel.eEL_LevelM;
                             // A prefab name containing "_H_" is marked high level; all others
                             // default to medium.
-                            if (xmlElement4.Name.Contains("_H_"))
+                            if (prefabElement.Name.Contains("_H_"))
                             {
                                 levelType = EEffectLevel.eEL_LevelH;
                             }
                             // The Num attribute must be an integer; a missing attribute gives an
                             // empty string and int.Parse throws.
-                            CSChildEffectData prefab = new CSChildEffectData(xmlElement4.Name, levelType, int.Parse(xmlElement4.GetAttribute("Num")));
+                            CSChildEffectData prefab = new CSChildEffectData(prefabElement.Name, levelType, int.Parse(prefabElement.GetAttribute("Num")));
                             cSEffectData.AddChild(prefab);
                         }
                     }
