@@ -41,26 +41,26 @@ namespace GameLogic.Config
             for (int i = 1; i < iResult.Count; i++)
             {
                 //============= 创建基本数据 =============
-                CSHeroLevelBasePropertyCfg pTmp1 = new CSHeroLevelBasePropertyCfg();
-                pTmp1.m_uLevel = int.Parse(iResult[i]["等级"]);
+                CSHeroLevelBasePropertyCfg pTmpPlayer = new CSHeroLevelBasePropertyCfg();
+                pTmpPlayer.m_uLevel = int.Parse(iResult[i]["等级"]);
                 // Values stay as text and are parsed on each GetProperty call; Add throws if two
                 // enum values map to the same int.
-                pTmp1.m_dicProperty.Add((int)EProperty.HpMax_Fix, iResult[i]["生命"]);
-                pTmp1.m_dicProperty.Add((int)EProperty.Attack_Physic_Fix, iResult[i]["攻击"]);
-                pTmp1.m_dicProperty.Add((int)EProperty.Defence_Physic_Fix, iResult[i]["防御"]);
+                pTmpPlayer.m_dicProperty.Add((int)EProperty.HpMax_Fix, iResult[i]["生命"]);
+                pTmpPlayer.m_dicProperty.Add((int)EProperty.Attack_Physic_Fix, iResult[i]["攻击"]);
+                pTmpPlayer.m_dicProperty.Add((int)EProperty.Defence_Physic_Fix, iResult[i]["防御"]);
 
                 //敌方英雄等级和基础属性对应表
                 CSHeroLevelBasePropertyCfg pTmpEnemy = new CSHeroLevelBasePropertyCfg();
-                pTmpEnemy.m_uLevel = pTmp1.m_uLevel;
+                pTmpEnemy.m_uLevel = pTmpPlayer.m_uLevel;
 
                 pTmpEnemy.m_dicProperty.Add((int)EProperty.HpMax_Fix, iResult[i]["敌方生命"]);
                 pTmpEnemy.m_dicProperty.Add((int)EProperty.Attack_Physic_Fix, iResult[i]["敌方攻击"]);
                 pTmpEnemy.m_dicProperty.Add((int)EProperty.Defence_Physic_Fix, iResult[i]["敌方防御"]);
 
-                m_dictTextData[pTmp1.m_uLevel] = pTmp1;
+                m_dictTextData[pTmpPlayer.m_uLevel] = pTmpPlayer;
 
                 //敌方
-                m_dictEnemyTextData[pTmp1.m_uLevel] = pTmpEnemy;
+                m_dictEnemyTextData[pTmpPlayer.m_uLevel] = pTmpEnemy;
             }
         }
 
