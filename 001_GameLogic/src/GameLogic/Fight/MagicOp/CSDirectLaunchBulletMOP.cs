@@ -13,27 +13,27 @@ namespace GameLogic.Fight.MagicOp
         {
             CSCharacter f_character = MagicEffectObject.transform.parent.parent.GetComponent<SCR_Character>().f_character;
             bool f_bIsPlayer = f_character.f_bIsPlayer;
-            string str1 = " ";
-            string str2 = " ";
+            string sDebuff = " ";
+            string sSkillName = " ";
             // Vertigo rule: a pending debuff loads a debuffed bullet with skill attack, otherwise
             // a plain bullet is loaded. The debuff is then reset to " ", so it applies to one load
             // only.
             CSVertigoAttackRule csVertigoAttackRule = f_character.f_AttackRule as CSVertigoAttackRule;
             if (csVertigoAttackRule != null)
             {
-                str1 = csVertigoAttackRule.f_sDebuff;
-                if (str1 != " ")
+                sDebuff = csVertigoAttackRule.f_sDebuff;
+                if (sDebuff != " ")
                 {
-                    str2 = "骷髅1";
-                    f_character.LoadBullet(1, "骷髅回行镖2", "Bone06", str1, false, 2f, 1f, CSHeroSkillProperty.GetSkillAtk(f_character.GetModelName(), f_bIsPlayer, 1), str2);
+                    sSkillName = "骷髅1";
+                    f_character.LoadBullet(1, "骷髅回行镖2", "Bone06", sDebuff, false, 2f, 1f, CSHeroSkillProperty.GetSkillAtk(f_character.GetModelName(), f_bIsPlayer, 1), sSkillName);
                 }
                 else
-                    f_character.LoadBullet(1, " ", " ", " ", false, 0.2f, 1f, 0.0f, str2);
+                    f_character.LoadBullet(1, " ", " ", " ", false, 0.2f, 1f, 0.0f, sSkillName);
             }
             if (csVertigoAttackRule != null)
                 csVertigoAttackRule.f_sDebuff = " ";
             if (f_character.f_AttackRule is CSSnipeAttackRule)
-                f_character.LoadBullet(1, "狙击", " ", str1, false, 1f, 1f, 0.0f, " ");
+                f_character.LoadBullet(1, "狙击", " ", sDebuff, false, 1f, 1f, 0.0f, " ");
             if (f_character.f_AttackRule is CSLineAttackRule)
                 f_character.LoadBullet(1, " ", " ", " ", false, 1f, 1f, 0.0f, " ");
             // Fires every loaded bullet, including any loaded before this call.
