@@ -16,11 +16,11 @@ namespace GameLogic.Fight.MagicOp
             // The z offset grows with distance: max offset times distance over attack range, so
             // max 2, range 10 and distance 5 give 1. It flips sign when the target has the smaller
             // x, and this left shot adds it.
-            float num1 = CSBattleValueCfg.GetData("投石机子弹最大偏移值").f_fNum / f_character.attackRange;
-            float num2 = (f_character.f_target.f_position - f_character.f_position).magnitude * num1;
+            float fOffsetPerDis = CSBattleValueCfg.GetData("投石机子弹最大偏移值").f_fNum / f_character.attackRange;
+            float fOffset = (f_character.f_target.f_position - f_character.f_position).magnitude * fOffsetPerDis;
             if ((double)f_character.f_target.f_position.x < (double)f_character.f_position.x)
-                num2 = -num2;
-            f_character.LaunchBulletByBulletName("投石机左子弹", new Vector3(f_character.f_target.f_position.x, 0.0f, f_character.f_target.f_position.z + num2));
+                fOffset = -fOffset;
+            f_character.LaunchBulletByBulletName("投石机左子弹", new Vector3(f_character.f_target.f_position.x, 0.0f, f_character.f_target.f_position.z + fOffset));
         }
     }
 }

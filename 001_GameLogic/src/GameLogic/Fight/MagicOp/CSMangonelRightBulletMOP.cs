@@ -15,11 +15,11 @@ namespace GameLogic.Fight.MagicOp
             f_character.LoadBullet(1, "投石机右子弹", "Attack1", " ", false, 1f, 1f, 0.0f, " ");
             // Same offset as the left shot, but it is subtracted here, so the two shots land on
             // opposite sides of the target.
-            float num1 = CSBattleValueCfg.GetData("投石机子弹最大偏移值").f_fNum / f_character.attackRange;
-            float num2 = (f_character.f_target.f_position - f_character.f_position).magnitude * num1;
+            float fOffsetPerDis = CSBattleValueCfg.GetData("投石机子弹最大偏移值").f_fNum / f_character.attackRange;
+            float fOffset = (f_character.f_target.f_position - f_character.f_position).magnitude * fOffsetPerDis;
             if ((double)f_character.f_target.f_position.x < (double)f_character.f_position.x)
-                num2 = -num2;
-            f_character.LaunchBulletByBulletName("投石机右子弹", new Vector3(f_character.f_target.f_position.x, 0.0f, f_character.f_target.f_position.z - num2));
+                fOffset = -fOffset;
+            f_character.LaunchBulletByBulletName("投石机右子弹", new Vector3(f_character.f_target.f_position.x, 0.0f, f_character.f_target.f_position.z - fOffset));
         }
     }
 }
