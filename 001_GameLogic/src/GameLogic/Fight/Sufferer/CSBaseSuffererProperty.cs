@@ -228,11 +228,11 @@ namespace GameLogic.Fight.Sufferer
 		/// </summary>
 		private void SetMove(CSCharacter attacker, int uAttackerForce, int uSuffererWeight)
 		{
-			float num = (uAttackerForce - uSuffererWeight) * CSBattleValueCfg.GetData("受击产生位移系数").f_fNum;
+			float fMoveDis = (uAttackerForce - uSuffererWeight) * CSBattleValueCfg.GetData("受击产生位移系数").f_fNum;
 			Vector3 vector = this.m_battler.f_position - attacker.f_position;
 			vector = vector.normalized;
 			vector.y = 0f;
-			(this.m_battler as CSCharacter).f_AI.MakeSuffererMove(num, vector);
+			(this.m_battler as CSCharacter).f_AI.MakeSuffererMove(fMoveDis, vector);
 			CSDll2Unity.ShakeCamera(this.m_battler.f_position, (float)(uAttackerForce - uSuffererWeight));
 		}
 
@@ -251,8 +251,8 @@ namespace GameLogic.Fight.Sufferer
 			{
 				if (cscharacter != null && cscharacter.f_sModelName != "英雄")
 				{
-					CSCharacter cscharacter2 = CSBattleMgr.f_instance.f_playerTeam.f_SuperMan as CSCharacter;
-					if (cscharacter2 != null && !CSSuperMan.ms_Instance.f_bIsDie && cscharacter2 == cscharacter)
+					CSCharacter superMan = CSBattleMgr.f_instance.f_playerTeam.f_SuperMan as CSCharacter;
+					if (superMan != null && !CSSuperMan.ms_Instance.f_bIsDie && superMan == cscharacter)
 					{
 						CSSuperMan.ms_Instance.f_bIsDebuff = true;
 						CSSuperMan.ms_Instance.ChangeSuperState(true, true, false);
