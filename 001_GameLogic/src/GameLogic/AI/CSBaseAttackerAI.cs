@@ -361,15 +361,15 @@ namespace GameLogic.AI
                 return;
             }
             need = need.Substring(1, need.Length - 1);
-            string[] array = need.Split(new char[] { ',' });
-            for (int i = 0; i < array.Length; i++)
+            string[] arrPairs = need.Split(new char[] { ',' });
+            for (int i = 0; i < arrPairs.Length; i++)
             {
-                if (array[i].Length != 0)
+                if (arrPairs[i].Length != 0)
                 {
-                    string[] array2 = array[i].Split(new char[] { '=' });
-                    if (array2[0] == "兵种")
+                    string[] arrKeyValue = arrPairs[i].Split(new char[] { '=' });
+                    if (arrKeyValue[0] == "兵种")
                     {
-                        m_sSoliderName = array2[1];
+                        m_sSoliderName = arrKeyValue[1];
                     }
                 }
             }
