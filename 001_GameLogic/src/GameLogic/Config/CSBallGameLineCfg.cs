@@ -40,7 +40,7 @@ namespace GameLogic.Config
             m_dicTextData = new Dictionary<int, List<float>>();
             for (int i = 1; i < list.Count; i++)
             {
-                List<float> list2 = new List<float>();
+                List<float> lstForceX = new List<float>();
                 int key = int.Parse(list[i]["Id"]);
                 string s = list[i]["ForceX"];
                 // ForceX is a comma list of floats, for example "1.5,-2". A blank entry throws
@@ -48,9 +48,9 @@ namespace GameLogic.Config
                 string[] strArray = s.Split(new char[] { ',' });
                 for (int j = 0; j < strArray.Length; j++)
                 {
-                    list2.Add(float.Parse(strArray[j]));
+                    lstForceX.Add(float.Parse(strArray[j]));
                 }
-                m_dicTextData[key] = list2;
+                m_dicTextData[key] = lstForceX;
             }
         }
     }
