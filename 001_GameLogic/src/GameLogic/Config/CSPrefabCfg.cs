@@ -258,10 +258,10 @@ namespace GameLogic.Config
                         if (sStrHero.Length != 0)
                         {
                             string[] arrStr = sStrHero.Split(new char[] { ',' });
-                            for (int uNameNumber2 = 0; uNameNumber2 < arrStr.Length; uNameNumber2++)
+                            for (int uHeroNumber = 0; uHeroNumber < arrStr.Length; uHeroNumber++)
                             {
                                 lstLoadCharacterPrefabNameList = 
-                                    AddLoadCharacterPrefabNameList(lstLoadCharacterPrefabNameList, arrStr[uNameNumber2]);
+                                    AddLoadCharacterPrefabNameList(lstLoadCharacterPrefabNameList, arrStr[uHeroNumber]);
                             }
                         }
 
@@ -317,11 +317,11 @@ namespace GameLogic.Config
                             (lstLoadCharacterPrefabNameList, "投石机");
                     break;
                  case "普通1_1":
-                    List<CSBattleShowCfg> lstBattleShowData1 = CSBattleShowCfg.GetBattleShowData("序幕兵");
-                    for (int uSoldierNumber = 0; uSoldierNumber < lstBattleShowData1.Count; uSoldierNumber++)
+                    List<CSBattleShowCfg> lstPrologueShowData = CSBattleShowCfg.GetBattleShowData("序幕兵");
+                    for (int uSoldierNumber = 0; uSoldierNumber < lstPrologueShowData.Count; uSoldierNumber++)
                     {
                         lstLoadCharacterPrefabNameList = AddLoadCharacterPrefabNameList
-                            (lstLoadCharacterPrefabNameList, lstBattleShowData1[uSoldierNumber].f_sSoldierName);
+                            (lstLoadCharacterPrefabNameList, lstPrologueShowData[uSoldierNumber].f_sSoldierName);
                     }
                     break;
                 case "0_0":
