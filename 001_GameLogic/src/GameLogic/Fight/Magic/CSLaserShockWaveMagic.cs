@@ -128,8 +128,8 @@ namespace GameLogic.Fight.Magic
 
                 // Distance ignores height; anyone within half the scope on the ground plane is
                 // hit.
-                float value11 = (new Vector3(m_vecCurPos.x, 0, m_vecCurPos.z) - new Vector3(target.f_position.x, 0, target.f_position.z)).magnitude;
-                if (value11 < m_fScope / 2)
+                float fGroundDis = (new Vector3(m_vecCurPos.x, 0, m_vecCurPos.z) - new Vector3(target.f_position.x, 0, target.f_position.z)).magnitude;
+                if (fGroundDis < m_fScope / 2)
                 {
                     Vector3 vec = target.f_position - m_vecCurPos;
                     DoHit(target, vec.normalized, Vector3.zero);
