@@ -29,17 +29,17 @@ namespace GameLogic.Fight.MagicOp
         /// </summary>
         private System.Collections.Generic.List<Vector3> CreatSolidersPos(Vector3 tarPos, int tarNum)
         {
-            System.Collections.Generic.List<Vector3> vector3List = new System.Collections.Generic.List<Vector3>();
-            Vector3 vector3 = (Vector3)AstarPath.active.GetNearest(tarPos, NNConstraint.Default).node.position;
-            vector3List.Add(vector3);
+            System.Collections.Generic.List<Vector3> lstPos = new System.Collections.Generic.List<Vector3>();
+            Vector3 nearestPos = (Vector3)AstarPath.active.GetNearest(tarPos, NNConstraint.Default).node.position;
+            lstPos.Add(nearestPos);
             for (int index = 1; index < tarNum; ++index)
             {
-                float num = (float)index / (float)tarNum * 3.1415927f * 2f;
-                Vector3 pos = new Vector3((float)System.Math.Cos((double)num), 0.0f, (float)System.Math.Sin((double)num)) * 1.5f + tarPos;
+                float fAngle = (float)index / (float)tarNum * 3.1415927f * 2f;
+                Vector3 pos = new Vector3((float)System.Math.Cos((double)fAngle), 0.0f, (float)System.Math.Sin((double)fAngle)) * 1.5f + tarPos;
                 Vector3 position = (Vector3)AstarPath.active.GetNearest(pos, NNConstraint.Default).node.position;
-                vector3List.Add(position);
+                lstPos.Add(position);
             }
-            return vector3List;
+            return lstPos;
         }
 
         /// <summary>
