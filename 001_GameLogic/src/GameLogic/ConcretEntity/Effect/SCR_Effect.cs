@@ -44,7 +44,7 @@ namespace GameLogic.ConcretEntity.Effect
 
         public void AddChildEffectObj(CSChildEffect childEffect)
         {
-            GameObject obj = childEffect.f_childObj;
+            GameObject goChild = childEffect.f_childObj;
             float fTime = 0f;
             m_lstChildObj.Add(childEffect);
             m_uEffectCount++;
@@ -52,7 +52,7 @@ namespace GameLogic.ConcretEntity.Effect
             // Child objects are inside the main object, so the particle list is fetched again to
             // pick up the systems the new child brings in for scaling.
             m_particles = m_goMainObj.GetComponentsInChildren<ParticleSystem>();
-            fTime = obj.particleSystem.duration + obj.particleSystem.startLifetime;
+            fTime = goChild.particleSystem.duration + goChild.particleSystem.startLifetime;
             // The destroy time only grows: the effect lives as long as its longest-running part.
             if (fTime > m_fDestoryTime)
             {

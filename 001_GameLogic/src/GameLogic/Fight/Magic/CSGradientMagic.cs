@@ -23,15 +23,15 @@ namespace GameLogic.Fight.Magic
         public CSGradientMagic(string sPrefabName, Vector3 pos, float fScale)
         {
             m_timeCheckPoint = new CSTimeCheckPoint();
-            GameObject obj = CSPrefabMgr.CreateGameObject(sPrefabName);
+            GameObject goEffect = CSPrefabMgr.CreateGameObject(sPrefabName);
             // When the prefab fails to create, nothing is registered and the death position is not
             // recorded.
-            if(obj == null)
+            if(goEffect == null)
             {
                 return;
             }
-            m_obj = obj;
-            obj.transform.position = pos;
+            m_obj = goEffect;
+            goEffect.transform.position = pos;
             m_particle = m_obj.GetComponentInChildren<ParticleSystem>();
             if(m_particle != null)
             {

@@ -44,8 +44,8 @@ namespace GameLogic.Fight.Magic
         {
             m_attacker = attacker;
 
-            GameObject obj = null;
-            m_bullet = CSPrefabMgr.CreateBullet(cfg.prefabName, out obj, 1.0f);
+            GameObject goBullet = null;
+            m_bullet = CSPrefabMgr.CreateBullet(cfg.prefabName, out goBullet, 1.0f);
             // Moves the bullet back by its radius and up by 0.5 so that it starts behind the given
             // point.
             startPos += new Vector3(-m_bullet.f_fRadius, 0.5f, 0.0f);
