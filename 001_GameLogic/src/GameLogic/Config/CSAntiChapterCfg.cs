@@ -64,12 +64,12 @@ namespace GameLogic.Config
         /// </summary>
         public static int RetLevelSum()
         {
-            int num = 0;
+            int uLevelSum = 0;
             for (int i = 1; i <= m_dictTextData.Count; i++)
             {
-                num += m_dictTextData[i].f_uChapterLevelCount;
+                uLevelSum += m_dictTextData[i].f_uChapterLevelCount;
             }
-            return num;
+            return uLevelSum;
         }
 
         public string f_sDescription =>

@@ -175,8 +175,8 @@ namespace GameLogic.Config.AddupLogin
         public static void RetAllByOrder()
         {
             m_bIsOrder = true;
-            int num = m_lstAllItem.Count;
-            for(int i=0;i<num;i++)
+            int uItemCount = m_lstAllItem.Count;
+            for(int i=0;i<uItemCount;i++)
             {
                 string strIndex = "";
                 // If every remaining order equals Int32.MaxValue, strIndex stays empty and that
