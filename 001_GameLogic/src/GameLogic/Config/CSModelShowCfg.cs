@@ -120,12 +120,12 @@ namespace GameLogic.Config
         /// </summary>
         public static Vector3 StringToVector3(string sPosition)
         {
-            string text = sPosition.Substring(1, sPosition.Length - 2);
-            string[] array = text.Split(new char[]
+            string sCoords = sPosition.Substring(1, sPosition.Length - 2);
+            string[] arrCoords = sCoords.Split(new char[]
 			{
 				','
 			});
-            return new Vector3(float.Parse(array[0]), float.Parse(array[1]), float.Parse(array[2]));
+            return new Vector3(float.Parse(arrCoords[0]), float.Parse(arrCoords[1]), float.Parse(arrCoords[2]));
         }
     }
 }

@@ -36,19 +36,19 @@ namespace GameLogic.Config
                 // An empty delay cell becomes 0, unlike the other numeric cells, which throw when
                 // empty.
                 cSMonsterStageCfg.m_uSkillDelayTime = ((list[i]["技能延时"].Length == 0) ? 0 : int.Parse(list[i]["技能延时"]));
-                string text = list[i]["技能范围"];
+                string sSkillRange = list[i]["技能范围"];
                 // The first and last characters are dropped as brackets. Example: "[1,2,3]"
                 // becomes "1,2,3" and then the list 1, 2, 3. A cell shorter than two characters
                 // throws.
-                text = text.Substring(1, text.Length - 2);
+                sSkillRange = sSkillRange.Substring(1, sSkillRange.Length - 2);
                 cSMonsterStageCfg.m_lstSkillRange = new List<int>();
-                string[] array = text.Split(new char[]
+                string[] arrSkillRange = sSkillRange.Split(new char[]
 				{
 					','
 				});
-                for (int j = 0; j < array.Length; j++)
+                for (int j = 0; j < arrSkillRange.Length; j++)
                 {
-                    cSMonsterStageCfg.m_lstSkillRange.Add(int.Parse(array[j]));
+                    cSMonsterStageCfg.m_lstSkillRange.Add(int.Parse(arrSkillRange[j]));
                 }
                 cSMonsterStageCfg.m_uSkillReadyTime = int.Parse(list[i]["技能蓄力"]);
                 if (!CSMonsterStageCfg.m_dictTextData.ContainsKey(cSMonsterStageCfg.m_sStageName))
