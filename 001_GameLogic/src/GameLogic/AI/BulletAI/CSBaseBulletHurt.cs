@@ -39,14 +39,14 @@ namespace GameLogic.AI.BulletAI
             {
                 return;
             }
-            Vector3 vector = this.m_bullet.target.f_position - this.m_bullet.f_position;
+            Vector3 vecDir = this.m_bullet.target.f_position - this.m_bullet.f_position;
             if (this.m_bullet.f_fHurtDamage != 0f)
             {
-                this.m_bullet.target.Hurt(this.m_bullet.owner, vector.normalized, Vector3.zero, 0f, true, this.m_bullet.f_fHurtDamage, false, " ", this.m_bullet.f_sDebuff, this.m_bullet.f_fDebuffTime);
+                this.m_bullet.target.Hurt(this.m_bullet.owner, vecDir.normalized, Vector3.zero, 0f, true, this.m_bullet.f_fHurtDamage, false, " ", this.m_bullet.f_sDebuff, this.m_bullet.f_fDebuffTime);
             }
             else
             {
-                this.m_bullet.target.Hurt(this.m_bullet.owner, vector.normalized, Vector3.zero, 0f, false, 0f, false, " ", this.m_bullet.f_sDebuff, this.m_bullet.f_fDebuffTime);
+                this.m_bullet.target.Hurt(this.m_bullet.owner, vecDir.normalized, Vector3.zero, 0f, false, 0f, false, " ", this.m_bullet.f_sDebuff, this.m_bullet.f_fDebuffTime);
             }
             if (this.m_bullet.target != null && !this.m_bullet.target.f_bIsDie && this.m_bullet.f_sImplacts != null && this.m_bullet.f_sImplacts.Length > 0 && this.m_bullet.target.f_implactManager != null)
             {
@@ -85,11 +85,11 @@ namespace GameLogic.AI.BulletAI
             Vector3 position = this.m_bullet.f_position;
             int uRange = 7;
             CSTeam cSTeam = bPlayer ? CSBattleMgr.f_instance.f_enemyTeam : CSBattleMgr.f_instance.f_playerTeam;
-            CSBaseSufferer[] array = new CSBaseSufferer[cSTeam.f_lstSkyMembers.Count];
-            cSTeam.f_lstSkyMembers.CopyTo(array);
-            for (int i = 0; i < array.Length; i++)
+            CSBaseSufferer[] arrSufferers = new CSBaseSufferer[cSTeam.f_lstSkyMembers.Count];
+            cSTeam.f_lstSkyMembers.CopyTo(arrSufferers);
+            for (int i = 0; i < arrSufferers.Length; i++)
             {
-                CSBaseSufferer sufferer = array[i];
+                CSBaseSufferer sufferer = arrSufferers[i];
                 if ((sufferer.f_position - position).magnitude <= uRange + sufferer.f_fRadius)
                 {
                     float fMaxHP = sufferer.f_Property.m_fMaxHP;
@@ -97,22 +97,22 @@ namespace GameLogic.AI.BulletAI
                     sufferer.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);
                 }
             }
-            array = new CSBaseSufferer[cSTeam.f_lstFloorMembers.Count];
-            cSTeam.f_lstFloorMembers.CopyTo(array);
-            for (int j = 0; j < array.Length; j++)
+            arrSufferers = new CSBaseSufferer[cSTeam.f_lstFloorMembers.Count];
+            cSTeam.f_lstFloorMembers.CopyTo(arrSufferers);
+            for (int j = 0; j < arrSufferers.Length; j++)
             {
-                CSBaseSufferer sufferer = array[j];
+                CSBaseSufferer sufferer = arrSufferers[j];
                 if ((sufferer.f_position - position).magnitude <= uRange + sufferer.f_fRadius)
                 {
                     float fMaxHP = sufferer.f_Property.m_fMaxHP;
                     sufferer.Hurt(this.m_bullet.owner, Vector3.zero, Vector3.zero, 0f, false, 0f, true, " ", " ", 1f);
                 }
             }
-            array = new CSBaseSufferer[cSTeam.f_lstUnderMembers.Count];
-            cSTeam.f_lstUnderMembers.CopyTo(array);
-            for (int k = 0; k < array.Length; k++)
+            arrSufferers = new CSBaseSufferer[cSTeam.f_lstUnderMembers.Count];
+            cSTeam.f_lstUnderMembers.CopyTo(arrSufferers);
+            for (int k = 0; k < arrSufferers.Length; k++)
             {
-                CSBaseSufferer sufferer = array[k];
+                CSBaseSufferer sufferer = arrSufferers[k];
                 if ((sufferer.f_position - position).magnitude <= uRange + sufferer.f_fRadius)
                 {
                     float fMaxHP = sufferer.f_Property.m_fMaxHP;
@@ -170,7 +170,7 @@ namespace GameLogic.AI.BulletAI
             {
                 return;
             }
-            Vector3 vector = suffer.f_position - this.m_bullet.f_position;
+            Vector3 vecDir = suffer.f_position - this.m_bullet.f_position;
             CSCharacter cscharacter = suffer as CSCharacter;
             // The "水球" bullet spawns a frost effect: attached to the model on enemy-type
             // characters, free-standing otherwise.
@@ -191,11 +191,11 @@ namespace GameLogic.AI.BulletAI
             // normal damage.
             if (this.m_bullet.f_fHurtDamage > 0f)
             {
-                suffer.Hurt(this.m_bullet.owner, vector.normalized, this.m_bullet.f_position, 0f, true, this.m_bullet.f_fHurtDamage, false, " ", " ", 1f);
+                suffer.Hurt(this.m_bullet.owner, vecDir.normalized, this.m_bullet.f_position, 0f, true, this.m_bullet.f_fHurtDamage, false, " ", " ", 1f);
             }
             else
             {
-                suffer.Hurt(this.m_bullet.owner, vector.normalized, Vector3.zero, 0f, false, 0f, false, " ", " ", 1f);
+                suffer.Hurt(this.m_bullet.owner, vecDir.normalized, Vector3.zero, 0f, false, 0f, false, " ", " ", 1f);
             }
             if (suffer != null && !suffer.f_bIsDie && this.m_bullet.f_sImplacts != null && this.m_bullet.f_sImplacts.Length > 0 && suffer.f_implactManager != null)
             {
@@ -225,8 +225,8 @@ namespace GameLogic.AI.BulletAI
             float fHurtDamage = this.m_bullet.f_fHurtDamage;
             if (this.m_bullet.target != null && !this.m_bullet.target.f_bIsDie)
             {
-                Vector3 vector = this.m_bullet.target.f_position - this.m_bullet.f_position;
-                this.m_bullet.target.Hurt(this.m_bullet.owner, vector.normalized, Vector3.zero, 0f, fHurtDamage != 0f, fHurtDamage, false, " ", this.m_bullet.f_sDebuff, this.m_bullet.f_fDebuffTime);
+                Vector3 vecDir = this.m_bullet.target.f_position - this.m_bullet.f_position;
+                this.m_bullet.target.Hurt(this.m_bullet.owner, vecDir.normalized, Vector3.zero, 0f, fHurtDamage != 0f, fHurtDamage, false, " ", this.m_bullet.f_sDebuff, this.m_bullet.f_fDebuffTime);
             }
             if (this.m_bullet.target != null)
             {
