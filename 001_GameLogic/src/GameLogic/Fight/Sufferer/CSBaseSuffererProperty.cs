@@ -229,10 +229,10 @@ namespace GameLogic.Fight.Sufferer
 		private void SetMove(CSCharacter attacker, int uAttackerForce, int uSuffererWeight)
 		{
 			float fMoveDis = (uAttackerForce - uSuffererWeight) * CSBattleValueCfg.GetData("受击产生位移系数").f_fNum;
-			Vector3 vector = this.m_battler.f_position - attacker.f_position;
-			vector = vector.normalized;
-			vector.y = 0f;
-			(this.m_battler as CSCharacter).f_AI.MakeSuffererMove(fMoveDis, vector);
+			Vector3 vecMoveDir = this.m_battler.f_position - attacker.f_position;
+			vecMoveDir = vecMoveDir.normalized;
+			vecMoveDir.y = 0f;
+			(this.m_battler as CSCharacter).f_AI.MakeSuffererMove(fMoveDis, vecMoveDir);
 			CSDll2Unity.ShakeCamera(this.m_battler.f_position, (float)(uAttackerForce - uSuffererWeight));
 		}
 
