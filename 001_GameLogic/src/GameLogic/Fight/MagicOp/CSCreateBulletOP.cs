@@ -58,18 +58,18 @@ namespace GameLogic.Fight.MagicOp
             if (this.m_attacker == null || this.m_attacker.f_bIsDie || CSBattleMgr.f_instance.f_bGameOver)
                 return;
             System.Collections.Generic.List<CSBullet> arrBullet = this.m_attacker.f_arrBullet;
-            CSBullet[] array = arrBullet.ToArray();
+            CSBullet[] arrQueued = arrBullet.ToArray();
             LaunchBulletNum = LaunchBulletNum == -1 ? arrBullet.Count : LaunchBulletNum;
             for (int index = 0; index < LaunchBulletNum; ++index)
             {
-                if (index >= array.Length)
+                if (index >= arrQueued.Length)
                     break;
                 if (bSetTarPos)
-                    array[index].Init(tarPos);
+                    arrQueued[index].Init(tarPos);
                 else
-                    array[index].Init(true, target, bIsParabolaBattle);
-                array[index].SetImplacts(this.m_attacker.f_sImpacts);
-                this.m_attacker.RemoveBullet(array[index]);
+                    arrQueued[index].Init(true, target, bIsParabolaBattle);
+                arrQueued[index].SetImplacts(this.m_attacker.f_sImpacts);
+                this.m_attacker.RemoveBullet(arrQueued[index]);
             }
         }
 
