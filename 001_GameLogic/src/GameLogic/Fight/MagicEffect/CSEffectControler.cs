@@ -36,9 +36,9 @@ namespace GameLogic.Fight.MagicEffect
             CSEffectControler.ms_uMaxParticleNum = CSMainLineValueCfg.GetData("特效粒子最大数量").num;
             // A missing or empty saved value means effects are shown. Any saved value other than
             // "true" hides them.
-            System.Collections.Generic.Dictionary<string, string> dictionary = CSSaveData.readData("特效播放开关");
-            if (dictionary.ContainsKey("sMsg") && !string.IsNullOrEmpty(dictionary["sMsg"]))
-                CSEffectControler.bShowEffect = dictionary["sMsg"] == "true";
+            System.Collections.Generic.Dictionary<string, string> dicSaved = CSSaveData.readData("特效播放开关");
+            if (dicSaved.ContainsKey("sMsg") && !string.IsNullOrEmpty(dicSaved["sMsg"]))
+                CSEffectControler.bShowEffect = dicSaved["sMsg"] == "true";
             else
                 CSEffectControler.bShowEffect = true;
         }
