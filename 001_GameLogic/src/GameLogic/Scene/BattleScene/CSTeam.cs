@@ -882,13 +882,13 @@ namespace GameLogic.Scene.BattleScene
 
                     string[] stateNames = new string[goldNumLabel.GetComponentInChildren<Animation>().GetClipCount()];
 
-                    int num = 0;
+                    int uStateIndex = 0;
 
                     foreach (AnimationState state in goldNumLabel.GetComponentInChildren<Animation>())
                     {
-                        stateNames[num] = state.name;
+                        stateNames[uStateIndex] = state.name;
 
-                        num++;
+                        uStateIndex++;
                     }
 
                     //随机播放动画
@@ -1406,7 +1406,7 @@ namespace GameLogic.Scene.BattleScene
         private void SetMovePos(ref Vector3 vecPos, List<CSBaseSufferer> lstMembers, float fSoldierSpace, int uLineNum, int uIndex)
         {
             Vector3 tempPos = vecPos;
-            int num = 0;//本类型总数
+            int uPlacedCount = 0;//本类型总数
             int probability = CSBattleValueCfg.GetData("中场休息表情概率").num;
             for (int j = 0; j < lstMembers.Count; j++)
             {
@@ -1434,16 +1434,16 @@ namespace GameLogic.Scene.BattleScene
                     }
                     character.PlayAni(EActionState.eAS_Run01, true);
                     character.f_RestMovePos = tempPos;
-                    num++;
+                    uPlacedCount++;
                     // Each placed soldier moves the next slot to the other side of the previous
                     // one, swinging further out each time. Starting from z 0 with spacing 1, the
-                    // slots are 0, 1, -1, 2, -2, 3. This holds only while num counts the soldiers
+                    // slots are 0, 1, -1, 2, -2, 3. This holds only while uPlacedCount counts the soldiers
                     // already placed, so the increment must come first.
-                    tempPos.z = (num % 2 == 1) ? tempPos.z + fSoldierSpace * num : tempPos.z - fSoldierSpace * num;
+                    tempPos.z = (uPlacedCount % 2 == 1) ? tempPos.z + fSoldierSpace * uPlacedCount : tempPos.z - fSoldierSpace * uPlacedCount;
                     // Once a column holds uLineNum soldiers, vecPos moves one spacing further from
                     // the fort and the next column starts again at its centre. Because vecPos is
                     // passed by ref, the caller's row origin moves along with it.
-                    if (num % uLineNum == 0)
+                    if (uPlacedCount % uLineNum == 0)
                     {
                         vecPos.x = m_bIsPlayer ? vecPos.x + fSoldierSpace : vecPos.x - fSoldierSpace;
                         tempPos = vecPos;
@@ -1606,7 +1606,7 @@ namespace GameLogic.Scene.BattleScene
             Vector3 vecPos = m_fort.f_position + ((m_bIsPlayer ? Vector3.right : Vector3.left) * m_fort.f_fRadius);
             int uLineNum = ((int)((vecPos.z - fSoldierSpace) / fSoldierSpace) - 1) * 2 + 1;
             float fX = 0;
-            int num = 0;
+            int uSlot = 0;
             switch (sType)
             {
                 case "前排":
@@ -1616,7 +1616,7 @@ namespace GameLogic.Scene.BattleScene
                         // are valid only after PVPSetRestPos or RestSetSoldierMovePos has set
                         // m_fMiddlePos and m_fBackPos.
                         fX = f_fMiddlePos + 0.5f;
-                        num = m_uPVPRestFront;
+                        uSlot = m_uPVPRestFront;
                         // The per-row counter wraps at uLineNum, so slots are reused once a single
                         // column is full instead of spilling into a new column.
                         // ResetPVPRestSoldierNum sets all three counters back to 0.
@@ -1631,7 +1631,7 @@ namespace GameLogic.Scene.BattleScene
                 case "英雄":
                     {
                         fX = f_fBackPos + 0.5f;
-                        num = m_uPVPRestMiddle;
+                        uSlot = m_uPVPRestMiddle;
                         m_uPVPRestMiddle++; if (m_uPVPRestMiddle >= uLineNum)
                         {
                             m_uPVPRestMiddle = 0;
@@ -1642,19 +1642,19 @@ namespace GameLogic.Scene.BattleScene
                 case "后排":
                     {
                         Vector3 fortPos = m_fort.f_position;
-                        Vector3 vector3;
+                        Vector3 vecFacingDir;
                         if (m_bIsPlayer)
                         {
-                            vector3 = Vector3.right;
+                            vecFacingDir = Vector3.right;
                         }
                         else
                         {
-                            vector3 = Vector3.left;
+                            vecFacingDir = Vector3.left;
                         }
                         // The back row sits right at the fort's edge, on the side facing this
                         // team's enemy.
-                        fX = (fortPos + vector3 * m_fort.f_fRadius).x;
-                        num = m_uPVPRestBack;
+                        fX = (fortPos + vecFacingDir * m_fort.f_fRadius).x;
+                        uSlot = m_uPVPRestBack;
                         m_uPVPRestBack++;
                         if (m_uPVPRestBack >= uLineNum)
                         {
@@ -1669,15 +1669,15 @@ namespace GameLogic.Scene.BattleScene
             // Turns the sequential counter into the same alternating layout SetMovePos uses: 0
             // stays at the centre, 1 goes to +1, 2 to -1, 3 to +2, 4 to -2, each step times the
             // spacing.
-            if (num % 2 == 1)
+            if (uSlot % 2 == 1)
             {
-                num = (num + 1) / 2;
-                vecPos.z = vecPos.z + fSoldierSpace * num;
+                uSlot = (uSlot + 1) / 2;
+                vecPos.z = vecPos.z + fSoldierSpace * uSlot;
             }
             else
             {
-                num = num / 2;
-                vecPos.z = vecPos.z - fSoldierSpace * num;
+                uSlot = uSlot / 2;
+                vecPos.z = vecPos.z - fSoldierSpace * uSlot;
             }
             #endregion
             return vecPos;
