@@ -470,7 +470,7 @@ public class SCR_BattleDuration : MonoBehaviour
 	/// </summary>
 	private string GetTime(int allsScond)
 	{
-		string text = "";
+		string sTime = "";
 		if (allsScond <= 0)
 		{
 			return "00:00";
@@ -479,21 +479,21 @@ public class SCR_BattleDuration : MonoBehaviour
 		int seconds = allsScond % 60;
 		if (minutes < 10)
 		{
-			text = text + "0" + minutes + ":";
+			sTime = sTime + "0" + minutes + ":";
 		}
 		else
 		{
-			text += minutes + ":";
+			sTime += minutes + ":";
 		}
 		if (seconds < 10)
 		{
-			text = text + "0" + seconds;
+			sTime = sTime + "0" + seconds;
 		}
 		else
 		{
-			text += seconds;
+			sTime += seconds;
 		}
-		return text;
+		return sTime;
 	}
 	/// <summary>
 	/// Like the rest start in TimerStart, but the close button stays hidden and no fort repair is
@@ -524,8 +524,8 @@ public class SCR_BattleDuration : MonoBehaviour
 	}
 	private void ShowSecondForNextWave()
 	{
-		UILabel component = this.m_showSecondLabel.transform.GetChild(0).transform.GetChild(0).GetComponent<UILabel>();
-		component.text = this.m_uNextWaveSecond.ToString();
+		UILabel labelSecond = this.m_showSecondLabel.transform.GetChild(0).transform.GetChild(0).GetComponent<UILabel>();
+		labelSecond.text = this.m_uNextWaveSecond.ToString();
 		this.m_uNextWaveSecond--;
 		if (this.m_uNextWaveSecond > 0)
 		{
@@ -555,10 +555,10 @@ public class SCR_BattleDuration : MonoBehaviour
 			this.m_dicWarnCurImg = new Dictionary<int, string>();
 			// Numbered from 1 in config order; ShowCurStage looks markers up by these numbers.
 			int index = 0;
-			foreach (KeyValuePair<float, string> current in soliderWarnImg)
+			foreach (KeyValuePair<float, string> pairWarn in soliderWarnImg)
 			{
-				float key = current.Key;
-				string value = current.Value;
+				float key = pairWarn.Key;
+				string sSpriteName = pairWarn.Value;
 				float offsetTime = key - (float)this.m_uLoseStarTime / 2f;
 				float offsetX = 0f;
 				if (offsetTime > 0f)
@@ -571,14 +571,14 @@ public class SCR_BattleDuration : MonoBehaviour
 				}
 				offsetX = offsetTime * unitWidth;
 				GameObject goWarn = CSPrefabMgr.CreateGameObject("RefreshArmWarn");
-				UISprite componentInChildren = goWarn.GetComponentInChildren<UISprite>();
-				componentInChildren.spriteName = value;
+				UISprite spriteWarn = goWarn.GetComponentInChildren<UISprite>();
+				spriteWarn.spriteName = sSpriteName;
 				goWarn.transform.parent = this._TimeSp.gameObject.transform;
 				goWarn.transform.localPosition = Vector3.zero + Vector3.right * offsetX;
 				goWarn.transform.localScale = Vector3.one;
 				this.m_dictWarnImg[key] = goWarn;
 				index++;
-				this.m_dicWarnCurImg[index] = value;
+				this.m_dicWarnCurImg[index] = sSpriteName;
 				GameObject goCross = CSPrefabMgr.CreateGameObject("RefreshArmCross");
 				goCross.transform.parent = this._TimeSp.gameObject.transform;
 				goCross.transform.localPosition = Vector3.zero + Vector3.right * offsetX;
@@ -614,8 +614,8 @@ public class SCR_BattleDuration : MonoBehaviour
 	public void ShowCurStage(int CountDex)
 	{
 		GameObject goWarn = CSPrefabMgr.CreateGameObject("RefreshArmWarn");
-		UISprite componentInChildren = goWarn.GetComponentInChildren<UISprite>();
-		componentInChildren.spriteName = this.m_dicWarnCurImg[CountDex];
+		UISprite spriteWarn = goWarn.GetComponentInChildren<UISprite>();
+		spriteWarn.spriteName = this.m_dicWarnCurImg[CountDex];
 		goWarn.SetActive(false);
 		goWarn.transform.parent = this._TimeSp.gameObject.transform;
 		goWarn.transform.localPosition = this.m_dicWarnNum[CountDex].transform.localPosition;
