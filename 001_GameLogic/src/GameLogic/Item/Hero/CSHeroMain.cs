@@ -95,7 +95,7 @@ namespace GameLogic.Item.Hero
 
             //技能数据
             string[] names = new string[4];
-            string[] icon1 = new string[4];
+            string[] skillIcons = new string[4];
             string[] description = new string[4];
             bool[] isHavedSkill = new bool[4];
             // Skills are looked up as the hero name followed by 1 to 4; a missing skill is sent as
@@ -108,16 +108,16 @@ namespace GameLogic.Item.Hero
                 if (skillData == null)
                 {
                     names[i] = "";
-                    icon1[i] = "";
+                    skillIcons[i] = "";
                     isHavedSkill[i] = false;
                     continue;
                 }
                 names[i] = skillName;
-                icon1[i] = skillData.f_sSkillImg;
+                skillIcons[i] = skillData.f_sSkillImg;
                 description[i] = skillData.f_sSkillDescription;
                 isHavedSkill[i] = InitData.CSHeroSkillData.CheckIsHaveSkill(skillName, true);
             }
-            CSDll2Unity.SetHeroSkillData(heroName, names, icon1, description, isHavedSkill);
+            CSDll2Unity.SetHeroSkillData(heroName, names, skillIcons, description, isHavedSkill);
         }
 
         /// <summary>
@@ -127,27 +127,27 @@ namespace GameLogic.Item.Hero
         /// <returns></returns>
         public static String GetEquipLabel(int uEquipState)
         {
-            String text0 = "";
+            String sLabel = "";
             // Any state outside 0 to 4 returns an empty label.
             switch (uEquipState)
             {
                 case 0://无装备
-                    text0 = "无装备";
+                    sLabel = "无装备";
                     break;
                 case 1://未装备
-                    text0 = "未装备";
+                    sLabel = "未装备";
                     break;
                 case 2://可装备
-                    text0 = "可装备";
+                    sLabel = "可装备";
                     break;
                 case 3://可合成
-                    text0 = "可合成";
+                    sLabel = "可合成";
                     break;
                 case 4://已装备
-                    text0 = "已装备";
+                    sLabel = "已装备";
                     break;
             }
-            return text0;
+            return sLabel;
         }
 
         /// <summary>
