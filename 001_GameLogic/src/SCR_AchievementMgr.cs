@@ -119,22 +119,22 @@ public class SCR_AchievementMgr : MonoBehaviour
     /// </summary>
     private void CreateAchievementItem(bool bIsCanReceive, string itemName, float fStartPosX, float fEndPosX, int uIndex, bool bIsShowEnterAni )
     {
-        GameObject obj1 = CSPrefabMgr.CreateGameObject("AchieveItem");
-        obj1.name = "Guide_AchieveItem" + m_uAchievementIndex;
-        obj1.transform.GetChild(0).gameObject.name = "Guide_AchieveItemGetBtn" + m_uAchievementIndex;
+        GameObject goItem = CSPrefabMgr.CreateGameObject("AchieveItem");
+        goItem.name = "Guide_AchieveItem" + m_uAchievementIndex;
+        goItem.transform.GetChild(0).gameObject.name = "Guide_AchieveItemGetBtn" + m_uAchievementIndex;
         ++m_uAchievementIndex;
 
-        obj1.transform.parent = _grid.transform;
-        obj1.transform.localPosition = new Vector3(fStartPosX, 0, 0);
-        obj1.transform.localScale = Vector3.one;
-        m_lstAllAchievement.Add(obj1);
-        SCR_AchievementItem obj1Script = obj1.GetComponent<SCR_AchievementItem>();
-        obj1Script.f_sAchievementName = itemName;
-        obj1Script.f_bIsCanReceive = bIsCanReceive;
-        obj1Script.f_fStartPosX = fStartPosX;
-        obj1Script.f_fEndPosX = fEndPosX;
-        obj1Script.f_uIndex = uIndex;
-        obj1Script.Init(bIsShowEnterAni);
+        goItem.transform.parent = _grid.transform;
+        goItem.transform.localPosition = new Vector3(fStartPosX, 0, 0);
+        goItem.transform.localScale = Vector3.one;
+        m_lstAllAchievement.Add(goItem);
+        SCR_AchievementItem scrItem = goItem.GetComponent<SCR_AchievementItem>();
+        scrItem.f_sAchievementName = itemName;
+        scrItem.f_bIsCanReceive = bIsCanReceive;
+        scrItem.f_fStartPosX = fStartPosX;
+        scrItem.f_fEndPosX = fEndPosX;
+        scrItem.f_uIndex = uIndex;
+        scrItem.Init(bIsShowEnterAni);
     }
 
     /// <summary>
@@ -238,10 +238,10 @@ public class SCR_AchievementMgr : MonoBehaviour
         
         foreach (KeyValuePair<string, List<string>> kv in typeItemList) 
         {
-            List<string> list = kv.Value;
-            if (list.Count > 0)
+            List<string> lstTypeNames = kv.Value;
+            if (lstTypeNames.Count > 0)
             {
-                ShowItemOrder(list);
+                ShowItemOrder(lstTypeNames);
             }
         }
     }
