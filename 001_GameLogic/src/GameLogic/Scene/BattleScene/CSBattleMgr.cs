@@ -356,8 +356,8 @@ namespace GameLogic.Scene.BattleScene
         private void InitPathFinding()
         {
             CSPrefabMgr.CreateGameObject("APathFinding");
-            GameObject obj = CSPrefabMgr.CreateGameObject("RvoSimulator");
-            m_rvoSimulator = obj.GetComponent<RVOSimulator>();
+            GameObject goRvoSimulator = CSPrefabMgr.CreateGameObject("RvoSimulator");
+            m_rvoSimulator = goRvoSimulator.GetComponent<RVOSimulator>();
 
             // 光照贴图
             LightmapSettings.lightProbes = m_lightPro;
@@ -1390,11 +1390,11 @@ namespace GameLogic.Scene.BattleScene
         /// </summary>
         public void SetActionLimit()
         {      
-            int num = m_playerTeam.f_uSoldierNum + m_enemyTeam.f_uSoldierNum;
-            if (num < 0) { 
-                num = 0;
+            int uSoldierCount = m_playerTeam.f_uSoldierNum + m_enemyTeam.f_uSoldierNum;
+            if (uSoldierCount < 0) { 
+                uSoldierCount = 0;
             }
-            CSActionLimitMgr.CheckActionLimit("小兵个数", num);
+            CSActionLimitMgr.CheckActionLimit("小兵个数", uSoldierCount);
         }
 
         /// <summary>
@@ -1404,57 +1404,57 @@ namespace GameLogic.Scene.BattleScene
         private void CreateSoldier()
         {
             // The second argument differs only while the hero guide is open.
-            GameObject gg = null;
+            GameObject goModel = null;
             //游戏引导中做了区分
             if (SCR_Demo2SceneObj.ms_bIsOpenHeroGuide)
             {
-                gg = CSPrefabMgr.CreateCharacterModelObj(CSSoldierCfg.GetData(m_ReinforceName).prefabName, false);
+                goModel = CSPrefabMgr.CreateCharacterModelObj(CSSoldierCfg.GetData(m_ReinforceName).prefabName, false);
             }
             else
             {
-                gg = CSPrefabMgr.CreateCharacterModelObj(CSSoldierCfg.GetData(m_ReinforceName).prefabName, true);
+                goModel = CSPrefabMgr.CreateCharacterModelObj(CSSoldierCfg.GetData(m_ReinforceName).prefabName, true);
             }
 
-            GameObject p1 = CSPrefabMgr.CreateGameObject("Parachute");
+            GameObject goParachute = CSPrefabMgr.CreateGameObject("Parachute");
 
-            p1.transform.parent = gg.transform;
-            p1.transform.localPosition = m_ReinforcePos;
-            p1.transform.localScale = m_ReinforceScale;
+            goParachute.transform.parent = goModel.transform;
+            goParachute.transform.localPosition = m_ReinforcePos;
+            goParachute.transform.localScale = m_ReinforceScale;
 
             // Outside the guide, soldiers drop at height 7, with z random in [-1.6, 6.5) and x
             // within ±1 of the front line X. For a front at x=20, x lies in [19, 21).
-            float e = UnityEngine.Random.Range(-1.6f, 6.5f);
-            float r = UnityEngine.Random.Range(m_ReinforceX - 1, m_ReinforceX + 1);
+            float fDropZ = UnityEngine.Random.Range(-1.6f, 6.5f);
+            float fDropX = UnityEngine.Random.Range(m_ReinforceX - 1, m_ReinforceX + 1);
             if (SCR_Demo2SceneObj.ms_bIsOpenHeroGuide)
             {
                 // In the guide, soldiers drop 1.7 above the set position, or at height 7 with z
                 // jittered by ±1 once the crowd attack guide has started.
                 if (!CSCommunication._isStartCrowdAttackGuide)
                 {
-                    gg.transform.localPosition = m_ReinforcePos + Vector3.up * 1.7f;
+                    goModel.transform.localPosition = m_ReinforcePos + Vector3.up * 1.7f;
                 }
                 else{
                     float z = UnityEngine.Random.Range(-1f, 1f);
-                    gg.transform.localPosition = new Vector3(m_ReinforcePos.x, 7, m_ReinforcePos.z + z);
+                    goModel.transform.localPosition = new Vector3(m_ReinforcePos.x, 7, m_ReinforcePos.z + z);
                 }
 
             }
             else
             {
-                gg.transform.localPosition = new Vector3(r, 7, e);
+                goModel.transform.localPosition = new Vector3(fDropX, 7, fDropZ);
             }
-            gg.transform.localScale = Vector3.one * CSResSoldierScaleCfg.GetData(m_ReinforceName).modelScale;
+            goModel.transform.localScale = Vector3.one * CSResSoldierScaleCfg.GetData(m_ReinforceName).modelScale;
 
             // The model animation stays off and the model faces +X. The SCR_Reinforce object holds
             // the parachute and model from here on.
-            gg.animation.enabled = false;
-            gg.transform.forward = Vector3.right;
+            goModel.animation.enabled = false;
+            goModel.transform.forward = Vector3.right;
 
-            SCR_Reinforce D = CSPrefabMgr.CreateGameObject("CallSoldierObj").AddComponent<SCR_Reinforce>();
-            D.sHeroName = m_ReinforceName; 
-            D.m_Parachute = p1;
-            D.m_Model = gg;
-            D = null;
+            SCR_Reinforce scrReinforce = CSPrefabMgr.CreateGameObject("CallSoldierObj").AddComponent<SCR_Reinforce>();
+            scrReinforce.sHeroName = m_ReinforceName; 
+            scrReinforce.m_Parachute = goParachute;
+            scrReinforce.m_Model = goModel;
+            scrReinforce = null;
 
 
             m_ReinforceNum = m_ReinforceNum - 1;
