@@ -28,8 +28,8 @@ namespace GameLogic.Scene.selectLevelScene.card
         public  static int GetProjectByType(string sType)
         {
             int projectIndex = 0;
-            int num = 0;
-            int sum = 0;
+            int uMinIndex = 0;
+            int uListCount = 0;
             int proNum = 0;
             int acount = CSDrawCardMoveCfg.f_listProjectA.Count;
             int bcount = CSDrawCardMoveCfg.f_listProjectB.Count;
@@ -38,30 +38,30 @@ namespace GameLogic.Scene.selectLevelScene.card
             {
                 case "A":
                     {
-                        sum = acount;
-                        if (sum > 0)
+                        uListCount = acount;
+                        if (uListCount > 0)
                         {
-                            proNum = UnityEngine.Random.Range(num, sum);
+                            proNum = UnityEngine.Random.Range(uMinIndex, uListCount);
                             projectIndex = CSDrawCardMoveCfg.f_listProjectA[proNum];
                         }
                     }
                     break;
                 case "B":
                     {
-                        sum = bcount;
-                        if (sum > 0)
+                        uListCount = bcount;
+                        if (uListCount > 0)
                         {
-                            proNum = UnityEngine.Random.Range(num, sum);
+                            proNum = UnityEngine.Random.Range(uMinIndex, uListCount);
                             projectIndex = CSDrawCardMoveCfg.f_listProjectB[proNum];
                         }
                     }
                     break;
                 case "C":
                     {
-                        sum = ccount;
-                        if (sum > 0)
+                        uListCount = ccount;
+                        if (uListCount > 0)
                         {
-                            proNum = UnityEngine.Random.Range(num, sum);
+                            proNum = UnityEngine.Random.Range(uMinIndex, uListCount);
                             projectIndex = CSDrawCardMoveCfg.f_listProjectC[proNum];
                         }
                     }
@@ -88,9 +88,9 @@ namespace GameLogic.Scene.selectLevelScene.card
                     needTime = CSDrawCardMoveCfg.f_dictNine[uWinnerPoject];
                     break;
             }
-            int num = 0;
+            int uProject = 0;
             int progNum = 0;
-            List<int> aList = new List<int>();
+            List<int> lstLongerProjects = new List<int>();
             int longest = 1;
             // Assumes the stage-7 keys run from 1 to Count with no gaps; a missing key throws.
             for (int i = 1; i <= CSDrawCardMoveCfg.f_dictSeven.Count; ++i)
@@ -101,17 +101,17 @@ namespace GameLogic.Scene.selectLevelScene.card
                 }
                 if (CSDrawCardMoveCfg.f_dictSeven[i] > needTime)
                 { 
-                    aList.Add(i);
+                    lstLongerProjects.Add(i);
                 }
             }
             // If no project is longer, fall back to the project with the longest stage-7 time.
-            if (aList.Count == 0)
+            if (lstLongerProjects.Count == 0)
             {
-                aList.Add(longest);
+                lstLongerProjects.Add(longest);
             }
-            progNum = UnityEngine.Random.Range(0, aList.Count);
-            num = aList[progNum];
-            return num;
+            progNum = UnityEngine.Random.Range(0, lstLongerProjects.Count);
+            uProject = lstLongerProjects[progNum];
+            return uProject;
         }
         /// <summary>
         /// 通过项目ID返回胜负动画需要的时间
