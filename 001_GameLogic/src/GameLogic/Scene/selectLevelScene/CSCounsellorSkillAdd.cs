@@ -37,8 +37,8 @@ namespace GameLogic.Scene.selectLevelScene
                 for (int i = 0; i < data.addInfoNum; ++i)
                 {
                     string type, skillName;
-                    float num;
-                    data.GetASkillAddInfo(i, out type, out skillName, out num);
+                    float fAddValue;
+                    data.GetASkillAddInfo(i, out type, out skillName, out fAddValue);
                     // A "英雄" type applies to every deployed hero; a race type applies only to
                     // heroes whose race matches.
                     if (type.Contains("英雄") ||
@@ -55,8 +55,8 @@ namespace GameLogic.Scene.selectLevelScene
                             {
                                 // The bonus is passed as a percent integer, truncated, so 0.155
                                 // becomes 15.
-                                float a = num * 100;
-                                heroPro.UpdateRaceYokePropertyCounsellorSkill(skillName, (int)a);
+                                float fPercent = fAddValue * 100;
+                                heroPro.UpdateRaceYokePropertyCounsellorSkill(skillName, (int)fPercent);
                             }
                             else
                             {
@@ -64,18 +64,18 @@ namespace GameLogic.Scene.selectLevelScene
                                 // but each hero has one race, so only one applies.
                                 if (soludier.f_sRace == "人类" && type.Contains("人类"))
                                 {
-                                    float a = num * 100;
-                                    heroPro.UpdateRaceYokePropertyCounsellorSkill(skillName, (int)a);
+                                    float fPercent = fAddValue * 100;
+                                    heroPro.UpdateRaceYokePropertyCounsellorSkill(skillName, (int)fPercent);
                                 }
                                 if (soludier.f_sRace == "机器人" && type.Contains("机器人"))
                                 {
-                                    float a = num * 100;
-                                    heroPro.UpdateRaceYokePropertyCounsellorSkill(skillName, (int)a);
+                                    float fPercent = fAddValue * 100;
+                                    heroPro.UpdateRaceYokePropertyCounsellorSkill(skillName, (int)fPercent);
                                 }
                                 if (soludier.f_sRace == "精灵" && type.Contains("精灵"))
                                 {
-                                    float a = num * 100;
-                                    heroPro.UpdateRaceYokePropertyCounsellorSkill(skillName, (int)a);
+                                    float fPercent = fAddValue * 100;
+                                    heroPro.UpdateRaceYokePropertyCounsellorSkill(skillName, (int)fPercent);
                                 }
                             }
                             
