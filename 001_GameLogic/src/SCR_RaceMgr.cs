@@ -324,15 +324,15 @@ public class SCR_RaceMgr : MonoBehaviour
         {
             // Both flags are reset every frame, so the steps they guard also run every frame in
             // their phase.
-            bool bIsFlag = true;
+            bool bIsFadeSetupDue = true;
             m_fTimeCount += Time.deltaTime;
             // The first phase fades the mask in over m_fHideOrShowTime; the second moves the
             // winner to the centre and then schedules the reward.
             if (!m_bIsNext)
             {
-                if (bIsFlag)
+                if (bIsFadeSetupDue)
                 {
-                    bIsFlag = false;
+                    bIsFadeSetupDue = false;
                     _maskObj.SetActive(true);
                     SetPropertyWinner();
                     DelSpray();
@@ -347,10 +347,10 @@ public class SCR_RaceMgr : MonoBehaviour
             }
             else if (m_bIsNext)
             {
-                bool bIsFlag2 = true;
-                if (bIsFlag2)
+                bool bIsMoveSetupDue = true;
+                if (bIsMoveSetupDue)
                 {
-                    bIsFlag2 = false;
+                    bIsMoveSetupDue = false;
                     TweenPosition.Begin(m_winnerObj, m_fHideOrShowTime, new Vector3(0, -60, 0));
                 }
                 if (m_fTimeCount >= m_fHideOrShowTime)
@@ -476,11 +476,11 @@ public class SCR_RaceMgr : MonoBehaviour
         {
             if (child.name == "Item")
             {
-                foreach (Transform child2 in child)
+                foreach (Transform itemChild in child)
                 {
-                    if (child2.name == "Wave")
+                    if (itemChild.name == "Wave")
                     {
-                        child2.gameObject.SetActive(false);
+                        itemChild.gameObject.SetActive(false);
                     }
                 }
             }
@@ -512,25 +512,25 @@ public class SCR_RaceMgr : MonoBehaviour
         bool bIsChangeStone = scrItem.f_bIsChangeStone;
 
         string sHeroName = GameLogic.Framework.I_Unity2Dll.GetCardName(uIndex);
-        int number = scrItem.f_uStarLevel;
+        int uStarLevel = scrItem.f_uStarLevel;
         List<Dictionary<string, string>> huode = new List<Dictionary<string, string>>();
         Dictionary<string, string> _getList = new Dictionary<string, string>();
-        int num = 1;
+        int uGetCount = 1;
         // A hero converted to stones gives the exchange stones from the soul-stone table; an owned
         // hero is granted as one "Hero"; otherwise the draw table's item count is granted.
         if (bIsChangeStone)
         {
-            if (GameLogic.Config.CSHeroSoulStoneCfg.GetData(sHeroName, number) == null)
+            if (GameLogic.Config.CSHeroSoulStoneCfg.GetData(sHeroName, uStarLevel) == null)
             {
-                UnityEngine.Debug.LogError("在HeroSoulStoneCfg表中未找到 名字:[" + sHeroName + "],星级:" + number + "的行");
+                UnityEngine.Debug.LogError("在HeroSoulStoneCfg表中未找到 名字:[" + sHeroName + "],星级:" + uStarLevel + "的行");
                 // Nothing is shown when there is no soul-stone row, so the winner screen never
                 // appears for that draw.
                 return;
             }
-            string sName = GameLogic.Config.CSHeroSoulStoneCfg.GetData(sHeroName, number).f_sExchangeStoneName;
+            string sName = GameLogic.Config.CSHeroSoulStoneCfg.GetData(sHeroName, uStarLevel).f_sExchangeStoneName;
 
             _getList[sName] = "Item";
-            num = GameLogic.Config.CSHeroSoulStoneCfg.GetData(sHeroName, number).f_uExchangeStoneNum;
+            uGetCount = GameLogic.Config.CSHeroSoulStoneCfg.GetData(sHeroName, uStarLevel).f_uExchangeStoneNum;
             huode.Add(_getList);
         }
         else
@@ -538,18 +538,18 @@ public class SCR_RaceMgr : MonoBehaviour
             if (GameLogic.Framework.I_Unity2Dll.IsHaveHero(sHeroName))
             {
                 _getList[sHeroName] = "Hero";
-                num = 1;
+                uGetCount = 1;
                 huode.Add(_getList);
             }
             else
             {
                 _getList[sHeroName] = "Item";
-                num = GameLogic.Config.CSDrawCardCfg.GetData(uIndex).f_uItemCount;
+                uGetCount = GameLogic.Config.CSDrawCardCfg.GetData(uIndex).f_uItemCount;
                 huode.Add(_getList);
             }
         }
 
-        GameLogic.Framework.I_Unity2Dll.ShowHero(huode, num, true);
+        GameLogic.Framework.I_Unity2Dll.ShowHero(huode, uGetCount, true);
     }
 
     private void GraduallyShow(UISprite sprite)
