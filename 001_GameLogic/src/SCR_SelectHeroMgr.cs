@@ -423,32 +423,32 @@ public class SCR_SelectHeroMgr : MonoBehaviour
         m_sCurShowHeroType = sType;
         // Indexes 0 to 2 match the front, middle and back rows in m_UnlockedHeroArr. The fourth
         // entry is never set.
-        bool[] flag = new bool[4];//1前，2中，3后
+        bool[] arrIsShowRow = new bool[4];//1前，2中，3后
         
         if (m_sCurShowHeroType == "前排")
         {
-            flag[0] = true;
+            arrIsShowRow[0] = true;
         }
         else if (m_sCurShowHeroType == "中排")
         {
-            flag[1] = true;
+            arrIsShowRow[1] = true;
         }
         else if (m_sCurShowHeroType == "后排")
         {
-            flag[2] = true;
+            arrIsShowRow[2] = true;
         }
         else
         {
-            flag[0] = true;
-            flag[1] = true;
-            flag[2] = true;
+            arrIsShowRow[0] = true;
+            arrIsShowRow[1] = true;
+            arrIsShowRow[2] = true;
         }
    
         for (int i = 0; i < m_UnlockedHeroArr.Length; ++i)
         {
             for (int j = 0; j < m_UnlockedHeroArr[i].Count; ++j)
             {
-                if (flag[i] == false)
+                if (arrIsShowRow[i] == false)
                 {
                     ((GameObject)(m_UnlockedHeroArr[i][j])).transform.parent = null;
                     ((GameObject)(m_UnlockedHeroArr[i][j])).SetActive(false);
@@ -1051,7 +1051,7 @@ public class SCR_SelectHeroMgr : MonoBehaviour
 
     }
     //显示选中英雄的中间框
-    private void ShowCenterFrame(GameObject obj)
+    private void ShowCenterFrame(GameObject goSelectedHero)
     {
         ArrayList lstChoHero = null;
         if (m_sCurShowHeroType == "全部")
@@ -1076,7 +1076,7 @@ public class SCR_SelectHeroMgr : MonoBehaviour
             {
                 if (tr.gameObject.name == "FrameSprite")
                 {
-                    if (((GameObject)lstChoHero[i]) == obj)
+                    if (((GameObject)lstChoHero[i]) == goSelectedHero)
                     {
                         tr.gameObject.SetActive(true);
                     }
