@@ -965,8 +965,8 @@ namespace GameLogic.Scene.BattleScene
                                 if (strRankType == "后排" || strRankType == "中排")
                                 {
                                     Vector3 newChaPos = new Vector3(curCharacter.f_position.x + curCharacter.attackRange, curCharacter.f_position.y, curCharacter.f_position.z);
-                                    Vector3 curScreenPos1 = Camera.main.WorldToScreenPoint(newChaPos);
-                                    if (curScreenPos1.x >= 0 && curScreenPos1.x <= pointWidth)
+                                    Vector3 rangeEndScreenPos = Camera.main.WorldToScreenPoint(newChaPos);
+                                    if (rangeEndScreenPos.x >= 0 && rangeEndScreenPos.x <= pointWidth)
                                     {
                                         int uGears = GetCharacterGears(fCharacterAttackRange);
                                         if (uGears > uMaxGears)
