@@ -210,8 +210,8 @@ namespace GameLogic.Rpc
 		//添加提示提示
 		public static void ReturnLevelSceneFailed(ushort eConnID, CSDataTypeUnPack dt)
 		{
-			string str = dt.ReadString();
-			CSShowWaveLabel.ShowWaveLabel(str, Vector3.zero, false, 1.0f,true );
+			string sMsg = dt.ReadString();
+			CSShowWaveLabel.ShowWaveLabel(sMsg, Vector3.zero, false, 1.0f,true );
 		}
 		//从服务器返回数据并发送go到BattleScene
 		public static void ReturnEnterPVPLevelScene(ushort eConnID, CSDataTypeUnPack dt)
