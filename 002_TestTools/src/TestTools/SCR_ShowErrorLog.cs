@@ -80,7 +80,7 @@ namespace TestTools.TestTools
         /// <summary>
         /// 显示报错界面
         /// </summary>
-		void DoMyWindow(int num)
+		void DoMyWindow(int windowID)
 		{
             GUIStyle style = new GUIStyle();
             style.normal.background = null;
@@ -139,7 +139,7 @@ namespace TestTools.TestTools
         /// <summary>
         /// 显示错误报道栈
         /// </summary>
-		void DoMyMsgWindow(int num)
+		void DoMyMsgWindow(int windowID)
 		{
             GUIStyle style = new GUIStyle();
             style.normal.background = null;
@@ -182,7 +182,7 @@ namespace TestTools.TestTools
             GUILayout.EndScrollView();
 		}
 
-        private void DoGacMsgWindow(int num)
+        private void DoGacMsgWindow(int windowID)
         {
             if (GUI.Button(new Rect(0, 0, Screen.width / 20, Screen.width / 20), "Gac"))
             {
@@ -298,9 +298,9 @@ namespace TestTools.TestTools
                     {
                         bIsShowGacErrorMsgButton = true;
                         int index = ms_dicLogErrorMessage.Count;
-                        var parm1 = String.Format("{0}. {1}  {2}", index +1,
+                        var sNumberedLog = String.Format("{0}. {1}  {2}", index +1,
                             System.DateTime.Now.ToString("yyyy-MM-dd HH：mm：ss：ffff"), logString);
-                        ms_dicLogErrorMessage[parm1] = parm1 + "\n" + stackTrace;
+                        ms_dicLogErrorMessage[sNumberedLog] = sNumberedLog + "\n" + stackTrace;
                     }
                 }
 			}

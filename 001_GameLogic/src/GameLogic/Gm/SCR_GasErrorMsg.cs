@@ -44,7 +44,7 @@ namespace GameLogic.Gm
             m_uShowLogLineNumber = _ShowLogLineNumber;
         }
 
-        void DoMyWindow(int num)
+        void DoMyWindow(int windowID)
         {
             m_scrollTitle = GUILayout.BeginScrollView(m_scrollTitle);
             // GUI.skin is global, so these style changes also reach every other OnGUI drawing in
@@ -68,7 +68,7 @@ namespace GameLogic.Gm
             GUILayout.EndScrollView();
         }
 
-        void DoMyMsgWindow(int num)
+        void DoMyMsgWindow(int windowID)
         {
             m_scrollMsg = GUILayout.BeginScrollView(m_scrollMsg);
             GUI.skin.button.fontSize = Screen.width / 40;
@@ -85,7 +85,7 @@ namespace GameLogic.Gm
             GUILayout.EndScrollView();
         }
 
-        void DoGasMsgWindow(int num)
+        void DoGasMsgWindow(int windowID)
         {
             if (GUI.Button(new Rect(0, 0, Screen.width / 20, Screen.width / 20), "Gas"))
             {
