@@ -65,17 +65,17 @@ public class SCR_UIPanelMgr : MonoBehaviour
                         }
                     }
                     
-                    string str = CSSceneMgr.f_sCurFieldId;
-                    string str3 = str + "战斗";
+                    string sFieldId = CSSceneMgr.f_sCurFieldId;
+                    string sBattleGuideName = sFieldId + "战斗";
 
                     // Example: "普通_3" splits into "普通_" and 3, giving the next key "普通_4". With no
                     // '_' the whole id is parsed, and int.Parse throws unless the suffix is
                     // numeric.
-                    int index = str.IndexOf('_');
-                    string str1 = str.Substring(0, index + 1);
-                    string str2 = str.Substring(index + 1, str.Length - index - 1);
-                    int num = int.Parse(str2) + 1;
-                    string mapKey = str1 + num;
+                    int index = sFieldId.IndexOf('_');
+                    string sIdPrefix = sFieldId.Substring(0, index + 1);
+                    string sLevelNum = sFieldId.Substring(index + 1, sFieldId.Length - index - 1);
+                    int uNextLevel = int.Parse(sLevelNum) + 1;
+                    string mapKey = sIdPrefix + uNextLevel;
                     // No config entry for the next level means this was the last one, so the guide
                     // does not return to the select-level panel.
                     if (CSBattlefieldSceneCfg.GetData(mapKey) == null)
@@ -83,7 +83,7 @@ public class SCR_UIPanelMgr : MonoBehaviour
                         CSGuideCfg._bIsBackToSelectLevelPanel = false;
                     }
 
-                    if (SCR_GuideMgr.m_sCurGuide == str3)
+                    if (SCR_GuideMgr.m_sCurGuide == sBattleGuideName)
                     {
                         // An empty SIsExitGuide leaves _bIsGuideBack as it was; "Y" sets it, any
                         // other value clears it.
