@@ -61,12 +61,12 @@ namespace GameLogic.Scene.selectLevelScene
                 }
             }
 
-            GameObject obj = CSPrefabMgr.CreateGameObject("ShowYokeWnd");
+            GameObject goYokeWnd = CSPrefabMgr.CreateGameObject("ShowYokeWnd");
             foreach (KeyValuePair<string, string> item in dictShowYokePro)
             {
                 string sMsg = "激活" + item.Key + "羁绊";
-                GameObject objTemp = CSPrefabMgr.CreateGameObject("YokeItem");
-                CSDll2Unity.ShowYokeWnd(obj, objTemp, sMsg, item.Value);
+                GameObject goYokeItem = CSPrefabMgr.CreateGameObject("YokeItem");
+                CSDll2Unity.ShowYokeWnd(goYokeWnd, goYokeItem, sMsg, item.Value);
             }
         }
 
@@ -88,10 +88,10 @@ namespace GameLogic.Scene.selectLevelScene
                 sShowYokeRaceMsg = sShowYokeRaceMsg + item.Key + "+" + item.Value + "%      ";
             }
 
-            GameObject obj1 = CSPrefabMgr.CreateGameObject("ShowYokeWnd");
+            GameObject goYokeWnd = CSPrefabMgr.CreateGameObject("ShowYokeWnd");
             string sMsg = "激活" + sRaceName + "羁绊";
-            GameObject obj2 = CSPrefabMgr.CreateGameObject("YokeItem");
-            CSDll2Unity.ShowYokeWnd(obj1, obj2, sMsg, sShowYokeRaceMsg);
+            GameObject goYokeItem = CSPrefabMgr.CreateGameObject("YokeItem");
+            CSDll2Unity.ShowYokeWnd(goYokeWnd, goYokeItem, sMsg, sShowYokeRaceMsg);
         }
 
         /// <summary>
@@ -207,7 +207,7 @@ namespace GameLogic.Scene.selectLevelScene
                 // Only the tier dropped from is subtracted, matching the single tier AddHero added
                 // on the way up.
                 CSRaceYokePropertyCfg cyp = CSRaceYokePropertyCfg.GetDataByYokeCount(sRaceName, beforeYokeCount);
-                CSRaceYokePropertyCfg cyp2 = CSRaceYokePropertyCfg.GetDataByYokeCount(sRaceName, afterYokeCount);
+                CSRaceYokePropertyCfg cypAfter = CSRaceYokePropertyCfg.GetDataByYokeCount(sRaceName, afterYokeCount);
                 
                 if (! m_dictYokes.ContainsKey(sRaceName))
                 {
