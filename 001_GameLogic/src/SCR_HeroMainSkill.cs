@@ -400,11 +400,11 @@ public class SCR_HeroMainSkill : MonoBehaviour
         {
 
             CSHeroFightSkillCfg tempFightSkillCfg = CSHeroFightSkillCfg.GetData(arrSkillName[i]);
-            string strtemp1 = tempFightSkillCfg != null ? tempFightSkillCfg.f_sSkillDescription : "";
-            string strtemp2 = tempFightSkillCfg != null ? tempFightSkillCfg.f_sSkillUpgrade : "";
-            string strtemp3 = tempFightSkillCfg != null ? tempFightSkillCfg.f_sSkillName : "";
-            _arrSkillDescription[i].text = strtemp1;
-            _arrSkillUpgradeDes[i].text = strtemp2;
+            string sSkillDescription = tempFightSkillCfg != null ? tempFightSkillCfg.f_sSkillDescription : "";
+            string sSkillUpgrade = tempFightSkillCfg != null ? tempFightSkillCfg.f_sSkillUpgrade : "";
+            string sSkillName = tempFightSkillCfg != null ? tempFightSkillCfg.f_sSkillName : "";
+            _arrSkillDescription[i].text = sSkillDescription;
+            _arrSkillUpgradeDes[i].text = sSkillUpgrade;
             _arrSkillUpgradeDes[i].color = new Color(245f / 255f, 1f, 2f / 255f);
             int iTmpSkillLevel = CSHeroSkillData.GetSkillLevel(arrSkillName[i]);
             int iTmpMoney = CSUpgradeHeroSkillMoneyCfg.GetMoney(iTmpSkillLevel, i + 1);
@@ -412,11 +412,11 @@ public class SCR_HeroMainSkill : MonoBehaviour
             m_arrMoney[i] = iTmpMoney;
             if (arrSkillState[i])
             {
-                m_arrSkillNamelabel[i].text = strtemp3 + " LV " + m_arrSkillLevel[i];
+                m_arrSkillNamelabel[i].text = sSkillName + " LV " + m_arrSkillLevel[i];
             }
             if (!arrSkillState[i])
             {
-                m_arrSkillNamelabel[i].text = strtemp3;
+                m_arrSkillNamelabel[i].text = sSkillName;
             }
             _skillObj[i].transform.localScale = Vector3.one;
         }
