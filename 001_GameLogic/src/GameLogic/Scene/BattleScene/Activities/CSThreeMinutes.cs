@@ -23,10 +23,10 @@ namespace GameLogic.Scene.BattleScene.Activities
         /// </summary>
         static  CSThreeMinutes()
         {
-            string str1 = CSBattleStrValueCfg.GetData("限时杀敌陆军").Value;
-            string str2 = CSBattleStrValueCfg.GetData("限时杀敌空军").Value;
+            string sFloorHeroes = CSBattleStrValueCfg.GetData("限时杀敌陆军").Value;
+            string sAirHeroes = CSBattleStrValueCfg.GetData("限时杀敌空军").Value;
 
-            if(str1.Contains(","))
+            if(sFloorHeroes.Contains(","))
             {
                  _FloorHero = CSBattleMgr.f_instance.StrToArr(CSBattleStrValueCfg.GetData("限时杀敌陆军").Value);
 
@@ -36,12 +36,12 @@ namespace GameLogic.Scene.BattleScene.Activities
             else 
             { 
                  _FloorHero = new string[1]; 
-                 _FloorHero[0] = str1 ; 
+                 _FloorHero[0] = sFloorHeroes ; 
 
                  if (_FloorHero[0] != "空") { _sHeroNames.Add(_FloorHero[0]); }
             }
 
-            if(str2.Contains(","))
+            if(sAirHeroes.Contains(","))
             {
                 _AirHero = CSBattleMgr.f_instance.StrToArr(CSBattleStrValueCfg.GetData("限时杀敌空军").Value);
 
@@ -50,7 +50,7 @@ namespace GameLogic.Scene.BattleScene.Activities
             else 
             { 
                 _AirHero = new string[1]; 
-                _AirHero[0] = str2; 
+                _AirHero[0] = sAirHeroes; 
 
                 if (_AirHero[0] != "空") { _sHeroNames.Add(_AirHero[0]); }
             }
@@ -61,31 +61,31 @@ namespace GameLogic.Scene.BattleScene.Activities
         {
             if (_AirHero[0] == "空" && _FloorHero[0] == "空") { return; }
 
-            string[] str;
+            string[] arrHeroNames;
 
             if (_AirHero[0] == "空")
             {
-                str = _FloorHero;
+                arrHeroNames = _FloorHero;
             }
             else if (_FloorHero[0] == "空")
             {
-                str = _AirHero;
+                arrHeroNames = _AirHero;
             }
             else
             {
                 // Range(1, 3) returns 1 or 2, giving a 50/50 choice between ground and air when
                 // both lists exist.
-                int rean1 = UnityEngine.Random.Range(1, 3);
+                int uSide = UnityEngine.Random.Range(1, 3);
 
-                if (rean1 == 1) { str = _FloorHero; }
-                else { str = _AirHero; }
+                if (uSide == 1) { arrHeroNames = _FloorHero; }
+                else { arrHeroNames = _AirHero; }
             }        
             
-            int rean = UnityEngine.Random.Range(0, str.Length);
+            int uHeroIndex = UnityEngine.Random.Range(0, arrHeroNames.Length);
 
             CSParabolicRefreshSoldiers.RecruitSoldiersAndUseMP
             (
-                str[rean],
+                arrHeroNames[uHeroIndex],
                 CSBattleMgr.f_instance.f_vec3EnemyFortPos + Vector3.up * 7f,
                 false,
                 false,
