@@ -34,19 +34,19 @@ namespace GameLogic.UI.Counsellor
             // elements.
             for (int i = 0; i < cfg.addInfoNum; ++i)
             {
-                string temp1, temp3;
-                float temp2;
-                cfg.GetASkillAddInfo(i, out temp1, out temp3, out temp2);
-                showContent = temp1 + temp3;
+                string addTarget, addProperty;
+                float addValue;
+                cfg.GetASkillAddInfo(i, out addTarget, out addProperty, out addValue);
+                showContent = addTarget + addProperty;
                 // The sign comes from the value and the magnitude is shown as a percentage: 0.15
                 // shows "+15%", -0.2 shows "-20%". Zero shows as "-0%".
-                if (temp2 > 0)
+                if (addValue > 0)
                 {
-                    showContent += "+" + Mathf.Abs(temp2) * 100 + "%";
+                    showContent += "+" + Mathf.Abs(addValue) * 100 + "%";
                 }
                 else
                 {
-                   showContent += "-" + Mathf.Abs(temp2) * 100 + "%";
+                   showContent += "-" + Mathf.Abs(addValue) * 100 + "%";
                 }
                 addInfoTitles[i].GetComponent<UILabel>().text = showContent;
             }
