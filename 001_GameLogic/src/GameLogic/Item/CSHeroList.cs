@@ -114,29 +114,29 @@ namespace GameLogic.Item {
                 CSHeroData HeroData = CSHeroData.GetHeroData(sHeroName);
                 for (int j = i + 1; j < lstHeroName.Count; j++)
                 {
-                    string sHeroName1 = lstHeroName[j];
-                    CSHeroData HeroData1 = CSHeroData.GetHeroData(sHeroName1);
+                    string sCandidateName = lstHeroName[j];
+                    CSHeroData CandidateData = CSHeroData.GetHeroData(sCandidateName);
                     #region 选择排序（等级 进阶 星级）
-                    if (HeroData1.f_uCurHeroLevel > HeroData.f_uCurHeroLevel)
+                    if (CandidateData.f_uCurHeroLevel > HeroData.f_uCurHeroLevel)
                     {
-                        lstHeroName[i] = sHeroName1;
+                        lstHeroName[i] = sCandidateName;
                         lstHeroName[j] = sHeroName;
-                        sHeroName = sHeroName1;
-                        HeroData = HeroData1;
+                        sHeroName = sCandidateName;
+                        HeroData = CandidateData;
                     }
-                    else if (HeroData1.f_uCurHeroLevel == HeroData.f_uCurHeroLevel && HeroData1.f_uHeroStage > HeroData.f_uHeroStage)
+                    else if (CandidateData.f_uCurHeroLevel == HeroData.f_uCurHeroLevel && CandidateData.f_uHeroStage > HeroData.f_uHeroStage)
                     {
-                        lstHeroName[i] = sHeroName1;
+                        lstHeroName[i] = sCandidateName;
                         lstHeroName[j] = sHeroName;
-                        sHeroName = sHeroName1;
-                        HeroData = HeroData1;
+                        sHeroName = sCandidateName;
+                        HeroData = CandidateData;
                     }
-                    else if (HeroData1.f_uCurHeroLevel == HeroData.f_uCurHeroLevel && HeroData1.f_uHeroStage == HeroData.f_uHeroStage && HeroData1.f_uStarLevel > HeroData.f_uStarLevel)
+                    else if (CandidateData.f_uCurHeroLevel == HeroData.f_uCurHeroLevel && CandidateData.f_uHeroStage == HeroData.f_uHeroStage && CandidateData.f_uStarLevel > HeroData.f_uStarLevel)
                     {
-                        lstHeroName[i] = sHeroName1;
+                        lstHeroName[i] = sCandidateName;
                         lstHeroName[j] = sHeroName;
-                        sHeroName = sHeroName1;
-                        HeroData = HeroData1;
+                        sHeroName = sCandidateName;
+                        HeroData = CandidateData;
                     }
                     #endregion
 
@@ -147,33 +147,33 @@ namespace GameLogic.Item {
             int uGuideIndex = -1;
 			if (bHasGuideHeroName)
 			{
-				List<string> lstHeroName1;
+				List<string> lstGuideGroup;
                 if (uGuideType == 1)
                 {
                     uGuideIndex = 0;
-                    lstHeroName1 = lstNotHeroName;
+                    lstGuideGroup = lstNotHeroName;
                 }
                 else if (uGuideType == 2)
                 {
                     // Group offsets follow the display order: summonable, then summoned, then the
                     // rest.
                     uGuideIndex = lstNotHeroName.Count + 0;
-                    lstHeroName1 = lstHeroName;
+                    lstGuideGroup = lstHeroName;
                 }
                 else
                 {
                     uGuideIndex = lstNotHeroName.Count;
                     uGuideIndex += lstHeroName.Count;
-                    lstHeroName1 = lstOtherHeroName;
+                    lstGuideGroup = lstOtherHeroName;
                 }
 
-                for (int i = 0; i < lstHeroName1.Count; i++)
+                for (int i = 0; i < lstGuideGroup.Count; i++)
                 {
                     // The index is incremented before the match, so the result is the guided
                     // hero's 0-based position plus 1. For example, the first summoned hero after 2
                     // summonable ones gives 3.
                     uGuideIndex = uGuideIndex + 1;
-                    if (lstHeroName1[i] == m_sGuideHeroName)
+                    if (lstGuideGroup[i] == m_sGuideHeroName)
                     {
                         break;
                     }
