@@ -298,19 +298,19 @@ class SCR_Character : MonoBehaviour, ICharacter
     /// </summary>
     private void FindHeadPos()
     {
-        var g1 = this.gameObject.transform.GetEnumerator();    //第一次遍历
-        while (g1.MoveNext())
+        var childEnum = this.gameObject.transform.GetEnumerator();    //第一次遍历
+        while (childEnum.MoveNext())
         {
-            Transform child1 = (Transform)g1.Current;
-            if (child1.gameObject.name == "Model")
+            Transform child = (Transform)childEnum.Current;
+            if (child.gameObject.name == "Model")
             {
-                var g2 = child1.gameObject.transform.GetEnumerator();     //第二次遍历
-                while (g2.MoveNext())
+                var modelChildEnum = child.gameObject.transform.GetEnumerator();     //第二次遍历
+                while (modelChildEnum.MoveNext())
                 {
-                    Transform child2 = (Transform)g2.Current;
-                    if (child2.gameObject.name == "Head")
+                    Transform modelChild = (Transform)modelChildEnum.Current;
+                    if (modelChild.gameObject.name == "Head")
                     {
-                        m_character.f_vecHeadPos = child2.transform.localPosition;
+                        m_character.f_vecHeadPos = modelChild.transform.localPosition;
                     }
                 }
             }
@@ -322,19 +322,19 @@ class SCR_Character : MonoBehaviour, ICharacter
     /// </summary>
     private void FindChestPos()
     {
-        var g1 = this.gameObject.transform.GetEnumerator();    //第一次遍历
-        while (g1.MoveNext())
+        var childEnum = this.gameObject.transform.GetEnumerator();    //第一次遍历
+        while (childEnum.MoveNext())
         {
-            Transform child1 = (Transform)g1.Current;
-            if (child1.gameObject.name == "Model")
+            Transform child = (Transform)childEnum.Current;
+            if (child.gameObject.name == "Model")
             {
-                var g2 = child1.gameObject.transform.GetEnumerator();     //第二次遍历
-                while (g2.MoveNext())
+                var modelChildEnum = child.gameObject.transform.GetEnumerator();     //第二次遍历
+                while (modelChildEnum.MoveNext())
                 {
-                    Transform child2 = (Transform)g2.Current;
-                    if (child2.gameObject.name == "Chest")
+                    Transform modelChild = (Transform)modelChildEnum.Current;
+                    if (modelChild.gameObject.name == "Chest")
                     {
-                        m_character.f_vecChestPos = child2.transform.localPosition;
+                        m_character.f_vecChestPos = modelChild.transform.localPosition;
                     }
                 }
             }
