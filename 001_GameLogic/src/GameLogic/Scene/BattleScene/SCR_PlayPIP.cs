@@ -92,13 +92,13 @@ namespace GameLogic.Scene.BattleScene
             {
                 if (mchild.name == "boat")
                 {
-                    foreach (Transform mchild2 in mchild)
+                    foreach (Transform boatChild in mchild)
                     {
-                        if (mchild2.name == "Particle1" || mchild2.name == "Particle2" || mchild2.name == "Particle3")
+                        if (boatChild.name == "Particle1" || boatChild.name == "Particle2" || boatChild.name == "Particle3")
                         {
                             // Only these named particles under "boat" are moved to the NGUI-culled layer; other
                             // children keep their layers.
-                            mchild2.gameObject.layer = (int)LayerDef.eLayer_RemoveFightUIShowEffect;
+                            boatChild.gameObject.layer = (int)LayerDef.eLayer_RemoveFightUIShowEffect;
                         }
                     }
                 }
