@@ -549,11 +549,11 @@ namespace GameLogic.InitData
         private static void InitAchieveData()
         {
             // 兵种等级
-            var sameType1 = CSAchievementCfg.GetSameTypeAchieve("兵种等级");
+            var lstLevelAchieves = CSAchievementCfg.GetSameTypeAchieve("兵种等级");
 
-            for (int i = 0; i < sameType1.Count; i++)
+            for (int i = 0; i < lstLevelAchieves.Count; i++)
             {
-                string sArchieveName = sameType1[i];
+                string sArchieveName = lstLevelAchieves[i];
                 CSAchievementCfg achieveCfg = CSAchievementCfg.GetData(sArchieveName);
                 List<int> valueList = achieveCfg.f_lstMaxValue;
                 if (valueList.Count > 1)
@@ -567,11 +567,11 @@ namespace GameLogic.InitData
             }
 
             // 兵种品质
-            var sameType2 = CSAchievementCfg.GetSameTypeAchieve("兵种品质");
+            var lstQualityAchieves = CSAchievementCfg.GetSameTypeAchieve("兵种品质");
 
-            for (int i = 0; i < sameType2.Count; i++)
+            for (int i = 0; i < lstQualityAchieves.Count; i++)
             {
-                string sArchieveName = sameType2[i];
+                string sArchieveName = lstQualityAchieves[i];
                 CSAchievementCfg achieveCfg = CSAchievementCfg.GetData(sArchieveName);
                 List<int> valueList = achieveCfg.f_lstMaxValue;
                 if (valueList.Count > 1)
