@@ -201,33 +201,33 @@ public class SCR_Battery : MonoBehaviour
             m_fCurBatteryPower += m_fRecoverPower * Time.deltaTime;
             RefreshPower(m_fCurBatteryPower, m_fMaxBatteryPower);
         }
-            
-            m_fBatteryCD -= 0.02f;
-            // The battery becomes draggable only when the cooldown is over, a use is left, it is
-            // not mid-use, and the game logic allows it.
-            if (m_fBatteryCD < 0 && m_uCanUseNum > 0 && !m_bIsUsing && I_Unity2Dll.CanUseBattery())
-            {
-                m_bIsFill = true;
-                _goFill.SetActive(true);
-                _promptLabel.SetActive(true);
-            }
-            if(!I_Unity2Dll.CanUseBattery())
-            {
-                m_bIsFill = false;
-                _goFill.SetActive(false);
-                _promptLabel.SetActive(false);
-            }
 
-            if (!I_Unity2Dll.CanUseBattery())
-            {
-                m_bIsFill = false;
-                _goFill.SetActive(false);
-                _promptLabel.SetActive(false);
-            }
+        m_fBatteryCD -= 0.02f;
+        // The battery becomes draggable only when the cooldown is over, a use is left, it is
+        // not mid-use, and the game logic allows it.
+        if (m_fBatteryCD < 0 && m_uCanUseNum > 0 && !m_bIsUsing && I_Unity2Dll.CanUseBattery())
+        {
+            m_bIsFill = true;
+            _goFill.SetActive(true);
+            _promptLabel.SetActive(true);
+        }
+        if(!I_Unity2Dll.CanUseBattery())
+        {
+            m_bIsFill = false;
+            _goFill.SetActive(false);
+            _promptLabel.SetActive(false);
+        }
 
-            // The cooldown sprite drains from 1 toward 0 and can go below 0 once the cooldown
-            // ends.
-            _CD.GetComponent<UISprite>().fillAmount = m_fBatteryCD / m_fCDTip;
+        if (!I_Unity2Dll.CanUseBattery())
+        {
+            m_bIsFill = false;
+            _goFill.SetActive(false);
+            _promptLabel.SetActive(false);
+        }
+
+        // The cooldown sprite drains from 1 toward 0 and can go below 0 once the cooldown
+        // ends.
+        _CD.GetComponent<UISprite>().fillAmount = m_fBatteryCD / m_fCDTip;
     }
 
     void Update()

@@ -53,15 +53,13 @@ public class SCR_ConfirmWnd : MonoBehaviour
     private void DoOK(GameObject go)
     {
         // With no callback for a button, clicking it just closes the window.
-        {
-            _animation.Play("Die");
+        _animation.Play("Die");
 
-            CSAudioMgr.PlaySound("点击界面正确响应");
+        CSAudioMgr.PlaySound("点击界面正确响应");
 
-            // The callback runs, and the window is destroyed, only after the Die animation
-            // finishes.
-            Invoke("InvokeDoOK", _animation["Die"].clip.length);
-        }
+        // The callback runs, and the window is destroyed, only after the Die animation
+        // finishes.
+        Invoke("InvokeDoOK", _animation["Die"].clip.length);
     }
 
     private void InvokeDoOK()
@@ -74,13 +72,11 @@ public class SCR_ConfirmWnd : MonoBehaviour
     // 点击cancel处理
     private void DoCancel(GameObject go)
     {
-        {
-            _animation.Play("Die");
+        _animation.Play("Die");
 
-            CSAudioMgr.PlaySound("返回关闭按钮");
+        CSAudioMgr.PlaySound("返回关闭按钮");
 
-            Invoke("InvokeDoCancle", _animation["Die"].clip.length);
-        }
+        Invoke("InvokeDoCancle", _animation["Die"].clip.length);
     }
 
     private void InvokeDoCancle()
