@@ -1072,12 +1072,9 @@ namespace GameLogic.AI.CheckTarget
                             // with radii 1 and 0.5 the ray is 1.3 long. A zero or negative gap
                             // means the two are touching, so the ray test is switched off.
                             float fMagnitude = MemberPoint.magnitude - member.f_fRadius - attacker.f_fRadius - 0.2f;
-                            bool bCheckPhy = checkPhy;
-                            if (fMagnitude <= 0)
-                                bCheckPhy = false;
                             // Any collider on ms_layer along the ray blocks the hit. When checkPhy
                             // is false the member is hit without any ray.
-                            if (!bCheckPhy || !(Physics.Raycast(attackPoint, MemberPoint, fMagnitude, ms_layer)))
+                            if (!checkPhy || fMagnitude <= 0 || !(Physics.Raycast(attackPoint, MemberPoint, fMagnitude, ms_layer)))
                             {
                                 callback(member);
                             }
@@ -1096,10 +1093,7 @@ namespace GameLogic.AI.CheckTarget
                         if (Vector3.Dot(TargetDir.normalized, MemberPoint.normalized) > fAngle)
                         {
                             float fMagnitude = MemberPoint.magnitude - member.f_fRadius - attacker.f_fRadius - 0.2f;
-                            bool bCheckPhy = checkPhy;
-                            if (fMagnitude <= 0)
-                                bCheckPhy = false;
-                            if (!bCheckPhy || !(Physics.Raycast(attackPoint, MemberPoint, fMagnitude, ms_layer)))
+                            if (!checkPhy || fMagnitude <= 0 || !(Physics.Raycast(attackPoint, MemberPoint, fMagnitude, ms_layer)))
                             {
                                 callback(member);
                             }
@@ -1119,10 +1113,7 @@ namespace GameLogic.AI.CheckTarget
                         if (Vector3.Dot(TargetDir.normalized, MemberPoint.normalized) > fAngle)
                         {
                             float fMagnitude = MemberPoint.magnitude - member.f_fRadius - attacker.f_fRadius - 0.2f;
-                            bool bCheckPhy = checkPhy;
-                            if (fMagnitude <= 0)
-                                bCheckPhy = false;
-                            if (!bCheckPhy || !(Physics.Raycast(attackPoint, MemberPoint, fMagnitude, ms_layer)))
+                            if (!checkPhy || fMagnitude <= 0 || !(Physics.Raycast(attackPoint, MemberPoint, fMagnitude, ms_layer)))
                             {
                                 callback(member);
                             }
@@ -1138,10 +1129,7 @@ namespace GameLogic.AI.CheckTarget
                     if (Vector3.Dot(TargetDir.normalized, MemberPoint.normalized) > fAngle)
                     {
                         float fMagnitude = MemberPoint.magnitude - attacker.f_enemyTeam.f_wall.f_fRadius - attacker.f_fRadius - 0.2f;
-                        bool bCheckPhy = checkPhy;
-                        if (fMagnitude <= 0)
-                            bCheckPhy = false;
-                        if (!bCheckPhy || !(Physics.Raycast(attacker.f_position, MemberPoint, fMagnitude, ms_layer)))
+                        if (!checkPhy || fMagnitude <= 0 || !(Physics.Raycast(attacker.f_position, MemberPoint, fMagnitude, ms_layer)))
                         {
                             callback(attacker.f_enemyTeam.f_wall);
                         }
@@ -1156,10 +1144,7 @@ namespace GameLogic.AI.CheckTarget
                     if (Vector3.Dot(TargetDir.normalized, MemberPoint.normalized) > fAngle)
                     {
                         float fMagnitude = MemberPoint.magnitude - attacker.f_enemyTeam.f_Boss.f_fRadius - attacker.f_fRadius - 0.2f;
-                        bool bCheckPhy = checkPhy;
-                        if (fMagnitude <= 0)
-                            bCheckPhy = false;
-                        if (!bCheckPhy || !(Physics.Raycast(attacker.f_position, MemberPoint, fMagnitude, ms_layer)))
+                        if (!checkPhy || fMagnitude <= 0 || !(Physics.Raycast(attacker.f_position, MemberPoint, fMagnitude, ms_layer)))
                         {
                             callback(attacker.f_enemyTeam.f_Boss);
                         }
@@ -1176,10 +1161,7 @@ namespace GameLogic.AI.CheckTarget
                     if (Vector3.Dot(TargetDir.normalized, MemberPoint.normalized) > fAngle)
                     {
                         float fMagnitude = MemberPoint.magnitude - attacker.f_enemyTeam.f_fort.f_fRadius - attacker.f_fRadius - 0.2f;
-                        bool bCheckPhy = checkPhy;
-                        if (fMagnitude <= 0)
-                            bCheckPhy = false;
-                        if (!bCheckPhy || !(Physics.Raycast(attacker.f_position, MemberPoint, fMagnitude, ms_layer)))
+                        if (!checkPhy || fMagnitude <= 0 || !(Physics.Raycast(attacker.f_position, MemberPoint, fMagnitude, ms_layer)))
                         {
                             callback(attacker.f_enemyTeam.f_fort);
                         }
