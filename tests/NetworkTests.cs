@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using GameEngine.NetWork.TCP;
+using GameEngine.NetWork.UDP;
 using GameLogic.InitData;
 using GameLogic.Rpc;
 using UnityEngine;
@@ -77,5 +78,14 @@ public class NetworkTests
             SocketException timeout = Assert.Throws<SocketException>(() => { while (server.Receive(buf) > 0) { } });
             Assert.Equal(SocketError.TimedOut, timeout.SocketErrorCode);
         }
+    }
+
+    // An earlier error shut the server down; quitting the application shuts it down again.
+    [Fact]
+    public void ServerShutDownASecondTimeDoesNothing()
+    {
+        CSNetServer server = new CSNetServer(28080, 1);
+        server.ShutDown();
+        Assert.Null(Record.Exception(() => server.ShutDown()));
     }
 }

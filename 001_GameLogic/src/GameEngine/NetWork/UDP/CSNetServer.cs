@@ -225,11 +225,15 @@ namespace GameEngine.NetWork.UDP
         }
 
         /// <summary>
-        /// Closes the listen socket and returns the receive buffer; calling it a second time would
-        /// use the already-nulled socket.
+        /// Closes the listen socket and returns the receive buffer; a second call, after an earlier
+        /// error already shut down, finds the socket null and does nothing.
         /// </summary>
         public void ShutDown() 
         {
+            if (m_listenSocket == null)
+            {
+                return;
+            }
             try 
             {
                 // disables sends and receives on a Socket. 
