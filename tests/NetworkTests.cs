@@ -80,6 +80,22 @@ public class NetworkTests
         }
     }
 
+    // The local battle server (CSNetServer): a client connected to it stays open, i.e. a read on its side neither
+    // ends nor is reset but times out, which it would not if the server had shut down on an error.
+    static TcpClient ConnectTo(CSNetServer server)
+    {
+        TcpClient client = new TcpClient();
+        client.Connect(server.f_ServerEP);
+        client.Client.ReceiveTimeout = 1000;
+        return client;
+    }
+
+    static void AssertStaysOpen(TcpClient client)
+    {
+        SocketException timeout = Assert.Throws<SocketException>(() => client.Client.Receive(new byte[16]));
+        Assert.Equal(SocketError.TimedOut, timeout.SocketErrorCode);
+    }
+
     // An earlier error shut the server down; quitting the application shuts it down again.
     [Fact]
     public void ServerShutDownASecondTimeDoesNothing()
@@ -87,5 +103,24 @@ public class NetworkTests
         CSNetServer server = new CSNetServer(28080, 1);
         server.ShutDown();
         Assert.Null(Record.Exception(() => server.ShutDown()));
+    }
+
+    [Fact]
+    public void ServerForTwoClientsAcceptsTheSecond()
+    {
+        CSNetServer server = new CSNetServer(28080, 2);
+        server.Listen();
+        try
+        {
+            using (TcpClient first = ConnectTo(server))
+            using (TcpClient second = ConnectTo(server))
+            {
+                AssertStaysOpen(second);
+            }
+        }
+        finally
+        {
+            server.ShutDown();
+        }
     }
 }

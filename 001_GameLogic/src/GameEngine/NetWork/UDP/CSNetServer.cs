@@ -133,6 +133,9 @@ namespace GameEngine.NetWork.UDP
             Debug.Log("AcceptAsync");
             try
             {
+                // The reused args still hold the previous connection's socket; AcceptAsync needs
+                // it cleared so that it accepts on a new socket.
+                m_saeaAccept.AcceptSocket = null;
                 // AcceptAsync returns false when it completed synchronously, in which case
                 // Completed is not raised and the handler must be called here.
                 if (m_listenSocket != null && m_listenSocket.AcceptAsync(m_saeaAccept) == false)
