@@ -123,4 +123,31 @@ public class NetworkTests
             server.ShutDown();
         }
     }
+
+    // The first client sends while the server waits for the next one, and its read is still pending when the
+    // later clients connect.
+    [Fact]
+    public void ServerForThreeClientsAcceptsTheThirdWhileTheFirstIsReading()
+    {
+        CSNetServer server = new CSNetServer(28080, 3);
+        server.Listen();
+        try
+        {
+            using (TcpClient first = ConnectTo(server))
+            {
+                System.Threading.Thread.Sleep(200);
+                first.Client.Send(new byte[] { 1 });
+                System.Threading.Thread.Sleep(200);
+                using (TcpClient second = ConnectTo(server))
+                using (TcpClient third = ConnectTo(server))
+                {
+                    AssertStaysOpen(third);
+                }
+            }
+        }
+        finally
+        {
+            server.ShutDown();
+        }
+    }
 }

@@ -22,11 +22,6 @@ namespace GameEngine.NetWork.UDP
         /// One accept args object reused for every accept, so only one accept is ever outstanding.
         /// </summary>
         private SocketAsyncEventArgs m_saeaAccept;
-        /// <summary>
-        /// One receive args object shared by all accepted connections; each Receive points it at
-        /// the most recent accepted socket.
-        /// </summary>
-        private SocketAsyncEventArgs m_saeaRecv;
         private CSRecvMsgBuffer m_recvMsgBuffer;
         
         private int m_curConn;              //当前连接数
@@ -39,11 +34,6 @@ namespace GameEngine.NetWork.UDP
         {
             m_saeaAccept = new SocketAsyncEventArgs();
             m_saeaAccept.Completed += OnAccepted;
-
-            m_saeaRecv = new SocketAsyncEventArgs();
-            m_saeaRecv.Completed += OnDataReceived;
-            // Fixed 4096-byte receive buffer, reused for every receive.
-            m_saeaRecv.SetBuffer(new byte[4096], 0, 4096);  //先定4k，同TCP
 
             // Taken from the shared buffer pool at size 65535 and returned at the same size in
             // ShutDown.
@@ -161,9 +151,14 @@ namespace GameEngine.NetWork.UDP
                 // closes.
                 m_curConn++;    //当前连接数+1
 
-                // Receive reads AcceptSocket from m_saeaAccept, so it must run before Accept
-                // reuses that object for the next connection.
-                Receive();  //开始接收数据
+                // Each connection gets its own receive args, bound to the socket this accept
+                // produced, so a receive still pending on an earlier connection is not reused.
+                SocketAsyncEventArgs saeaRecv = new SocketAsyncEventArgs();
+                saeaRecv.Completed += OnDataReceived;
+                // Fixed 4096-byte receive buffer, reused for every receive on this connection.
+                saeaRecv.SetBuffer(new byte[4096], 0, 4096);  //先定4k，同TCP
+                saeaRecv.AcceptSocket = e.AcceptSocket;
+                Receive(saeaRecv);  //开始接收数据
 
                 // Once maxConn connections are accepted, no further accept is posted.
                 if (m_curConn < m_maxConn)
@@ -181,17 +176,15 @@ namespace GameEngine.NetWork.UDP
             }   
         }
 
-        public void Receive()
+        public void Receive(SocketAsyncEventArgs saeaRecv)
         {
             try
             {
-                // Binds the shared receive args to the socket from the latest accept.
-                m_saeaRecv.AcceptSocket = m_saeaAccept.AcceptSocket;
                 // A false return means the receive completed synchronously, so the handler is
                 // invoked directly.
-                if (m_listenSocket != null && m_saeaRecv.AcceptSocket.ReceiveAsync(m_saeaRecv) == false)
+                if (m_listenSocket != null && saeaRecv.AcceptSocket.ReceiveAsync(saeaRecv) == false)
                 {
-                    OnDataReceived(this,  m_saeaRecv);
+                    OnDataReceived(this,  saeaRecv);
                 }
             }
             catch (Exception e)
@@ -213,7 +206,7 @@ namespace GameEngine.NetWork.UDP
                         Debug.Log("OnDataReceived Success");
 
                         //接收下次数据
-                        Receive();
+                        Receive(e);
                     }
                     break;
 
