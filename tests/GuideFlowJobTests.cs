@@ -59,6 +59,30 @@ public class GuideFlowJobTests
         Assert.Contains("Duration \"02:00\"", s[15]);
     }
 
+    // An account past level 1_1, whose swordsman is still seated from it, enters level 1_2: the talk brings the
+    // swordsman's card (普通1_2士兵展示), whose only guide hero is already seated, and the card's exit closes it.
+    [Fact]
+    public void CardOfTheSecondLevelClosesWhenItsGuideHeroIsSeated()
+    {
+        string user = JobHost.Seed("gh", p =>
+        {
+            p.FirstFinish.AddRange(new[] { "串场漫画世界观", "主线0", "0_0战斗", "普通1_1", "选择第一章", "进入普通1_1", "普通1_1士兵展示", "普通1_1士兵上阵", "普通1_1战斗" });
+            p.FinishedLevels.Add("1");
+            p.LevelStars["1"] = 3;
+        });
+        string dir = JobHost.NewDataDir();
+        File.WriteAllText(Path.Combine(dir, "ClientData.xml"), "<Msg><上阵英雄><sDataType sDataType=\"string\" /><sMsg sMsg=\"剑士\" /></上阵英雄></Msg>");
+        string output = JobHost.Play(dir, JobHost.Login(user).Concat(new[] {
+            "click /UIRoot/mainline/mainlineScene/Menu/MainlineBtn", "wait 6",
+            "click /UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament/Chapter/ChapterScroll/SelectChapGrid/1", "wait 3",
+            "click /UIRoot" + Talk, "wait 0.5", "click /UIRoot/selectLevel/selectLevelScene/SelectLevel/Tournament/Field/Fight", "wait 4",
+            "click /UIRoot" + Talk, "wait 1", "show", "click /UIRoot/HeroShow(Clone)/Exit", "wait 1", "show" }).ToArray());
+        string[] s = output.Split("> show").Skip(1).ToArray();
+        Assert.Contains("HeroShow(Clone)", s[0]);
+        Assert.DoesNotContain("HeroShow(Clone)", s[1]);
+        Assert.DoesNotContain("Exception", output);
+    }
+
     // A screen's guide: an account that has finished every guide before 每日任务 (GuideCfg's chain, and the intro comic)
     // meets it when the main city opens: its talk, then the wire frame on the daily-task button, which opens the tasks.
     [Fact]

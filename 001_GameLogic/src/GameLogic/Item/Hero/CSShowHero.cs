@@ -165,10 +165,11 @@ namespace GameLogic.Item.Hero
             {
                 sName = item.Key;
             }
-            // Clamps to index 0 for an empty list, although indexing an empty list still throws.
+            // Clamps to index 0 for an empty list, which the check below never indexes.
             int count = lstGuideName.Count - 1 >= 0 ? lstGuideName.Count - 1 : 0;
-            // The guide starts only when the card on show is the last hero expected for this step.
-            if (sName == lstGuideName[count])
+            // The guide starts only when the card on show is the last hero expected for this step;
+            // when every expected hero is already seated there is none to guide.
+            if (lstGuideName.Count > 0 && sName == lstGuideName[count])
             {
                 //添加显示英雄栏
                 for (int i = 0; i < m_SelectHero.Count; i++)
