@@ -38,10 +38,15 @@ public class CSEquipComplex
     /// <param name="sItemName"> 装备材料名字</param>
     public static bool bIsItemCanInlay(string sItemName)
     {
-        // Despite the names, this asks whether an equipment name has a non-empty material list.
-        // This table is never filled in the code shown, so the result is false unless it is
-        // populated elsewhere.
-        return HeroNeedItemData.ContainsKey(sItemName) && HeroNeedItemData[sItemName].Count > 0;
+        // True when some recipe of the loaded crafting table (CSEquipComplexCfg) lists this material.
+        foreach (List<CSEquipComplexCfg> lstItemNeed in CSEquipComplexCfg.GetEquipComplexData().Values)
+        {
+            if (lstItemNeed.Exists(cfg => cfg.f_sItemName == sItemName))
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     /// <summary>
