@@ -1377,8 +1377,8 @@ namespace GameLogic.AI.CheckTarget
                 return;
             CSTeam teamTarget = attacker.f_enemyTeam;
             Vector3 attackPoint = attacker.f_position;
-            // Only the direction is normalized. The member offset keeps its length in the dot test
-            // below.
+            // Both the direction and each member offset are normalized before the dot test, as in
+            // the sector search.
             Vector3 TargetDir = (attacker.f_target.f_position - attackPoint).normalized;
             // RangeWidth goes through the same angle mapping as the sector search.
             float fAngle = SetAngle(RangeWidth);
@@ -1389,7 +1389,7 @@ namespace GameLogic.AI.CheckTarget
                 Vector3 MemberPoint = member.f_position - attackPoint;
                 if (MemberPoint.magnitude <= Range + member.f_fRadius + attacker.f_fRadius)
                 {
-                    if (Vector3.Dot(TargetDir, MemberPoint) > fAngle)
+                    if (Vector3.Dot(TargetDir, MemberPoint.normalized) > fAngle)
                     {
                         float fMagnitude = MemberPoint.magnitude - member.f_fRadius - attacker.f_fRadius - 0.2f;
                         // A touching member skips the ray and is always hit.
@@ -1405,7 +1405,7 @@ namespace GameLogic.AI.CheckTarget
                 Vector3 MemberPoint = attacker.f_enemyTeam.f_wall.GetNearestPos(attackPoint) - attackPoint;
                 if (MemberPoint.magnitude <= Range + attacker.f_enemyTeam.f_wall.f_fRadius + attacker.f_fRadius)
                 {
-                    if (Vector3.Dot(TargetDir, MemberPoint) > fAngle)
+                    if (Vector3.Dot(TargetDir, MemberPoint.normalized) > fAngle)
                     {
                         float fMagnitude = MemberPoint.magnitude - attacker.f_enemyTeam.f_wall.f_fRadius - attacker.f_fRadius - 0.2f;
                         if (fMagnitude <= 0 || !(Physics.Raycast(attacker.f_position, MemberPoint, fMagnitude, ms_layer)))
@@ -1420,7 +1420,7 @@ namespace GameLogic.AI.CheckTarget
                 Vector3 MemberPoint = attacker.f_enemyTeam.f_Boss.GetNearestPos(attackPoint) - attackPoint;
                 if (MemberPoint.magnitude <= Range + attacker.f_enemyTeam.f_Boss.f_fRadius + attacker.f_fRadius)
                 {
-                    if (Vector3.Dot(TargetDir, MemberPoint) > fAngle)
+                    if (Vector3.Dot(TargetDir, MemberPoint.normalized) > fAngle)
                     {
                         float fMagnitude = MemberPoint.magnitude - attacker.f_enemyTeam.f_Boss.f_fRadius - attacker.f_fRadius - 0.2f;
                         if (fMagnitude <= 0 || !(Physics.Raycast(attacker.f_position, MemberPoint, fMagnitude, ms_layer)))
@@ -1435,7 +1435,7 @@ namespace GameLogic.AI.CheckTarget
                 Vector3 MemberPoint = attacker.f_enemyTeam.f_fort.GetNearestPos(attackPoint) - attackPoint;
                 if (MemberPoint.magnitude <= Range + attacker.f_enemyTeam.f_fort.f_fRadius + attacker.f_fRadius)
                 {
-                    if (Vector3.Dot(TargetDir, MemberPoint) > fAngle)
+                    if (Vector3.Dot(TargetDir, MemberPoint.normalized) > fAngle)
                     {
                         float fMagnitude = MemberPoint.magnitude - attacker.f_enemyTeam.f_fort.f_fRadius - attacker.f_fRadius - 0.2f;
                         if (fMagnitude <= 0 || !(Physics.Raycast(attacker.f_position, MemberPoint, fMagnitude, ms_layer)))
