@@ -1611,8 +1611,8 @@ namespace GameLogic.Scene.BattleScene
             {
                 case "前排":
                     {
-                        // The front row is placed just past the recorded middle row, and air and
-                        // hero units just past the back row, each offset by 0.5. These positions
+                        // The front row is placed just past the recorded middle row, and middle-row,
+                        // air and hero units just past the back row, each offset by 0.5. These positions
                         // are valid only after PVPSetRestPos or RestSetSoldierMovePos has set
                         // m_fMiddlePos and m_fBackPos.
                         fX = f_fMiddlePos + 0.5f;
@@ -1626,6 +1626,7 @@ namespace GameLogic.Scene.BattleScene
                         }
                     }
                     break;
+                case "中排":
                 case "空军":
 
                 case "英雄":
