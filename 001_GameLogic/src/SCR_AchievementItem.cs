@@ -234,13 +234,14 @@ public class SCR_AchievementItem : MonoBehaviour
 	{
 		Vector3 v3 = this.transform.localPosition;
 		v3.x -= m_fEnterSpeed * Time.deltaTime;
-		// Clamps to the end position and stops. The item with index 3 re-enables scroll dragging.
+		// Clamps to the end position and stops. The item with index 3, or the last one when there
+		// are fewer cards, stops last and re-enables scroll dragging.
 		if (v3.x < m_fEndPosX)
 		{
 			this.transform.localPosition = new Vector3(m_fEndPosX, this.transform.localPosition.y, this.transform.localPosition.z);
 			m_bIsShowEnterAni = false;
 
-			if (m_uIndex == 3 && (SCR_AchievementMgr.f_instance != null))
+			if (m_uIndex == Mathf.Min(3, this.transform.parent.childCount - 1) && (SCR_AchievementMgr.f_instance != null))
 			{
 				SCR_AchievementMgr.f_instance.DragScrollViewEnabled();
 			}
