@@ -99,9 +99,10 @@ public class SCR_DilogWnd : MonoBehaviour {
 
     public void InvokeRightDialogBox()
     {
-        // Reaching the last line on the right side sets the index back to 2, so the next click
-        // starts that run again instead of ending.
-        if (m_uIndex == m_uCount)
+        // A last line that is not the player's own was already shown in the left box, so this is
+        // NotHaveEnoughTicket opening the dialog again: it starts over from line 2. The player's
+        // own last line is shown here, and its click ends the dialog.
+        if (m_uIndex == m_uCount && !I_Unity2Dll.GetDialogIsSelf(m_uIndex))
         {
             m_uIndex = 2;
         }
