@@ -476,7 +476,7 @@ namespace GameServer
             s.Send("AddNewHeroReturn", added);
         }
 
-        /// <summary>A Guide/ActionEvent event adds the heroes named in its 事件参数 (comma list), once per account.</summary>
+        /// <summary>A Guide/ActionEvent event adds the heroes named in its 事件参数 (a comma list, bracketed when it holds a comma), once per account.</summary>
         public static void ActionEvent(Session s, object[] a)
         {
             string name = (string)a[0];
@@ -487,7 +487,7 @@ namespace GameServer
                 return;
             }
             s.Player.ActionEvents.Add(name);
-            foreach (string hero in row["事件参数"].Split(','))
+            foreach (string hero in row["事件参数"].Trim('[', ']').Split(','))
                 if (hero != "" && s.Player.FindHero(hero) == null)
                     AddHero(s, hero, 1);
             Store.Save();
