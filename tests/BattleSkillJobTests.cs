@@ -114,6 +114,25 @@ public class BattleSkillJobTests
         Assert.Contains("Chongjibo(Clone)", shows[0]);
     }
 
+    // A soldier whose hit (AniEventEffectCfg → EffectCfg) is the 手榴弹 op throws a 手榴弹 (a BulletCfg row like 核弹's) at its
+    // target, where it bursts, though its own loaded bullet (SoldierInitBulletCfg) is another one (核弹), in a root of its own.
+    [Fact]
+    public void GrenadeHitThrowsTheGrenade()
+    {
+        const string Effects = "Cfg/Tgt/Fight/Skill/Effect/EffectCfg", Bullets = "Cfg/Tgt/Fight/BulletCfg", Init = "Cfg/Tgt/Fight/SoldierInitBulletCfg";
+        string bullets = JobHost.Resource(Bullets);
+        string nuke = bullets.Split("\r\n")[1];
+        string root = JobHost.RootWith(new Dictionary<string, string> { { Effects, JobHost.Resource(Effects).Replace("剑士普攻\t伤害效果", "剑士普攻\t手榴弹") },
+            { Bullets, bullets.TrimEnd('\r', '\n') + "\r\n" + nuke.Replace("核弹\t", "手榴弹\t") + "\r\n" },
+            { Init, JobHost.Resource(Init).TrimEnd('\r', '\n') + "\r\n剑士\t核弹\tExst01\r\n" } });
+        List<string> c = new List<string> { "wait 3" };
+        for (int i = 0; i < 4; i++)
+            c.AddRange(new[] { "click /battleScene/Down/PlayerArms/A0/Self", "wait 2.5", "show" });
+        string[] shows = Play("grenade" + Guid.NewGuid().ToString("N").Substring(0, 10), c, false, 0, root);
+        Assert.Contains(shows, s => s.Contains("HewuqiBaozhaEffect"));
+        Assert.DoesNotContain("Exception", string.Concat(shows));
+    }
+
     // The owned 冲击波 tech puts its skill button in the battle with the player's 冲击波卷轴 (the GM gave 100);
     // the switch (SCR_ShiftPanel) swaps the soldier panel for the skill panel and back. A tap shows the fight prompt
     // and the picture in picture, then the shock waves fly and burst; the count falls by one; a tap on its CD while

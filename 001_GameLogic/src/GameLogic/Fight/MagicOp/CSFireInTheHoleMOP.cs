@@ -22,7 +22,7 @@ namespace GameLogic.Fight.MagicOp
             }
             Vector3 vec = character.f_target.f_position;
             // Damage comes from the hero's skill level 1 attack value.
-            character.LoadBullet(1, " ", " ", " ", false, 1, 1, CSHeroSkillProperty.GetSkillAtk(character.GetModelName(), character.f_bIsPlayer, 1)," ");
+            character.LoadBullet(1, "手榴弹", " ", " ", false, 1, 1, CSHeroSkillProperty.GetSkillAtk(character.GetModelName(), character.f_bIsPlayer, 1)," ");
             character.LaunchBulletByBulletName("手榴弹", vec);
         }
     }
