@@ -37,6 +37,7 @@ namespace GameLogic.AI
             // The tick is one-shot; the cocoon dies instantly and, if a soldier name is set, one
             // soldier spawns in its place.
             CSBattleMgr.f_instance.UnRegisterTick(m_tick);
+            m_tick = null;
 
             m_character.f_bIsImmediately = true;
             m_character.Death(Vector3.zero, Vector3.zero, false, true, false);
@@ -45,6 +46,18 @@ namespace GameLogic.AI
                 return;
 
             CSBattleMgr.f_instance.RecruitSoldiers(m_sSoliderName, 1, m_character.f_position, m_character.f_bIsPlayer, false, true);
+        }
+
+        public override void OnDie()
+        {
+            // A cocoon killed before it hatches drops its hatch tick, so it neither dies again nor
+            // hatches later.
+            base.OnDie();
+            if (m_tick != null)
+            {
+                CSBattleMgr.f_instance.UnRegisterTick(m_tick);
+                m_tick = null;
+            }
         }
 
         private CSCharacter m_character;
