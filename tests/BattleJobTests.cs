@@ -77,6 +77,39 @@ public class BattleJobTests
         Assert.True(before.Except(Soldiers(shows[2])).Any(), "no soldier fell");
     }
 
+    // Soldiers with the beam attack (SoldierCfg AttackRule and AIType 雷神; the weapon points gongji and gongji1 on the model, the
+    // beam effects Hero30FX and Hero30BD; no hit keyframe in AniEventEffectCfg) deal no hit before their windup (SkillValueCfg
+    // 雷神普攻前摇时间, 100 s in a root of its own): the deployed ones meet the enemy's wave, and none falls.
+    [Fact]
+    public void BeamSoldiersHitOnlyAfterTheirWindup()
+    {
+        const string Units = "Cfg/Tgt/Hero/SoldierCfg", Values = "Cfg/Tgt/Fight/Skill/SkillValueCfg", Prefabs = "Cfg/Tgt/PrefabCfg", Keys = "Cfg/Tgt/AniKeyframe/AniEventEffectCfg";
+        string[] views = { "Prefabs/Character/Swordsman", "Prefabs/Effect/Hero30FX", "Prefabs/Effect/Hero30BD", "Prefabs/Effect/Hero30Repair" };
+        Dictionary<string, string> files = new Dictionary<string, string> {
+            { Units, Regex.Replace(JobHost.Resource(Units), "^((?:[^\t\r\n]*\t){10})\t((?:[^\t\r\n]*\t){12})\t", "$1雷神\t$2雷神\t", RegexOptions.Multiline) },
+            { Values, JobHost.Resource(Values).TrimEnd('\r', '\n') + "\r\n雷神普攻前摇时间\t100\r\n雷神维修回复上限\t100\r\n雷神维修触发百分比\t0\r\n雷神维修恢复值\t5\r\n" },
+            { Keys, JobHost.Resource(Keys).Split("\r\n")[0] + "\r\n" },
+            { Prefabs, JobHost.Resource(Prefabs) + string.Concat(views.Skip(1).Select(v => v + "\t" + v.Substring(15) + "\t特效\t10\t\t0\t" + (v.EndsWith("Repair") ? "-2" : "-1") + "\t[battleScene]\r\n")) } };
+        foreach (string v in views)
+            files[v] = "";
+        string root = JobHost.RootWith(files);
+        string model = System.IO.File.ReadAllText(System.IO.Path.Combine(UnityEngine.Application.dataPath, "Resources", views[0] + ".prefab"));
+        string[] texts = { model + "  gongji\n  gongji1\n", "Hero30FX : LineRenderer(positions=[(0,0,0), (0,0,0)])\n  Particle3 : LineRenderer(positions=[(0,0,0), (0,0,0)])\n", "Hero30BD\n", "Hero30Repair\n" };
+        for (int i = 0; i < views.Length; i++)
+        {
+            string path = System.IO.Path.Combine(root, "001_GameLogic", "Resources", views[i]);
+            System.IO.File.Delete(path + ".txt");
+            System.IO.File.WriteAllText(path + ".prefab", texts[i]);
+        }
+        string output = JobHost.PlayIn(root, JobHost.NewDataDir(), JobHost.Login("beam" + Guid.NewGuid().ToString("N").Substring(0, 10))
+            .Concat(ToBattle).Concat(new[] { "wait 3", "click " + Arms, "wait 3", "click " + Arms, "wait 1", "show", "wait 15", "show" }).ToArray());
+        string[] shows = Shows(output);
+        Assert.DoesNotContain("Exception", output);
+        string[] before = Soldiers(shows[0]);
+        Assert.True(before.Length >= 3, string.Join(",", before));
+        Assert.Empty(before.Except(Soldiers(shows[1])));
+    }
+
     // Quitting the battle goes back to the chapter's levels, nothing won (普通1_2 still locked), with no
     // exception on the way out; the level's fight button (team kept) starts it again. The quit comes while a deployed
     // soldier walks, in a root where the exit's loading starts at once (MainLineValueCfg loading时间长度 0: the battle

@@ -4,6 +4,8 @@ using GameLogic.Fight.Attacker;
 using GameLogic.Scene.BattleScene.Update;
 using GameLogic.AI;
 using GameLogic.Config;
+using GameLogic.Scene.BattleScene;
+using GameEngine.Tick;
 
 namespace GameLogic.ConcretEntity.Character.AttackRule
 {
@@ -23,6 +25,7 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
         private int m_uReadyAttakTime;
         private bool m_bActives;
         private bool m_bHurt;
+        private CSTick m_tick;
 
         private LineRenderer m_LineRendererI;
         private LineRenderer m_LineRendererII;
@@ -68,7 +71,8 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
 
         /// <summary>
         /// Only a real change of state resets m_bHurt and toggles the effects. Repeated calls with
-        /// the same value do nothing, and bImmediate is not read.
+        /// the same value do nothing. Showing waits for the windup (m_uReadyAttakTime) unless
+        /// bImmediate is set; hiding is at once.
         /// </summary>
         private void SetActive(bool bActive, bool bImmediate = false)
         {
@@ -80,14 +84,29 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
 
             m_bActives = bActive;
 
+            if (m_tick != null)
+            {
+                CSBattleMgr.f_instance.UnRegisterTick(m_tick);
+                m_tick = null;
+            }
+            if (bActive && !bImmediate)
+            {
+                m_tick = CSBattleMgr.f_instance.RegisterTick(OnTick, m_uReadyAttakTime);
+                return;
+            }
             OnTick();
         }
 
         private void OnTick()
         {
-            // This overrides the false set in SetActive, so PlayAction may deal damage after any
-            // state change, hiding included.
-            m_bHurt = true;
+            if (m_tick != null)
+            {
+                CSBattleMgr.f_instance.UnRegisterTick(m_tick);
+                m_tick = null;
+            }
+            // PlayAction deals damage only once the beams are up after the windup, never while
+            // they are hidden.
+            m_bHurt = m_bActives;
             if (m_AI.m_LineI != null)
             {
                 m_AI.m_LineI.SetActive(m_bActives);
@@ -160,17 +179,22 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
             if (bi.f_target != null && m_bHurt)
             {
                 // Damage is dealt only while m_bHurt is set, so a hit cannot land before the beams
-                // have been toggled at least once.
+                // are up after the windup.
                 bi.f_target.Hurt(bi, Vector3.one, Vector3.zero, 0f, false, 0f);
             }
         }
 
         /// <summary>
-        /// Unregistering stops OnUpdate from touching the beams after death.
+        /// Unregistering stops OnUpdate and a pending windup from touching the beams after death.
         /// </summary>
         public override void OnDie()
         {
             CSUpdateMgr.UnRegisterUpdate(this);
+            if (m_tick != null)
+            {
+                CSBattleMgr.f_instance.UnRegisterTick(m_tick);
+                m_tick = null;
+            }
         }
     }
 }
