@@ -105,27 +105,8 @@ public class NetworkTests
         Assert.Null(Record.Exception(() => server.ShutDown()));
     }
 
-    [Fact]
-    public void ServerForTwoClientsAcceptsTheSecond()
-    {
-        CSNetServer server = new CSNetServer(28080, 2);
-        server.Listen();
-        try
-        {
-            using (TcpClient first = ConnectTo(server))
-            using (TcpClient second = ConnectTo(server))
-            {
-                AssertStaysOpen(second);
-            }
-        }
-        finally
-        {
-            server.ShutDown();
-        }
-    }
-
-    // The first client sends while the server waits for the next one, and its read is still pending when the
-    // later clients connect.
+    // Each accept after the first reuses the accept args; the first client sends while the server waits for the next
+    // one, and its read is still pending when the later clients connect.
     [Fact]
     public void ServerForThreeClientsAcceptsTheThirdWhileTheFirstIsReading()
     {
