@@ -80,20 +80,13 @@ public class NetworkTests
         }
     }
 
-    // The local battle server (CSNetServer): a client connected to it stays open, i.e. a read on its side neither
-    // ends nor is reset but times out, which it would not if the server had shut down on an error.
+    // A client of the local battle server (CSNetServer), whose reads time out after a second.
     static TcpClient ConnectTo(CSNetServer server)
     {
         TcpClient client = new TcpClient();
         client.Connect(server.f_ServerEP);
         client.Client.ReceiveTimeout = 1000;
         return client;
-    }
-
-    static void AssertStaysOpen(TcpClient client)
-    {
-        SocketException timeout = Assert.Throws<SocketException>(() => client.Client.Receive(new byte[16]));
-        Assert.Equal(SocketError.TimedOut, timeout.SocketErrorCode);
     }
 
     // An earlier error shut the server down; quitting the application shuts it down again.
@@ -122,7 +115,10 @@ public class NetworkTests
                 using (TcpClient second = ConnectTo(server))
                 using (TcpClient third = ConnectTo(server))
                 {
-                    AssertStaysOpen(third);
+                    // the third stays open: a read on its side neither ends nor is reset but times out, which it
+                    // would not if the server had shut down on an error
+                    SocketException timeout = Assert.Throws<SocketException>(() => third.Client.Receive(new byte[16]));
+                    Assert.Equal(SocketError.TimedOut, timeout.SocketErrorCode);
                 }
             }
         }
