@@ -98,6 +98,30 @@ public class NetworkTests
         Assert.Null(Record.Exception(() => server.ShutDown()));
     }
 
+    // The one client the server allows leaves: the server closes its side of that connection and accepts the next.
+    [Fact]
+    public void ServerForOneClientAcceptsTheNextWhenItLeaves()
+    {
+        CSNetServer server = new CSNetServer(28080, 1);
+        server.Listen();
+        try
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                using (TcpClient client = ConnectTo(server))
+                {
+                    client.Client.ReceiveTimeout = 5000;
+                    client.Client.Shutdown(SocketShutdown.Send);
+                    Assert.Equal(0, client.Client.Receive(new byte[16]));
+                }
+            }
+        }
+        finally
+        {
+            server.ShutDown();
+        }
+    }
+
     // Each accept after the first reuses the accept args; the first client sends while the server waits for the next
     // one, and its read is still pending when the later clients connect.
     [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 using GameEngine.NetWork.TCP;
 
@@ -50,8 +51,9 @@ namespace GameEngine.NetWork.UDP
         {
             string hostName = Dns.GetHostName();
             IPHostEntry ip = Dns.GetHostEntry(hostName);
-            // Takes the first address the host resolves to; the server binds only to that address.
-            IPAddress localIp = ip.AddressList[0];
+            // Takes the first IPv4 address the host resolves to, as the listen socket is IPv4 (a host
+            // with none keeps its first address, which Bind refuses); the server binds only there.
+            IPAddress localIp = Array.Find(ip.AddressList, a => a.AddressFamily == AddressFamily.InterNetwork) ?? ip.AddressList[0];
 
             return localIp;
         }
@@ -147,9 +149,8 @@ namespace GameEngine.NetWork.UDP
             {
                 Debug.Log("OnConnectRequest, 对方地址：" + e.AcceptSocket.RemoteEndPoint);
 
-                // Counts accepted connections only; nothing here decrements it when a connection
-                // closes.
-                m_curConn++;    //当前连接数+1
+                // Counts open connections; OnDataReceived decrements it when a connection closes.
+                int curConn = Interlocked.Increment(ref m_curConn);    //当前连接数+1
 
                 // Each connection gets its own receive args, bound to the socket this accept
                 // produced, so a receive still pending on an earlier connection is not reused.
@@ -160,8 +161,8 @@ namespace GameEngine.NetWork.UDP
                 saeaRecv.AcceptSocket = e.AcceptSocket;
                 Receive(saeaRecv);  //开始接收数据
 
-                // Once maxConn connections are accepted, no further accept is posted.
-                if (m_curConn < m_maxConn)
+                // Once maxConn connections are open, no further accept is posted until one closes.
+                if (curConn < m_maxConn)
                 {
                     Accept();   //继续等待下个客户端连接
                 }
@@ -207,10 +208,18 @@ namespace GameEngine.NetWork.UDP
 
                         //接收下次数据
                         Receive(e);
+                        break;
                     }
-                    break;
+                    goto case System.Net.Sockets.SocketError.ConnectionReset;
 
                 case System.Net.Sockets.SocketError.ConnectionReset:
+                    // The connection is closed and its slot freed; when the limit had stopped
+                    // accepting, an accept is posted again.
+                    e.AcceptSocket.Close();
+                    if (Interlocked.Decrement(ref m_curConn) == m_maxConn - 1)
+                    {
+                        Accept();
+                    }
                     break;
             }
         }
