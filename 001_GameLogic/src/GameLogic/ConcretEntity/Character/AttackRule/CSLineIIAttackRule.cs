@@ -84,11 +84,7 @@ namespace GameLogic.ConcretEntity.Character.AttackRule
 
             m_bActives = bActive;
 
-            if (m_tick != null)
-            {
-                CSBattleMgr.f_instance.UnRegisterTick(m_tick);
-                m_tick = null;
-            }
+            // Showing never finds a windup pending: the last hiding ran OnTick, which drops it.
             if (bActive && !bImmediate)
             {
                 m_tick = CSBattleMgr.f_instance.RegisterTick(OnTick, m_uReadyAttakTime);
